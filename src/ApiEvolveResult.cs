@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ApiEvolveResult {
+    public ApiEvolveResult() {
+    }
+
+}

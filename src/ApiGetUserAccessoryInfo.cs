@@ -1,0 +1,128 @@
+using System.Collections;
+using System.Collections.Generic;
+
+public class ApiGetUserAccessoryInfo : ApiController {
+	public ApiGetUserAccessoryInfoResult apiResult;
+	
+	public IEnumerator Request()
+	{
+		OnSetInformation += SetUrl;
+		OnSetResult += SetResult;
+		yield return StartCoroutine(ApiRequest());
+	}
+
+	private void SetUrl()
+	{
+		this.api_type = "accessory/";
+		this.api_name = "getUserAccessoryInfo";
+		this.request_url = "http://" + SystemSettingManager.api_setting.url + this.api_type + this.api_name;
+	}
+	
+	void SetResult()
+	{
+		ApiGetUserAccessoryInfoResult api_result_data = new ApiGetUserAccessoryInfoResult();
+		
+		foreach(DictionaryEntry root_record in (IDictionary)ResultData)
+		{
+			// 空データ確認.
+			if(null == root_record.Value)
+				continue;
+			
+			switch( root_record.Key.ToString() )
+			{
+				case "user_accessory":	// アクセサリ総所持情報.
+				{
+					foreach(IDictionary result_record in (IList)root_record.Value)
+					{
+						Hashtable tmp = new Hashtable();
+						ApiGetUserAccessoryInfoResult.UserAccessory _data = new ApiGetUserAccessoryInfoResult.UserAccessory();
+						
+						foreach(DictionaryEntry cell in result_record)
+						{
+							if(null == cell.Value)
+								continue;
+							
+							switch(cell.Key.ToString())
+							{
+								case "equipped":
+									_data.equipped = cell.Value.ToString();
+									break;
+								
+								case "effect":
+									foreach(IDictionary effects in (IList)cell.Value)
+									{
+										ApiGetUserAccessoryInfoResult.UserAccessory.Effect _elements = new ApiGetUserAccessoryInfoResult.UserAccessory.Effect();
+										_elements.passive_effect_id = effects["passive_effect_id"].ToString();
+										_elements.effect_type = effects["effect_type"].ToString();
+										_elements.condition_type = effects["condition_type"].ToString();
+										_elements.condition_attribute = effects["condition_element"].ToString();
+										_elements.condition_bad_status = effects["condition_bad_status"].ToString();
+										_elements.condition_reserve = effects["condition_reserve"].ToString();
+										_elements.target_type = effects["target_type"].ToString();
+										_elements.target_status = effects["target_status"].ToString();
+										_elements.target_bad_status = effects["target_bad_status"].ToString();
+										_elements.on_stage_flg = effects["on_stage_flg"].ToString();
+										_elements.live_eneble_flg = effects["live_eneble_flg"].ToString();
+										_elements.rate = effects["rate"].ToString();
+										_elements.effect_val = effects["effect_val"].ToString();
+										_elements.effect_val_reserve1 = effects["effect_val_reserve1"].ToString();
+										_elements.effect_val_reserve2 = effects["effect_val_reserve2"].ToString();
+										_data.effect.Add(_elements);
+									}
+									break;
+								
+								default:
+									tmp.Add(DBMap.MapKeyAccessoryData(cell.Key.ToString()), cell.Value.ToString());
+									break;
+							}
+						}
+						
+						_data.data.SetData(tmp);
+						
+						api_result_data.accessory_list.Add(_data);
+					}
+					break;
+				}
+			}
+		}
+		
+		apiResult = api_result_data;
+	}
+}
+
+public class ApiGetUserAccessoryInfoResult
+{
+	public List<UserAccessory> accessory_list;
+	
+	public ApiGetUserAccessoryInfoResult()
+	{
+		accessory_list = new List<UserAccessory>();
+	}
+	
+	public class UserAccessory
+	{
+		public string					equipped;	
+		public UIAccessoryData			data = new UIAccessoryData();
+			
+		public List<Effect> effect = new List<Effect>();
+		
+		public class Effect
+		{
+			public	string	passive_effect_id;
+			public	string	effect_type;
+			public	string	condition_type;
+			public	string	condition_attribute;
+			public	string	condition_bad_status;
+			public	string	condition_reserve;
+			public	string	target_type;
+			public	string	target_status;
+			public	string	target_bad_status;
+			public	string	on_stage_flg;
+			public	string	live_eneble_flg;
+			public	string	rate;
+			public	string	effect_val;
+			public	string	effect_val_reserve1;
+			public	string	effect_val_reserve2;
+		}
+	}
+}

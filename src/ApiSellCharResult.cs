@@ -1,0 +1,4 @@
+public class ApiSellCharResult 
+{
+    public string sell_sum = null;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class DirectionData : MonoBehaviour {
+	void Start() {}
+	void Update() {}
+}

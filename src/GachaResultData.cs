@@ -1,0 +1,17 @@
+internal enum PURCHASE_SEQUENCE_STATUS
+{
+	NONE,
+	CONFIRM,
+	PURCHASE,
+	CANCEL,
+	ADD,
+	ERROR
+}
+
+internal enum PURCHASE_SEQUENCE_STATE
+{
+	NONE,
+	START,
+	END,
+	API_ERROR
+}

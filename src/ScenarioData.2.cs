@@ -1,0 +1,79 @@
+internal enum SCENARIO_TYPE
+{
+	NONE,
+	QUEST
+}
+
+internal enum SCENARIO_PHASE_TYPE
+{
+	NONE,
+	FULL_ANIMATION,
+	TAP_SKIP,
+	BOTH
+}
+
+internal enum SCENARIO_ANIMATION_WRAP_MODE
+{
+	NONE,
+	ONCE,
+	LOOP,
+	PING_PONG
+}
+
+internal enum SCENARIO_ORDER
+{
+	NONE,
+	START,
+	END
+}
+
+internal enum SCENARIO_MOVE_STATE
+{
+	NONE,
+	MOVE,
+	REVERSE_MOVE,
+	END
+}
+
+internal enum SCENARIO_MOVE_WRAP_MODE
+{
+	NONE,
+	ONCE,
+	LOOP,
+	PING_PONG
+}
+
+internal enum SCENARIO_READ_STATUS
+{
+	UNREAD,
+	READ
+}
+
+internal enum SCENARIO_SPEAK_STATE
+{
+	NONE,
+	IDLE,
+	START,
+	END
+}
+
+internal enum SCENARIO_DATA_TYPE
+{
+	NONE,
+	MASTER
+}
+
+internal enum SCENARIO_FUNCTION_ID_TYPE
+{
+	NONE,
+	BIG_MAP,
+	SMALL_MAP,
+	AREA,
+	QUEST
+}
+
+internal enum SCENARIO_HISTORY_STATE
+{
+	UNREAD,
+	ALREADY_READ
+}

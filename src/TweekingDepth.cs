@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class TweekingDepth : MonoBehaviour
+{
+	void Start () 
+	{
+		gameObject.layer = LayerMask.NameToLayer("TouchEffect");
+	}
+}

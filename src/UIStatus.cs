@@ -1,0 +1,6 @@
+using UnityEngine;
+
+
+public abstract class UIStatus : MonoBehaviour {
+	public abstract void SetData(UIData data);
+}

@@ -1,0 +1,16 @@
+using LitJson;
+using UnityEngine;
+
+internal enum WWW_RESPONSE_STATE
+{
+	NONE,
+	SUCCESS,
+	FAILURE
+}
+
+internal enum RESPONSE_STATE
+{
+	NONE,
+	OK,
+	ERROR
+}

@@ -1,0 +1,9 @@
+using Utility;
+
+internal enum ZOOM_STATUS
+{
+	NONE,
+	ZOOM_IN,
+	ZOOM_OUT,
+	STOP
+}
