@@ -2,9 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using DeviceKit;
 
-using ValraLix;
 
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using CielaSpike;
-using UnityTest;
 
 /// <summary>
 /// Monster awaken main.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Utage;
 using System.Collections;
 using System.Collections.Generic;
 

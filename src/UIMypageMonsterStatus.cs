@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections;
-using DataList;
 
 public class UIMypageMonsterStatus : MonoBehaviour {
 	public BoxCollider profile_button;

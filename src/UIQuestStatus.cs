@@ -1,5 +1,4 @@
 using UnityEngine;
-using DataList;
 
 
 public class UIQuestStatus : UIStatus

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Cross.LitJson;
-using CrossFramework;
-using SessionData;
+using static SessionData;
 
 public abstract class UIStateScene : MonoBehaviour {
 

@@ -1,4 +1,3 @@
-using LitJson;
 using UnityEngine;
 
 internal enum WWW_RESPONSE_STATE

@@ -1,4 +1,3 @@
-using Utility;
 
 internal enum ZOOM_STATUS
 {
