@@ -110,7 +110,7 @@ namespace GameServer
 						return;
 					}
 					Response response = Answer(request);
-					response.Write(stream, request.AcceptsGzip && response.Compressible);
+					response.Write(stream, request.AcceptsGzip && response.Compressible, request.Method != "HEAD");
 					Action<string> log = Log;
 					if (log != null)
 					{
@@ -124,6 +124,13 @@ namespace GameServer
 				{
 				}
 				catch (ObjectDisposedException)
+				{
+				}
+				catch (FormatException)
+				{
+					// A malformed request (bad Content-Length or chunk size): nothing sensible to answer.
+				}
+				catch (OverflowException)
 				{
 				}
 			}
@@ -345,7 +352,7 @@ namespace GameServer
 				return new Response(status, reason, "text/plain; charset=utf-8", Encoding.UTF8.GetBytes(text));
 			}
 
-			public void Write(Stream stream, bool gzip)
+			public void Write(Stream stream, bool gzip, bool withBody)
 			{
 				byte[] body = Body;
 				if (gzip)
@@ -368,7 +375,10 @@ namespace GameServer
 				head.Append("Connection: close\r\n\r\n");
 				byte[] headBytes = Encoding.ASCII.GetBytes(head.ToString());
 				stream.Write(headBytes, 0, headBytes.Length);
-				stream.Write(body, 0, body.Length);
+				if (withBody)
+				{
+					stream.Write(body, 0, body.Length);
+				}
 				stream.Flush();
 			}
 		}
