@@ -134,7 +134,6 @@ namespace UnityEngine
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
@@ -150,16 +149,4 @@ namespace UnityEngine
 	public sealed class ExecuteInEditMode : Attribute { }
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class DisallowMultipleComponent : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class TooltipAttribute : Attribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class RangeAttribute : Attribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-	public sealed class HeaderAttribute : Attribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class MultilineAttribute : Attribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
 }

@@ -133,6 +133,8 @@ namespace UnityEngine
 		public void SetTexture(string n, Texture t) { props[n] = t; }
 		public Texture GetTexture(string n) { return props.TryGetValue(n, out object v) ? (Texture)v : null; }
 		public void SetVector(string n, Vector4 v) { props[n] = v; }
+		public void SetTextureOffset(string n, Vector2 offset) { if (n == "_MainTex") mainTextureOffset = offset; }
+		public void SetTextureScale(string n, Vector2 scale) { if (n == "_MainTex") mainTextureScale = scale; }
 	}
 
 	public class AssetBundle : Object
