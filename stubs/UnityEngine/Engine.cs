@@ -243,7 +243,7 @@ namespace UnityEngine
 
 		static bool IsSerialized(FieldInfo f)
 		{
-			return (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsNotSerialized && !f.IsInitOnly && !f.IsLiteral;
+			return (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly && !f.IsLiteral;
 		}
 		static FieldInfo[] Serialized(Type type)
 		{
