@@ -7,11 +7,11 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static bool isDebugBuild { get { return true; } }
-		public static void Log(object message) { Console.WriteLine(message); }
+		public static void Log(object message) { Console.WriteLine(message ?? "Null"); }
 		public static void Log(object message, Object context) { Log(message); }
-		public static void LogWarning(object message) { Console.WriteLine(message); }
+		public static void LogWarning(object message) { Console.WriteLine(message ?? "Null"); }
 		public static void LogWarning(object message, Object context) { LogWarning(message); }
-		public static void LogError(object message) { Console.WriteLine(message); }
+		public static void LogError(object message) { Console.WriteLine(message ?? "Null"); }
 		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogException(Exception e) { Console.WriteLine(e.GetType().FullName + ": " + e.Message + "\n" + e.StackTrace); }
 		public static void LogException(Exception e, Object context) { LogException(e); }

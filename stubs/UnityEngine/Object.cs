@@ -28,7 +28,7 @@ namespace UnityEngine
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t)
 		{
-			if (!Dead(obj)) Engine.destroyQueue.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
+			if (!Dead(obj) && ((obj as GameObject ?? (obj as Component)?.gameObject)?.inWorld ?? true)) Engine.destroyQueue.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
 		}
 		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Engine.DestroyNow(obj); }

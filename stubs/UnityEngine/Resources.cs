@@ -17,7 +17,7 @@ namespace UnityEngine
 		public static Object Load(string path, Type type)
 		{
 			string key = type.FullName + ":" + path;
-			if (cache.TryGetValue(key, out Object o)) return o;
+			if (cache.TryGetValue(key, out Object o) && o != null) return o;
 			if (type.IsAssignableFrom(typeof(TextAsset)))
 				foreach (string ext in textExtensions)
 				{
