@@ -52,7 +52,12 @@ namespace UnityEngine
 		public Component AddComponent(Type type)
 		{
 			if (type == typeof(Transform)) return tr;
-			var c = (Component)Activator.CreateInstance(type, true);
+			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+				foreach (Type t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
+					if (t != null && GetComponent(t) == null && !t.IsAbstract) AddComponent(t);
+			Component c;
+			try { c = (Component)Activator.CreateInstance(type, true); }
+			catch (System.Reflection.TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); return null; }
 			c.go = this;
 			comps.Add(c);
 			if (inWorld && Engine.suspend == 0 && activeInHierarchy) Engine.Awaken(c);
