@@ -114,7 +114,7 @@ namespace UnityEngine
 			if (name.Contains('/'))
 			{
 				string[] parts = name.TrimStart('/').Split('/', 2);
-				foreach (GameObject r in Engine.Roots())
+				foreach (GameObject r in name.StartsWith("/") ? Engine.Roots().ToArray() : Engine.objects.Where(g => !g.destroyed).ToArray())
 				{
 					if (r.name != parts[0]) continue;
 					Transform t = parts.Length > 1 ? r.tr.Find(parts[1]) : r.tr;
