@@ -53,6 +53,12 @@ public class MyPageMain : UIStateScene {
 	{
 	}
 	/// <summary>
+	/// このSceneの終了直前に行う内容
+	/// </summary>
+	protected override void CloseSessionDataScene(string nextSceneName)
+	{
+	}
+	/// <summary>
 	/// 初期化
 	/// </summary>
 	protected override void AwakeScene()
