@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// モンスターステータスのスキル情報ボタン
+/// </summary>
+public class CharacterSkill : MonoBehaviour
+{
+}

@@ -1,0 +1,40 @@
+using UnityEngine;
+
+/// <summary>
+/// 進化する2体のキャラを結ぶライン
+/// </summary>
+public class EvolutionLine : MonoBehaviour
+{
+	Transform from;
+	Transform to;
+
+	public void SetTrackingTarget(Transform _from, Transform _to)
+	{
+		from = _from;
+		to = _to;
+		LateUpdate();
+	}
+
+	void LateUpdate()
+	{
+		if (from == null || to == null)
+		{
+			return;
+		}
+		transform.position = (from.position + to.position) / 2f;
+		transform.LookAt(to.position);
+		Vector3 scale = transform.localScale;
+		scale.z = Vector3.Distance(from.position, to.position);
+		transform.localScale = scale;
+	}
+
+	/// <summary>
+	/// 進化の取り消し: ラインを消す
+	/// </summary>
+	public void Cancel()
+	{
+		from = null;
+		to = null;
+		Destroy(gameObject);
+	}
+}
