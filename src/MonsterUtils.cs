@@ -71,7 +71,14 @@ public static class MonsterUtils
 	/// </summary>
 	public static bool isSpecial(UIData data, int type)
 	{
-		return GetSpecial((data as UICharacterData).Character.CharacterID, type) != null;
+		foreach (Hashtable special in (data as UICharacterData).characterSpecialDataList)
+		{
+			if (special["character_type"].ToString() == type.ToString())
+			{
+				return true;
+			}
+		}
+		return false;
 	}
 
 	static Hashtable GetSpecial(string character_id, int type)

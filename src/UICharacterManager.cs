@@ -13,7 +13,7 @@ public class UICharacterManager
 
 	// キャラマスターに付くスキル・シリーズの列
 	const string MASTER_COLUMNS = @"
-			c.*, s.series_name AS character_series_name,
+			c.*, s.series_name,
 			ask.character_active_skill_name, ask.character_active_skill_description, ask.character_active_skill_lv_up_type,
 			ask.character_active_skill_need_tension, ask.character_active_skill_disp_effect_id, ask.character_active_skill_effect_set_id,
 			ask.character_active_skill_target_type, ask.character_active_skill_atk_type, ask.character_active_skill_max_lv,
@@ -123,6 +123,7 @@ public class UICharacterManager
 				if ((string)deck["player_character_id"] == (string)row["player_character_id"])
 				{
 					UIPlayerDeckData deck_data = new UIPlayerDeckData();
+					deck_data.PlayerCharacterId = (string)deck["player_character_id"];
 					deck_data.No = (string)deck["deck_no"];
 					deck_data.Order = (string)deck["deck_order"];
 					data.Character.playerDeckDataList.Add(deck_data);
@@ -137,25 +138,7 @@ public class UICharacterManager
 	{
 		UICharacterData data = new UICharacterData();
 		data.SetData(row);
-		string character_id = (string)row["character_id"];
-
-		List<Hashtable> special_list = new List<Hashtable>();
-		foreach (Hashtable special in Select("SELECT character_id, character_type, val1, val2 FROM m_character_special WHERE character_id = ?", character_id))
-		{
-			special_list.Add(special);
-		}
-		data.SetCharacterSpecialDataList(special_list);
-
-		foreach (Hashtable unique in Select(@"SELECT * FROM m_character_unique_evolution
-			WHERE unique_evolution_source_character_id_1 = ? OR unique_evolution_source_character_id_2 = ?", character_id, character_id))
-		{
-			UICharacterUniqueEvolutionData unique_data = new UICharacterUniqueEvolutionData();
-			unique_data.ResultCharacterId = (string)unique["unique_evolution_result_character_id"];
-			unique_data.SourceCharacterId1 = (string)unique["unique_evolution_source_character_id_1"];
-			unique_data.SourceCharacterId2 = (string)unique["unique_evolution_source_character_id_2"];
-			unique_data.NeedGold = (string)unique["unique_evolution_need_gold"];
-			data.Character.characterUniqueEvolutionDataList.Add(unique_data);
-		}
+		data.SetCharacterSpecialDataList(Select("SELECT character_id, character_type, val1, val2 FROM m_character_special WHERE character_id = ?", data.Character.CharacterID));
 		return data;
 	}
 

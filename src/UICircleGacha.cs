@@ -1,0 +1,23 @@
+using UnityEngine;
+
+/// <summary>
+/// UICircleList のガチャの項目 (ガチャのバナー)
+/// </summary>
+public class UICircleGacha : UICircleItem
+{
+	/// <summary>アセットバンドルの種類: ガチャリスト画像</summary>
+	public const int GACHA_TEXTURE_TYPE = 31;
+
+	public UITexture banner;
+	public GameObject newMark;
+
+	[HideInInspector]
+	public UIGachaData gachaData;
+
+	public override void SetData(UIData data)
+	{
+		gachaData = data as UIGachaData;
+		banner.mainTexture = AssetBundleManager.GetDownloadedTexture2dAssetBundle(GACHA_TEXTURE_TYPE, gachaData.image_id);
+		newMark.SetActive(gachaData.is_new);
+	}
+}
