@@ -9,7 +9,7 @@ public class UICircleGacha : UICircleItem
 	public const int GACHA_TEXTURE_TYPE = 31;
 
 	public UITexture banner;
-	public GameObject newMark;
+	public UILabel title;
 
 	[HideInInspector]
 	public UIGachaData gachaData;
@@ -18,6 +18,6 @@ public class UICircleGacha : UICircleItem
 	{
 		gachaData = data as UIGachaData;
 		banner.mainTexture = AssetBundleManager.GetDownloadedTexture2dAssetBundle(GACHA_TEXTURE_TYPE, gachaData.image_id);
-		newMark.SetActive(gachaData.is_new);
+		title.text = gachaData.title;
 	}
 }
