@@ -130,8 +130,8 @@ public static class MonsterUtils
 
 	/// <summary>
 	/// 次のレベルまでの経験値 (m_character_grow)
-	/// 計算タイプ 1: オフセット + 基本値 × レベル × 係数1
-	/// その他: オフセット + 基本値 × レベル^係数1 × 係数2
+	/// 計算タイプ 1 (通常): オフセット + 基本値 × レベル^係数1 × 係数2
+	/// その他 (線形): オフセット + 基本値 × レベル × 係数1 + 係数2
 	/// </summary>
 	static int NextLvExp(int lv, Hashtable grow)
 	{
@@ -141,9 +141,9 @@ public static class MonsterUtils
 		float coefficient2 = ToFloat(grow["character_grow_coefficient_2"], 1f);
 		if (ToFloat(grow["character_grow_calculate_type"], 1f) == 1f)
 		{
-			return Mathf.FloorToInt(offset + base_exp * lv * coefficient1);
+			return Mathf.FloorToInt(offset + base_exp * Mathf.Pow(lv, coefficient1) * coefficient2);
 		}
-		return Mathf.FloorToInt(offset + base_exp * Mathf.Pow(lv, coefficient1) * coefficient2);
+		return Mathf.FloorToInt(offset + base_exp * lv * coefficient1 + coefficient2);
 	}
 
 	static float ToFloat(object value, float default_value)
