@@ -12,12 +12,7 @@ public class UICharacterManager
 	public UICharacterData Data = new UICharacterData();
 
 	// キャラマスターに付くスキル・シリーズの列
-	const string MASTER_COLUMNS = @"
-			c.*, s.series_name,
-			ask.character_active_skill_name, ask.character_active_skill_description, ask.character_active_skill_lv_up_type,
-			ask.character_active_skill_need_tension, ask.character_active_skill_disp_effect_id, ask.character_active_skill_effect_set_id,
-			ask.character_active_skill_target_type, ask.character_active_skill_atk_type, ask.character_active_skill_max_lv,
-			psk.character_passive_skill_name, psk.character_passive_skill_description, psk.character_passive_skill_set_id";
+	const string MASTER_COLUMNS = "ask.*, psk.*, s.series_name, c.*";
 
 	const string MASTER_JOINS = @"
 			LEFT JOIN m_series s ON s.series_id = c.character_series_id
@@ -101,9 +96,7 @@ public class UICharacterManager
 
 	List<UICharacterData> MakePlayerList(string table, string condition, string id)
 	{
-		string sql = "SELECT " + MASTER_COLUMNS + @",
-			acc.accessory_name, acc.accessory_description, acc.accessory_rarity, acc.accessory_passive_skill_set_id,
-			acc.accessory_equip_element, acc.accessory_sell_val, pc.*
+		string sql = "SELECT " + MASTER_COLUMNS + @", acc.*, pc.*
 			FROM " + table + @" pc
 			LEFT JOIN m_character c ON c.character_id = pc.character_id " + MASTER_JOINS + @"
 			LEFT JOIN m_accessory acc ON acc.accessory_id = pc.character_accessory_id " + condition;
