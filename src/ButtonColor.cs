@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// ボタンの色 (UIUtils.GrayOutButton)
+/// </summary>
+public enum ButtonColor
+{
+	GRAY,
+	RED,
+	BLUE,
+	GREEN,
+	YELLOW,
+	CYAN
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// ボタンの大きさ (UIUtils.GrayOutButton)
+/// </summary>
+public enum ButtonSize
+{
+	BIG,
+	MIDDLE,
+	SMALL
+}
