@@ -52,7 +52,12 @@ namespace UnityEngine
 		public Component AddComponent(Type type)
 		{
 			if (type == typeof(Transform)) return tr;
-			var c = (Component)Activator.CreateInstance(type, true);
+			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+				foreach (Type t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
+					if (t != null && GetComponent(t) == null && !t.IsAbstract) AddComponent(t);
+			Component c;
+			try { c = (Component)Activator.CreateInstance(type, true); }
+			catch (System.Reflection.TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); return null; }
 			c.go = this;
 			comps.Add(c);
 			if (inWorld && Engine.suspend == 0 && activeInHierarchy) Engine.Awaken(c);
@@ -109,7 +114,7 @@ namespace UnityEngine
 			if (name.Contains('/'))
 			{
 				string[] parts = name.TrimStart('/').Split('/', 2);
-				foreach (GameObject r in Engine.Roots())
+				foreach (GameObject r in name.StartsWith("/") ? Engine.Roots().ToArray() : Engine.objects.Where(g => !g.destroyed).ToArray())
 				{
 					if (r.name != parts[0]) continue;
 					Transform t = parts.Length > 1 ? r.tr.Find(parts[1]) : r.tr;
