@@ -27,7 +27,7 @@ public enum PhotonTargets
 
 /// <summary>Marks the methods that PhotonView.RPC may call.</summary>
 [AttributeUsage(AttributeTargets.Method)]
-public class RPC : Attribute
+public class RPC : System.Attribute
 {
 }
 

@@ -98,24 +98,24 @@ namespace HutongGames.PlayMaker
 	public enum UIHint { None, FsmString, FsmInt, FsmFloat, FsmBool, FsmGameObject, Variable }
 
 	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class ActionCategoryAttribute : Attribute
+	public sealed class ActionCategoryAttribute : System.Attribute
 	{
 		public readonly string Category;
 		public ActionCategoryAttribute(string category) { Category = category; }
 	}
 
 	[AttributeUsage(AttributeTargets.All)]
-	public sealed class TooltipAttribute : Attribute
+	public sealed class TooltipAttribute : System.Attribute
 	{
 		public readonly string Text;
 		public TooltipAttribute(string text) { Text = text; }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class RequiredFieldAttribute : Attribute { }
+	public sealed class RequiredFieldAttribute : System.Attribute { }
 
 	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class UIHintAttribute : Attribute
+	public sealed class UIHintAttribute : System.Attribute
 	{
 		public readonly UIHint Hint;
 		public UIHintAttribute(UIHint hint) { Hint = hint; }
