@@ -60,7 +60,10 @@ public class SkillRangeSelector : MonoBehaviour
 		}
 		Vector3 offset = hit.point - attacker.transform.position;
 		offset.y = 0f;
-		transform.position = attacker.transform.position + Vector3.ClampMagnitude(offset, range_radius);
+		if (range_radius < offset.magnitude) {
+			offset = offset.normalized * range_radius;
+		}
+		transform.position = attacker.transform.position + offset;
 
 		if (null != OnDrag) {
 			OnDrag(attacker, this);
