@@ -33,10 +33,10 @@ public class DBManager
 
 	#region 接続
 
-	public void OpenDB ()
+	public DBManager OpenDB ()
 	{
 		if (connection != null) {
-			return;
+			return this;
 		}
 		string source;
 		if (type == 2) {
@@ -46,6 +46,7 @@ public class DBManager
 		}
 		connection = new SqliteConnection (source);
 		connection.Open ();
+		return this;
 	}
 
 	public void CloseDB ()
@@ -124,6 +125,18 @@ public class DBManager
 		return _value.ToString ();
 	}
 
+	/// <summary> 取得した値（NULLはnull、範囲内の整数はint） </summary>
+	static object ToValue (object _value)
+	{
+		if (_value is DBNull) {
+			return null;
+		}
+		if (_value is long && (long)_value >= int.MinValue && (long)_value <= int.MaxValue) {
+			return (int)(long)_value;
+		}
+		return _value;
+	}
+
 	public int NonQuery (string _sql, ArrayList _argvs = null)
 	{
 		bool auto_open = connection == null;
@@ -176,7 +189,7 @@ public class DBManager
 				while (reader.Read ()) {
 					Hashtable record = new Hashtable ();
 					for (int i = 0; i < reader.FieldCount; i++) {
-						record [reader.GetName (i)] = reader.IsDBNull (i) ? null : reader.GetValue (i);
+						record [reader.GetName (i)] = ToValue (reader.GetValue (i));
 					}
 					result.Add (record);
 				}
