@@ -40,7 +40,8 @@ public class DBManager
 		}
 		string source;
 		if (type == 2) {
-			source = "Data Source=memory_db_" + Interlocked.Increment (ref memory_db_count) + ";Mode=Memory;Cache=Shared";
+			// Mode=Memory だと ATTACH したファイルもメモリで開かれるため URI で指定する
+			source = "Data Source=file:memory_db_" + Interlocked.Increment (ref memory_db_count) + "?mode=memory&cache=shared";
 		} else {
 			source = "Data Source=" + (filename ?? GameManager.GetApplicationDBPath ()) + ";Pooling=False";
 		}

@@ -1,7 +1,7 @@
 /// <summary>
-/// API通信エラー時の処理の切り替え（ApiController.ApiRequest の error_response_type）
+/// API通信エラー時の処理の切り替え（ApiController.ApiRequest の error_response_type、int で渡す）
 /// </summary>
-public enum ErrorSwitch
+public static class ErrorSwitch
 {
-	NONE = 0,
+	public const int NONE = 0;
 }
