@@ -9,7 +9,7 @@ public class ApiChangeName : ApiController
 	{
 	}
 
-	public IEnumerator Request(ErrorSwitch error_response_type = ErrorSwitch.NONE)
+	public IEnumerator Request(int error_response_type = ErrorSwitch.NONE)
 	{
 		OnSetInformation += this.SetUrl;
 		OnSetResult += SetResult;

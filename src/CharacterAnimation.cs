@@ -177,6 +177,16 @@ public class CharacterAnimation : MonoBehaviour
 		}
 	}
 
+	public void ChangeAnimationSimple(CHARACTER_ANIMATION_STATE _character_animation_state)
+	{
+		ChangeAnimationSimple((int)_character_animation_state);
+	}
+
+	public void ChangeAnimation(CHARACTER_ANIMATION_STATE _character_animation_state)
+	{
+		ChangeAnimation((int)_character_animation_state);
+	}
+
 	/// <summary>
 	/// アニメーション変更
 	/// </summary>

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 
 public class CharacterData : MonoBehaviour {
+    public static class MOVE_TYPE { public const int NONE = 0; }   // CharacterMoveType の値
     public CharacterManager characterManager;      // キャラクター共通情報
 
     //*** 共通 ***//

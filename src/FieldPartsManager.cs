@@ -119,7 +119,7 @@ public class FieldPartsManager : MonoBehaviour
 			}
 		}
 
-		List <int> block_id_list =  fieldPartsList.Where (fp => 1 == fp.field_parts_status).Select (fp => new tn<FieldPartsData>(fp)).OrderBy (fp => fp.fp.block_id).Select (fp => fp.fp.block_id).Distinct ().ToList ();
+		List <int> block_id_list =  fieldPartsList.Where (fp => 1 == fp.field_parts_status).Select (fp => new { fp }).OrderBy (fp => fp.fp.block_id).Select (fp => fp.fp.block_id).Distinct ().ToList ();
 
 		for (int i = 0; i < block_id_list.Count; i++) {
 			List<FieldPartsData> block_fieldPartsList = fieldPartsList.Where (fp => block_id_list [i] == fp.block_id).Select (fp => fp).ToList ();
@@ -217,7 +217,7 @@ public class FieldPartsManager : MonoBehaviour
 				}
 			}
 
-			IEnumerable<List<Vector3>> beaconList = fieldPartsList.Select (fp => new tn<FieldPartsData>(fp)).Where (fp => fp.fp.block_id == i).OrderBy (fp => fp.fp.offset_id).Select (fp => fp.fp.beacon_list);
+			IEnumerable<List<Vector3>> beaconList = fieldPartsList.Select (fp => new { fp }).Where (fp => fp.fp.block_id == i).OrderBy (fp => fp.fp.offset_id).Select (fp => fp.fp.beacon_list);
 			List<Vector3> result = new List<Vector3> ();
 			foreach (List<Vector3> list in beaconList) {
 				foreach (Vector3 _vec in list) {
@@ -330,7 +330,7 @@ public class FieldPartsManager : MonoBehaviour
 		int block_id = fieldPartsList.Where (fp => fp.id == field_parts_id).Select (fp => fp.block_id).First ();
 		CharacterData _character_data = _character_manager.characterData; 
 		List<Vector3> nextBeaconPosition = beaconPositionList [block_id]
-			.Select  (bp => new tk<Vector3>(bp))
+			.Select  (bp => new { bp })
 			.Where (bp => !_character_data.CharacterMoveHistoryList.Contains (bp.bp))
 			.OrderBy (bp => Vector3.Distance (bp.bp, _character_manager.gameObject.transform.position))
 			.Select (bp => bp.bp)

@@ -19,7 +19,7 @@ public static class GameManager
 	public static string MasterUpdatedTime = string.Empty;
 	
 	public static int GamePlayMode = 1;
-	public static int MultiDeviceRegisterType = (int)MULTI_DEVICE_REGIST_TYPE.NONE;
+	public static int MultiDeviceRegisterType = (int)MULTI_DEVICE_REGISTER_TYPE.NONE;
 	
 	public static int MaxExpandBoxNum = 0;
 	public static int MaxExpandItemNum = 0;

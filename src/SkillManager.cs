@@ -47,7 +47,7 @@ public class SkillManager : MonoBehaviour
             return false;
         }
         var qm = character_manager.questManager;
-        if (qm.questData.QuestStatus != QuestManager.QUEST_STATUS.PLAY)
+        if (qm.questData.QuestStatus != QUEST_STATUS.PLAY)
         {
             //バトル中でなければだめ
             return false;
@@ -207,7 +207,7 @@ public class SkillManager : MonoBehaviour
 
     public void SkillButtonNo()
     {
-        if (questManager.questData.QuestStatus == QuestManager.QUEST_STATUS.BATTLE_EVENT)	
+        if (questManager.questData.QuestStatus == QUEST_STATUS.BATTLE_EVENT)	
         {
             questManager.QuestPlay();
         }
@@ -240,7 +240,7 @@ public class SkillManager : MonoBehaviour
 
     public IEnumerator SkillSequence()
     {
-        if (questManager.questData.QuestStatus == QuestManager.QUEST_STATUS.END || questManager.timeOverFlag)
+        if (questManager.questData.QuestStatus == QUEST_STATUS.END || questManager.timeOverFlag)
         {
             yield break;
         }
@@ -297,7 +297,7 @@ public class SkillManager : MonoBehaviour
             }
         }
 
-        if (questManager.questData.QuestStatus == QuestManager.QUEST_STATUS.END || questManager.timeOverFlag)
+        if (questManager.questData.QuestStatus == QUEST_STATUS.END || questManager.timeOverFlag)
         {
             yield break;
         }
@@ -350,7 +350,7 @@ public class SkillManager : MonoBehaviour
         questManager.inSkillSequencePlayer--;
         if (questManager.inSkillSequencePlayer == 0)
         {
-            if (questManager.questData.QuestStatus == QuestManager.QUEST_STATUS.BATTLE_EVENT)	
+            if (questManager.questData.QuestStatus == QUEST_STATUS.BATTLE_EVENT)	
             {
                 questManager.QuestPlay();
             }
