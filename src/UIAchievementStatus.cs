@@ -28,7 +28,7 @@ public class UIAchievementStatus : MonoBehaviour
 		SetData(total.task, total.goal, total.state, total.progress.val + " / " + total.goal.val);
 	}
 
-	// state 0:未達成 1:達成(報酬未受取) 2:受取済み
+	// state 1:未達成 2:達成(報酬未受取) 3:受取済み
 	void SetData(ApiGetAchievementListResult.Task task, ApiGetAchievementListResult.Goal goal, string state, string progress_text)
 	{
 		title.text = task.title;
@@ -39,10 +39,10 @@ public class UIAchievementStatus : MonoBehaviour
 		{
 			reward.text += drop.name + " x" + drop.sum + " ";
 		}
-		btnReceive.SetActive(state == "1");
+		btnReceive.SetActive(state == "2");
 
-		readyCheck.alpha = state == "2" ? 1f : 0f;
-		if (state != "1")
+		readyCheck.alpha = state == "3" ? 1f : 0f;
+		if (state != "2")
 		{
 			readyCheck = null;
 			readyCheck2 = null;
