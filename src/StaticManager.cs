@@ -51,9 +51,8 @@ public class StaticManager : MonoBehaviour
 	/// </summary>
 	public void Load()
 	{
-		menuManager.Load();
-		statusManager.ShowInfomation();
 		loadingManager.FadeIn();
+		menuManager.Load();
 	}
 
 	/// <summary>
