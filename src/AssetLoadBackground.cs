@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// </summary>
 public class AssetLoadBackground : AssetLoad
 {
-	[HideInInspector]
+	[System.NonSerialized]
 	public GameObject background;
 
 	private string background_id;

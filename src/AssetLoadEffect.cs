@@ -6,7 +6,7 @@ using UnityEngine;
 public class AssetLoadEffect : AssetLoad
 {
 	//! 最後に作ったエフェクト
-	[HideInInspector]
+	[System.NonSerialized]
 	public GameObject effect;
 
 	public void SetEffect(string effect_id)

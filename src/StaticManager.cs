@@ -30,7 +30,7 @@ public class StaticManager : MonoBehaviour
 	public bool canClick = false;
 
 	//! 現在の画面
-	[HideInInspector]
+	[System.NonSerialized]
 	public UIStateScene stateScene;
 
 	void Awake()

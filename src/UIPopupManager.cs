@@ -41,7 +41,7 @@ public class UIPopupManager : MonoBehaviour
 	public GameObject btn_back;
 	public Vector3 closeOffset = new Vector3(250f, 380f, 0f);
 
-	[HideInInspector]
+	[System.NonSerialized]
 	public UIPopup showingPopup;
 	[HideInInspector]
 	public int showingNum;
