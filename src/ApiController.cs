@@ -10,7 +10,7 @@ public class ApiController : ApiBase
 	public static bool IsNetworkAnimatinOff = false;
 
 	// api classパラメータ
-	public Dictionary<string, object> ResultData = new Dictionary<string, object>();
+	public Hashtable ResultData = new Hashtable();
 	public Dictionary<string, object> ResultStatus = new Dictionary<string, object>();
 	public int ApiResponseStatus = 2;
 
@@ -23,6 +23,9 @@ public class ApiController : ApiBase
 	public delegate void DelegateSetResult();
 
 	public static int MasterUpdateStatus = 0;
+	public static class MasterUpdateStatusValue { public const int NoMasterUpdateRequired = 0; }	// MasterUpdateStatus の値（1:マスター更新あり）
+	public enum ConnectionStatusTypes { ConnectionError = 4 }	// ConnectionStatus の値
+	public enum ApiResponseStatusTypes { ParseError = 1 }	// ApiResponseStatus の値（1:リクエスト中断）
 
 	public int error_response_type = 0;
 
@@ -116,7 +119,7 @@ public class ApiController : ApiBase
 	{
 		// save parameters
 		Dictionary<string, object> deserialized_response = (Dictionary<string, object>)MiniJSON.Json.Deserialize(response_data);
-		ResultData = deserialized_response["data"] as Dictionary<string, object>;
+		ResultData = new Hashtable(deserialized_response["data"] as Dictionary<string, object>);
 		ResultStatus = deserialized_response["status"] as Dictionary<string, object>;
 
 		ApiResponseStatus = int.Parse(ResultStatus["respons_stats"].ToString());

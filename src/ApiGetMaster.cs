@@ -91,7 +91,7 @@ public class ApiGetMaster : ApiController
 
         this.ResponseHandler(this.response_data, true);
 
-        if (ApiController.ApiResponseStatus == (int)ApiController.ApiResponseStatusTypes.ParseError) yield break;
+        if (this.ApiResponseStatus == (int)ApiController.ApiResponseStatusTypes.ParseError) yield break;
 
         yield return this.StartCoroutineAsync(this.CoroutineSetResult());
 

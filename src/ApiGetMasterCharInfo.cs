@@ -37,7 +37,7 @@ public class ApiGetMasterCharInfo : ApiController
 	private void SetResult()
 	{
 		object json = MiniJSON.Json.Deserialize(response_data);
-		this.ResultData =(Dictionary<string, object>) json;
+		this.ResultData = new Hashtable((Dictionary<string, object>) json);
 		
 		List<Hashtable> resultList = new List<Hashtable>();
 	

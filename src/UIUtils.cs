@@ -20,7 +20,7 @@ public static class UIUtils
         return go;
     }
 
-    public static GameObject MoveChildCell(GameObject go, Transform grid)
+    public static GameObject MoveChildCell(this GameObject go, Transform grid)
     {
         go.transform.parent = grid;
         go.transform.localPosition = Vector3.zero;

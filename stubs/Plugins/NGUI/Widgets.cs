@@ -133,6 +133,11 @@ public class UIInput : MonoBehaviour
 
 public static class NGUITools
 {
+	public static bool GetActive(this GameObject go)
+	{
+		return go != null && go.activeInHierarchy;
+	}
+
 	public static T FindInParents<T>(Transform trans) where T : Component
 	{
 		for (; trans != null; trans = trans.parent)
