@@ -169,7 +169,7 @@ namespace UnityEngine
 			try
 			{
 				foreach (SceneObject so in scenes[name]) roots.Add(Build(so, null, built));
-				foreach (var p in built) Fill(p.Key, p.Value.lengths, new List<Component> { p.Key }, 0);
+				foreach (var p in built) Fill(p.Key, p.Key, p.Value.lengths, new List<Component> { p.Key }, 0);
 			}
 			finally { suspend--; }
 			foreach (GameObject r in roots) Activate(r);
@@ -189,34 +189,48 @@ namespace UnityEngine
 
 		static bool IsRef(Type t) { return t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t); }
 
-		static void Fill(Component c, Dictionary<string, int> lengths, List<Component> path, int depth)
+		// A [Serializable] class of the game's, which Unity creates for a serialized field.
+		static bool IsData(Type t) { return t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false) && !t.FullName.StartsWith("System") && t.GetConstructor(Type.EmptyTypes) != null; }
+
+		static void Fill(object o, Component c, Dictionary<string, int> lengths, List<Component> path, int depth)
 		{
-			foreach (FieldInfo f in Serialized(c.GetType()))
+			foreach (FieldInfo f in Serialized(o.GetType()))
 			{
 				Type ft = f.FieldType;
-				object cur = f.GetValue(c);
+				object cur = f.GetValue(o);
 				int n = 0;
 				if (lengths != null) lengths.TryGetValue(f.Name, out n);
-				if (ft.IsArray && IsRef(ft.GetElementType()))
+				if (ft.IsArray && (IsRef(ft.GetElementType()) || IsData(ft.GetElementType())))
 				{
 					if (cur != null && ((Array)cur).Length > 0) continue;
 					Array a = Array.CreateInstance(ft.GetElementType(), n);
-					for (int i = 0; i < n; i++) a.SetValue(Make(c, f.Name + i, ft.GetElementType(), path, depth), i);
-					f.SetValue(c, a);
+					for (int i = 0; i < n; i++) a.SetValue(IsData(ft.GetElementType()) ? MakeData(c, ft.GetElementType(), path, depth) : Make(c, f.Name + i, ft.GetElementType(), path, depth), i);
+					f.SetValue(o, a);
+				}
+				else if (IsData(ft))
+				{
+					if (depth < PlaceholderDepth) f.SetValue(o, cur ?? MakeData(c, ft, path, depth));
 				}
 				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsRef(ft.GetGenericArguments()[0]))
 				{
 					var list = (IList)cur ?? (IList)Activator.CreateInstance(ft);
 					if (list.Count == 0)
 						for (int i = 0; i < n; i++) list.Add(Make(c, f.Name + i, ft.GetGenericArguments()[0], path, depth));
-					f.SetValue(c, list);
+					f.SetValue(o, list);
 				}
 				else if (IsRef(ft) && (cur == null || !(Object)cur))
-					f.SetValue(c, Make(c, f.Name, ft, path, depth));
+					f.SetValue(o, Make(c, f.Name, ft, path, depth));
 			}
 		}
 
-		internal static void FillPrefab(Component c) { Fill(c, null, new List<Component> { c }, 0); }
+		static object MakeData(Component owner, Type type, List<Component> path, int depth)
+		{
+			object d = Activator.CreateInstance(type);
+			Fill(d, owner, null, path, depth + 1);
+			return d;
+		}
+
+		internal static void FillPrefab(Component c) { Fill(c, c, null, new List<Component> { c }, 0); }
 
 		static object Make(Component owner, string name, Type type, List<Component> path, int depth)
 		{
@@ -226,13 +240,16 @@ namespace UnityEngine
 			if (depth >= PlaceholderDepth) return null;
 			Type ct = type == typeof(Renderer) ? typeof(MeshRenderer) : type == typeof(Collider) ? typeof(BoxCollider) : type;
 			if (ct.IsAbstract || ct == typeof(Component) || ct == typeof(Behaviour) || ct == typeof(MonoBehaviour)) return null;
-			var g = new GameObject(name);
+			// An object that the scene table put under the owner with the field's name is the one the field holds.
+			Transform given = owner.transform.Find(name);
+			var g = given != null ? given.gameObject : new GameObject(name);
 			g.tr.SetParent(owner.transform, false);
 			if (type == typeof(GameObject)) return g;
 			if (type == typeof(Transform)) return g.tr;
-			Component c = g.AddComponent(ct);
+			Component c = g.GetComponent(ct) ?? g.AddComponent(ct);
+			if (given != null) return c;
 			path.Add(c);
-			Fill(c, null, path, depth + 1);
+			Fill(c, c, null, path, depth + 1);
 			path.RemoveAt(path.Count - 1);
 			return c;
 		}
