@@ -4,6 +4,7 @@ using System.Linq;
 
 public class CharacterAIManager : MonoBehaviour
 {
+	public static class CHARACTER_ACTION_TYPE { public const int NONE = 0, STAY = 1, MOVE = 2, ATTACK = 3, BASEATTACK = 4; }	// 終了したアクション（ACTION_TYPE、4:拠点攻撃）
 	CharacterManager characterManager;
 	CharacterData characterData;
 

@@ -7,6 +7,8 @@ using System.Collections.Generic;
 /// </summary>
 public class CharacterAnimation : MonoBehaviour
 {
+	public static class ANIMATION_STATUS { public const int STAND_BY = CharacterConst.CHARACTER_ANIMATION_STATUS_IDLE_NONE_DAMAGE_LOOP, SKILL = CharacterConst.CHARACTER_ANIMATION_STATUS_SKILL_NONE_LOOP; }
+	public const int Animation_WAIT = CharacterConst.CHARACTER_ANIMATION_STATUS_IDLE_NONE_DAMAGE_LOOP, Animation_MOVE = CharacterConst.CHARACTER_ANIMATION_STATUS_MOVE_LOOP, Animation_DAMAGE = CharacterConst.CHARACTER_ANIMATION_STATUS_IDLE_DANGER_LOOP;
 	public CharacterManager characterManager;
 	public CharacterData characterData;
 

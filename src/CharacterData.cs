@@ -6,6 +6,25 @@ using System.Diagnostics;
 
 public class CharacterData : MonoBehaviour {
     public static class MOVE_TYPE { public const int NONE = 0; }   // CharacterMoveType の値
+    public static class CHARACTER_STATUS_CLASS { public const int NONE = 0, INITIALIZE = 1, STANDBY = 2, READY = 3, START = 4, PLAY = 5, PAUSE = 6, STOP = 7, RESULT = 8, END = 9; }   // CharacterStatus の値（CharacterConst.STATUS_*）
+    public static class CHARACTER_SELECT_STATUS { public const int NONE = 0, SELECT = 1, SELECT_ON_MOVE = 2; }  // CharacterSelectStatus の値
+    public static class CONTROL_TYPE { public const int AI = 2; }                                               // CharacterControlType の値
+    public static class CHARACTER_ACTION_TYPE { public const int NONE = 0, STAY = 1, MOVE = 2, ATTACK = 3; }     // CharacterActionType の値（ACTION_TYPE）
+    public static class CHARACTER_ACTION_STATUS { public const int STOP = 2; }                                  // CharacterActionStatus の値
+    public static class MOVE_STATUS { public const int NONE = 0, AI_POSITION_SEARCH = 1, MOVE = 2, REMOVE = 3; } // CharacterMoveStatus の値
+    public static class ATTACK_STATUS { public const int NONE = 0, PLAY = 1; }                                  // CharacterAttackStatus の値
+    public static class CONTACT_TARGET_TYPE { public const int NONE = 0; }                                      // ContactTargetType の値
+    public static class CHARACTER_AI_STATUS { public const int ORIGIN = 0; }                                    // CharacterAIStatus の値
+    public static class AI_SELECT_STATUS { public const int NOT_SELECTED = 1; }                                 // CharacterAISelectStatus の値[1:選択中/2:選択済み]
+    public static class ATTACK_CONTROL_TYPE { public const int ANY = 0, INTERRUPT = 1; }                         // CharacterAttackControlType の値
+    public static class CHARACTER_ANIMATION_STATUS { public const int IDLE = CharacterConst.CHARACTER_ANIMATION_STATUS_IDLE_NONE_DAMAGE_LOOP; }
+    // 移動コンポーネント（CharacterMovePoint/Positions/Homing）用の値
+    public const int CONTROL_PC = CONTROL_TYPE.AI, Status_Wait = CHARACTER_STATUS_CLASS.STANDBY;
+    public const int Action_Wait = CHARACTER_ACTION_TYPE.STAY, Action_Move = CHARACTER_ACTION_TYPE.MOVE;
+    public const int Move_Wait = MOVE_TYPE.NONE, Move_Move = 1, Move_Point = 1, Move_Vector = 2, Move_Move_Homing = 3;
+    public const int MOVE_NON = MOVE_STATUS.NONE, Move_Status_Wait = 0, Move_Status_Start = 1, Move_Status_Progress = 2, Move_Status_Contact = 3, Move_Status_AttackWait = 4, Move_Status_End = 5;
+    public const int Move_Hit_Status_Non = 0, Move_Hit_Status_Character = 1, Move_Hit_Status_Base = 2;
+    public const int Animation_WAIT = CharacterConst.CHARACTER_ANIMATION_STATUS_IDLE_NONE_DAMAGE_LOOP, Animation_MOVE = CharacterConst.CHARACTER_ANIMATION_STATUS_MOVE_LOOP;
     public CharacterManager characterManager;      // キャラクター共通情報
 
     //*** 共通 ***//

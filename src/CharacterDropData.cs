@@ -2,6 +2,10 @@ using System.Collections;
 
 public class CharacterDropData
 {
+	public static class DROP_TYPE { public const int MONSTER_DROP = 5; }	// quest_character_drop.type 5:character
+	public static class OBJECT_TYPE { public const string OBJECT = "Object"; }	// ドロップオブジェクトのアセット名
+	public static class EFFECT_ID { public const int TREASURE_1 = 1, TREASURE_2 = 2, COIN = 3; }	// getDropObjectId の値（4～7:モンスター）
+
 	public int object_category;
 	public int object_id = 0;
 

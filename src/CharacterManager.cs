@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 public class CharacterManager : Photon.MonoBehaviour {
+	public static class CharacterSetState { public const int CHARACTER_MANAGE_SET_ROADER = UIMonsterType.PLAYER_CHARACTER; }	// リーダー（プレイヤーキャラID）で作る
 	public delegate void OnChangeHPHandler(CharacterData data);
 	public delegate void OnDefeatedHandler();
 	public delegate void OnSelectCharacterAI();

@@ -118,6 +118,8 @@ public class DamageResult
 
     public class AtkRate : SkillEffect
     {
+        public float startTime, endTime;  // 効果の開始・終了（クエスト時間）
+        public void RunContinue(int limit, float quest_time) { float shift = quest_time - Mathf.Max(limit - (limit - quest_time + 120), 0); startTime -= shift; endTime -= shift; }  // コンティニューで戻るクエスト時間（QuestContinue.QuestTime）に合わせる
         public CharacterActiveSkillEffectData skillData;
 
         public CharacterManager offence;
@@ -136,6 +138,8 @@ public class DamageResult
 
     public class PlusDamage : SkillEffect
     {
+        public float startTime, endTime;  // 効果の開始・終了（クエスト時間）
+        public void RunContinue(int limit, float quest_time) { float shift = quest_time - Mathf.Max(limit - (limit - quest_time + 120), 0); startTime -= shift; endTime -= shift; }  // コンティニューで戻るクエスト時間（QuestContinue.QuestTime）に合わせる
         public CharacterActiveSkillEffectData skillData;
 
         public CharacterManager offence;
@@ -156,6 +160,8 @@ public class DamageResult
 
     public class MoveSpeed : SkillEffect
     {
+        public float startTime, endTime;  // 効果の開始・終了（クエスト時間）
+        public void RunContinue(int limit, float quest_time) { float shift = quest_time - Mathf.Max(limit - (limit - quest_time + 120), 0); startTime -= shift; endTime -= shift; }  // コンティニューで戻るクエスト時間（QuestContinue.QuestTime）に合わせる
         public CharacterActiveSkillEffectData skillData;
 
         public CharacterManager offence;
@@ -176,6 +182,8 @@ public class DamageResult
 
     public class PoisonDamage : SkillEffect
     {
+        public float startTime, endTime;  // 効果の開始・終了（クエスト時間）
+        public void RunContinue(int limit, float quest_time) { float shift = quest_time - Mathf.Max(limit - (limit - quest_time + 120), 0); startTime -= shift; endTime -= shift; }  // コンティニューで戻るクエスト時間（QuestContinue.QuestTime）に合わせる
         public CharacterActiveSkillEffectData skillData;
 
         public CharacterManager offence;
@@ -199,6 +207,7 @@ public class DamageResult
 
     public class AngryDamage : SkillEffect
     {
+        public float startTime, endTime;  // 効果の開始・終了（クエスト時間）
         public CharacterActiveSkillEffectData skillData;
 
         public CharacterManager offence;

@@ -47,7 +47,7 @@ public class FieldManager : MonoBehaviour
     public void InitializeFieldBeacon()
     {
         // 障害物から生成される位置は除く
-        foreach (DictionaryEntry entry in this.fieldPartsManager.beaconPositionList){
+        foreach (var entry in this.fieldPartsManager.beaconPositionList){
             foreach (Vector3 position in (List<Vector3>)entry.Value) {
                 if (this.fieldData.base_beacon_list.Contains(position)) {
                     this.fieldData.base_beacon_list.Remove(position);

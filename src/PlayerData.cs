@@ -2,6 +2,8 @@ using UnityEngine;
 using System.Collections;
 
 public class PlayerData {
+	public static class PLAYER_TYPE { public const int AI = 2; }	// player_type の値[1:プレイヤー/2:CPU(ec)]
+	public const int PLAYER_TYPE_PC = PLAYER_TYPE.AI;
 	public string TeamID;
 	public string TeamType;
 	public string PlayerID;

@@ -31,6 +31,7 @@ public class QuestData
     {
         //コンストラクタ
         public QuestFloor(){}
+        public enum FLOOR_TYPE { PLAYER_BASE = 4, ENEMY_BASE = 5 }   //!< floorType の値（QUEST_FLOOR_TYPE）
         public int floorOrder;                  //!< 床オーダー
         public int floorType;                   //!< タイプ
         public int entryTime;                   //!< 出現時間
@@ -107,6 +108,31 @@ public class QuestData
             return table;
         }
     }
+
+    // 定数（値は QuestData.2.cs の同名の列挙、QuestModel の列挙に合わせる）
+    public const int FALSE = 0, TRUE = 1;                                           //!< doneFlag の値
+    public const int QUEST_MODE_OFFLINE = 1, QUEST_MODE_ONLINE = 2;                 //!< QuestPlayMode の値（QUEST_PLAY_MODE）
+    public static class QUEST_PLAY_MODE { public const int SINGLE = 1; }
+    public static class QUEST_STATUS_CLASS { public const int READY = 2, PLAY = 4; }            //!< QuestStatus の値（QUEST_STATE）
+    public static class QUEST_RESULT_STATUS { public const int VICTORY = 1, DEFEAT = 2; }       //!< QuestResultStatus の値（QUEST_RESULT）
+    public const int QUEST_RESULT_STATUS_WIN = 1, QUEST_RESULT_STATUS_LOSE = 2;
+    public const int QQRSW_WIN_CONDITION = 1, QQRSL_LOSE_CONDITION = 2;            //!< 結果条件の status（QUEST_RESULT_CONDITION_STATE）
+    //! 結果条件の type（QUEST_RESULT_CONDITION_TYPE）
+    public const int QQRSW_CHARACTER_ALL_RATIO = 1, QQRSW_CHARACTER_COUNT = 2, QQRSW_CHARACTER_FLOORORDER = 3, QQRSW_BASE_ALL_RATIO = 4,
+        QQRSW_BASE_COUNT = 5, QQRSW_BASE_FLOORORDER = 6, QQSRW_PLAYER_TIMELIMIT = 7, QQRSW_CHARACTER_MY_ALL_RATIO = 8;
+    public const int QQRSL_CHARACTER_ALL_RATIO = 1, QQRSL_CHARACTER_COUNT = 2, QQRSL_CHARACTER_FLOORORDER = 3, QQRSL_BASE_ALL_RATIO = 4,
+        QQRSL_BASE_COUNT = 5, QQRSL_BASE_FLOORORDER = 6, QQRSL_PLAYER_TIMELIMIT = 7, QQRSL_CHARACTER_MY_ALL = 8;
+    public const int QU_ADVANCE_RATIO_TYPE_WIN = 1, QU_ADVANCE_RATIO_TYPE_LOSE = 2; //!< 封印達成率の種別（QUEST_ADVANCE_RATIO_TYPE）
+    public const float QU_ADVANCE_RATIO_TIMEOVER = 1f;                              //!< 時間切れ（敵側達成率100%）
+    public static class QuestFloor_Type { public const int FLOOR = 1, GIMMICK = 7; } //!< floorType の値（QUEST_FLOOR_TYPE）
+    public const int QU_ENTRY_NON_CONDITION = 0, FLOOR_DEAL_ANDNOFOR = 1, FLOOR_DEAL_ORNOFOR = 2, FLOOR_TIME_ANDNOFOR = 3; //!< entryType の値（QUEST_ENTRY_TYPE）
+    public const int QU_SITUATION_QUEST_START = 1, QU_SITUATION_ACTIVATION = 2;    //!< フロア出現の状況（QUEST_FLOOR_INVOKE_SITUATION）
+    public const int QU_DEFAULT_ADDITIONAL_VALUE = 0;                               //!< 出現時間・出現数の指定なし
+    public const int START_FLOOR_NO = 4;                                            //!< 敵フロアの開始番号（1～3はプレイヤー）
+    public const int NEW_CHARACTER = 5, NEW_CHARACTER_MULTI = 3;                    //!< 控え（倒された時に出る）キャラのデッキ順
+    public const int ONLINE_CONTINUE_LIMIT = 10;                                    //!< マルチのコンティニュー待ち（秒）
+    public const string PLAYER_CUSTOM_PROPERTY_KEY_QUEST_MAIN = "in_quest_main", PLAYER_CUSTOM_PROPERTY_KEY_QUEST_MAIN_API = "in_quest_main_api",
+        PLAYER_CUSTOM_PROPERTY_KEY_QUEST_CONTINUE = "quest_continue", PLAYER_CUSTOM_PROPERTY_VALUE_QUEST_CONTINUE_INIT = "0";
 
     //フラグ関連
     public static bool areaFinalQuest              = false;    //!< エリア最後のクエストフラグ

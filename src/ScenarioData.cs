@@ -5,6 +5,9 @@ using System.Collections;
 //========================================
 public class ScenarioData
 {
+    public enum TYPE { QUEST = (int)SCENARIO_TYPE.QUEST }                            //!< シナリオ種別
+    public enum PLAY_FUNCTION_ID { QUEST = (int)SCENARIO_FUNCTION_ID_TYPE.QUEST }    //!< 再生する機能
+    public enum ORDER { START = (int)SCENARIO_ORDER.START }                          //!< シナリオ順番（scenario_order）
     public Hashtable src_data;      //!< シナリオ元データ
     public string scenarioListId;   //!< シナリオキー
     public int scenarioOrder;       //!< シナリオ順番

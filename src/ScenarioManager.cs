@@ -8,6 +8,9 @@ using Random = System.Random;
 
 public class ScenarioManager : MonoBehaviour
 {
+	// phaseType の値（SCENARIO_PHASE_TYPE: 1:待機秒数 2:タップ 3:グループ）
+	public static class PHASE_TYPE { public const int SPECIFIED = 1, NO_SPECIFIED = 2, GROUPING = 3; }
+
 	public UIStateScene uiScenario;
 
 	private AssetBundleManager assetBundleManager;

@@ -7,6 +7,9 @@ using Random = UnityEngine.Random;
 
 public class SkillManager : MonoBehaviour
 {
+    // 状態異常を防ぐパッシブ効果（character_passive_skill_effect_type、2xxx:防御系）
+    public enum SkillAbilityInfo { 状態異常防止_攻撃低下 = 2301, 状態異常防止_被ダメージ増加 = 2302, 状態異常防止_移動速度減少 = 2303, 状態異常防止_毒ダメージ = 2304 }
+
     private QuestManager questManager;
     private PlayerManager playerManager;
     public SkillRangeSelector co_skill_range_selector;
@@ -180,7 +183,7 @@ public class SkillManager : MonoBehaviour
                     {
                         questManager.uiQuestMain.SkillBtnEnable(false);
                     }
-                    UIUtils.GrayOutButton(questManager.uiQuestMain.skillNoBtn, ButtonSize.MIDDLE);
+                    UIUtils.GrayOutButton(questManager.uiQuestMain.skillNoBtn, ButtonSize.MIDDLE, ButtonColor.RED);
                 }
             };
             co_skill_range_selector.Init(offenceCharacter);

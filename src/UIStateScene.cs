@@ -556,7 +556,7 @@ public abstract class UIStateScene : MonoBehaviour {
 		PopupAction(flag, "yes");
 	}
 
-	public void ShowPopup(int dialogType, string title, string[] labels)
+	public void ShowPopup(int dialogType, string title = " ", params string[] labels)
 	{
 		staticObject.ShowPopup(dialogType, title, labels);
 	}
