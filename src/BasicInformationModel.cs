@@ -10,6 +10,11 @@ public class BasicInformationModel
 	public Hashtable BasicInformation ()
 	{
 		List<Hashtable> records = DBTransfer.dbManager.Select ("SELECT * FROM basic_information ORDER BY id LIMIT 1;");
-		return records.Count > 0 ? records [0] : new Hashtable ();
+		if (records.Count > 0)
+			return records [0];
+		// マスター取得前（初回起動）
+		Hashtable record = new Hashtable ();
+		record ["store_url"] = string.Empty;
+		return record;
 	}
 }

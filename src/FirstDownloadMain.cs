@@ -1384,11 +1384,11 @@ public class FirstDownloadMain : UIStateScene {
 			GotoScene("GachaMenu", true);
 			break;
 		case TUTORIAL_STATUS.NORMAL_QUEST:
-			QuestData.QuestPlayMode = QUEST_PLAY_MODE.NORMAL;
+			QuestData.QuestPlayMode = (int)QUEST_PLAY_MODE.SINGLE;
 			GotoScene("QuestEnter", true);
 			break;
 		case TUTORIAL_STATUS.POINT_QUEST:
-			QuestData.QuestPlayMode = QUEST_PLAY_MODE.NORMAL;
+			QuestData.QuestPlayMode = (int)QUEST_PLAY_MODE.SINGLE;
 			GotoScene("QuestEnter", true);
 			break;
 		case TUTORIAL_STATUS.SCENARIO:

@@ -1,0 +1,97 @@
+// The host's part: the scene table, the engine started at Level0, and typed commands (see README).
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+
+public static class Program
+{
+	// The scenes that the game loads and whose script is in the first commit: their root objects.
+	public static void AddScenes()
+	{
+		Engine.AddScene("Level0", new SceneObject("Level0Main", typeof(Level0Main)));
+		Engine.AddScene("Level1", new SceneObject("Level1Main", typeof(Level1Main)), new SceneObject("StaticManager", typeof(StaticManager)).With(
+			new SceneObject("menuManager", typeof(MenuManager)).With(new SceneObject("block", typeof(UITexture), typeof(BoxCollider))),
+			new SceneObject("loadingManager", typeof(LoadingManager)).With(new SceneObject("fade", typeof(TweenAlpha), typeof(BoxCollider)))));
+	}
+
+	public static int Main()
+	{
+		var commands = new BlockingCollection<string>();
+		new Thread(() => { string line; while ((line = Console.ReadLine()) != null) commands.Add(line); commands.CompleteAdding(); }) { IsBackground = true }.Start();
+		AddScenes();
+		Engine.Start("Level0");
+		var clock = Stopwatch.StartNew();
+		double last = 0, waitUntil = 0;
+		while (true)
+		{
+			double now = clock.Elapsed.TotalSeconds;
+			Engine.Step((float)(now - last));
+			last = now;
+			Thread.Sleep(15);
+			if (now < waitUntil || commands.Count == 0 && !commands.IsAddingCompleted)
+				continue;
+			if (!commands.TryTake(out string command))
+				return 0;
+			Console.WriteLine("> " + command);
+			string[] words = command.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+			string rest = words.Length > 1 ? words[1] : string.Empty;
+			switch (words.Length > 0 ? words[0] : string.Empty)
+			{
+				case "wait": waitUntil = now + double.Parse(rest, System.Globalization.CultureInfo.InvariantCulture); break;
+				case "tap": Tap(rest.Split(' ', StringSplitOptions.RemoveEmptyEntries)); break;
+				case "type": Type(rest); break;
+				case "load": Application.LoadLevel(rest); break;
+				case "show": Show(); break;
+				case "quit": return 0;
+				case "": break;
+				default: Console.WriteLine("commands: wait SECONDS, tap NAME [TARGET], type TEXT, load SCENE, show, quit"); break;
+			}
+		}
+	}
+
+	// What an NGUI button does: OnButtonL with the button object, to the open popup, else the current screen.
+	static void Tap(string[] words)
+	{
+		GameObject button = GameObject.Find(words[0]) ?? new GameObject(words[0]);
+		GameObject target = words.Length > 1 ? GameObject.Find(words[1]) : OpenPopup() ?? (GameManager.CurrentUiStateScene != null ? GameManager.CurrentUiStateScene.gameObject : null);
+		if (target == null)
+			Console.WriteLine("no target " + (words.Length > 1 ? words[1] : "screen"));
+		else
+			target.SendMessage("OnButtonL", button, SendMessageOptions.DontRequireReceiver);
+	}
+
+	static GameObject OpenPopup()
+	{
+		UIPopup popup = UnityEngine.Object.FindObjectsOfType<UIPopup>().LastOrDefault(p => p.gameObject.activeInHierarchy);
+		return popup != null ? popup.gameObject : null;
+	}
+
+	static void Type(string text)
+	{
+		UIInput input = UIInput.selection ?? UnityEngine.Object.FindObjectsOfType<UIInput>().FirstOrDefault(i => i.gameObject.activeInHierarchy);
+		if (input != null)
+			input.value = text;
+	}
+
+	static void Show()
+	{
+		Console.WriteLine("scene " + Application.loadedLevelName);
+		foreach (UIWidget widget in UnityEngine.Object.FindObjectsOfType<UIWidget>().Where(w => w.gameObject.activeInHierarchy))
+		{
+			string what = widget is UILabel label ? "label \"" + label.text + "\"" : widget is UISprite sprite ? "sprite " + sprite.spriteName : widget is UITexture texture && texture.mainTexture != null ? "texture " + texture.mainTexture.name : null;
+			if (what != null)
+				Console.WriteLine("  " + Path(widget.transform) + ": " + what);
+		}
+		GameObject popup = OpenPopup();
+		if (popup != null)
+			Console.WriteLine("popup " + Path(popup.transform));
+	}
+
+	static string Path(Transform transform)
+	{
+		return transform.parent == null ? transform.name : Path(transform.parent) + "/" + transform.name;
+	}
+}

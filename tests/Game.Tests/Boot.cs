@@ -1,0 +1,47 @@
+// The test harness: the game started from Level0 with the host's scene table, its data under one temporary GAME_DATA_DIR.
+using System;
+using System.IO;
+using UnityEngine;
+
+namespace GameTests
+{
+	public static class Boot
+	{
+		public static readonly string DataDir = Path.Combine(Path.GetTempPath(), "cs-tests-" + Environment.ProcessId);
+
+		// The server stand-in, in-process on a free port; the game reaches it through http_proxy, as in the README.
+		public static readonly GameServer.Server Server = GameServer.Server.Start(0);
+
+		static Boot()
+		{
+			Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
+			Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + Server.Port);
+		}
+
+		// A fresh install: no data left by an earlier start.
+		public static void Fresh()
+		{
+			if (Directory.Exists(DataDir))
+				Directory.Delete(DataDir, true);
+			Restart();
+		}
+
+		// The process starts again: the engine and the game's static state are new, the data stays.
+		public static void Restart()
+		{
+			Engine.Reset();
+			GameManager.Game_Initialized_flag = false;
+			GameManager.GameInitializedDBFlag = false;
+			GameManager.GameFirstDownLoadFlag = false;
+			Program.AddScenes();
+			Engine.Start("Level0");
+		}
+
+		// Runs frames of the given game time.
+		public static void Run(float seconds, float step = 0.05f)
+		{
+			for (float t = 0; t < seconds; t += step)
+				Engine.Step(step);
+		}
+	}
+}
