@@ -15,6 +15,27 @@ public static class Program
 		Engine.AddScene("Level1", new SceneObject("Level1Main", typeof(Level1Main)), new SceneObject("StaticManager", typeof(StaticManager)).With(
 			new SceneObject("menuManager", typeof(MenuManager)).With(new SceneObject("block", typeof(UITexture), typeof(BoxCollider))),
 			new SceneObject("loadingManager", typeof(LoadingManager)).With(new SceneObject("fade", typeof(TweenAlpha), typeof(BoxCollider)))));
+		Engine.AddScene("UserPolicy", new SceneObject("UserPolicy", typeof(UserPolicy)));
+		Engine.AddScene("Title2", new SceneObject("TitleMain", typeof(TitleMain)).With(new SceneObject("button_transferData", typeof(TweenAlpha))));
+		Engine.AddScene("FirstDownLoad", new SceneObject("FirstDownloadMain", typeof(FirstDownloadMain)));
+		Engine.AddScene("Loading", new SceneObject("LoadingMain", typeof(LoadingMain)));
+		Engine.AddScene("MyPage", new SceneObject("MyPageMain", typeof(MyPageMain)));
+		// The monster screens.
+
+		// Gacha.
+
+		// Accessories, achievements and friends.
+
+		// Shop, options, settings, profile, help, contract, multi-device and maintenance.
+
+		// Quest selection, party, quest entry and the scenario player.
+
+		// The quest battle.
+
+		// Multi-player rooms.
+
+		// The tutorial.
+
 	}
 
 	public static int Main()

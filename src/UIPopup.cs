@@ -108,5 +108,7 @@ public class UIPopup : MonoBehaviour
 	}
 	
 	public void OnButtonL(GameObject btn)
-	{}
+	{
+		eventTarget.OnButtonL(btn);
+	}
 }

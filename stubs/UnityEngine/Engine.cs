@@ -169,7 +169,7 @@ namespace UnityEngine
 			try
 			{
 				foreach (SceneObject so in scenes[name]) roots.Add(Build(so, null, built));
-				foreach (var p in built) Fill(p.Key, p.Key, p.Value.lengths, new List<Component> { p.Key }, 0);
+				foreach (var p in built) Fill(p.Key, p.Key, p.Value.lengths, Above(p.Key), 0);
 			}
 			finally { suspend--; }
 			foreach (GameObject r in roots) Activate(r);
@@ -185,6 +185,15 @@ namespace UnityEngine
 			foreach (Type t in so.components) built.Add(new KeyValuePair<Component, SceneObject>(g.AddComponent(t), so));
 			foreach (SceneObject c in so.children) Build(c, g.tr, built);
 			return g;
+		}
+
+		// The components of a scene object and of the objects above it, nearest last: a field of their type refers back to them.
+		static List<Component> Above(Component c)
+		{
+			var path = new List<Component>();
+			for (Transform t = c.transform; t != null; t = t.parent) path.InsertRange(0, t.gameObject.comps.Where(k => k != c));
+			path.Add(c);
+			return path;
 		}
 
 		static bool IsRef(Type t) { return t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t); }

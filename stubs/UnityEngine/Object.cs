@@ -50,7 +50,14 @@ namespace UnityEngine
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
 		public static Object FindObjectOfType(Type type) { return Engine.Live(type).FirstOrDefault(); }
-		public static Object[] FindObjectsOfType(Type type) { return Engine.Live(type).ToArray(); }
+		// As in Unity, the array is made of the asked type, so `as T[]` works on it.
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			Object[] found = Engine.Live(type).ToArray();
+			Object[] typed = (Object[])Array.CreateInstance(type, found.Length);
+			Array.Copy(found, typed, found.Length);
+			return typed;
+		}
 	}
 
 	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 52, HideAndDontSave = 61 }
