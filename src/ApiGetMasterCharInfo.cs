@@ -36,8 +36,6 @@ public class ApiGetMasterCharInfo : ApiController
 	
 	private void SetResult()
 	{
-		object json = MiniJSON.Json.Deserialize(response_data);
-		this.ResultData = new Hashtable((Dictionary<string, object>) json);
 		
 		List<Hashtable> resultList = new List<Hashtable>();
 	
