@@ -13,14 +13,9 @@ namespace GameTests
 	// A screen that calls the API and does nothing else.
 	public class ApiScreen : UIStateScene
 	{
-		protected override void AwakeScene() { }
-		protected override void StartScene() { }
-		protected override void SetSessionDataScene() { }
-		protected override void SetSessionDataDebugScene() { }
-		protected override void CloseSessionDataScene(string nextScene) { }
-		protected override void ButtonAction(GameObject btn) { }
-		protected override void PopupAction(string flag, string btn) { }
-		protected override void StateChange(int changedState) { }
+		protected override void AwakeScene() { } protected override void StartScene() { } protected override void SetSessionDataScene() { }
+		protected override void SetSessionDataDebugScene() { } protected override void CloseSessionDataScene(string nextScene) { }
+		protected override void ButtonAction(GameObject btn) { } protected override void PopupAction(string flag, string btn) { } protected override void StateChange(int changedState) { }
 	}
 
 	[Collection("Engine")]
@@ -117,7 +112,7 @@ namespace GameTests
 				}
 				string output = Drive(api, () => (IEnumerator)Call(api, "Request", new object[0]));
 				if (api.ResponseStatus != 1 || output.Contains("Exception") || !api.request_url.EndsWith("/" + api.api_name))
-					failed.Add(type.Name + ": " + api.ResponseStatus + "/" + api.ConnectionStatus + " " + api.www?.error + output);
+					failed.Add(type.Name + ": " + api.ResponseStatus + "/" + api.ConnectionStatus + " " + output);
 				UnityEngine.Object.Destroy(api.gameObject);
 			}
 			Assert.True(types.Count > 90);
@@ -198,8 +193,10 @@ namespace GameTests
 			int port = ((System.Net.IPEndPoint)closed.LocalEndpoint).Port;
 			closed.Stop();
 			var api = new GameObject("api").AddComponent<ApiController>();
-			api.OnSetInformation = () => { api.api_name = "getUserInfo"; api.request_url = "https://127.0.0.1:" + port + "/user/getUserInfo"; };
+			api.OnSetInformation = () => { api.api_name = "getUserInfo"; api.request_url = "https://127.0.0.1:" + port + "/user/getUserInfo"; };	// https skips http_proxy: straight to the closed port
+			UIPopupManager.showBackbutton = true;
 			Drive(api, () => api.ApiRequest());
+			Assert.False(UIPopupManager.showBackbutton);	// ConnectionErrorHandler ran
 			Assert.Equal(4, api.ConnectionStatus);
 			Assert.Equal(2, api.ResponseStatus);
 		}
