@@ -17,9 +17,10 @@ public static class Program
 			new SceneObject("loadingManager", typeof(LoadingManager)).With(new SceneObject("fade", typeof(TweenAlpha), typeof(BoxCollider)))));
 		Engine.AddScene("UserPolicy", new SceneObject("UserPolicy", typeof(UserPolicy)));
 		Engine.AddScene("Title2", new SceneObject("TitleMain", typeof(TitleMain)).With(new SceneObject("button_transferData", typeof(TweenAlpha))));
-		Engine.AddScene("FirstDownLoad", new SceneObject("FirstDownloadMain", typeof(FirstDownloadMain)));
+		Engine.AddScene("FirstDownLoad", new SceneObject("FirstDownloadMain", typeof(FirstDownloadMain)).With(new SceneObject("skipButton", typeof(TweenAlpha))));
 		Engine.AddScene("Loading", new SceneObject("LoadingMain", typeof(LoadingMain)));
-		Engine.AddScene("MyPage", new SceneObject("MyPageMain", typeof(MyPageMain)));
+		Engine.AddScene("MyPage", new SceneObject("MyPageMain", typeof(MyPageMain)).Length("characters", 5).With(new SceneObject("bannerGridChildCell", typeof(BannerData), typeof(UITexture)),
+			new SceneObject("banner_indicator", typeof(IndicatorSet)).With(new SceneObject("indicator", typeof(UISprite)).With(new SceneObject("Focus", typeof(UISprite))))));
 		// The monster screens.
 
 		// Gacha.

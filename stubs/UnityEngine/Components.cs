@@ -101,7 +101,7 @@ namespace UnityEngine
 		public void Blend(string name, float targetWeight, float fadeLength) { }
 		public void AddClip(AnimationClip c, string newName) { State(newName).clip = c; }
 		public void RemoveClip(string name) { states.RemoveAll(s => s.name == name); }
-		public AnimationClip GetClip(string name) { return states.FirstOrDefault(s => s.name == name)?.clip; }
+		public AnimationClip GetClip(string name) { return State(name).clip; }
 		public int GetClipCount() { return states.Count; }
 		public IEnumerator GetEnumerator() { return states.ToArray().GetEnumerator(); }
 	}

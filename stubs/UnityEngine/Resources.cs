@@ -139,7 +139,7 @@ namespace UnityEngine
 
 	public class AssetBundle : Object
 	{
-		public Object mainAsset { get { return Resources.Blank(name ?? "mainAsset", typeof(GameObject)); } }
+		public Object mainAsset { get { return LoadAsset(name ?? "mainAsset", typeof(GameObject)); } }
 		public static AssetBundleCreateRequest CreateFromMemory(byte[] binary) { return new AssetBundleCreateRequest { assetBundle = new AssetBundle(), isDone = true, progress = 1 }; }
 		public static AssetBundle CreateFromMemoryImmediate(byte[] binary) { return new AssetBundle(); }
 		public static AssetBundle LoadFromMemory(byte[] binary) { return new AssetBundle(); }
@@ -150,7 +150,13 @@ namespace UnityEngine
 		public T Load<T>(string n) where T : Object { return LoadAsset(n, typeof(T)) as T; }
 		public Object LoadAsset(string n) { return LoadAsset(n, typeof(Object)); }
 		public T LoadAsset<T>(string n) where T : Object { return LoadAsset(n, typeof(T)) as T; }
-		public Object LoadAsset(string n, Type type) { return Resources.Blank(Path.GetFileNameWithoutExtension(n), type); }
+		// A model from a bundle is a blank object with its animations, as the game's models are.
+		public Object LoadAsset(string n, Type type)
+		{
+			Object asset = Resources.Blank(Path.GetFileNameWithoutExtension(n), type);
+			if (asset is GameObject model) model.AddComponent<Animation>();
+			return asset;
+		}
 		public AssetBundleRequest LoadAsync(string n, Type type) { return new AssetBundleRequest { asset = LoadAsset(n, type), isDone = true, progress = 1 }; }
 		public AssetBundleRequest LoadAssetAsync(string n, Type type) { return LoadAsync(n, type); }
 		public Object[] LoadAll() { return new Object[0]; }
