@@ -75,7 +75,7 @@ public static class Program
 	}
 
 	// What an NGUI button does: OnButtonL with the button object, to the open popup, else the current screen.
-	static void Tap(string[] words)
+	public static void Tap(params string[] words)
 	{
 		GameObject button = GameObject.Find(words[0]) ?? new GameObject(words[0]);
 		GameObject target = words.Length > 1 ? GameObject.Find(words[1]) : OpenPopup() ?? (GameManager.CurrentUiStateScene != null ? GameManager.CurrentUiStateScene.gameObject : null);

@@ -170,6 +170,7 @@ namespace UnityEngine
 			{
 				foreach (SceneObject so in scenes[name]) roots.Add(Build(so, null, built));
 				foreach (var p in built) Fill(p.Key, p.Key, p.Value.lengths, Above(p.Key), 0);
+				fromTable.Clear();
 			}
 			finally { suspend--; }
 			foreach (GameObject r in roots) Activate(r);
@@ -181,6 +182,7 @@ namespace UnityEngine
 		static GameObject Build(SceneObject so, Transform parent, List<KeyValuePair<Component, SceneObject>> built)
 		{
 			var g = new GameObject(so.name);
+			fromTable.Add(g);
 			if (parent != null) g.tr.SetParent(parent, false);
 			foreach (Type t in so.components) built.Add(new KeyValuePair<Component, SceneObject>(g.AddComponent(t), so));
 			foreach (SceneObject c in so.children) Build(c, g.tr, built);
@@ -201,7 +203,7 @@ namespace UnityEngine
 		// A [Serializable] class of the game's, which Unity creates for a serialized field.
 		static bool IsData(Type t) { return t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false) && !t.FullName.StartsWith("System") && t.GetConstructor(Type.EmptyTypes) != null; }
 
-		static void Fill(object o, Component c, Dictionary<string, int> lengths, List<Component> path, int depth)
+		static void Fill(object o, Component c, Dictionary<string, int> lengths, List<Component> path, int depth, string prefix = "")
 		{
 			foreach (FieldInfo f in Serialized(o.GetType()))
 			{
@@ -213,29 +215,35 @@ namespace UnityEngine
 				{
 					if (cur != null && ((Array)cur).Length > 0) continue;
 					Array a = Array.CreateInstance(ft.GetElementType(), n);
-					for (int i = 0; i < n; i++) a.SetValue(IsData(ft.GetElementType()) ? MakeData(c, ft.GetElementType(), path, depth) : Make(c, f.Name + i, ft.GetElementType(), path, depth), i);
+					for (int i = 0; i < n; i++) a.SetValue(IsData(ft.GetElementType()) ? MakeData(c, prefix + f.Name + i, ft.GetElementType(), path, depth) : Make(c, prefix + f.Name + i, ft.GetElementType(), path, depth), i);
 					f.SetValue(o, a);
 				}
 				else if (IsData(ft))
 				{
-					if (depth < PlaceholderDepth) f.SetValue(o, cur ?? MakeData(c, ft, path, depth));
+					if (depth < PlaceholderDepth && !making.Contains(ft)) f.SetValue(o, cur ?? MakeData(c, prefix + f.Name, ft, path, depth));
 				}
 				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsRef(ft.GetGenericArguments()[0]))
 				{
 					var list = (IList)cur ?? (IList)Activator.CreateInstance(ft);
 					if (list.Count == 0)
-						for (int i = 0; i < n; i++) list.Add(Make(c, f.Name + i, ft.GetGenericArguments()[0], path, depth));
+						for (int i = 0; i < n; i++) list.Add(Make(c, prefix + f.Name + i, ft.GetGenericArguments()[0], path, depth));
 					f.SetValue(o, list);
 				}
 				else if (IsRef(ft) && (cur == null || !(Object)cur))
-					f.SetValue(o, Make(c, f.Name, ft, path, depth));
+					f.SetValue(o, Make(c, prefix + f.Name, ft, path, depth));
 			}
 		}
 
-		static object MakeData(Component owner, Type type, List<Component> path, int depth)
+		// A data object holds its fields on its owner's level; one of its own type inside it is left null.
+		static readonly HashSet<Type> making = new HashSet<Type>();
+		// The objects the scene table made: the only ones a field takes by name.
+		static readonly HashSet<GameObject> fromTable = new HashSet<GameObject>();
+		static object MakeData(Component owner, string name, Type type, List<Component> path, int depth)
 		{
 			object d = Activator.CreateInstance(type);
-			Fill(d, owner, null, path, depth + 1);
+			making.Add(type);
+			Fill(d, owner, null, path, depth, name + ".");
+			making.Remove(type);
 			return d;
 		}
 
@@ -251,6 +259,7 @@ namespace UnityEngine
 			if (ct.IsAbstract || ct == typeof(Component) || ct == typeof(Behaviour) || ct == typeof(MonoBehaviour)) return null;
 			// An object that the scene table put under the owner with the field's name is the one the field holds.
 			Transform given = owner.transform.Find(name);
+			if (given != null && !fromTable.Contains(given.gameObject)) given = null;
 			var g = given != null ? given.gameObject : new GameObject(name);
 			g.tr.SetParent(owner.transform, false);
 			if (type == typeof(GameObject)) return g;

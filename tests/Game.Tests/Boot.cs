@@ -33,15 +33,34 @@ namespace GameTests
 			GameManager.Game_Initialized_flag = false;
 			GameManager.GameInitializedDBFlag = false;
 			GameManager.GameFirstDownLoadFlag = false;
+			GameManager.PrologueState = 0;
+			GameManager.GamePlayMode = 1;
+			GameManager.TutorialState = 999;
+			GameManager.MasterUpdatedTime = GameManager.previousSceneName = GameManager.currentSceneName = string.Empty;
+			GameManager.CheckMasterUpdatedTimeFlag = false;
+			GameManager.playerStatus = new PlayerStatus();
+			ApiController.MasterUpdateStatus = 0;
 			Program.AddScenes();
 			Engine.Start("Level0");
 		}
 
-		// Runs frames of the given game time.
+		// Runs frames of the given game time, a little real time each, so that the server's answers come in.
 		public static void Run(float seconds, float step = 0.05f)
 		{
 			for (float t = 0; t < seconds; t += step)
+			{
 				Engine.Step(step);
+				System.Threading.Thread.Sleep(2);
+			}
+		}
+
+		// The first start up to Title2's title screen, the policy agreed.
+		public static void ToTitle()
+		{
+			Fresh();
+			Run(4);
+			Program.Tap("Btn_Yes");
+			Run(8);
 		}
 	}
 }
