@@ -54,6 +54,16 @@ namespace GameTests
 			}
 		}
 
+		// Runs frames until the condition holds, at most the given game time.
+		public static void RunUntil(Func<bool> done, float seconds = 30, float step = 0.05f)
+		{
+			for (float t = 0; t < seconds && !done(); t += step)
+			{
+				Engine.Step(step);
+				System.Threading.Thread.Sleep(2);
+			}
+		}
+
 		// The first start up to Title2's title screen, the policy agreed.
 		public static void ToTitle()
 		{

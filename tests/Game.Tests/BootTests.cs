@@ -23,7 +23,7 @@ namespace GameTests
 		public void FirstStartCreatesTheDatabaseAndAsksForTheUserPolicy()
 		{
 			Boot.Fresh();
-			Boot.Run(3);
+			Boot.RunUntil(() => GameManager.currentSceneName != string.Empty, 5);
 			Assert.Equal("UserPolicy", GameManager.currentSceneName);
 			Assert.Equal(1L, Scalar("SELECT count(*) FROM sqlite_master WHERE name = 't_application_setting'"));
 			Assert.Equal("0.5", FindObjectOfAudio().bgmVolume.ToString(System.Globalization.CultureInfo.InvariantCulture));
@@ -37,7 +37,7 @@ namespace GameTests
 			Engine.Reset();
 			Scalar("UPDATE t_application_status SET confirm_user_policy_status = '1'; UPDATE t_application_setting SET bgm_setting = '0.3'");
 			Boot.Restart();
-			Boot.Run(3);
+			Boot.RunUntil(() => GameManager.currentSceneName != string.Empty, 5);
 			Assert.Equal("Title2", GameManager.currentSceneName);
 			Assert.Equal(0.3f, FindObjectOfAudio().bgmVolume);
 		}

@@ -25,17 +25,15 @@ namespace GameTests
 		}
 
 		[Fact]
-		public void FirstStartPlaysThePrologueToItsEndAndHandsBack()
+		public void SecondStartPlaysThePrologueToItsEndAndHandsBack()
 		{
-			Boot.Fresh();
-			RunUntil(() => GameManager.currentSceneName == "UserPolicy");
-			RunUntil(() => false, 2);
-			Tap("Btn_Yes");
-			RunUntil(() => GameManager.currentSceneName == "Title2");
-			RunUntil(() => false, 2);
+			Boot.ToTitle();
 			Tap("TapToStart");
-			RunUntil(() => false, 2);
-			Tap("Btn_201_NewGame");
+			RunUntil(() => GameManager.currentSceneName == "MyPage");
+			Boot.Restart();
+			RunUntil(() => GameManager.currentSceneName == "Title2");
+			RunUntil(() => false, 3);
+			Tap("TapToStart");
 			ScenarioManager scenario = null;
 			RunUntil(() => (scenario = UnityEngine.Object.FindObjectOfType<ScenarioManager>()) != null && scenario.scenario_phase_no == 1);
 			Assert.Equal(1, scenario.scenario_phase_no);
