@@ -40,6 +40,7 @@ namespace GameTests
 			GameManager.CheckMasterUpdatedTimeFlag = false;
 			GameManager.playerStatus = new PlayerStatus();
 			ApiController.MasterUpdateStatus = 0;
+			UIStateScene.inStateAnimation = false;
 			Program.AddScenes();
 			Engine.Start("Level0");
 		}
@@ -64,13 +65,19 @@ namespace GameTests
 			}
 		}
 
+		// The screen is up and takes taps.
+		public static bool Ready<T>() where T : UIStateScene
+		{
+			return GameManager.CurrentUiStateScene is T screen && screen.load && !screen.onClicked && !UIStateScene.inStateAnimation;
+		}
+
 		// The first start up to Title2's title screen, the policy agreed.
 		public static void ToTitle()
 		{
 			Fresh();
-			Run(4);
+			RunUntil(() => Ready<UserPolicy>(), 10);
 			Program.Tap("Btn_Yes");
-			Run(8);
+			RunUntil(() => Ready<TitleMain>() && ((TitleMain)GameManager.CurrentUiStateScene).is_loaded, 60);
 		}
 	}
 }

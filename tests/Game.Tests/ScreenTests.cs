@@ -1,0 +1,99 @@
+// Issue 4: the screen framework and the first-run path to MyPage.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace GameTests
+{
+	[Collection("Engine")]
+	public class ScreenTests
+	{
+		static UIPopupManager Popups { get { return GameManager.staticManager.popupManager; } }
+
+		static bool Shows(string text)
+		{
+			return Object.FindObjectsOfType<UILabel>().Any(l => l.text == text);
+		}
+
+		static void TapToStartUntilMyPage()
+		{
+			Program.Tap("TapToStart");
+			Boot.RunUntil(() => Boot.Ready<MyPageMain>(), 60);
+		}
+
+		// A player who has been through the first start and seen the prologue, at MyPage again from Title2.
+		static void AtMyPage()
+		{
+			Boot.ToTitle();
+			TapToStartUntilMyPage();
+			new ApplicationModel().SetPrologueState();
+			Boot.Restart();
+			Boot.RunUntil(() => Boot.Ready<TitleMain>() && ((TitleMain)GameManager.CurrentUiStateScene).is_loaded, 60);
+			TapToStartUntilMyPage();
+		}
+
+		[Fact]
+		public void UserPolicyIsAgreedOnceAndKept()
+		{
+			Boot.Fresh();
+			Boot.RunUntil(() => Boot.Ready<UserPolicy>(), 10);
+			Program.Tap("Btn_No");
+			Boot.Run(1);
+			Assert.Equal(129, Popups.showingNum);
+			Program.Tap("Btn_Close");
+			Boot.Run(1);
+			Assert.Equal(128, Popups.showingNum);
+			Program.Tap("Btn_Yes");
+			Boot.RunUntil(() => Engine.SceneName == "Title2", 10);
+			Assert.Equal(1, new ApplicationModel().GetConfirmUserPolicy());
+			Boot.Restart();
+			Boot.RunUntil(() => GameManager.currentSceneName != string.Empty, 5);
+			Assert.Equal("Title2", GameManager.currentSceneName);
+		}
+
+		[Fact]
+		public void FirstStartRegistersDownloadsAndGoesThroughLoadingToMyPage()
+		{
+			Boot.ToTitle();
+			Assert.Equal(GameServer.Server.PlayerId, GameManager.playerStatus.ID);
+			Assert.Equal(GameServer.Server.MasterUpdateTime, new ApplicationModel().GetClientMasterUpdatedAt());
+			var scenes = new List<string>();
+			Program.Tap("TapToStart");
+			Boot.RunUntil(() => { if (scenes.LastOrDefault() != Engine.SceneName) scenes.Add(Engine.SceneName); return Engine.SceneName == "MyPage"; }, 60);
+			Assert.Equal(new[] { "Title2", "Loading", "FirstDownLoad", "Loading", "MyPage" }, scenes);
+			Assert.NotEmpty(DBTransfer.dbManager.Select("SELECT * FROM t_asset_version;"));
+			Assert.Equal(new[] { "Title2", "FirstDownLoad", "MyPage" }, SceneController.sceneNames.Skip(7));
+		}
+
+		[Fact]
+		public void MyPageShowsThePlayerAndItsPartyAndItsFooterLeads()
+		{
+			AtMyPage();
+			Boot.Run(2);
+			Assert.True(Shows("Tester"));
+			Assert.True(Shows("Flamewing"));
+			Program.Tap("btnCharacter", "menuManager");
+			Boot.Run(2);
+			Assert.Equal("MonsterMenu", GameManager.currentSceneName);
+		}
+
+		[Fact]
+		public void TitleDialogsOpenTheirPopupsAndCallTheirApis()
+		{
+			Boot.ToTitle();
+			Program.Tap("Btn_Transportdate");
+			Boot.Run(1);
+			Assert.Equal(101, Popups.showingNum);
+			Program.Tap("Btn_101Next");
+			Boot.RunUntil(() => Popups.showingNum == 102, 10);
+			Assert.True(Shows("000100001"));
+			Program.Tap("Btn_102Close");
+			Boot.Run(1);
+			Assert.Null(Popups.showingPopup);
+			Program.Tap("Btn_CashClear");
+			Boot.Run(1);
+			Assert.Equal(96, Popups.showingNum);
+		}
+	}
+}
