@@ -30,6 +30,19 @@ public static class Program
 		// Shop, options, settings, profile, help, contract, multi-device and maintenance.
 
 		// Quest selection, party, quest entry and the scenario player.
+		Engine.AddScene("QuestWorldSelect", new SceneObject("QuestWorldSelectMain", typeof(QuestWorldSelectMain)).With(new SceneObject("worldPrefab", typeof(UICircleWorld)), new SceneObject("areaPrefab", typeof(UICircleArea))));
+		Engine.AddScene("QuestStageSelect", new SceneObject("QuestStageSelectMain", typeof(QuestStageSelectMain)).With(new SceneObject("areaPrefab", typeof(UICircleArea)), new SceneObject("questPrefab", typeof(UICircleQuest)),
+			new SceneObject("eventquestPrefab", typeof(UICircleQuest)), new SceneObject("btn_ok", typeof(UISprite)), new SceneObject("area", typeof(AssetLoadArea)).With(new SceneObject("stage_template", typeof(QuestStage)))));
+		SceneObject ThumList(string name) => new SceneObject(name, typeof(UIThumList)).With(new SceneObject("thumGrid", typeof(UIThumGrid)).With(
+			new SceneObject("pageIndicator", typeof(IndicatorSet)).With(new SceneObject("indicator", typeof(UISprite)).With(new SceneObject("Focus", typeof(UISprite))))));
+		SceneObject MonsterStatus(string name) => new SceneObject(name, typeof(UIMonsterStatus)).With(new SceneObject("image_character", typeof(MonsterImage)).With(new SceneObject("texture", typeof(UITexture))),
+			new SceneObject("character_rarity_type_1", typeof(UISprite)).With(new SceneObject("TL_RarityStar", typeof(UISprite))));
+		Engine.AddScene("QuestSupportSelect", new SceneObject("QuestSupportSelectMain", typeof(QuestSupportSelectMain)).With(ThumList("supportList"), new SceneObject("supportPrefab", typeof(UIThumSupport), typeof(UIWidget)).With(
+			new SceneObject("status", typeof(UISupportStatus)).With(MonsterStatus("monsterStatus")))));
+		Engine.AddScene("QuestPartySelect", new SceneObject("QuestPartySelectMain", typeof(QuestPartySelectMain)).With(ThumList("deckList"), new SceneObject("deckPrefab", typeof(UIThumMonster), typeof(UIWidget))));
+		Engine.AddScene("QuestEnter", new SceneObject("UIQuestEnterMain", typeof(UIQuestEnterMain)));
+		Engine.AddScene("QuestScenario", new SceneObject("QuestScenarioMain", typeof(QuestScenarioMain)));
+		Engine.AddAsset("11", new SceneObject("11").With(new SceneObject("Stage_101"), new SceneObject("DotLineTo101")));
 
 		// The quest battle.
 

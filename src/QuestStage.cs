@@ -10,6 +10,7 @@ public class QuestStage : MonoBehaviour
 	public GameObject stage;    //!< ステージの表示オブジェクト
 	public GameObject dot;      //!< 前のステージからの点線
 	public int listId;          //!< マップ上の順番
+	UIStageData data;           //!< 表示しているステージのデータ
 
 	//! 出現演出の時間
 	const float APPEAR_TIME = 0.5f;
@@ -19,6 +20,7 @@ public class QuestStage : MonoBehaviour
 	/// </summary>
 	public void LoadStage(UIStageData _data)
 	{
+		data = _data;
 		UILabel label = stage.GetComponentInChildren<UILabel>();
 		if (label != null) {
 			label.text = _data.stageName;
@@ -54,13 +56,21 @@ public class QuestStage : MonoBehaviour
 			if (dot != null) {
 				dot.SetActive(false);
 			}
-			StartCoroutine(Appear());
+			GameManager.CurrentUiStateScene.StartCoroutine(Appear());
 		} else {
 			stage.SetActive(false);
 			if (dot != null) {
 				dot.SetActive(false);
 			}
 		}
+	}
+
+	/// <summary>
+	/// タップしたステージのクエストを出す
+	/// </summary>
+	void OnButtonL(GameObject btn)
+	{
+		GameManager.CurrentUiStateScene.SendMessage("SelectStage", data);
 	}
 
 	IEnumerator Appear()

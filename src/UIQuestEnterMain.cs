@@ -16,6 +16,12 @@ public class UIQuestEnterMain : UIStateScene
 
 	protected override void StartScene()
 	{
+		gameObject.AddComponent<DownloadQuestAssetBundles>().StartDownloadAssetBundles(gameObject);
+	}
+
+	void EndAssetBundleDownLoad()
+	{
+		GotoScene(SessionManager.GetQuestEnterSceneParam().session_is_start_scenario ? "QuestScenario" : "QuestMain", true);
 	}
 
 	protected override void UpdateScene()

@@ -35,6 +35,7 @@ namespace UnityEngine
 		internal static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
 		static readonly List<string> sceneOrder = new List<string>();
 		static readonly Dictionary<string, SceneObject[]> scenes = new Dictionary<string, SceneObject[]>();
+		static readonly Dictionary<string, SceneObject> assets = new Dictionary<string, SceneObject>();
 		internal static int suspend;
 		internal static bool detached;
 		static string pendingLoad;
@@ -49,6 +50,18 @@ namespace UnityEngine
 			scenes[name] = roots;
 		}
 
+		// A prefab in an asset bundle whose children the code looks for (an area map's Stage_ points): its objects, as a scene row gives them.
+		public static void AddAsset(string name, SceneObject root) { assets[name] = root; }
+
+		internal static GameObject BuildAsset(string name)
+		{
+			if (!assets.TryGetValue(name, out SceneObject so)) return null;
+			var built = new List<KeyValuePair<Component, SceneObject>>();
+			GameObject g = Build(so, null, built);
+			foreach (var p in built) FillPrefab(p.Key);
+			return g;
+		}
+
 		public static void Start(string scene)
 		{
 			ClearWorld();
@@ -59,6 +72,7 @@ namespace UnityEngine
 		{
 			ClearWorld();
 			scenes.Clear();
+			assets.Clear();
 			sceneOrder.Clear();
 			sceneName = "";
 			sceneIndex = -1;
@@ -211,7 +225,12 @@ namespace UnityEngine
 				if (lengths != null) lengths.TryGetValue(f.Name, out n);
 				if (ft.IsArray && (IsRef(ft.GetElementType()) || IsData(ft.GetElementType())))
 				{
-					if (cur != null && ((Array)cur).Length > 0) continue;
+					if (cur != null && ((Array)cur).Length > 0)
+					{
+						// Unity's serialized array of a data class never holds null: an initializer's empty slots are made.
+						for (int i = 0; i < ((Array)cur).Length && IsData(ft.GetElementType()); i++) if (((Array)cur).GetValue(i) == null) ((Array)cur).SetValue(MakeData(c, ft.GetElementType(), path, depth), i);
+						continue;
+					}
 					Array a = Array.CreateInstance(ft.GetElementType(), n);
 					for (int i = 0; i < n; i++) a.SetValue(IsData(ft.GetElementType()) ? MakeData(c, ft.GetElementType(), path, depth) : Make(c, f.Name + i, ft.GetElementType(), path, depth), i);
 					f.SetValue(o, a);

@@ -54,7 +54,7 @@ namespace UnityEngine
 			Engine.detached = true;
 			try
 			{
-				var g = new GameObject(name);
+				var g = Engine.BuildAsset(name) ?? new GameObject(name);
 				Type t = Engine.FindType(name);
 				if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t)) Engine.FillPrefab(g.AddComponent(t));
 				return g;

@@ -1,5 +1,7 @@
 // Issue 9: quest selection, party, quest entry and the scenario player.
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -24,8 +26,31 @@ namespace GameTests
 			}
 		}
 
+		// A first start with asset bundles to fetch (as TitleMain sends it on): the prologue plays while they load, then hands back.
 		[Fact]
 		public void FirstStartPlaysThePrologueToItsEndAndHandsBack()
+		{
+			Boot.Fresh();
+			RunUntil(() => GameManager.currentSceneName == "UserPolicy");
+			RunUntil(() => false, 2);
+			Tap("Btn_Yes");
+			RunUntil(() => GameManager.currentSceneName == "Title2");
+			RunUntil(() => false, 2);
+			GameManager.SetGameStartStatus(1);
+			GameManager.PrologueState = new ApplicationModel().GetPrologueState();
+			SessionManager.SetFirstDownloadSceneParam(new SessionData.FirstDownloadSceneParam { is_asset_bundle_to_down_load = true, asset_bundle_list = new List<Hashtable>() });
+			Application.LoadLevel("FirstDownLoad");
+			ScenarioManager scenario = null;
+			RunUntil(() => { FirstDownloadMain f = UnityEngine.Object.FindObjectOfType<FirstDownloadMain>(); if (f != null && f.scenarioMain.scenarioManager.phaseCount > 0) scenario = f.scenarioMain.scenarioManager; return GameManager.currentSceneName == "MyPage"; });
+			Assert.Equal("MyPage", GameManager.currentSceneName);
+			Assert.Equal(1, scenario.phaseCount);
+			Assert.Equal(1, scenario.scenario_phase_no);
+			Assert.False(scenario.scenarioFlag);
+			Assert.Equal(APPLICATION_PROLOGUE_STATE.TRUE, new ApplicationModel().GetPrologueState());
+		}
+
+		// A new player's first start up to MyPage, then the scene the test looks at, loaded as the host's load command does.
+		static void StartAt(string scene)
 		{
 			Boot.Fresh();
 			RunUntil(() => GameManager.currentSceneName == "UserPolicy");
@@ -36,14 +61,37 @@ namespace GameTests
 			Tap("TapToStart");
 			RunUntil(() => false, 2);
 			Tap("Btn_201_NewGame");
-			ScenarioManager scenario = null;
-			RunUntil(() => (scenario = UnityEngine.Object.FindObjectOfType<ScenarioManager>()) != null && scenario.scenario_phase_no == 1);
-			Assert.Equal(1, scenario.scenario_phase_no);
-			Assert.Equal(1, scenario.phaseCount);
 			RunUntil(() => GameManager.currentSceneName == "MyPage");
-			Assert.Equal("MyPage", GameManager.currentSceneName);
-			Assert.False(scenario.scenarioFlag);
-			Assert.Equal(APPLICATION_PROLOGUE_STATE.TRUE, GameManager.PrologueState);
+			RunUntil(() => false, 2);
+			Application.LoadLevel(scene);
+			RunUntil(() => Application.loadedLevelName == scene);
+		}
+
+		static T Screen<T>() where T : UIStateScene { return GameManager.CurrentUiStateScene as T; }
+
+		// Until the screen takes taps again.
+		static void Settle() { RunUntil(() => GameManager.CurrentUiStateScene.load && !GameManager.CurrentUiStateScene.onClicked && !UIStateScene.inStateAnimation); }
+
+		[Fact]
+		public void AWorldsAreaShowsItsStageAndQuestWithCostAndTheQuestIsChosen()
+		{
+			StartAt("QuestWorldSelect");
+			RunUntil(() => Screen<QuestWorldSelectMain>().circleList.listState == UICircleListState.SHOW);
+			Assert.Equal("Sunny Meadow", Screen<QuestWorldSelectMain>().areaStatus.areaName.text);
+			Settle();
+			Tap("Btn_Area_Ok");
+			RunUntil(() => Screen<QuestStageSelectMain>() != null && Screen<QuestStageSelectMain>().state == 3 && !Screen<QuestStageSelectMain>().onClicked);
+			QuestStageSelectMain stages = Screen<QuestStageSelectMain>();
+			Assert.Equal("11", GameManager.playerStatus.ActiveAreaNo);
+			Assert.Equal("101", GameManager.playerStatus.ActiveStageNo);
+			UIQuestData quest = ((UICircleQuest)stages.circleList.selectedItem).questData;
+			Assert.Equal("Slime Trouble", quest.questName);
+			Assert.Equal("5", quest.comsumptionAp);
+			RunUntil(() => stages.circleList.listState == UICircleListState.SHOW);
+			Settle();
+			Tap("Btn_OK");
+			RunUntil(() => Screen<QuestSupportSelectMain>() != null);
+			Assert.Equal("1001", GameManager.playerStatus.ActiveQuestNo);
 		}
 	}
 }
