@@ -35,11 +35,12 @@ public static class Program
 			new SceneObject("eventquestPrefab", typeof(UICircleQuest)), new SceneObject("btn_ok", typeof(UISprite)), new SceneObject("area", typeof(AssetLoadArea)).With(new SceneObject("stage_template", typeof(QuestStage)))));
 		SceneObject ThumList(string name) => new SceneObject(name, typeof(UIThumList)).With(new SceneObject("thumGrid", typeof(UIThumGrid)).With(
 			new SceneObject("pageIndicator", typeof(IndicatorSet)).With(new SceneObject("indicator", typeof(UISprite)).With(new SceneObject("Focus", typeof(UISprite))))));
-		SceneObject MonsterStatus(string name) => new SceneObject(name, typeof(UIMonsterStatus)).With(new SceneObject("image_character", typeof(MonsterImage)).With(new SceneObject("texture", typeof(UITexture))),
+		SceneObject MonsterStatus(string name, params Type[] more) => new SceneObject(name, more.Prepend(typeof(UIMonsterStatus)).ToArray()).With(new SceneObject("image_character", typeof(MonsterImage)).With(new SceneObject("texture", typeof(UITexture))),
 			new SceneObject("character_rarity_type_1", typeof(UISprite)).With(new SceneObject("TL_RarityStar", typeof(UISprite))));
 		Engine.AddScene("QuestSupportSelect", new SceneObject("QuestSupportSelectMain", typeof(QuestSupportSelectMain)).With(ThumList("supportList"), new SceneObject("supportPrefab", typeof(UIThumSupport), typeof(UIWidget)).With(
 			new SceneObject("status", typeof(UISupportStatus)).With(MonsterStatus("monsterStatus")))));
-		Engine.AddScene("QuestPartySelect", new SceneObject("QuestPartySelectMain", typeof(QuestPartySelectMain)).With(ThumList("deckList"), new SceneObject("deckPrefab", typeof(UIThumMonster), typeof(UIWidget))));
+		Engine.AddScene("QuestPartySelect", new SceneObject("QuestPartySelectMain", typeof(QuestPartySelectMain)).With(ThumList("deckList"), MonsterStatus("deckPrefab", typeof(UIThumMonster), typeof(UIWidget)).With(new SceneObject("Ribbon", typeof(UISprite))),
+			MonsterStatus("supportMonster", typeof(UIThumMonster), typeof(UIWidget))));
 		Engine.AddScene("QuestEnter", new SceneObject("UIQuestEnterMain", typeof(UIQuestEnterMain)));
 		Engine.AddScene("QuestScenario", new SceneObject("QuestScenarioMain", typeof(QuestScenarioMain)));
 		Engine.AddAsset("11", new SceneObject("11").With(new SceneObject("Stage_101"), new SceneObject("DotLineTo101")));

@@ -16,7 +16,7 @@ namespace GameTests
 		}
 
 		// Runs frames until the condition holds, at most the given real time (the API answers are real HTTP).
-		static void RunUntil(Func<bool> done, double seconds = 20)
+		static void RunUntil(Func<bool> done, double seconds = 12)
 		{
 			var clock = System.Diagnostics.Stopwatch.StartNew();
 			while (clock.Elapsed.TotalSeconds < seconds && !done())
@@ -92,6 +92,60 @@ namespace GameTests
 			Tap("Btn_OK");
 			RunUntil(() => Screen<QuestSupportSelectMain>() != null);
 			Assert.Equal("1001", GameManager.playerStatus.ActiveQuestNo);
+		}
+
+		// From a world's area to its quest shown on the stage screen.
+		static QuestStageSelectMain ToQuest()
+		{
+			StartAt("QuestWorldSelect");
+			RunUntil(() => Screen<QuestWorldSelectMain>().circleList.listState == UICircleListState.SHOW);
+			Settle();
+			Tap("Btn_Area_Ok");
+			RunUntil(() => Screen<QuestStageSelectMain>() != null && Screen<QuestStageSelectMain>().state == 3 && Screen<QuestStageSelectMain>().circleList.listState == UICircleListState.SHOW);
+			Settle();
+			return Screen<QuestStageSelectMain>();
+		}
+
+		static void ToSupportSelect()
+		{
+			ToQuest();
+			Tap("Btn_OK");
+			RunUntil(() => Screen<QuestSupportSelectMain>() != null && Screen<QuestSupportSelectMain>().load);
+			Settle();
+		}
+
+		[Fact]
+		public void ASupportAndPartyStartTheQuestThroughQuestEnter()
+		{
+			ToSupportSelect();
+			QuestSupportSelectMain support = Screen<QuestSupportSelectMain>();
+			// What the list's grid sends for a tapped player.
+			var chosen = (ApiGetUserList.ApiGetUserListResult)support.supportList.thumGrid.datas[0];
+			support.SendMessage("SelectSupport", chosen);
+			RunUntil(() => Screen<QuestPartySelectMain>() != null && Screen<QuestPartySelectMain>().load);
+			Settle();
+			Tap("Btn_Go");
+			RunUntil(() => Application.loadedLevelName == "QuestEnter");
+			Assert.Equal("9001", QuestManager.ManageID);
+			Assert.Equal(chosen.player_id, SessionManager.GetQuestSceneParam().session_support_player_id);
+			// QuestEnter fetches the quest's bundles and goes on to the quest scene (no start scenario here).
+			RunUntil(() => GameManager.currentSceneName == "QuestMain");
+			Assert.Equal("QuestMain", GameManager.currentSceneName);
+		}
+
+		// Too little stamina for the quest's cost: the cure dialog instead of the support list; its yes recovers the stamina (chargeElement).
+		[Fact]
+		public void TooLittleStaminaAsksToRecoverItAndYesRecoversIt()
+		{
+			QuestStageSelectMain stages = ToQuest();
+			GameManager.playerStatus.StaminaVal = "4";
+			Tap("Btn_OK");
+			RunUntil(() => stages.staticObject.popupManager.showingPopup is CommonDialog);
+			Assert.Equal("QuestStageSelect", GameManager.currentSceneName);
+			Assert.Equal("CureStamina", ((CommonDialog)stages.staticObject.popupManager.showingPopup).flag);
+			stages.staticObject.popupManager.showingPopup.SendMessage("OnButtonL", new GameObject("Btn_Yes"));
+			RunUntil(() => GameManager.playerStatus.StaminaVal == "30");
+			Assert.Equal("30", GameManager.playerStatus.StaminaVal);
 		}
 	}
 }
