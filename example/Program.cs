@@ -42,7 +42,11 @@ public static class Program
 		Engine.AddScene("QuestPartySelect", new SceneObject("QuestPartySelectMain", typeof(QuestPartySelectMain)).With(ThumList("deckList"), MonsterStatus("deckPrefab", typeof(UIThumMonster), typeof(UIWidget)).With(new SceneObject("Ribbon", typeof(UISprite))),
 			MonsterStatus("supportMonster", typeof(UIThumMonster), typeof(UIWidget))));
 		Engine.AddScene("QuestEnter", new SceneObject("UIQuestEnterMain", typeof(UIQuestEnterMain)));
-		Engine.AddScene("QuestScenario", new SceneObject("QuestScenarioMain", typeof(QuestScenarioMain)));
+		SceneObject Dialogue(string name) => new SceneObject(name, typeof(ScenarioSpeak)).With(new SceneObject("LabelScenario", typeof(UILabel)), new SceneObject("TextureCharacter", typeof(ScenarioDialogIcon), typeof(UITexture)));
+		Engine.AddScene("QuestScenario", new SceneObject("QuestScenarioMain", typeof(QuestScenarioMain)).With(new SceneObject("btn_skip", typeof(UISprite)), new SceneObject("scenarioMain", typeof(QuestScenario)).With(
+			new SceneObject("scenarioManager", typeof(ScenarioManager)).With(new SceneObject("go_camera", typeof(Camera)), Dialogue("go_dialogue_n"), Dialogue("go_dialogue_if_l"), Dialogue("go_dialogue_if_r"),
+				new SceneObject("go_fade", typeof(UITexture)), new SceneObject("go_fade_black_in", typeof(UITexture)), new SceneObject("go_fade_black_out", typeof(UITexture)),
+				new SceneObject("go_fade_white_in", typeof(UITexture)), new SceneObject("go_fade_white_out", typeof(UITexture))))));
 		Engine.AddAsset("11", new SceneObject("11").With(new SceneObject("Stage_101"), new SceneObject("DotLineTo101")));
 
 		// The quest battle.

@@ -16,7 +16,7 @@ namespace GameTests
 		}
 
 		// Runs frames until the condition holds, at most the given real time (the API answers are real HTTP).
-		static void RunUntil(Func<bool> done, double seconds = 12)
+		static void RunUntil(Func<bool> done, double seconds = 20)
 		{
 			var clock = System.Diagnostics.Stopwatch.StartNew();
 			while (clock.Elapsed.TotalSeconds < seconds && !done())
@@ -63,7 +63,8 @@ namespace GameTests
 			Tap("Btn_201_NewGame");
 			RunUntil(() => GameManager.currentSceneName == "MyPage");
 			RunUntil(() => false, 2);
-			Application.LoadLevel(scene);
+			if (scene != "MyPage")
+				Application.LoadLevel(scene);
 			RunUntil(() => Application.loadedLevelName == scene);
 		}
 
@@ -128,9 +129,10 @@ namespace GameTests
 			RunUntil(() => Application.loadedLevelName == "QuestEnter");
 			Assert.Equal("9001", QuestManager.ManageID);
 			Assert.Equal(chosen.player_id, SessionManager.GetQuestSceneParam().session_support_player_id);
-			// QuestEnter fetches the quest's bundles and goes on to the quest scene (no start scenario here).
-			RunUntil(() => GameManager.currentSceneName == "QuestMain");
-			Assert.Equal("QuestMain", GameManager.currentSceneName);
+			// QuestEnter fetches the quest's bundles and goes on to the quest's start scenario (m_scenario_list: quest 1001).
+			Assert.True(SessionManager.GetQuestEnterSceneParam().session_is_start_scenario);
+			RunUntil(() => Application.loadedLevelName == "QuestScenario");
+			Assert.Equal("QuestScenario", Application.loadedLevelName);
 		}
 
 		// Too little stamina for the quest's cost: the cure dialog instead of the support list; its yes recovers the stamina (chargeElement).
@@ -146,6 +148,31 @@ namespace GameTests
 			stages.staticObject.popupManager.showingPopup.SendMessage("OnButtonL", new GameObject("Btn_Yes"));
 			RunUntil(() => GameManager.playerStatus.StaminaVal == "30");
 			Assert.Equal("30", GameManager.playerStatus.StaminaVal);
+		}
+
+		// The quest's start scenario as PartySelect's CheckScenario sets it (getScenario): two timed phases, then on to the quest.
+		[Fact]
+		public void AQuestsStoryPlaysItsPhasesToTheEndAndGoesOnToTheQuest()
+		{
+			StartAt("MyPage");
+			var api = GameManager.CurrentUiStateScene.gameObject.AddComponent<ApiGetScenario>();
+			api.SetPostData("1", 0);
+			GameManager.CurrentUiStateScene.StartCoroutine(api.Request(0));
+			RunUntil(() => api.ScenarioList != null);
+			QuestData.scenarioData = api.ScenarioList;
+			QuestScenario.scenarioData = api.ScenarioList[0];
+			GameManager.playerStatus.ActiveQuestNo = "1001";
+			Application.LoadLevel("QuestScenario");
+			RunUntil(() => Screen<QuestScenarioMain>() != null && Screen<QuestScenarioMain>().scenarioMain.scenarioManager.scenario_phase_no == 1);
+			ScenarioManager scenario = Screen<QuestScenarioMain>().scenarioMain.scenarioManager;
+			Assert.Equal(2, scenario.phaseCount);
+			RunUntil(() => GameObject.Find("ScenarioSpeak_1001") != null && GameObject.Find("ScenarioSpeak_1001").GetComponent<UILabel>().text.Length > 0, 4);
+			Assert.StartsWith(GameObject.Find("ScenarioSpeak_1001").GetComponent<UILabel>().text, "Let's go, partner!");
+			Assert.InRange(scenario.go_camera.GetComponent<Camera>().fieldOfView, 30f, 39.9f);
+			RunUntil(() => scenario.scenario_phase_no == 2);
+			RunUntil(() => GameManager.currentSceneName == "QuestMain");
+			Assert.Equal("QuestMain", GameManager.currentSceneName);
+			Assert.Empty(new ScenarioModel().GetQuestScenarioUnread("1", "4", "1001") ?? new List<Hashtable>());
 		}
 	}
 }
