@@ -30,6 +30,24 @@ public static class Program
 		// Shop, options, settings, profile, help, contract, multi-device and maintenance.
 
 		// Quest selection, party, quest entry and the scenario player.
+		Engine.AddScene("QuestWorldSelect", new SceneObject("QuestWorldSelectMain", typeof(QuestWorldSelectMain)).With(new SceneObject("worldPrefab", typeof(UICircleWorld)), new SceneObject("areaPrefab", typeof(UICircleArea))));
+		Engine.AddScene("QuestStageSelect", new SceneObject("QuestStageSelectMain", typeof(QuestStageSelectMain)).With(new SceneObject("areaPrefab", typeof(UICircleArea)), new SceneObject("questPrefab", typeof(UICircleQuest)),
+			new SceneObject("eventquestPrefab", typeof(UICircleQuest)), new SceneObject("btn_ok", typeof(UISprite)), new SceneObject("area", typeof(AssetLoadArea)).With(new SceneObject("stage_template", typeof(QuestStage)))));
+		SceneObject ThumList(string name) => new SceneObject(name, typeof(UIThumList)).With(new SceneObject("thumGrid", typeof(UIThumGrid)).With(
+			new SceneObject("pageIndicator", typeof(IndicatorSet)).With(new SceneObject("indicator", typeof(UISprite)).With(new SceneObject("Focus", typeof(UISprite))))));
+		SceneObject MonsterStatus(string name, params Type[] more) => new SceneObject(name, more.Prepend(typeof(UIMonsterStatus)).ToArray()).With(new SceneObject("image_character", typeof(MonsterImage)).With(new SceneObject("texture", typeof(UITexture))),
+			new SceneObject("character_rarity_type_1", typeof(UISprite)).With(new SceneObject("TL_RarityStar", typeof(UISprite))));
+		Engine.AddScene("QuestSupportSelect", new SceneObject("QuestSupportSelectMain", typeof(QuestSupportSelectMain)).With(ThumList("supportList"), new SceneObject("supportPrefab", typeof(UIThumSupport), typeof(UIWidget)).With(
+			new SceneObject("status", typeof(UISupportStatus)).With(MonsterStatus("monsterStatus")))));
+		Engine.AddScene("QuestPartySelect", new SceneObject("QuestPartySelectMain", typeof(QuestPartySelectMain)).With(ThumList("deckList"), MonsterStatus("deckPrefab", typeof(UIThumMonster), typeof(UIWidget)).With(new SceneObject("Ribbon", typeof(UISprite))),
+			MonsterStatus("supportMonster", typeof(UIThumMonster), typeof(UIWidget))));
+		Engine.AddScene("QuestEnter", new SceneObject("UIQuestEnterMain", typeof(UIQuestEnterMain)));
+		SceneObject Dialogue(string name) => new SceneObject(name, typeof(ScenarioSpeak)).With(new SceneObject("LabelScenario", typeof(UILabel)), new SceneObject("TextureCharacter", typeof(ScenarioDialogIcon), typeof(UITexture)));
+		Engine.AddScene("QuestScenario", new SceneObject("QuestScenarioMain", typeof(QuestScenarioMain)).With(new SceneObject("btn_skip", typeof(UISprite)), new SceneObject("scenarioMain", typeof(QuestScenario)).With(
+			new SceneObject("scenarioManager", typeof(ScenarioManager)).With(new SceneObject("go_camera", typeof(Camera)), Dialogue("go_dialogue_n"), Dialogue("go_dialogue_if_l"), Dialogue("go_dialogue_if_r"),
+				new SceneObject("go_fade", typeof(UITexture)), new SceneObject("go_fade_black_in", typeof(UITexture)), new SceneObject("go_fade_black_out", typeof(UITexture)),
+				new SceneObject("go_fade_white_in", typeof(UITexture)), new SceneObject("go_fade_white_out", typeof(UITexture))))));
+		Engine.AddAsset("11", new SceneObject("11").With(new SceneObject("Stage_101"), new SceneObject("DotLineTo101")));
 
 		// The quest battle.
 
