@@ -21,6 +21,20 @@ public static class Program
 		Engine.AddScene("Loading", new SceneObject("LoadingMain", typeof(LoadingMain)));
 		Engine.AddScene("MyPage", new SceneObject("MyPageMain", typeof(MyPageMain)));
 		// The monster screens.
+		Func<string, SceneObject> thum = name => new SceneObject(name, typeof(UIThumMonster), typeof(UIMonsterStatus), typeof(UIWidget)).With(new SceneObject("character_rarity_type_1", typeof(UISprite)).With(new SceneObject("TL_RarityStar", typeof(UISprite))));
+		Func<string, SceneObject> list = name => new SceneObject(name, typeof(UIThumList)).With(new SceneObject("thumGrid", typeof(UIThumGrid)).With(new SceneObject("pageIndicator", typeof(IndicatorSet)).With(new SceneObject("indicator", typeof(UISprite)).With(new SceneObject("Focus", typeof(UISprite))))));
+		Func<string, SceneObject> button = name => new SceneObject(name, typeof(UISprite), typeof(BoxCollider));
+		Engine.AddScene("MonsterMenu", new SceneObject("MonsterMenuMain", typeof(MonsterMenuMain)));
+		Engine.AddScene("MonsterList", new SceneObject("MonsterListMain", typeof(MonsterListMain)).With(thum("monsterPrefab"), list("list"), button("btnClear"), button("btnSell")));
+		Engine.AddScene("MonsterDetail", new SceneObject("MonsterDetailMain", typeof(MonsterDetailMain)));
+		Engine.AddScene("MonsterDeckMaking", new SceneObject("MonsterDeckMakingMain", typeof(MonsterDeckMakingMain)).With(thum("monsterPrefab"), list("deckList"), list("characterList")));
+		Engine.AddScene("MonsterElaboration", new SceneObject("MonsterElaborationMain", typeof(MonsterElaborationMain)).With(thum("monsterPrefab"), list("list")));
+		Engine.AddScene("MonsterElaborationAni", new SceneObject("MonsterElaborationAniMain", typeof(MonsterElaborationAniMain)));
+		Engine.AddScene("MonsterEvolution", new SceneObject("MonsterEvolutionMain", typeof(MonsterEvolutionMain)).With(thum("monsterPrefab"), list("list")));
+		Engine.AddScene("MonsterEvolutionAni", new SceneObject("MonsterEvolutionAniMain", typeof(MonsterEvolutionAniMain)));
+		Engine.AddScene("MonsterAwaken", new SceneObject("MonsterAwakenMain", typeof(MonsterAwakenMain)));
+		Engine.AddScene("MonsterClone", new SceneObject("MonsterCloneMain", typeof(MonsterCloneMain)).With(thum("monsterPrefab"), list("list")));
+		Engine.AddScene("MonsterDictionary", new SceneObject("MonsterDictionaryMain", typeof(MonsterDictionaryMain)).With(thum("monsterPrefab"), list("list")));
 
 		// Gacha.
 

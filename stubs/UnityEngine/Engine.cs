@@ -211,7 +211,12 @@ namespace UnityEngine
 				if (lengths != null) lengths.TryGetValue(f.Name, out n);
 				if (ft.IsArray && (IsRef(ft.GetElementType()) || IsData(ft.GetElementType())))
 				{
-					if (cur != null && ((Array)cur).Length > 0) continue;
+					if (cur != null && ((Array)cur).Length > 0)
+					{
+						// Unity's serialized array of a [Serializable] class holds no nulls.
+						for (int i = 0; i < ((Array)cur).Length; i++) if (IsData(ft.GetElementType()) && ((Array)cur).GetValue(i) == null) ((Array)cur).SetValue(MakeData(c, ft.GetElementType(), path, depth), i);
+						continue;
+					}
 					Array a = Array.CreateInstance(ft.GetElementType(), n);
 					for (int i = 0; i < n; i++) a.SetValue(IsData(ft.GetElementType()) ? MakeData(c, ft.GetElementType(), path, depth) : Make(c, f.Name + i, ft.GetElementType(), path, depth), i);
 					f.SetValue(o, a);
