@@ -118,7 +118,7 @@ public class UIThumGrid : MonoBehaviour {
 		SetPage(1);
 		if(!animationBlock){
 			animationBlock = true;
-			for(int i=0; i<pages[1].thums.Length; i++){
+			for(int i=0; i<pages[1].thums.Length && i<tempData.Length; i++){
 				pages[1].thums[i].StartSortAnimation(tempData[i]);
 				yield return new WaitForSeconds(0.008333334f);
 			}

@@ -60,6 +60,27 @@ public class UIThumSort : MonoBehaviour
 	}
 
 	/// <summary>
+	/// 並べ替えのボタン ("Btn_SortAttribute"、"Btn_SortLV"、"Btn_SortID") と属性の絞り込み ("Btn_Attribute1"～"Btn_Attribute5": 出す・出さない)
+	/// </summary>
+	void OnButtonL(GameObject btn)
+	{
+		if (!list.canSort)
+		{
+			return;
+		}
+		if (btn.name.StartsWith("Btn_Attribute"))
+		{
+			int i = int.Parse(btn.name.Substring(13)) - 1;
+			attribute[i] = attribute[i] == 0 ? 1 : 0;
+			SortByValue(sortKey);
+		}
+		else if (btn.name.StartsWith("Btn_Sort"))
+		{
+			SortByValue("Character" + btn.name.Substring(8));
+		}
+	}
+
+	/// <summary>
 	/// 一覧に出すデータか
 	/// </summary>
 	public bool IsShown(UIData data)
