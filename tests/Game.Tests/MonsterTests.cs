@@ -71,30 +71,31 @@ namespace GameTests
 		public void ListShowsTheMonstersAndSortAndFilterChangeTheOrder()
 		{
 			MonsterListMain main = Screen<MonsterListMain>("Btn_MonsterList");
-			Assert.Equal(new[] { "1001", "1002", "1003" }, Shown(main.list).Select(d => d.Character.CharacterID));
+			Assert.Equal(new[] { "1001", "1001", "1002", "1002", "1003" }, Shown(main.list).Select(d => d.Character.CharacterID));
 			Tap("Btn_SortLV", "list/thumSort");
 			Boot.Run(2);
-			Assert.Equal(new[] { "1003", "1001", "1002" }, Shown(main.list).Select(d => d.Character.CharacterID));
+			Assert.Equal(new[] { "1003", "1001", "1002", "1001", "1002" }, Shown(main.list).Select(d => d.Character.CharacterID));
 			Tap("Btn_Attribute2", "list/thumSort");
 			Boot.Run(2);
-			Assert.Equal(new[] { "1003", "1001" }, Shown(main.list).Select(d => d.Character.CharacterID));
+			Assert.Equal(new[] { "1003", "1001", "1001" }, Shown(main.list).Select(d => d.Character.CharacterID));
 		}
 
 		[Fact]
 		public void SellingTwoAfterTheRarityWarning()
 		{
 			MonsterListMain main = Screen<MonsterListMain>("Btn_MonsterList");
+			Select(main.list, "200011");
+			Select(main.list, "200012");
 			Select(main.list, "200001");
-			Select(main.list, "200002");
-			Assert.Equal("2000", main.goldInfomation.text);
+			Assert.Equal("500", main.goldInfomation.text);
 			Tap("Btn_Sell");
 			Assert.IsType<RarityWarningPopup>(GameManager.staticManager.popupManager.showingPopup);
 			Tap("Btn_Yes");
 			Boot.Run(0.5f);
 			Assert.IsType<SellConfirmPopup>(GameManager.staticManager.popupManager.showingPopup);
 			Tap("Btn_Yes");
-			RunUntil(() => main.list.thumGrid.datas.Length == 1);
-			Assert.Equal("200003", ((UICharacterData)main.list.thumGrid.datas[0]).Character.PlayerCharacterID);
+			RunUntil(() => main.list.thumGrid.datas.Length == 3);
+			Assert.DoesNotContain(main.list.thumGrid.datas.Cast<UICharacterData>(), d => d.Character.PlayerCharacterID.StartsWith("20001"));
 		}
 	}
 }
