@@ -22,7 +22,7 @@ namespace GameTests
 
 		static UIPopup Popup()
 		{
-			return UnityEngine.Object.FindObjectsOfType<UIPopup>().LastOrDefault(p => p.gameObject.activeInHierarchy);
+			return GameManager.staticManager.popupManager.showingPopup;
 		}
 
 		// What the host's tap does: OnButtonL to the open popup, else the screen.
@@ -40,9 +40,12 @@ namespace GameTests
 			RunUntil(() => GameManager.currentSceneName == "UserPolicy");
 			Boot.Run(2);
 			Tap("Btn_Yes");
-			RunUntil(Never, 4);
-			Tap("TapToStart");
-			RunUntil(Never, 2);
+			RunUntil(() => GameManager.CurrentUiStateScene is TitleMain title && title.is_loaded && !title.onClicked);
+			for (int i = 0; i < 10 && Popup() == null && Application.loadedLevelName == "Title2"; i++)
+			{
+				Tap("TapToStart");
+				RunUntil(Never, 1);
+			}
 			if (Popup() != null)
 				Tap("Btn_201_NewGame");
 			RunUntil(() => Application.loadedLevelName == "FirstDownLoad");
@@ -60,10 +63,19 @@ namespace GameTests
 			return list.thumGrid.datas.Cast<UICharacterData>().Where(list.thumSort.IsShown).ToArray();
 		}
 
-		static void Select(UIThumList list, string userCharId)
+		static UICharacterData Data(UIThumList list, string userCharId)
 		{
-			list.thumGrid.pressedIconId = list.thumGrid.datas.Cast<UICharacterData>().First(d => d.Character.PlayerCharacterID == userCharId).listId;
-			list.thumGrid.Select();
+			return list.thumGrid.datas.Cast<UICharacterData>().First(d => d.Character.PlayerCharacterID == userCharId);
+		}
+
+		// A touch on a thumbnail, short or long, as UIThumDragEvent hands it to the grid.
+		static void Select(UIThumList list, string userCharId, bool longPress = false)
+		{
+			list.thumGrid.pressedIconId = Data(list, userCharId).listId;
+			if (longPress)
+				list.thumGrid.LongPress();
+			else
+				list.thumGrid.Select();
 			Boot.Run(0.2f);
 		}
 
@@ -96,6 +108,21 @@ namespace GameTests
 			Tap("Btn_Yes");
 			RunUntil(() => main.list.thumGrid.datas.Length == 3);
 			Assert.DoesNotContain(main.list.thumGrid.datas.Cast<UICharacterData>(), d => d.Character.PlayerCharacterID.StartsWith("20001"));
+		}
+	
+		[Fact]
+		public void LockToggledThroughTheLongPressPopup()
+		{
+			MonsterListMain main = Screen<MonsterListMain>("Btn_MonsterList");
+			Select(main.list, "200011", true);
+			Assert.IsType<DetailBaseSelectPopup>(Popup());
+			Tap("Btn_Regist_Favorite");
+			RunUntil(() => Popup() == null);
+			Assert.Equal("1", Data(main.list, "200011").Character.LockFlag);
+			Select(main.list, "200011", true);
+			Tap("Btn_Unregist_Favorite");
+			RunUntil(() => Popup() == null);
+			Assert.Equal("0", Data(main.list, "200011").Character.LockFlag);
 		}
 	}
 }
