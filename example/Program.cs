@@ -26,7 +26,9 @@ public static class Program
 		Func<string, SceneObject> button = name => new SceneObject(name, typeof(UISprite), typeof(BoxCollider));
 		Engine.AddScene("MonsterMenu", new SceneObject("MonsterMenuMain", typeof(MonsterMenuMain)));
 		Engine.AddScene("MonsterList", new SceneObject("MonsterListMain", typeof(MonsterListMain)).With(thum("monsterPrefab"), list("list"), button("btnClear"), button("btnSell")));
-		Engine.AddScene("MonsterDetail", new SceneObject("MonsterDetailMain", typeof(MonsterDetailMain)));
+		Func<string, SceneObject> blinks = name => new SceneObject(name, typeof(BlinkObjects)).Length("tas", 2);
+		Engine.AddScene("MonsterDetail", new SceneObject("MonsterDetailMain", typeof(MonsterDetailMain), typeof(UIMonsterStatus)).With(new SceneObject("character_rarity_type_1", typeof(UISprite)).With(new SceneObject("TL_RarityStar", typeof(UISprite))),
+			new SceneObject("blink", typeof(BlinkStatus)).With(blinks("atkBlink"), blinks("hpBlink"))));
 		Engine.AddScene("MonsterDeckMaking", new SceneObject("MonsterDeckMakingMain", typeof(MonsterDeckMakingMain)).With(thum("monsterPrefab"), list("deckList"), list("characterList")));
 		Engine.AddScene("MonsterElaboration", new SceneObject("MonsterElaborationMain", typeof(MonsterElaborationMain)).With(thum("monsterPrefab"), list("list")));
 		Engine.AddScene("MonsterElaborationAni", new SceneObject("MonsterElaborationAniMain", typeof(MonsterElaborationAniMain)));

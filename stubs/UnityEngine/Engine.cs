@@ -201,7 +201,8 @@ namespace UnityEngine
 		// A [Serializable] class of the game's, which Unity creates for a serialized field.
 		static bool IsData(Type t) { return t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false) && !t.FullName.StartsWith("System") && t.GetConstructor(Type.EmptyTypes) != null; }
 
-		static void Fill(object o, Component c, Dictionary<string, int> lengths, List<Component> path, int depth)
+		// A [Serializable] class's placeholders are named after the field that holds it too ("character_name.label"): each is its own object.
+		static void Fill(object o, Component c, Dictionary<string, int> lengths, List<Component> path, int depth, string owner = null)
 		{
 			foreach (FieldInfo f in Serialized(o.GetType()))
 			{
@@ -214,33 +215,33 @@ namespace UnityEngine
 					if (cur != null && ((Array)cur).Length > 0)
 					{
 						// Unity's serialized array of a [Serializable] class holds no nulls.
-						for (int i = 0; i < ((Array)cur).Length; i++) if (IsData(ft.GetElementType()) && ((Array)cur).GetValue(i) == null) ((Array)cur).SetValue(MakeData(c, ft.GetElementType(), path, depth), i);
+						for (int i = 0; i < ((Array)cur).Length; i++) if (IsData(ft.GetElementType()) && ((Array)cur).GetValue(i) == null) ((Array)cur).SetValue(MakeData(c, ft.GetElementType(), path, depth, f.Name + i), i);
 						continue;
 					}
 					Array a = Array.CreateInstance(ft.GetElementType(), n);
-					for (int i = 0; i < n; i++) a.SetValue(IsData(ft.GetElementType()) ? MakeData(c, ft.GetElementType(), path, depth) : Make(c, f.Name + i, ft.GetElementType(), path, depth), i);
+					for (int i = 0; i < n; i++) a.SetValue(IsData(ft.GetElementType()) ? MakeData(c, ft.GetElementType(), path, depth, f.Name + i) : Make(c, f.Name + i, ft.GetElementType(), path, depth), i);
 					f.SetValue(o, a);
 				}
 				else if (IsData(ft))
 				{
-					if (depth < PlaceholderDepth) f.SetValue(o, cur ?? MakeData(c, ft, path, depth));
+					if (depth < PlaceholderDepth) f.SetValue(o, cur ?? MakeData(c, ft, path, depth, f.Name));
 				}
 				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsRef(ft.GetGenericArguments()[0]))
 				{
 					var list = (IList)cur ?? (IList)Activator.CreateInstance(ft);
 					if (list.Count == 0)
-						for (int i = 0; i < n; i++) list.Add(Make(c, f.Name + i, ft.GetGenericArguments()[0], path, depth));
+						for (int i = 0; i < n; i++) list.Add(Make(c, (owner == null ? f.Name : owner + "." + f.Name) + i, ft.GetGenericArguments()[0], path, depth));
 					f.SetValue(o, list);
 				}
 				else if (IsRef(ft) && (cur == null || !(Object)cur))
-					f.SetValue(o, Make(c, f.Name, ft, path, depth));
+					f.SetValue(o, Make(c, owner == null ? f.Name : owner + "." + f.Name, ft, path, depth));
 			}
 		}
 
-		static object MakeData(Component owner, Type type, List<Component> path, int depth)
+		static object MakeData(Component owner, Type type, List<Component> path, int depth, string name)
 		{
 			object d = Activator.CreateInstance(type);
-			Fill(d, owner, null, path, depth + 1);
+			Fill(d, owner, null, path, depth + 1, name);
 			return d;
 		}
 

@@ -124,5 +124,17 @@ namespace GameTests
 			RunUntil(() => Popup() == null);
 			Assert.Equal("0", Data(main.list, "200011").Character.LockFlag);
 		}
+	
+		[Fact]
+		public void DetailShowsTheStatusOfTheMonsterChosen()
+		{
+			MonsterListMain main = Screen<MonsterListMain>("Btn_MonsterList");
+			Select(main.list, "200003", true);
+			Tap("Btn_LookStatus");
+			RunUntil(() => UnityEngine.Object.FindObjectOfType<MonsterDetailMain>() != null && !GameManager.CurrentUiStateScene.onClicked);
+			UIMonsterStatus status = UnityEngine.Object.FindObjectOfType<MonsterDetailMain>().GetComponent<UIMonsterStatus>();
+			Assert.Equal("Leafling", status.character_name.text);
+			Assert.Equal("Lv 15", status.character_lv_old_attach.text);
+		}
 	}
 }
