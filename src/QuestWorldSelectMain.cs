@@ -218,7 +218,7 @@ public class QuestWorldSelectMain : UIStateScene {
 				break;
 
 			case "Btn_SelectWorld":
-				SetWorldData();
+				StartCoroutine(GetWorldAreaApi());
 				break;
 			case "Btn_QuestMenu":
 				GotoScene("QuestMenu", true);

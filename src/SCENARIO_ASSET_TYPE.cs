@@ -4,7 +4,7 @@
 public enum SCENARIO_ASSET_TYPE
 {
 	EFFECT				= 7,	// アクティブスキルエフェクト
-	ATTACK_HIT_EFFECT	= 8,	// 攻撃ヒットエフェクト
+	ATTACK_HIT_EFFECT	= 10,	// 攻撃ヒットエフェクト
 	DROP_EFFECT			= 11,	// ドロップ
-	DIRECTION_EFFECT	= 12	// 演出エフェクト
+	DIRECTION_EFFECT	= 9	// 演出エフェクト
 }

@@ -3,6 +3,6 @@
 /// </summary>
 public enum STAGE_TYPE
 {
-	DIRECTION	= 4,	// 演出背景
+	DIRECTION	= 8,	// 演出背景
 	FIELD		= 6		// フィールド
 }

@@ -77,8 +77,15 @@ namespace GameTests
 		public void AWorldsAreaShowsItsStageAndQuestWithCostAndTheQuestIsChosen()
 		{
 			StartAt("QuestWorldSelect");
-			RunUntil(() => Screen<QuestWorldSelectMain>().circleList.listState == UICircleListState.SHOW);
-			Assert.Equal("Sunny Meadow", Screen<QuestWorldSelectMain>().areaStatus.areaName.text);
+			QuestWorldSelectMain worlds = Screen<QuestWorldSelectMain>();
+			RunUntil(() => worlds.circleList.listState == UICircleListState.SHOW);
+			Settle();
+			Tap("Btn_SelectWorld");
+			RunUntil(() => worlds.worldStatus.worldName.text == "Green Continent" && worlds.circleList.listState == UICircleListState.SHOW && worlds.circleList.selectedItem is UICircleWorld);
+			Settle();
+			Tap("Btn_World_Ok");
+			RunUntil(() => worlds.circleList.selectedItem is UICircleArea && worlds.circleList.listState == UICircleListState.SHOW);
+			Assert.Equal("Sunny Meadow", worlds.areaStatus.areaName.text);
 			Settle();
 			Tap("Btn_Area_Ok");
 			RunUntil(() => Screen<QuestStageSelectMain>() != null && Screen<QuestStageSelectMain>().state == 3 && !Screen<QuestStageSelectMain>().onClicked);
@@ -140,6 +147,13 @@ namespace GameTests
 		public void TooLittleStaminaAsksToRecoverItAndYesRecoversIt()
 		{
 			QuestStageSelectMain stages = ToQuest();
+			Assert.Equal("btn_big_blue", stages.btn_ok.GetComponent<UISprite>().spriteName);
+			// A quest costing more than the player's stamina can ever hold is greyed out.
+			string max = GameManager.playerStatus.MaxStamina;
+			GameManager.playerStatus.MaxStamina = "4";
+			stages.SendMessage("ChangeSnapItem");
+			Assert.Equal("btn_big_gray", stages.btn_ok.GetComponent<UISprite>().spriteName);
+			GameManager.playerStatus.MaxStamina = max;
 			GameManager.playerStatus.StaminaVal = "4";
 			Tap("Btn_OK");
 			RunUntil(() => stages.staticObject.popupManager.showingPopup is CommonDialog);
@@ -173,6 +187,47 @@ namespace GameTests
 			RunUntil(() => GameManager.currentSceneName == "QuestMain");
 			Assert.Equal("QuestMain", GameManager.currentSceneName);
 			Assert.Empty(new ScenarioModel().GetQuestScenarioUnread("1", "4", "1001") ?? new List<Hashtable>());
+		}
+
+		// A party over the player's cost is refused with the code's error (14003) before startQuest.
+		[Fact]
+		public void APartyOverThePlayersCostDoesNotStartTheQuest()
+		{
+			ToSupportSelect();
+			QuestSupportSelectMain support = Screen<QuestSupportSelectMain>();
+			support.SendMessage("SelectSupport", support.supportList.thumGrid.datas[0]);
+			RunUntil(() => Screen<QuestPartySelectMain>() != null && Screen<QuestPartySelectMain>().load);
+			Settle();
+			QuestManager.ManageID = null;
+			GameManager.playerStatus.Cost = "1";
+			Tap("Btn_Go");
+			RunUntil(() => GameManager.staticManager.popupManager.showingPopup != null);
+			Assert.NotNull(GameManager.staticManager.popupManager.showingPopup);
+			RunUntil(() => false, 2);
+			Assert.Equal("QuestPartySelect", Application.loadedLevelName);
+			Assert.Null(QuestManager.ManageID);
+		}
+
+		// The scenario XML as getScenario gives it, read as ScenarioManager reads it: phases, their lists and attributes.
+		[Fact]
+		public void TheScenarioXmlReadsIntoPhasesAndTheirLists()
+		{
+			string json = System.IO.File.ReadAllText(System.IO.Path.Combine(AppContext.BaseDirectory, "data", "scenario", "getScenario.json"));
+			var content = (string)((IDictionary)((IList)((IDictionary)MiniJSON.Json.Deserialize(json))["scenario"])[0])["content"];
+			ScenarioList list = ScenarioXmlDeserializer.DeserializeXml<ScenarioList>(content);
+			Assert.Equal("1", list.topFadeDuration);
+			Assert.Equal(2, list.phase.Count);
+			ScenarioList.Phase first = list.phase[0];
+			Assert.Equal(((int)STAGE_TYPE.FIELD).ToString(), first.stage_type);
+			Assert.Equal(4, first.duration);
+			ScenarioList.Character character = first.characterList.character[0];
+			Assert.Equal("l_l", character.speakList.speak[0].dialogue_type);
+			Assert.Equal("0,0,2", character.moveList.move[0].to_position);
+			Assert.Equal("30", first.cameraWorker.cameraFieldViewList.cameraFieldView[0].to_params);
+			Assert.Equal("1", first.audioList.bgmList[0].bgm[0].type);
+			Assert.Equal("bo", list.phase[1].fadeList.fade[0].type);
+			Assert.Null(list.phase[1].characterList);
+			Assert.Single(ScenarioXmlDeserializer.DeserializeXml<ScenarioList>(System.IO.File.ReadAllText(System.IO.Path.Combine(AppContext.BaseDirectory, "Resources", "XmlFiles", "1_FirstDownload.xml"))).phase);
 		}
 	}
 }
