@@ -28,6 +28,19 @@ public static class Program
 		// Accessories, achievements and friends.
 
 		// Shop, options, settings, profile, help, contract, multi-device and maintenance.
+		Engine.AddScene("ShopMenu", new SceneObject("ShopMenuMain", typeof(ShopMenuMain)));
+		Engine.AddScene("ShopMana", new SceneObject("ShopManaMain", typeof(ShopManaMain)).With(new SceneObject("list", typeof(UIThumList)).With(new SceneObject("pageNum", typeof(UIWidget)), new SceneObject("thumGrid", typeof(UIThumGrid)).With(
+			new SceneObject("pageIndicator", typeof(IndicatorSet)).With(new SceneObject("indicator", typeof(UISprite)).With(new SceneObject("Focus", typeof(UISprite)))))), new SceneObject("manaPrefab", typeof(UIThumMana), typeof(UIWidget))));
+		Engine.AddScene("OptionMenu", new SceneObject("OptionMenuMain", typeof(OptionMenuMain)));
+		Engine.AddScene("Setting", new SceneObject("SettingMain", typeof(SettingMain)));
+		Engine.AddScene("UserProfile", new SceneObject("UserProfileMain", typeof(UserProfileMain)).With(new SceneObject("status", typeof(UIProfileStatus)).With(new SceneObject("leaderCharacter", typeof(UIMonsterStatus)).With(
+			new SceneObject("image_character", typeof(MonsterImage)).With(new SceneObject("texture", typeof(UITexture))),
+			new SceneObject("character_rarity_type_1", typeof(UISprite)).With(new SceneObject("TL_RarityStar", typeof(UISprite)))))));
+		Engine.AddScene("HelpMenu", new SceneObject("HelpMain", typeof(HelpMain)));
+		Engine.AddScene("Contract", new SceneObject("ContractMain", typeof(ContractMain)));
+		Engine.AddScene("MultiDevice", new SceneObject("MultiDeviceMain", typeof(MultiDeviceMain)));
+		Engine.AddScene("Close", new SceneObject("CloseMain", typeof(CloseMain)));
+		Engine.AddScene("Attension", new SceneObject("AttensionMain", typeof(AttensionMain)));
 
 		// Quest selection, party, quest entry and the scenario player.
 

@@ -213,7 +213,13 @@ namespace UnityEngine
 				if (lengths != null) lengths.TryGetValue(f.Name, out n);
 				if (ft.IsArray && (IsRef(ft.GetElementType()) || IsData(ft.GetElementType())))
 				{
-					if (cur != null && ((Array)cur).Length > 0) continue;
+					if (cur != null && ((Array)cur).Length > 0)
+					{
+						// Unity makes the null places of a data array it serializes.
+						for (int i = 0; i < ((Array)cur).Length; i++)
+							if (IsData(ft.GetElementType()) && ((Array)cur).GetValue(i) == null) ((Array)cur).SetValue(MakeData(c, prefix + f.Name + i, ft.GetElementType(), path, depth), i);
+						continue;
+					}
 					Array a = Array.CreateInstance(ft.GetElementType(), n);
 					for (int i = 0; i < n; i++) a.SetValue(IsData(ft.GetElementType()) ? MakeData(c, prefix + f.Name + i, ft.GetElementType(), path, depth) : Make(c, prefix + f.Name + i, ft.GetElementType(), path, depth), i);
 					f.SetValue(o, a);
