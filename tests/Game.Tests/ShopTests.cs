@@ -187,20 +187,17 @@ namespace GameTests
 		[Fact]
 		public void ADeviceIsAddedAndAllAreRemovedAsTheServerListsThem()
 		{
-			WithAnswer("device/getMultiInfo.json", "\"status\": \"0\"", "\"status\": \"1\"", () =>
-			{
-				ToMyPage();
-				Application.LoadLevel("MultiDevice");
-				To("MultiDevice");
-				Boot.Run(2);
-				Assert.Equal("s905_p150_title_multidevice", Title());
-				TapAndRun("Btn_Apply");
-				Program.Tap("Btn_Ok");
-				RunUntil(() => Title() == "s905_p95_title_multideviceset");
-				Assert.True(Asked("addMultiDevice"));
-				Assert.Equal(1, GameManager.MultiDeviceRegisterType);
-			});
-			WithAnswer("device/getMultiInfo.json", "\"status\": \"0\"", "\"status\": \"3\"", () =>
+			ToMyPage();
+			Application.LoadLevel("MultiDevice");
+			To("MultiDevice");
+			Boot.Run(2);
+			Assert.Equal("s905_p150_title_multidevice", Title());
+			TapAndRun("Btn_Apply");
+			Program.Tap("Btn_Ok");
+			RunUntil(() => Title() == "s905_p95_title_multideviceset");
+			Assert.True(Asked("addMultiDevice"));
+			Assert.Equal(1, GameManager.MultiDeviceRegisterType);
+			WithAnswer("device/getMultiInfo.json", "\"status\": \"1\"", "\"status\": \"3\"", () =>
 			{
 				Application.LoadLevel("MultiDevice");
 				To("MultiDevice");
