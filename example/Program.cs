@@ -23,6 +23,8 @@ public static class Program
 		// The monster screens.
 
 		// Gacha.
+		Engine.AddScene("GachaMenu", new SceneObject("GachaMenuMain", typeof(GachaMenuMain)).With(new SceneObject("gachaPrefab", typeof(UICircleGacha)),
+			new SceneObject("gachaAnimation", typeof(GachaTopAnimation)).With(new SceneObject("indicator", typeof(IndicatorSet)).With(new SceneObject("indicator", typeof(UISprite)).With(new SceneObject("Focus", typeof(UISprite)))))));
 
 		// Accessories, achievements and friends.
 
