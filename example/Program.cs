@@ -25,6 +25,20 @@ public static class Program
 		// Gacha.
 		Engine.AddScene("GachaMenu", new SceneObject("GachaMenuMain", typeof(GachaMenuMain)).With(new SceneObject("gachaPrefab", typeof(UICircleGacha)),
 			new SceneObject("gachaAnimation", typeof(GachaTopAnimation)).With(new SceneObject("indicator", typeof(IndicatorSet)).With(new SceneObject("indicator", typeof(UISprite)).With(new SceneObject("Focus", typeof(UISprite)))))));
+		string[] eggs = { "200036", "200037", "200038", "200039" }, effects = { "200022", "200023", "200024", "200036", "200037", "200038", "200039" };
+		Engine.AddScene("GachaAni1", new SceneObject("GachaAni1Main", typeof(GachaAni1Main)).Set("effectIds", effects).Length("lineEggs", 2).With(
+			new SceneObject("administration", typeof(PlayMakerFSM), typeof(UIGachaReadyAnimationSkip)).With(new SceneObject("camera3d", typeof(Animation)))
+				.Set("graph", new[] { "Btn_Skip>administration.SkipClick", "Skip>administration.SkipAnimation", "Skip>GachaAni1Main.GoNextScene" }),
+			new SceneObject("lineEggs0", typeof(MakeEffects)).Length("transforms", 1), new SceneObject("lineEggs1", typeof(MakeEffects)).Length("transforms", 2)));
+		Engine.AddScene("GachaAni2", new SceneObject("GachaAni2Main", typeof(GachaAni2Main)).Set("effectIds", effects).With(
+			new SceneObject("administration", typeof(PlayMakerFSM), typeof(UIGachaAnimationSkip)).Set("root", "GachaAni2Main").Length("rares", 5)
+				.Set("graph", new[] { "Btn_Skip>administration.SkipClick", "Skip>administration.SkipAnimation", "Btn_Next>GachaAni2Main.GoNextScene" }),
+			new SceneObject("eggs", typeof(MakeEffects)).Set("effectIds", eggs),
+			Status("status", typeof(UIMonsterStatus))));
+		Engine.AddScene("GachaResult", new SceneObject("GachaResultMain", typeof(GachaResultMain)).Length("monsterTextures", 10).With(
+			new SceneObject("fsm", typeof(PlayMakerFSM)).Set("graph", new[] { "FadeOut>load GachaAni2" })).With(Enumerable.Range(0, 10).Select(i =>
+			new SceneObject("monsterTextures" + i, typeof(GachaResultAnimation)).With(Status("thum", typeof(UIThumMonster), typeof(UIMonsterStatus), typeof(UITexture)))).ToArray()));
+		SceneObject Status(string name, params Type[] types) => new SceneObject(name, types).With(new SceneObject("character_rarity_type_1", typeof(UISprite)).With(new SceneObject("TL_RarityStar", typeof(UISprite))));
 
 		// Accessories, achievements and friends.
 

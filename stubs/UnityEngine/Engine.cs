@@ -14,10 +14,13 @@ namespace UnityEngine
 		internal readonly Type[] components;
 		internal readonly Dictionary<string, int> lengths = new Dictionary<string, int>();
 		internal readonly List<SceneObject> children = new List<SceneObject>();
+		internal readonly Dictionary<string, object> values = new Dictionary<string, object>();
 
 		public SceneObject(string name, params Type[] components) { this.name = name; this.components = components; }
 		public SceneObject Length(string field, int length) { lengths[field] = length; return this; }
 		public SceneObject With(params SceneObject[] children) { this.children.AddRange(children); return this; }
+		// A value that the scene file holds for a field of the object's components: ids, numbers, string arrays; for a GameObject field, the name of the scene object it refers to.
+		public SceneObject Set(string field, object value) { values[field] = value; return this; }
 	}
 
 	public static class Engine
@@ -169,7 +172,12 @@ namespace UnityEngine
 			try
 			{
 				foreach (SceneObject so in scenes[name]) roots.Add(Build(so, null, built));
-				foreach (var p in built) Fill(p.Key, p.Key, p.Value.lengths, Above(p.Key), 0);
+				foreach (var p in built)
+				{
+					foreach (FieldInfo f in Serialized(p.Key.GetType()).Where(f => p.Value.values.ContainsKey(f.Name)))
+						f.SetValue(p.Key, f.FieldType == typeof(GameObject) ? GameObject.Find((string)p.Value.values[f.Name]) : p.Value.values[f.Name]);
+					Fill(p.Key, p.Key, p.Value.lengths, Above(p.Key), 0);
+				}
 			}
 			finally { suspend--; }
 			foreach (GameObject r in roots) Activate(r);
@@ -211,14 +219,20 @@ namespace UnityEngine
 				if (lengths != null) lengths.TryGetValue(f.Name, out n);
 				if (ft.IsArray && (IsRef(ft.GetElementType()) || IsData(ft.GetElementType())))
 				{
-					if (cur != null && ((Array)cur).Length > 0) continue;
+					if (cur != null && ((Array)cur).Length > 0)
+					{
+						// Unity makes the elements of a serialized array of a data class.
+						for (int i = 0; i < ((Array)cur).Length; i++)
+							if (IsData(ft.GetElementType()) && ((Array)cur).GetValue(i) == null) ((Array)cur).SetValue(MakeData(c, f.Name + i, ft.GetElementType(), path, depth), i);
+						continue;
+					}
 					Array a = Array.CreateInstance(ft.GetElementType(), n);
-					for (int i = 0; i < n; i++) a.SetValue(IsData(ft.GetElementType()) ? MakeData(c, ft.GetElementType(), path, depth) : Make(c, f.Name + i, ft.GetElementType(), path, depth), i);
+					for (int i = 0; i < n; i++) a.SetValue(IsData(ft.GetElementType()) ? MakeData(c, f.Name + i, ft.GetElementType(), path, depth) : Make(c, f.Name + i, ft.GetElementType(), path, depth), i);
 					f.SetValue(o, a);
 				}
 				else if (IsData(ft))
 				{
-					if (depth < PlaceholderDepth) f.SetValue(o, cur ?? MakeData(c, ft, path, depth));
+					if (depth < PlaceholderDepth) f.SetValue(o, cur ?? MakeData(c, f.Name, ft, path, depth));
 				}
 				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsRef(ft.GetGenericArguments()[0]))
 				{
@@ -232,10 +246,13 @@ namespace UnityEngine
 			}
 		}
 
-		static object MakeData(Component owner, Type type, List<Component> path, int depth)
+		// A data object's placeholders go under a child named after its field, so that two data fields do not share them.
+		static object MakeData(Component owner, string name, Type type, List<Component> path, int depth)
 		{
 			object d = Activator.CreateInstance(type);
-			Fill(d, owner, null, path, depth + 1);
+			Transform holder = owner.transform.Find(name) ?? new GameObject(name).tr;
+			holder.SetParent(owner.transform, false);
+			Fill(d, holder, null, path, depth + 1);
 			return d;
 		}
 

@@ -1,4 +1,4 @@
-// Stand-in for PlayMaker (Hutong Games): FSMs keep their variables and the events sent to them; graphs are scene data and are not run.
+// Stand-in for PlayMaker (Hutong Games): FSMs keep their variables and the events sent to them; of the graphs (scene data) only the transitions a scene table gives are run.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -137,5 +137,24 @@ public class PlayMakerFSM : MonoBehaviour
 	/// The events sent to this FSM, oldest first.
 	public List<string> SentEvents { get { return Fsm.SentEvents; } }
 
-	public void SendEvent(string eventName) { Fsm.Event(eventName); }
+	/// The few transitions of the graph that a scene needs, from the host's scene table: "EVENT>Object.Method" sends
+	/// the message to the object of that name (PlayMaker's Send Message action), "EVENT>load SCENE" loads the scene.
+	public string[] graph = new string[0];
+
+	public void SendEvent(string eventName)
+	{
+		Fsm.Event(eventName);
+		foreach (string entry in graph)
+		{
+			if (!entry.StartsWith(eventName + ">", StringComparison.Ordinal)) continue;
+			string action = entry.Substring(eventName.Length + 1);
+			if (action.StartsWith("load ", StringComparison.Ordinal)) { Application.LoadLevel(action.Substring(5)); continue; }
+			int dot = action.LastIndexOf('.');
+			GameObject target = GameObject.Find(action.Substring(0, dot));
+			if (target != null) target.SendMessage(action.Substring(dot + 1), SendMessageOptions.DontRequireReceiver);
+		}
+	}
+
+	// A tap on the FSM's object (PlayMaker's NGUI event proxy): the event named after the button.
+	void OnButtonL(GameObject btn) { SendEvent(btn.name); }
 }
