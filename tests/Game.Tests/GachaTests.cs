@@ -1,0 +1,174 @@
+// Issue 6: the gacha menu, the draws through the animations to the result, the shortage rules, the PlayMaker SQLiteKit actions.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using HutongGames.PlayMaker;
+using HutongGames.PlayMaker.Actions;
+using SQLiteKit;
+using UnityEngine;
+using Xunit;
+
+namespace GameTests
+{
+	[Collection("Engine")]
+	public class GachaTests
+	{
+		readonly List<string> requests = new List<string>();
+
+		static void Until(Func<bool> done)
+		{
+			for (int i = 0; i < 5000 && !done(); i++) { Engine.Step(0.02f); System.Threading.Thread.Sleep(2); }
+			Assert.True(done());
+		}
+
+		static void Tap(string name, string target = null)
+		{
+			(target != null ? GameObject.Find(target) : GameManager.CurrentUiStateScene.gameObject).SendMessage("OnButtonL", new GameObject(name));
+		}
+
+		static bool Ready() { return GameManager.CurrentUiStateScene.load && !GameManager.CurrentUiStateScene.onClicked && !UIStateScene.inStateAnimation; }
+
+		static T Screen<T>() where T : UIStateScene { return GameManager.CurrentUiStateScene as T; }
+
+		static string Shown() { UIPopup p = GameManager.staticManager.popupManager.showingPopup; return p != null ? p.name : null; }
+
+		// A first start through Title2 (the player registered, the master stored), the tutorial done, then the gacha menu.
+		GachaMenuMain Menu()
+		{
+			Boot.Server.Log = line => { lock (requests) requests.Add(line); };
+			GameManager.playerStatus = new PlayerStatus();	// a new process
+			GameManager.GamePlayMode = 0;
+			GachaMenuMain.snapId = 0;
+			Boot.Fresh();
+			Until(() => Application.loadedLevelName == "UserPolicy" && Ready());
+			Tap("Btn_Yes");
+			Until(() => GameManager.GamePlayMode != 0);	// Title2 has the tutorial state
+			// The stand-in's tutorial state may still be the first one: do what Title2 does for a finished tutorial.
+			GameManager.GamePlayMode = GAME_PLAY_MODE.NORMAL;
+			var info = GameManager.CurrentUiStateScene.gameObject.AddComponent<ApiGetUserInfo>();
+			info.StartCoroutine(info.Request(0));
+			Until(() => info.ResponseStatus != 0);
+			Application.LoadLevel("GachaMenu");
+			Until(() => Screen<GachaMenuMain>() != null && Screen<GachaMenuMain>().circleList.listState == UICircleListState.SHOW && Ready());
+			return Screen<GachaMenuMain>();
+		}
+
+		int Draws() { lock (requests) return requests.Count(r => r.Contains("Gacha 200") && r.Contains("execute")); }
+
+		static UICircleGacha[] Items() { return UnityEngine.Object.FindObjectsOfType<UICircleGacha>().Where(g => g.gachaData != null).ToArray(); }
+
+		static UICircleGacha Selected(GachaMenuMain menu) { return (UICircleGacha)menu.circleList.selectedItem; }
+
+		static void SelectPointGacha(GachaMenuMain menu)
+		{
+			Until(() => menu.circleList.listState == UICircleListState.SHOW && Ready());
+			// A drag of one item along the list, as NGUI sends it to the list's collider.
+			menu.circleList.SendMessage("OnPress", true);
+			menu.circleList.SendMessage("OnDrag", new Vector2(0, 190));
+			Boot.Run(0.1f);
+			menu.circleList.SendMessage("OnPress", false);
+			Until(() => Selected(menu).gachaData.gacha_id == "2" && menu.circleList.listState == UICircleListState.SHOW);
+		}
+
+		[Fact]
+		public void TheMenuListsTheGachasMovesBetweenThemAndShowsAGachasMonsters()
+		{
+			GachaMenuMain menu = Menu();
+			Assert.Equal(new[] { "Crystal Gacha", "Point Gacha" }, Items().Select(g => g.title.text));
+			Assert.True(menu.gachaAnimation.crystalButton.activeSelf);
+			SelectPointGacha(menu);
+			Assert.True(menu.gachaAnimation.normalButton.activeSelf);
+			Assert.Equal("title_btn_gacha2", menu.gachaAnimation.maxGachaNum.spriteName);
+			Tap("Btn_ContentsInfo");
+			Until(() => Shown() == "Popup_138");
+			Assert.Equal("★★★★\nBlazewing\n★★★\nFlamewing\n★★\nAquafin\nLeafling", ((GachaListPopup)GameManager.staticManager.popupManager.showingPopup).listLabel.text);
+		}
+
+		static void Skip<T>() where T : UIStateScene
+		{
+			Until(() => Screen<T>() != null && Screen<T>().load);
+			Tap("Btn_Skip", "administration");
+		}
+
+		[Fact]
+		public void ACrystalAndAPointDrawGoThroughTheAnimationsToTheResultAndBackToTheMenu()
+		{
+			GachaMenuMain menu = Menu();
+			int monsters = GameManager.playerStatus.CharacterNum;
+			Tap("Btn_CreateOnce");
+			Skip<GachaAni1Main>();
+			Skip<GachaAni2Main>();
+			Assert.Equal("Blazewing", Screen<GachaAni2Main>().monster_name.text);
+			Tap("Btn_Next", "administration");
+			Until(() => Screen<GachaMenuMain>() != null);
+			Assert.Equal("70", GameManager.playerStatus.Crystal);
+
+			SelectPointGacha(Screen<GachaMenuMain>());
+			Tap("Btn_CreateMax");
+			Skip<GachaAni1Main>();
+			Skip<GachaAni2Main>();	// the result shows the new monster first in GachaAni2
+			Assert.Equal("Aquafin", Screen<GachaAni2Main>().monster_name.text);
+			Tap("Btn_Next", "administration");
+			Func<GachaResultAnimation, string> shown = i => i.thum.GetComponent<UIMonsterStatus>().data.Character.CharacterID;
+			Until(() => Screen<GachaResultMain>() != null && shown(Screen<GachaResultMain>().monsterTextures[1]) == "1003");
+			Boot.Run(1);
+			GachaResultAnimation[] icons = Screen<GachaResultMain>().monsterTextures;
+			Assert.Equal(new[] { "1002", "1003" }, icons.Take(2).Select(shown));
+			Assert.Equal(0, icons[2].gachaIcon.alpha);
+			Tap("Btn_Touch");
+			Until(() => Screen<GachaMenuMain>() != null);
+			Assert.Equal(monsters + 3, GameManager.playerStatus.CharacterNum);
+			Assert.Equal("0", GameManager.playerStatus.GachaPoint);
+			Assert.Equal(2, Draws());
+		}
+
+		[Fact]
+		public void TooFewCrystalsOrPointsOrAFullMonsterBoxShowTheCodesDialogAndDrawNothing()
+		{
+			GachaMenuMain menu = Menu();
+			Tap("Btn_CreateTen");	// 500 crystals for ten, the player has 120
+			Boot.Run(1);
+			Assert.Equal("Popup_120", Shown());
+			GameManager.playerStatus.Crystal = "49";	// one draw costs 50
+			Tap("Btn_CreateOnce");
+			Boot.Run(1);
+			Assert.Equal("Popup_120", Shown());
+			GameManager.playerStatus.Crystal = "50";
+			GameManager.playerStatus.CharacterNum = int.Parse(GameManager.playerStatus.MaxCharacter);
+			Tap("Btn_CreateOnce");
+			Boot.Run(1);
+			Assert.Equal("Popup_135", Shown());
+
+			SelectPointGacha(menu);
+			GameManager.playerStatus.CharacterNum = 0;
+			GameManager.playerStatus.GachaPoint = "299";	// a point draw asks for the points of the most draws: 300
+			Tap("Btn_CreateOnceNormal");
+			Boot.Run(1);
+			Assert.Equal("Popup_119", Shown());
+			Assert.Equal(0, Draws());
+			GameManager.playerStatus.GachaPoint = "300";
+			Tap("Btn_CreateOnceNormal");
+			Until(() => Application.loadedLevelName == "GachaAni1");
+			Assert.Equal(1, Draws());
+		}
+
+		[Fact]
+		public void TheSQLiteKitActionsFinishAndCloseClosesTheDatabaseOfItsShortcut()
+		{
+			string path = Path.Combine(Path.GetTempPath(), "cs-sqlitekit-" + Environment.ProcessId + ".db");
+			SQLiteAsync db = SQLiteManager.Instance.RegisterSqlite("gacha", path);
+			var close = new SQLiteClose { shortcutName = "gacha" };
+			FsmStateAction[] actions = { new SQLiteBindBool(), new SQLiteBindFloat(), new SQLiteBindInteger(), new SQLiteBindString(), close };
+			foreach (FsmStateAction action in actions)
+			{
+				action.Reset();
+				action.OnEnter();
+			}
+			Until(() => close.Finished);
+			Assert.All(actions, a => Assert.True(a.Finished));
+			Assert.Equal(System.Data.ConnectionState.Closed, db.Connection.State);
+			File.Delete(path);
+		}
+	}
+}
