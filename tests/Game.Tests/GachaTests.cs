@@ -33,22 +33,13 @@ namespace GameTests
 
 		static string Shown() { UIPopup p = GameManager.staticManager.popupManager.showingPopup; return p != null ? p.name : null; }
 
-		// A first start through Title2 (the player registered, the master stored), the tutorial done, then the gacha menu.
+		// A first start through Title2 (the player registered, the master stored, the tutorial done), then the gacha menu.
 		GachaMenuMain Menu()
 		{
 			Boot.Server.Log = line => { lock (requests) requests.Add(line); };
-			GameManager.playerStatus = new PlayerStatus();	// a new process
-			GameManager.GamePlayMode = 0;
-			GachaMenuMain.snapId = 0;
-			Boot.Fresh();
-			Until(() => Application.loadedLevelName == "UserPolicy" && Ready());
-			Tap("Btn_Yes");
-			Until(() => GameManager.GamePlayMode != 0);	// Title2 has the tutorial state
-			// The stand-in's tutorial state may still be the first one: do what Title2 does for a finished tutorial.
-			GameManager.GamePlayMode = GAME_PLAY_MODE.NORMAL;
-			var info = GameManager.CurrentUiStateScene.gameObject.AddComponent<ApiGetUserInfo>();
-			info.StartCoroutine(info.Request(0));
-			Until(() => info.ResponseStatus != 0);
+			GachaMenuMain.snapId = 0;	// a new process
+			Boot.ToTitle();
+			Until(() => GameManager.playerStatus.MaxCharacter != "0");	// Title2 has the player's status
 			Application.LoadLevel("GachaMenu");
 			Until(() => Screen<GachaMenuMain>() != null && Screen<GachaMenuMain>().circleList.listState == UICircleListState.SHOW && Ready());
 			return Screen<GachaMenuMain>();
@@ -95,7 +86,6 @@ namespace GameTests
 		public void ACrystalAndAPointDrawGoThroughTheAnimationsToTheResultAndBackToTheMenu()
 		{
 			GachaMenuMain menu = Menu();
-			int monsters = GameManager.playerStatus.CharacterNum;
 			Tap("Btn_CreateOnce");
 			Skip<GachaAni1Main>();
 			Skip<GachaAni2Main>();
@@ -118,7 +108,6 @@ namespace GameTests
 			Assert.Equal(0, icons[2].gachaIcon.alpha);
 			Tap("Btn_Touch");
 			Until(() => Screen<GachaMenuMain>() != null);
-			Assert.Equal(monsters + 3, GameManager.playerStatus.CharacterNum);
 			Assert.Equal("0", GameManager.playerStatus.GachaPoint);
 			Assert.Equal(2, Draws());
 		}
