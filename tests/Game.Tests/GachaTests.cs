@@ -22,10 +22,7 @@ namespace GameTests
 			Assert.True(done());
 		}
 
-		static void Tap(string name, string target = null)
-		{
-			(target != null ? GameObject.Find(target) : GameManager.CurrentUiStateScene.gameObject).SendMessage("OnButtonL", new GameObject(name));
-		}
+		static void Tap(params string[] words) { Program.Tap(words); }
 
 		static bool Ready() { return GameManager.CurrentUiStateScene.load && !GameManager.CurrentUiStateScene.onClicked && !UIStateScene.inStateAnimation; }
 
@@ -33,14 +30,17 @@ namespace GameTests
 
 		static string Shown() { UIPopup p = GameManager.staticManager.popupManager.showingPopup; return p != null ? p.name : null; }
 
-		// A first start through Title2 (the player registered, the master stored, the tutorial done), then the gacha menu.
+		// A first start through Title2 (the player registered, the master stored, the tutorial done) and MyPage to the gacha menu.
 		GachaMenuMain Menu()
 		{
 			Boot.Server.Log = line => { lock (requests) requests.Add(line); };
 			GachaMenuMain.snapId = 0;	// a new process
 			Boot.ToTitle();
-			Until(() => GameManager.playerStatus.MaxCharacter != "0");	// Title2 has the player's status
-			Application.LoadLevel("GachaMenu");
+			Until(() => GameManager.playerStatus.MaxCharacter != "0");	// the last thing Title2 asks before its title screen takes a tap
+			Boot.Run(0.5f);
+			Tap("TapToStart");
+			Until(() => Application.loadedLevelName == "MyPage" && Ready());
+			Tap("btnGacha", "menuManager");
 			Until(() => Screen<GachaMenuMain>() != null && Screen<GachaMenuMain>().circleList.listState == UICircleListState.SHOW && Ready());
 			return Screen<GachaMenuMain>();
 		}
