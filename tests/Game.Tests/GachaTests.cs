@@ -85,7 +85,7 @@ namespace GameTests
 		[Fact]
 		public void ACrystalAndAPointDrawGoThroughTheAnimationsToTheResultAndBackToTheMenu()
 		{
-			GachaMenuMain menu = Menu();
+			Menu();
 			Tap("Btn_CreateOnce");
 			Skip<GachaAni1Main>();
 			Skip<GachaAni2Main>();
