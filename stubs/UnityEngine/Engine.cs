@@ -14,10 +14,13 @@ namespace UnityEngine
 		internal readonly Type[] components;
 		internal readonly Dictionary<string, int> lengths = new Dictionary<string, int>();
 		internal readonly List<SceneObject> children = new List<SceneObject>();
+		internal readonly Dictionary<string, object> values = new Dictionary<string, object>();
 
 		public SceneObject(string name, params Type[] components) { this.name = name; this.components = components; }
 		public SceneObject Length(string field, int length) { lengths[field] = length; return this; }
 		public SceneObject With(params SceneObject[] children) { this.children.AddRange(children); return this; }
+		// A value that the scene file holds for a field of the object's components: ids, numbers, string arrays; for a GameObject field, the name of the scene object it refers to.
+		public SceneObject Set(string field, object value) { values[field] = value; return this; }
 	}
 
 	public static class Engine
@@ -183,7 +186,12 @@ namespace UnityEngine
 			try
 			{
 				foreach (SceneObject so in scenes[name]) roots.Add(Build(so, null, built));
-				foreach (var p in built) Fill(p.Key, p.Key, p.Value.lengths, Above(p.Key), 0);
+				foreach (var p in built)
+				{
+					foreach (FieldInfo f in Serialized(p.Key.GetType()).Where(f => p.Value.values.ContainsKey(f.Name)))
+						f.SetValue(p.Key, f.FieldType == typeof(GameObject) ? GameObject.Find((string)p.Value.values[f.Name]) : p.Value.values[f.Name]);
+					Fill(p.Key, p.Key, p.Value.lengths, Above(p.Key), 0);
+				}
 				fromTable.Clear();
 			}
 			finally { suspend--; }
