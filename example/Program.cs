@@ -31,6 +31,13 @@ public static class Program
 		// Quest selection, party, quest entry and the scenario player.
 
 		// The quest battle.
+		Engine.AddScene("QuestMain", new SceneObject("ui_main_battle", typeof(BattleUIMain), typeof(UIRoot)).Length("characterButtons", 6).Length("first_uis", 2).With(
+				new SceneObject("quest_minimap_manager", typeof(QuestMinimap)).With(new SceneObject("markPrefab", typeof(QuestMinimapCharacter)).Asset()),
+				new SceneObject("quest_arrow_manager", typeof(QuestArrow)).With(new SceneObject("arrowPrefab", typeof(UITexture), typeof(QuestArrowCharacter)).Length("charTextures", 4).Asset()),
+				new SceneObject("QuestMain", typeof(QuestMain)).With(new SceneObject("go_sandbox", typeof(SandboxMain)).With(
+					new SceneObject("go_team_prefab", typeof(TeamManager)).Asset(), new SceneObject("go_player_prefab", typeof(PlayerManager)).Asset()))),
+			new SceneObject("Camera", typeof(Camera), typeof(CameraController)).Tag("MainCamera"),
+			new SceneObject("UICamera", typeof(Camera)).Tag("UICamera"), new SceneObject("QuestAnimationManager", typeof(QuestAnimationManager)));
 
 		// Multi-player rooms.
 

@@ -6,8 +6,8 @@ using UnityEngine;
 public class QuestMain : Photon.MonoBehaviour
 {
 	public GameObject go_sandbox;
-	public QuestManager questManager;
-	public BattleUIMain uiQuestMain;
+	[System.NonSerialized] public QuestManager questManager;
+	[System.NonSerialized] public BattleUIMain uiQuestMain;
 
 	void Awake()
 	{

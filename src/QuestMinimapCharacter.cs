@@ -5,8 +5,8 @@ using UnityEngine;
 /// </summary>
 public class QuestMinimapCharacter : MonoBehaviour
 {
-	public CharacterManager character;
-	public BaseManager baseManager;
+	[System.NonSerialized] public CharacterManager character;
+	[System.NonSerialized] public BaseManager baseManager;
 	public UISprite mark;
 
 	QuestMinimap minimap;

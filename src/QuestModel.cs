@@ -40,7 +40,7 @@ public class QuestModel
 	/// <summary> キャラクターの状態（CharacterManager.SetCharacterStatus の値） </summary>
 	public enum CHARA_STATUS
 	{
-		INVOKING = 4,	// 召喚して開始
+		INVOKING = 3,	// 召喚：READY（クエスト開始前は InitialCharacterAnimation で、開始後はすぐ AppearAnimation）
 	}
 
 	/// <summary> 進行度の種別 </summary>
@@ -245,7 +245,7 @@ public class QuestModel
 	/// </summary>
 	public void SetPlayerCharacterInvokeInformation ()
 	{
-		List<Hashtable> floors = Select ("SELECT floor_order, position_template_id FROM quest_floor_list WHERE floor_type = 0 ORDER BY floor_order;");
+		List<Hashtable> floors = Select ("SELECT floor_order, position_template_id FROM quest_floor_list WHERE floor_type = 2 ORDER BY floor_order;");
 		List<Hashtable> players = Select ("SELECT player_id FROM quest_player WHERE player_id NOT LIKE 'ec%' ORDER BY player_no, id;");
 		for (int i = 0; i < players.Count && i < floors.Count; i++) {
 			ArrayList argvs = new ArrayList ();

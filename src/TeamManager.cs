@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// </summary>
 public class TeamManager : MonoBehaviour
 {
-	public QuestManager questManager;
+	[System.NonSerialized] public QuestManager questManager;
 	public TeamData teamData;
 
 	public List<PlayerManager> playerManagerList = new List<PlayerManager>();

@@ -14,10 +14,15 @@ namespace UnityEngine
 		internal readonly Type[] components;
 		internal readonly Dictionary<string, int> lengths = new Dictionary<string, int>();
 		internal readonly List<SceneObject> children = new List<SceneObject>();
+		internal string tag = "Untagged";
+		internal bool asset;
 
 		public SceneObject(string name, params Type[] components) { this.name = name; this.components = components; }
 		public SceneObject Length(string field, int length) { lengths[field] = length; return this; }
 		public SceneObject With(params SceneObject[] children) { this.children.AddRange(children); return this; }
+		public SceneObject Tag(string tag) { this.tag = tag; return this; }
+		// A prefab that a field holds: an asset, outside the scene (no messages, not found), copied by Instantiate.
+		public SceneObject Asset() { asset = true; return this; }
 	}
 
 	public static class Engine
@@ -180,10 +185,13 @@ namespace UnityEngine
 
 		static GameObject Build(SceneObject so, Transform parent, List<KeyValuePair<Component, SceneObject>> built)
 		{
-			var g = new GameObject(so.name);
+			bool was = detached;
+			detached |= so.asset;
+			var g = new GameObject(so.name) { tag = so.tag };
 			if (parent != null) g.tr.SetParent(parent, false);
 			foreach (Type t in so.components) built.Add(new KeyValuePair<Component, SceneObject>(g.AddComponent(t), so));
 			foreach (SceneObject c in so.children) Build(c, g.tr, built);
+			detached = was;
 			return g;
 		}
 
@@ -209,16 +217,17 @@ namespace UnityEngine
 				object cur = f.GetValue(o);
 				int n = 0;
 				if (lengths != null) lengths.TryGetValue(f.Name, out n);
-				if (ft.IsArray && (IsRef(ft.GetElementType()) || IsData(ft.GetElementType())))
+				if (ft.IsArray && (IsRef(ft.GetElementType()) || IsData(ft.GetElementType()) || typeof(Object).IsAssignableFrom(ft.GetElementType())))
 				{
 					if (cur != null && ((Array)cur).Length > 0) continue;
 					Array a = Array.CreateInstance(ft.GetElementType(), n);
-					for (int i = 0; i < n; i++) a.SetValue(IsData(ft.GetElementType()) ? MakeData(c, ft.GetElementType(), path, depth) : Make(c, f.Name + i, ft.GetElementType(), path, depth), i);
+					// arrays of assets (textures, clips, materials) hold blank assets
+					for (int i = 0; i < n; i++) a.SetValue(IsData(ft.GetElementType()) ? MakeData(c, ft.GetElementType(), path, depth, lengths) : IsRef(ft.GetElementType()) ? Make(c, f.Name + i, ft.GetElementType(), path, depth) : Resources.Blank(f.Name + i, ft.GetElementType()), i);
 					f.SetValue(o, a);
 				}
 				else if (IsData(ft))
 				{
-					if (depth < PlaceholderDepth) f.SetValue(o, cur ?? MakeData(c, ft, path, depth));
+					if (depth < PlaceholderDepth) f.SetValue(o, cur ?? MakeData(c, ft, path, depth, lengths));
 				}
 				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsRef(ft.GetGenericArguments()[0]))
 				{
@@ -232,10 +241,11 @@ namespace UnityEngine
 			}
 		}
 
-		static object MakeData(Component owner, Type type, List<Component> path, int depth)
+		// the scene table's lengths reach the arrays of the data classes too
+		static object MakeData(Component owner, Type type, List<Component> path, int depth, Dictionary<string, int> lengths)
 		{
 			object d = Activator.CreateInstance(type);
-			Fill(d, owner, null, path, depth + 1);
+			Fill(d, owner, lengths, path, depth + 1);
 			return d;
 		}
 
@@ -251,7 +261,9 @@ namespace UnityEngine
 			if (ct.IsAbstract || ct == typeof(Component) || ct == typeof(Behaviour) || ct == typeof(MonoBehaviour)) return null;
 			// An object that the scene table put under the owner with the field's name is the one the field holds.
 			Transform given = owner.transform.Find(name);
+			detached = !owner.gameObject.inWorld;
 			var g = given != null ? given.gameObject : new GameObject(name);
+			detached = false;
 			g.tr.SetParent(owner.transform, false);
 			if (type == typeof(GameObject)) return g;
 			if (type == typeof(Transform)) return g.tr;

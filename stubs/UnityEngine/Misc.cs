@@ -13,7 +13,7 @@ namespace UnityEngine
 		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Console.WriteLine(message ?? "Null"); }
 		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogException(Exception e) { Console.WriteLine(e.GetType().FullName + ": " + e.Message + "\n" + e.StackTrace); }
+		public static void LogException(Exception e) { if (e is System.Reflection.TargetInvocationException && e.InnerException != null) e = e.InnerException; Console.WriteLine(e.GetType().FullName + ": " + e.Message + "\n" + e.StackTrace); }
 		public static void LogException(Exception e, Object context) { LogException(e); }
 		public static void DrawLine(Vector3 start, Vector3 end) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }

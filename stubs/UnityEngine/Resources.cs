@@ -150,7 +150,8 @@ namespace UnityEngine
 		public T Load<T>(string n) where T : Object { return LoadAsset(n, typeof(T)) as T; }
 		public Object LoadAsset(string n) { return LoadAsset(n, typeof(Object)); }
 		public T LoadAsset<T>(string n) where T : Object { return LoadAsset(n, typeof(T)) as T; }
-		public Object LoadAsset(string n, Type type) { return Resources.Blank(Path.GetFileNameWithoutExtension(n), type); }
+		// a model or effect carries its legacy Animation, as imported models do
+		public Object LoadAsset(string n, Type type) { Object o = Resources.Blank(Path.GetFileNameWithoutExtension(n), type); if (o is GameObject g) g.AddComponent<Animation>(); return o; }
 		public AssetBundleRequest LoadAsync(string n, Type type) { return new AssetBundleRequest { asset = LoadAsset(n, type), isDone = true, progress = 1 }; }
 		public AssetBundleRequest LoadAssetAsync(string n, Type type) { return LoadAsync(n, type); }
 		public Object[] LoadAll() { return new Object[0]; }
