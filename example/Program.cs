@@ -31,7 +31,10 @@ public static class Program
 		// Quest selection, party, quest entry and the scenario player.
 
 		// The quest battle.
-		Engine.AddScene("QuestMain", new SceneObject("ui_main_battle", typeof(BattleUIMain), typeof(UIRoot)).Length("characterButtons", 6).Length("first_uis", 2).With(
+		Engine.AddScene("QuestMain", new SceneObject("ui_main_battle", typeof(BattleUIMain), typeof(UIRoot)).Length("characterButtons", 6).Length("first_uis", 2)
+				.Length("resultTweens", 7).Length("missions", 3).Length("monsterIcon", 5).Length("itemIcon", 5).With(Row("resultTweens", 7, typeof(TweenPosition)))
+				.With(Row("monsterIcon", 5, typeof(UIMonsterStatus))).With(Row("itemIcon", 5, typeof(UIItemStatus))).With(
+				Profile("support"), Profile("member1"), Profile("member2"),
 				new SceneObject("quest_minimap_manager", typeof(QuestMinimap)).With(new SceneObject("markPrefab", typeof(QuestMinimapCharacter)).Asset()),
 				new SceneObject("quest_arrow_manager", typeof(QuestArrow)).With(new SceneObject("arrowPrefab", typeof(UITexture), typeof(QuestArrowCharacter)).Length("charTextures", 4).Asset()),
 				new SceneObject("QuestMain", typeof(QuestMain)).With(new SceneObject("go_sandbox", typeof(SandboxMain)).With(
@@ -43,6 +46,19 @@ public static class Program
 
 		// The tutorial.
 
+	}
+
+	// The objects of an array field, named as the engine names their placeholders.
+	static SceneObject[] Row(string field, int n, params Type[] components)
+	{
+		return Enumerable.Range(0, n).Select(i => new SceneObject(field + i, components)).ToArray();
+	}
+
+	// A player's profile with the leader's status, whose rarity sprite has its star under it.
+	static SceneObject Profile(string field)
+	{
+		return new SceneObject(field, typeof(UIProfileStatus)).With(new SceneObject("leaderCharacter", typeof(UIMonsterStatus)).With(
+			new SceneObject("character_rarity_type_1", typeof(UISprite)).With(new SceneObject("TL_RarityStar", typeof(UISprite)))));
 	}
 
 	public static int Main()

@@ -369,6 +369,7 @@ public class CharacterModel
 		record ["ally_flag"] = record ["team_id"].ToString () == "1" ? 1 : 0;
 		record ["self_flag"] = player_id == GameManager.playerStatus.ID ? 1 : 0;
 		record ["host_flag"] = record ["player_type"].ToString () == "1" ? 1 : 0;
+		record ["character_control_type"] = record ["player_type"].ToString () == "2" ? CharacterData.CONTROL_TYPE.AI : 0;
 		record ["active_flag"] = 1;
 		record ["subsistence_flag"] = 1;
 		return record;
@@ -407,6 +408,9 @@ public class CharacterModel
 	public static GameObject GetQuestCharacterModel (Hashtable _quest_character_data)
 	{
 		GameObject go_character = GetSimpleCharacterModel (_quest_character_data ["character_id"].ToString ());
+		go_character.AddComponent<CapsuleCollider> ();
+		go_character.AddComponent<Rigidbody> ();
+		go_character.layer = LayerMask.NameToLayer ("Character");
 		CharacterManager character_manager = go_character.AddComponent<CharacterManager> ();
 		character_manager.characterData.SetQuestCharacterData (character_manager, _quest_character_data);
 		return go_character;

@@ -6,7 +6,7 @@ public static class NetworkDefine
 	/// <summary>アセット種別番号</summary>
 	public enum AssetFileVersion
 	{
-		VERSION_HitEffect			= 8,	// 攻撃ヒットエフェクト
+		VERSION_HitEffect			= ASSET_TYPE.ATTACK_HIT_EFFECT,	// 攻撃ヒットエフェクト（DownloadQuestAssetBundles が読み込む種別）
 		VERSION_Common_InQuestIcon	= 9		// クエスト中の状態異常アイコン
 	}
 

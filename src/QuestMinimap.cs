@@ -9,11 +9,13 @@ public class QuestMinimap : MonoBehaviour
 	public UIWidget map;
 
 	QuestManager quest_manager;
+	FieldData field;
 	string[] teamIds = new string[3];
 
 	public void Initialize(QuestManager _quest_manager, string[] playerIds)
 	{
 		quest_manager = _quest_manager;
+		field = QuestManager.fieldManager.fieldData;
 		teamIds = playerIds;
 
 		foreach (CharacterManager cm in quest_manager.characterManagerList) {
@@ -52,7 +54,6 @@ public class QuestMinimap : MonoBehaviour
 	/// </summary>
 	public Vector3 ToMapPosition(Vector3 _world_position)
 	{
-		FieldData field = QuestManager.fieldManager.fieldData;
 		float x = _world_position.x / Mathf.Max(1, field.col_count) * map.width;
 		float y = _world_position.z / Mathf.Max(1, field.row_count) * map.height;
 		return new Vector3(Mathf.Clamp(x, map.width * -0.5f, map.width * 0.5f), Mathf.Clamp(y, map.height * -0.5f, map.height * 0.5f), 0f);

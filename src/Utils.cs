@@ -113,10 +113,10 @@ public static class Utils
 		return new Vector3 (_position.x, 0f, _position.z);
 	}
 
-	/// <summary> 2点が距離以内か（高さは見ない） </summary>
+	/// <summary> 2点が距離より離れているか（高さは見ない）：移動はこれが true の間ポイントに向かって進む </summary>
 	public static bool CheckDistance (Vector3 _from, Vector3 _to, float _distance)
 	{
-		return Vector3.Distance (SetPositionYToZero (_from), SetPositionYToZero (_to)) <= _distance;
+		return Vector3.Distance (SetPositionYToZero (_from), SetPositionYToZero (_to)) > _distance;
 	}
 
 	/// <summary> defence の正面から見た offence の方向の角度（0〜180） </summary>

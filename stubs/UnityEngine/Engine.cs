@@ -227,7 +227,8 @@ namespace UnityEngine
 				}
 				else if (IsData(ft))
 				{
-					if (depth < PlaceholderDepth) f.SetValue(o, cur ?? MakeData(c, ft, path, depth, lengths));
+					// a data field the code made (= new UIImage()) is filled as Unity fills it
+					if (depth < PlaceholderDepth) { if (cur == null) f.SetValue(o, MakeData(c, ft, path, depth, lengths)); else Fill(cur, c, lengths, path, depth + 1); }
 				}
 				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsRef(ft.GetGenericArguments()[0]))
 				{

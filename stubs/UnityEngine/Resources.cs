@@ -56,6 +56,8 @@ namespace UnityEngine
 			{
 				var g = new GameObject(name);
 				Type t = Engine.FindType(name);
+				// else the component named by the end of its name (CharacterDamageLabel and BaseDamageLabel carry DamageLabel)
+				for (int i = 1; t == null && i < name.Length; i++) if (char.IsUpper(name[i])) t = Engine.FindType(name.Substring(i));
 				if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t)) Engine.FillPrefab(g.AddComponent(t));
 				return g;
 			}

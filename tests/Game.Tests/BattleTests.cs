@@ -11,32 +11,29 @@ namespace GameTests
 	[Collection("Engine")]
 	public class BattleTests
 	{
-		// Runs an API request of the game's to its end.
+		// Frames of game time, with real time for the HTTP requests in between.
+		static void Play(float seconds) { for (float t = 0; t < seconds; t += 0.05f) { Engine.Step(0.05f); System.Threading.Thread.Sleep(5); } }
+
+		static IEnumerator Wrap(IEnumerator e, Action end) { yield return e; end(); }
+
+		// Runs a request of the game's to its end.
 		static void Call(ApiController api, Func<IEnumerator> request)
 		{
 			bool done = false;
 			api.StartCoroutine(Wrap(request(), () => done = true));
-			for (int i = 0; i < 2000 && !done; i++)
-				Play(0.05f);
+			for (int i = 0; i < 400 && !done; i++) Play(0.05f);
 			Assert.True(done);
 		}
 
-		static string P(Transform t) { return t.parent == null ? t.name : P(t.parent) + "/" + t.name; }
-		// Frames of game time, with real time for the HTTP requests in between.
-		static void Play(float seconds) { for (float t = 0; t < seconds; t += 0.05f) { Engine.Step(0.05f); System.Threading.Thread.Sleep(5); } }
-
-		static void Tap(string button) { UnityEngine.Object.FindObjectOfType<BattleUIMain>().SendMessage("OnButtonL", new GameObject(button)); }
-
-		static void Dump(QuestManager qm)
+		// What a tap does in the example: OnButtonL to the open popup, else the screen.
+		static void Tap(string button)
 		{
-			Console.WriteLine("STATUS " + qm.questData.QuestStatus + " time " + qm.QuestTime + " state " + GameManager.CurrentUiStateScene?.state + " clicked " + GameManager.CurrentUiStateScene?.onClicked + " anim " + UIStateScene.inStateAnimation + " load " + GameManager.CurrentUiStateScene?.load);
-			foreach (CharacterManager cm in qm.characterManagerList)
-				Console.WriteLine("CHAR " + cm.characterData.PlayerCharacterID + " team " + cm.characterData.TeamID + " hp " + cm.characterData.CurrentHP + "/" + cm.characterData.CurrentMaxHP + " st " + cm.characterData.CharacterStatus + " act " + cm.characterData.ActiveFlag + " inv " + cm.characterData.InvokeFlag + " live " + cm.characterData.SubsistenceFlag + " pos " + cm.transform.position + " anim " + cm.characterData.CharacterAnimationStatus);
+			UIPopup popup = UnityEngine.Object.FindObjectsOfType<UIPopup>().LastOrDefault(p => p.gameObject.activeInHierarchy);
+			(popup != null ? popup.gameObject : GameManager.CurrentUiStateScene.gameObject).SendMessage("OnButtonL", new GameObject(button));
 		}
 
-		static IEnumerator Wrap(IEnumerator e, Action end) { yield return e; end(); }
-
-		// What the quest selection sets before QuestMain (QuestPartySelectMain.PrepareQuest): the offline room, the player, the party and startQuest.
+		// What the game sets before QuestMain: the master and the AI table (Title2), the quest list (stage select), the
+		// offline room, the player, the party and startQuest (QuestPartySelectMain.PrepareQuest), the quest's asset bundles (QuestEnter).
 		static QuestManager Enter()
 		{
 			Boot.Fresh();
@@ -46,9 +43,11 @@ namespace GameTests
 			GameManager.playerStatus.ActiveDeckNo = "1";
 			var go = new GameObject("api");
 			var master = go.AddComponent<ApiGetMaster>(); Call(master, master.Request);
+			new QuestModel().SetCharacterAi();
 			var chars = go.AddComponent<ApiGetUserCharInfo>(); Call(chars, () => chars.Request());
 			var quests = go.AddComponent<ApiGetQuestList>(); quests.SetPostData("101"); Call(quests, quests.Request); quests.InsertDB();
 			PhotonUtils.roomData = new QuestRoomData { quest_data = new UIQuestData { questId = "1001", questName = "Slime Trouble" } };
+			if (PhotonNetwork.inRoom) PhotonNetwork.LeaveRoom();
 			PhotonNetwork.offlineMode = true;
 			PhotonNetwork.CreateRoom("SingleRoom");
 			DBTransfer.dbManager.ClearTable("quest_player");
@@ -59,25 +58,61 @@ namespace GameTests
 			var download = go.AddComponent<DownloadQuestAssetBundles>(); download.StartDownloadAssetBundles(go);
 			while (download != null) Play(0.1f);
 			Application.LoadLevel("QuestMain");
-			Play(1);
-			foreach (var g in UnityEngine.Object.FindObjectsOfType<Transform>()) Console.WriteLine("OBJ " + P(g) + " : " + string.Join(",", g.GetComponents<Component>().Select(c => c.GetType().Name)));
+			Play(11);
 			return UnityEngine.Object.FindObjectOfType<QuestManager>();
 		}
 
-		[Fact]
-		public void QuestLoadsThePartyAndTheEnemies()
+		// The start button: stamina, the start effect, then the quest plays.
+		static QuestManager Started()
 		{
-			Enter();
-			QuestManager qm = UnityEngine.Object.FindObjectOfType<QuestManager>();
-			Play(10);
-			Dump(qm);
+			QuestManager qm = Enter();
 			Tap("Btn_Start");
-			for (int i = 0; i < 12; i++) { Play(2); Dump(qm); }
-			Console.WriteLine("SCENE " + Application.loadedLevelName);
-			foreach (string t in new[] { "quest_player", "quest_deck", "quest_character_data", "m_quest", "quest_list", "m_character", "t_player_character", "quest_floor_list", "t_enemy_character", "t_player_deck" })
-				Console.WriteLine("TABLE " + t + " " + DBTransfer.dbManager.Select("SELECT count(*) AS n FROM " + t, null)[0]["n"]);
-			qm = UnityEngine.Object.FindObjectOfType<QuestManager>();
-			Assert.NotNull(qm);
+			Play(3);
+			Assert.Equal(QuestMessage.QuestStatus.PLAY, qm.questData.QuestStatus);
+			return qm;
+		}
+
+		static IEnumerable<CharacterManager> Team(QuestManager qm, string team) { return qm.characterManagerList.Where(cm => cm.characterData.TeamID == team); }
+
+		[Fact]
+		public void QuestLoadsThePartyAndTheEnemiesAndTheAIFights()
+		{
+			QuestManager qm = Enter();
+			Assert.Equal(new[] { "200001", "200002", "200003" }, Team(qm, "1").Select(cm => cm.characterData.PlayerCharacterID));
+			Assert.Equal(new[] { "ec4_1", "ec4_2" }, Team(qm, "2").Select(cm => cm.characterData.PlayerCharacterID));
+			Assert.All(qm.characterManagerList, cm => Assert.True(cm.characterData.InvokeFlag && cm.characterData.ActiveFlag));
+			Assert.Equal(10, GameManager.CurrentUiStateScene.state);
+			Vector3 before = Team(qm, "2").First().transform.position;
+
+			qm = Started();
+			Play(15);
+			Assert.True(Vector3.Distance(before, Team(qm, "2").First().transform.position) > 1f);
+			Assert.Contains(Team(qm, "1"), cm => cm.characterData.CurrentHP < cm.characterData.CurrentMaxHP);
+			Assert.Contains(Team(qm, "2"), cm => cm.characterData.CurrentHP < cm.characterData.CurrentMaxHP);
+		}
+
+		[Fact]
+		public void WonQuestShowsTheResultAndGoesToTheStageSelect()
+		{
+			QuestManager qm = Started();
+			BattleUIMain ui = UnityEngine.Object.FindObjectOfType<BattleUIMain>();
+			for (int i = 0; i < 90 && qm.questData.QuestStatus != QuestMessage.QuestStatus.RESULT; i++) Play(1);
+			Assert.Equal(QuestData.QUEST_RESULT_STATUS_WIN, QuestData.QuestResultStatus);
+			Assert.All(Team(qm, "2"), cm => Assert.False(cm.characterData.SubsistenceFlag));
+			Play(8);
+			Assert.True(qm.sendEndQuest);
+			Assert.Equal(12, ui.state);
+			Assert.Equal("50", ui.resultUI.exp_num.text);
+			Assert.True(ui.resultUI.missions[0].star_clear.activeSelf);
+			Assert.False(ui.resultUI.missions[1].background.activeSelf);
+			for (int i = 0; i < 8 && Application.loadedLevelName == "QuestMain"; i++)
+			{
+				Tap(GameManager.staticManager.popupManager.showingPopup != null ? "Btn_OK" : "Btn_Touch");
+				Play(3);
+			}
+			Assert.Equal("QuestStageSelect", ui.nextSceneName);
+			Assert.Equal("Loading", Application.loadedLevelName);
+			Assert.Equal(0, DBTransfer.dbManager.Select("SELECT * FROM quest_character_data", null).Count);
 		}
 	}
 }
