@@ -114,5 +114,40 @@ namespace GameTests
 			Assert.Equal("Loading", Application.loadedLevelName);
 			Assert.Equal(0, DBTransfer.dbManager.Select("SELECT * FROM quest_character_data", null).Count);
 		}
+
+		// The party at 1 HP: the slimes defeat it and the continue dialog shows the crystals.
+		static QuestManager Lost(QuestManager qm)
+		{
+			foreach (CharacterManager cm in Team(qm, "1")) cm.characterData.CurrentHP = 1;
+			for (int i = 0; i < 60 && (GameManager.staticManager.popupManager.showingPopup == null || GameManager.staticManager.popupManager.showingNum != 145); i++) Play(1);
+			Play(2);
+			Assert.Equal(QuestData.QUEST_RESULT_STATUS_LOSE, QuestData.QuestResultStatus);
+			Assert.Equal(QuestMessage.QuestStatus.PAUSE, qm.questData.QuestStatus);
+			return qm;
+		}
+
+		[Fact]
+		public void LostQuestContinuesThenRetires()
+		{
+			QuestManager qm = Lost(Started());
+			Tap("Btn_ContinueYes");
+			Play(3);
+			Assert.Equal("115", GameManager.playerStatus.Crystal);
+			Assert.Null(GameManager.staticManager.popupManager.showingPopup);
+			Assert.Equal(QuestMessage.QuestStatus.PLAY, qm.questData.QuestStatus);
+			Assert.All(Team(qm, "1"), cm => Assert.True(cm.characterData.SubsistenceFlag && cm.characterData.CurrentHP > 1));
+			Assert.Contains(Team(qm, "2"), cm => cm.characterData.CurrentHP < cm.characterData.CurrentMaxHP);
+
+			BattleUIMain ui = UnityEngine.Object.FindObjectOfType<BattleUIMain>();
+			Lost(qm);
+			Tap("Btn_ContinueNo");
+			Play(1);
+			Assert.Equal(147, GameManager.staticManager.popupManager.showingNum);
+			Tap("Btn_RetireYes");
+			for (int i = 0; i < 15 && Application.loadedLevelName == "QuestMain"; i++) Play(1);
+			Assert.Equal("120", GameManager.playerStatus.Crystal);
+			Assert.Equal("QuestStageSelect", ui.nextSceneName);
+			Assert.Equal("Loading", Application.loadedLevelName);
+		}
 	}
 }
