@@ -34,13 +34,14 @@ public static class Program
 		Engine.AddScene("QuestMain", new SceneObject("ui_main_battle", typeof(BattleUIMain), typeof(UIRoot)).Length("characterButtons", 6).Length("first_uis", 2)
 				.Length("resultTweens", 7).Length("missions", 3).Length("monsterIcon", 5).Length("itemIcon", 5).With(Row("resultTweens", 7, typeof(TweenPosition)))
 				.With(Row("monsterIcon", 5, typeof(UIMonsterStatus))).With(Row("itemIcon", 5, typeof(UIItemStatus))).With(
-				Profile("support"), Profile("member1"), Profile("member2"),
+				Profile("support"), Profile("member1"), Profile("member2"), new SceneObject("skillLabelSet", typeof(LabelSet)).Length("labels", 4), new SceneObject("skillYesBtn", typeof(UISprite)), new SceneObject("skillNoBtn", typeof(UISprite)),
 				new SceneObject("quest_minimap_manager", typeof(QuestMinimap)).With(new SceneObject("markPrefab", typeof(QuestMinimapCharacter)).Asset()),
 				new SceneObject("quest_arrow_manager", typeof(QuestArrow)).With(new SceneObject("arrowPrefab", typeof(UITexture), typeof(QuestArrowCharacter)).Length("charTextures", 4).Asset()),
 				new SceneObject("QuestMain", typeof(QuestMain)).With(new SceneObject("go_sandbox", typeof(SandboxMain)).With(
 					new SceneObject("go_team_prefab", typeof(TeamManager)).Asset(), new SceneObject("go_player_prefab", typeof(PlayerManager)).Asset()))),
 			new SceneObject("Camera", typeof(Camera), typeof(CameraController)).Tag("MainCamera"),
-			new SceneObject("UICamera", typeof(Camera)).Tag("UICamera"), new SceneObject("QuestAnimationManager", typeof(QuestAnimationManager)));
+			new SceneObject("UICamera", typeof(Camera)).Tag("UICamera"), new SceneObject("QuestAnimationManager", typeof(QuestAnimationManager)).Length("skillCutIn", 1)
+				.With(new SceneObject("maskEffect", typeof(MakeEffects)).Length("gameObjects", 1)));
 
 		// Multi-player rooms.
 

@@ -15,7 +15,7 @@ public class SkillRangeSelector : MonoBehaviour
 	/// <summary>スキル演出が始まった（以降は動かさない）</summary>
 	public bool isSkillEffect = false;
 
-	public CharacterManager attacker;
+	[System.NonSerialized] public CharacterManager attacker;
 
 	private float range_radius;		// 狙える距離 / 扇形の半径
 	private float range_radian;		// 扇形の角度（0 なら円形）

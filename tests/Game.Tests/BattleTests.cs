@@ -149,5 +149,35 @@ namespace GameTests
 			Assert.Equal("QuestStageSelect", ui.nextSceneName);
 			Assert.Equal("Loading", Application.loadedLevelName);
 		}
+
+		// A character button's tap selects; its drag with a tension stock opens the skill dialog; yes casts the skill.
+		[Fact]
+		public void ButtonSelectsAndDragCastsTheActiveSkill()
+		{
+			QuestManager qm = Started();
+			BattleUIMain ui = UnityEngine.Object.FindObjectOfType<BattleUIMain>();
+			CharacterButton button = ui.characterButtons[0];
+			CharacterManager caster = button.characterManager;
+			button.OnButtonL(button.gameObject);
+			Assert.Equal(new[] { "200001" }, qm.characterManagerList.Where(cm => cm.characterData.CharacterSelectStatus == 1).Select(cm => cm.characterData.PlayerCharacterID));
+			Assert.True(caster.characterOptions.go_character_select_mark.activeSelf);
+
+			PlayerManager pm = caster.playerManager;
+			for (int i = 0; i < 40 && !pm.skillManager.CanSkill(caster); i++) Play(1);
+			Assert.Equal(caster.characterData.CurrentHP.ToString(), button.hitPointLabel.text);
+			Input.mousePosition = new Vector3(200, 100, 0);
+			button.PressDown();
+			Input.mousePosition = new Vector3(300, 100, 0);
+			button.PressUp();
+			Play(2);
+			Assert.Equal(9, ui.state);
+			Assert.Equal(QuestMessage.QuestStatus.PAUSE, qm.questData.QuestStatus);
+			int tension = pm.playerData.Tension, hp = Team(qm, "2").Sum(cm => cm.characterData.CurrentHP);
+			Tap("Btn_SkillYes");
+			Play(5);
+			Assert.Equal(QuestMessage.QuestStatus.PLAY, qm.questData.QuestStatus);
+			Assert.True(pm.playerData.Tension < tension);
+			Assert.True(Team(qm, "2").Sum(cm => cm.characterData.CurrentHP) < hp);
+		}
 	}
 }
