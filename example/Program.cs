@@ -17,9 +17,10 @@ public static class Program
 			new SceneObject("loadingManager", typeof(LoadingManager)).With(new SceneObject("fade", typeof(TweenAlpha), typeof(BoxCollider)))));
 		Engine.AddScene("UserPolicy", new SceneObject("UserPolicy", typeof(UserPolicy)));
 		Engine.AddScene("Title2", new SceneObject("TitleMain", typeof(TitleMain)).With(new SceneObject("button_transferData", typeof(TweenAlpha))));
-		Engine.AddScene("FirstDownLoad", new SceneObject("FirstDownloadMain", typeof(FirstDownloadMain)));
+		Engine.AddScene("FirstDownLoad", new SceneObject("FirstDownloadMain", typeof(FirstDownloadMain)).With(new SceneObject("skipButton", typeof(TweenAlpha))));
 		Engine.AddScene("Loading", new SceneObject("LoadingMain", typeof(LoadingMain)));
-		Engine.AddScene("MyPage", new SceneObject("MyPageMain", typeof(MyPageMain)));
+		Engine.AddScene("MyPage", new SceneObject("MyPageMain", typeof(MyPageMain)).Length("characters", 5).With(new SceneObject("bannerGridChildCell", typeof(BannerData), typeof(UITexture)),
+			new SceneObject("banner_indicator", typeof(IndicatorSet)).With(new SceneObject("indicator", typeof(UISprite)).With(new SceneObject("Focus", typeof(UISprite))))));
 		// The monster screens.
 
 		// Gacha.
@@ -32,9 +33,9 @@ public static class Program
 
 		// The quest battle.
 		Engine.AddScene("QuestMain", new SceneObject("ui_main_battle", typeof(BattleUIMain), typeof(UIRoot)).Length("characterButtons", 6).Length("first_uis", 2)
-				.Length("resultTweens", 7).Length("missions", 3).Length("monsterIcon", 5).Length("itemIcon", 5).With(Row("resultTweens", 7, typeof(TweenPosition)))
-				.With(Row("monsterIcon", 5, typeof(UIMonsterStatus))).With(Row("itemIcon", 5, typeof(UIItemStatus))).With(
-				Profile("support"), Profile("member1"), Profile("member2"), new SceneObject("skillLabelSet", typeof(LabelSet)).Length("labels", 4), new SceneObject("skillYesBtn", typeof(UISprite)), new SceneObject("skillNoBtn", typeof(UISprite)),
+				.Length("resultTweens", 7).Length("missions", 3).Length("monsterIcon", 5).Length("itemIcon", 5).With(Row("resultUI.resultTweens", 7, typeof(TweenPosition)))
+				.With(Row("resultUI.monsterIcon", 5, typeof(UIMonsterStatus))).With(Row("resultUI.itemIcon", 5, typeof(UIItemStatus))).With(
+				Profile("resultUI.support"), Profile("resultUI.member1"), Profile("resultUI.member2"), new SceneObject("skillLabelSet", typeof(LabelSet)).Length("labels", 4), new SceneObject("skillYesBtn", typeof(UISprite)), new SceneObject("skillNoBtn", typeof(UISprite)),
 				new SceneObject("quest_minimap_manager", typeof(QuestMinimap)).With(new SceneObject("markPrefab", typeof(QuestMinimapCharacter)).Asset()),
 				new SceneObject("quest_arrow_manager", typeof(QuestArrow)).With(new SceneObject("arrowPrefab", typeof(UITexture), typeof(QuestArrowCharacter)).Length("charTextures", 4).Asset()),
 				new SceneObject("QuestMain", typeof(QuestMain)).With(new SceneObject("go_sandbox", typeof(SandboxMain)).With(
@@ -98,7 +99,7 @@ public static class Program
 	}
 
 	// What an NGUI button does: OnButtonL with the button object, to the open popup, else the current screen.
-	static void Tap(string[] words)
+	public static void Tap(params string[] words)
 	{
 		GameObject button = GameObject.Find(words[0]) ?? new GameObject(words[0]);
 		GameObject target = words.Length > 1 ? GameObject.Find(words[1]) : OpenPopup() ?? (GameManager.CurrentUiStateScene != null ? GameManager.CurrentUiStateScene.gameObject : null);

@@ -175,6 +175,7 @@ namespace UnityEngine
 			{
 				foreach (SceneObject so in scenes[name]) roots.Add(Build(so, null, built));
 				foreach (var p in built) Fill(p.Key, p.Key, p.Value.lengths, Above(p.Key), 0);
+				fromTable.Clear();
 			}
 			finally { suspend--; }
 			foreach (GameObject r in roots) Activate(r);
@@ -188,6 +189,7 @@ namespace UnityEngine
 			bool was = detached;
 			detached |= so.asset;
 			var g = new GameObject(so.name) { tag = so.tag };
+			fromTable.Add(g);
 			if (parent != null) g.tr.SetParent(parent, false);
 			foreach (Type t in so.components) built.Add(new KeyValuePair<Component, SceneObject>(g.AddComponent(t), so));
 			foreach (SceneObject c in so.children) Build(c, g.tr, built);
@@ -209,7 +211,7 @@ namespace UnityEngine
 		// A [Serializable] class of the game's, which Unity creates for a serialized field.
 		static bool IsData(Type t) { return t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false) && !t.FullName.StartsWith("System") && t.GetConstructor(Type.EmptyTypes) != null; }
 
-		static void Fill(object o, Component c, Dictionary<string, int> lengths, List<Component> path, int depth)
+		static void Fill(object o, Component c, Dictionary<string, int> lengths, List<Component> path, int depth, string prefix = "")
 		{
 			foreach (FieldInfo f in Serialized(o.GetType()))
 			{
@@ -222,31 +224,36 @@ namespace UnityEngine
 					if (cur != null && ((Array)cur).Length > 0) continue;
 					Array a = Array.CreateInstance(ft.GetElementType(), n);
 					// arrays of assets (textures, clips, materials) hold blank assets
-					for (int i = 0; i < n; i++) a.SetValue(IsData(ft.GetElementType()) ? MakeData(c, ft.GetElementType(), path, depth, lengths) : IsRef(ft.GetElementType()) ? Make(c, f.Name + i, ft.GetElementType(), path, depth) : Resources.Blank(f.Name + i, ft.GetElementType()), i);
+					for (int i = 0; i < n; i++) a.SetValue(IsData(ft.GetElementType()) ? MakeData(c, prefix + f.Name + i, ft.GetElementType(), path, depth, lengths) : IsRef(ft.GetElementType()) ? Make(c, prefix + f.Name + i, ft.GetElementType(), path, depth) : Resources.Blank(f.Name + i, ft.GetElementType()), i);
 					f.SetValue(o, a);
 				}
 				else if (IsData(ft))
 				{
 					// a data field the code made (= new UIImage()) is filled as Unity fills it
-					if (depth < PlaceholderDepth) { if (cur == null) f.SetValue(o, MakeData(c, ft, path, depth, lengths)); else Fill(cur, c, lengths, path, depth + 1); }
+					if (depth < PlaceholderDepth && !making.Contains(ft)) { if (cur == null) f.SetValue(o, MakeData(c, prefix + f.Name, ft, path, depth, lengths)); else Fill(cur, c, lengths, path, depth, prefix + f.Name + "."); }
 				}
 				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsRef(ft.GetGenericArguments()[0]))
 				{
 					var list = (IList)cur ?? (IList)Activator.CreateInstance(ft);
 					if (list.Count == 0)
-						for (int i = 0; i < n; i++) list.Add(Make(c, f.Name + i, ft.GetGenericArguments()[0], path, depth));
+						for (int i = 0; i < n; i++) list.Add(Make(c, prefix + f.Name + i, ft.GetGenericArguments()[0], path, depth));
 					f.SetValue(o, list);
 				}
 				else if (IsRef(ft) && (cur == null || !(Object)cur))
-					f.SetValue(o, Make(c, f.Name, ft, path, depth));
+					f.SetValue(o, Make(c, prefix + f.Name, ft, path, depth));
 			}
 		}
 
-		// the scene table's lengths reach the arrays of the data classes too
-		static object MakeData(Component owner, Type type, List<Component> path, int depth, Dictionary<string, int> lengths)
+		// A data object holds its fields on its owner's level; one of its own type inside it is left null. The scene table's lengths reach its arrays.
+		static readonly HashSet<Type> making = new HashSet<Type>();
+		// The objects the scene table made: the only ones a field takes by name.
+		static readonly HashSet<GameObject> fromTable = new HashSet<GameObject>();
+		static object MakeData(Component owner, string name, Type type, List<Component> path, int depth, Dictionary<string, int> lengths)
 		{
 			object d = Activator.CreateInstance(type);
-			Fill(d, owner, lengths, path, depth + 1);
+			making.Add(type);
+			Fill(d, owner, lengths, path, depth, name + ".");
+			making.Remove(type);
 			return d;
 		}
 
@@ -262,6 +269,7 @@ namespace UnityEngine
 			if (ct.IsAbstract || ct == typeof(Component) || ct == typeof(Behaviour) || ct == typeof(MonoBehaviour)) return null;
 			// An object that the scene table put under the owner with the field's name is the one the field holds.
 			Transform given = owner.transform.Find(name);
+			if (given != null && !fromTable.Contains(given.gameObject)) given = null;
 			detached = !owner.gameObject.inWorld;
 			var g = given != null ? given.gameObject : new GameObject(name);
 			detached = false;
