@@ -179,5 +179,48 @@ namespace GameTests
 			Assert.True(pm.playerData.Tension < tension);
 			Assert.True(Team(qm, "2").Sum(cm => cm.characterData.CurrentHP) < hp);
 		}
+
+		// The rules the fight rests on, on a started quest's characters placed by hand (no frame runs in between).
+		[Fact]
+		public void DamageSkillRangeAndAIFollowTheRules()
+		{
+			QuestManager qm = Started();
+			CharacterManager fire = Team(qm, "1").First(), leaf = Team(qm, "1").Last(), slime = Team(qm, "2").First(), slime2 = Team(qm, "2").Last();
+			fire.transform.position = Vector3.zero;
+			slime.transform.position = new Vector3(0, 0, 1);
+			slime.transform.LookAt(fire.transform.position);
+
+			// attributes: fire (1) over water (2), water under fire, the same attribute plain; a hit deals more than a plain blow
+			Assert.Equal((int)NetworkDefine.DAMAGE_INFO.COMPATIBLE_HIT, CharacterUtils.GetCompatible(fire, slime));
+			Assert.Equal((int)NetworkDefine.DAMAGE_INFO.COMPATIBLE_BAD, CharacterUtils.GetCompatible(slime, fire));
+			Assert.Equal((int)NetworkDefine.DAMAGE_INFO.COMPATIBLE_NORMAL, CharacterUtils.GetCompatible(slime2, slime));
+			Hashtable front = CharacterUtils.GetDamageInfomation(fire, slime);
+			Assert.Equal((int)NetworkDefine.Direction.DIRECTION_FRONT, front["direction"]);
+			Assert.True(CharacterUtils.GetAttributeCoefficient(fire, slime) > CharacterUtils.GetAttributeCoefficient(slime2, slime));
+			// from behind: more damage and the behind-attack tension
+			slime.transform.rotation = Quaternion.Euler(0, slime.transform.rotation.eulerAngles.y + 180, 0);
+			Hashtable behind = CharacterUtils.GetDamageInfomation(fire, slime);
+			Assert.Equal((int)NetworkDefine.Direction.DIRECTION_BEHIND, behind["direction"]);
+			Assert.True((int)behind["damage"] > (int)front["damage"]);
+			Assert.NotEqual(front["tension"], behind["tension"]);
+
+			// the fan of Fire Breath (radius 0.3, 90 degrees ahead): the slime in front is in, the one behind and the far one are out
+			fire.transform.rotation = Quaternion.identity;
+			slime.transform.position = new Vector3(0, 0, 0.2f);
+			slime2.transform.position = new Vector3(0, 0, -0.2f);
+			var selector = (UnityEngine.Object.Instantiate(Resources.Load("Contents/Models/Characters/Options/SkillRangeSelector/Prefabs/SkillRangeSelector")) as GameObject).GetComponent<SkillRangeSelector>();
+			selector.Init(fire);
+			Assert.Equal(new[] { slime }, selector.GetInRangeCharacters());
+			slime.transform.position = new Vector3(0, 0, 2f);
+			Assert.Empty(selector.GetInRangeCharacters());
+
+			// the slimes' AI locks on the nearest party member
+			leaf.transform.position = new Vector3(5, 0, 5);
+			slime2.characterData.CharacterAISelectStatus = 1;
+			var ai = new CharacterAIData { characterManager = slime2, characterData = slime2.characterData };
+			ai.TargetNearestCharacter();
+			Assert.Same(fire, slime2.characterData.AiAttackTarget);
+			Assert.Equal(2, slime2.characterData.CharacterAISelectStatus);
+		}
 	}
 }
