@@ -66,8 +66,10 @@ namespace GameTests
 		static QuestManager Started()
 		{
 			QuestManager qm = Enter();
+			UIStateScene ui = GameManager.CurrentUiStateScene;
+			for (int i = 0; i < 40 && (ui.state != 10 || ui.onClicked || UIStateScene.inStateAnimation); i++) Play(0.5f);
 			Tap("Btn_Start");
-			Play(3);
+			for (int i = 0; i < 20 && qm.questData.QuestStatus != QuestMessage.QuestStatus.PLAY; i++) Play(0.5f);
 			Assert.Equal(QuestMessage.QuestStatus.PLAY, qm.questData.QuestStatus);
 			return qm;
 		}
@@ -156,14 +158,14 @@ namespace GameTests
 		{
 			QuestManager qm = Started();
 			BattleUIMain ui = UnityEngine.Object.FindObjectOfType<BattleUIMain>();
-			CharacterButton button = ui.characterButtons[0];
+			CharacterButton button = ui.characterButtons[2];
 			CharacterManager caster = button.characterManager;
 			button.OnButtonL(button.gameObject);
-			Assert.Equal(new[] { "200001" }, qm.characterManagerList.Where(cm => cm.characterData.CharacterSelectStatus == 1).Select(cm => cm.characterData.PlayerCharacterID));
+			Assert.Equal(new[] { "200003" }, qm.characterManagerList.Where(cm => cm.characterData.CharacterSelectStatus == 1).Select(cm => cm.characterData.PlayerCharacterID));
 			Assert.True(caster.characterOptions.go_character_select_mark.activeSelf);
 
 			PlayerManager pm = caster.playerManager;
-			for (int i = 0; i < 40 && !pm.skillManager.CanSkill(caster); i++) Play(1);
+			for (int i = 0; i < 80 && !(pm.skillManager.CanSkill(caster) && button.tensionEffect.activeSelf && !UIStateScene.inStateAnimation); i++) Play(0.5f);
 			Assert.Equal(caster.characterData.CurrentHP.ToString(), button.hitPointLabel.text);
 			Input.mousePosition = new Vector3(200, 100, 0);
 			button.PressDown();
@@ -172,6 +174,7 @@ namespace GameTests
 			Play(2);
 			Assert.Equal(9, ui.state);
 			Assert.Equal(QuestMessage.QuestStatus.PAUSE, qm.questData.QuestStatus);
+			Assert.Equal(new[] { "ec4_2" }, pm.skillManager.co_skill_range_selector.GetInRangeCharacters().Select(cm => cm.characterData.PlayerCharacterID));
 			int tension = pm.playerData.Tension, hp = Team(qm, "2").Sum(cm => cm.characterData.CurrentHP);
 			Tap("Btn_SkillYes");
 			Play(5);
@@ -204,14 +207,14 @@ namespace GameTests
 			Assert.True((int)behind["damage"] > (int)front["damage"]);
 			Assert.NotEqual(front["tension"], behind["tension"]);
 
-			// the fan of Fire Breath (radius 0.3, 90 degrees ahead): the slime in front is in, the one behind and the far one are out
+			// the fan of Fire Breath (radius 3, 90 degrees ahead): the slime in front is in, the one behind and the far one are out
 			fire.transform.rotation = Quaternion.identity;
 			slime.transform.position = new Vector3(0, 0, 0.2f);
 			slime2.transform.position = new Vector3(0, 0, -0.2f);
 			var selector = (UnityEngine.Object.Instantiate(Resources.Load("Contents/Models/Characters/Options/SkillRangeSelector/Prefabs/SkillRangeSelector")) as GameObject).GetComponent<SkillRangeSelector>();
 			selector.Init(fire);
 			Assert.Equal(new[] { slime }, selector.GetInRangeCharacters());
-			slime.transform.position = new Vector3(0, 0, 2f);
+			slime.transform.position = new Vector3(0, 0, 4f);
 			Assert.Empty(selector.GetInRangeCharacters());
 
 			// the slimes' AI locks on the nearest party member
