@@ -22,6 +22,22 @@ public static class Program
 		Engine.AddScene("MyPage", new SceneObject("MyPageMain", typeof(MyPageMain)).Length("characters", 5).With(new SceneObject("bannerGridChildCell", typeof(BannerData), typeof(UITexture)),
 			new SceneObject("banner_indicator", typeof(IndicatorSet)).With(new SceneObject("indicator", typeof(UISprite)).With(new SceneObject("Focus", typeof(UISprite))))));
 		// The monster screens.
+		Func<string, SceneObject> thum = name => new SceneObject(name, typeof(UIThumMonster), typeof(UIMonsterStatus), typeof(UIWidget)).With(new SceneObject("character_rarity_type_1", typeof(UISprite)).With(new SceneObject("TL_RarityStar", typeof(UISprite))));
+		Func<string, SceneObject> list = name => new SceneObject(name, typeof(UIThumList)).With(new SceneObject("thumGrid", typeof(UIThumGrid)).With(new SceneObject("pageIndicator", typeof(IndicatorSet)).With(new SceneObject("indicator", typeof(UISprite)).With(new SceneObject("Focus", typeof(UISprite))))));
+		Func<string, SceneObject> button = name => new SceneObject(name, typeof(UISprite), typeof(BoxCollider));
+		Engine.AddScene("MonsterMenu", new SceneObject("MonsterMenuMain", typeof(MonsterMenuMain)));
+		Engine.AddScene("MonsterList", new SceneObject("MonsterListMain", typeof(MonsterListMain)).With(thum("monsterPrefab"), list("list"), button("btnClear"), button("btnSell")));
+		Func<string, SceneObject> blinks = name => new SceneObject(name, typeof(BlinkObjects)).Length("tas", 2);
+		Engine.AddScene("MonsterDetail", new SceneObject("MonsterDetailMain", typeof(MonsterDetailMain), typeof(UIMonsterStatus)).With(new SceneObject("character_rarity_type_1", typeof(UISprite)).With(new SceneObject("TL_RarityStar", typeof(UISprite))),
+			new SceneObject("blink", typeof(BlinkStatus)).With(blinks("atkBlink"), blinks("hpBlink"))));
+		Engine.AddScene("MonsterDeckMaking", new SceneObject("MonsterDeckMakingMain", typeof(MonsterDeckMakingMain)).With(thum("monsterPrefab"), list("deckList"), list("characterList")));
+		Engine.AddScene("MonsterElaboration", new SceneObject("MonsterElaborationMain", typeof(MonsterElaborationMain)).With(thum("monsterPrefab"), list("list")));
+		Engine.AddScene("MonsterElaborationAni", new SceneObject("MonsterElaborationAniMain", typeof(MonsterElaborationAniMain)));
+		Engine.AddScene("MonsterEvolution", new SceneObject("MonsterEvolutionMain", typeof(MonsterEvolutionMain)).With(thum("monsterPrefab"), list("list")));
+		Engine.AddScene("MonsterEvolutionAni", new SceneObject("MonsterEvolutionAniMain", typeof(MonsterEvolutionAniMain)));
+		Engine.AddScene("MonsterAwaken", new SceneObject("MonsterAwakenMain", typeof(MonsterAwakenMain)));
+		Engine.AddScene("MonsterClone", new SceneObject("MonsterCloneMain", typeof(MonsterCloneMain)).With(thum("monsterPrefab"), list("list")));
+		Engine.AddScene("MonsterDictionary", new SceneObject("MonsterDictionaryMain", typeof(MonsterDictionaryMain)).With(thum("monsterPrefab"), list("list")));
 
 		// Gacha.
 
@@ -30,6 +46,24 @@ public static class Program
 		// Shop, options, settings, profile, help, contract, multi-device and maintenance.
 
 		// Quest selection, party, quest entry and the scenario player.
+		Engine.AddScene("QuestWorldSelect", new SceneObject("QuestWorldSelectMain", typeof(QuestWorldSelectMain)).With(new SceneObject("worldPrefab", typeof(UICircleWorld)), new SceneObject("areaPrefab", typeof(UICircleArea))));
+		Engine.AddScene("QuestStageSelect", new SceneObject("QuestStageSelectMain", typeof(QuestStageSelectMain)).With(new SceneObject("areaPrefab", typeof(UICircleArea)), new SceneObject("questPrefab", typeof(UICircleQuest)),
+			new SceneObject("eventquestPrefab", typeof(UICircleQuest)), new SceneObject("btn_ok", typeof(UISprite)), new SceneObject("area", typeof(AssetLoadArea)).With(new SceneObject("stage_template", typeof(QuestStage)))));
+		SceneObject ThumList(string name) => new SceneObject(name, typeof(UIThumList)).With(new SceneObject("thumGrid", typeof(UIThumGrid)).With(
+			new SceneObject("pageIndicator", typeof(IndicatorSet)).With(new SceneObject("indicator", typeof(UISprite)).With(new SceneObject("Focus", typeof(UISprite))))));
+		SceneObject MonsterStatus(string name, params Type[] more) => new SceneObject(name, more.Prepend(typeof(UIMonsterStatus)).ToArray()).With(new SceneObject("image_character", typeof(MonsterImage)).With(new SceneObject("texture", typeof(UITexture))),
+			new SceneObject("character_rarity_type_1", typeof(UISprite)).With(new SceneObject("TL_RarityStar", typeof(UISprite))));
+		Engine.AddScene("QuestSupportSelect", new SceneObject("QuestSupportSelectMain", typeof(QuestSupportSelectMain)).With(ThumList("supportList"), new SceneObject("supportPrefab", typeof(UIThumSupport), typeof(UIWidget)).With(
+			new SceneObject("status", typeof(UISupportStatus)).With(MonsterStatus("monsterStatus")))));
+		Engine.AddScene("QuestPartySelect", new SceneObject("QuestPartySelectMain", typeof(QuestPartySelectMain)).With(ThumList("deckList"), MonsterStatus("deckPrefab", typeof(UIThumMonster), typeof(UIWidget)).With(new SceneObject("Ribbon", typeof(UISprite))),
+			MonsterStatus("supportMonster", typeof(UIThumMonster), typeof(UIWidget))));
+		Engine.AddScene("QuestEnter", new SceneObject("UIQuestEnterMain", typeof(UIQuestEnterMain)));
+		SceneObject Dialogue(string name) => new SceneObject(name, typeof(ScenarioSpeak)).With(new SceneObject("LabelScenario", typeof(UILabel)), new SceneObject("TextureCharacter", typeof(ScenarioDialogIcon), typeof(UITexture)));
+		Engine.AddScene("QuestScenario", new SceneObject("QuestScenarioMain", typeof(QuestScenarioMain)).With(new SceneObject("btn_skip", typeof(UISprite)), new SceneObject("scenarioMain", typeof(QuestScenario)).With(
+			new SceneObject("scenarioManager", typeof(ScenarioManager)).With(new SceneObject("go_camera", typeof(Camera)), Dialogue("go_dialogue_n"), Dialogue("go_dialogue_if_l"), Dialogue("go_dialogue_if_r"),
+				new SceneObject("go_fade", typeof(UITexture)), new SceneObject("go_fade_black_in", typeof(UITexture)), new SceneObject("go_fade_black_out", typeof(UITexture)),
+				new SceneObject("go_fade_white_in", typeof(UITexture)), new SceneObject("go_fade_white_out", typeof(UITexture))))));
+		Engine.AddAsset("11", new SceneObject("11").With(new SceneObject("Stage_101"), new SceneObject("DotLineTo101")));
 
 		// The quest battle.
 		Engine.AddScene("QuestMain", new SceneObject("ui_main_battle", typeof(BattleUIMain), typeof(UIRoot)).Length("characterButtons", 6).Length("first_uis", 2)

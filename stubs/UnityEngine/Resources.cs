@@ -54,7 +54,7 @@ namespace UnityEngine
 			Engine.detached = true;
 			try
 			{
-				var g = new GameObject(name);
+				var g = Engine.BuildAsset(name) ?? new GameObject(name);
 				Type t = Engine.FindType(name);
 				// else the component named by the end of its name (CharacterDamageLabel and BaseDamageLabel carry DamageLabel)
 				for (int i = 1; t == null && i < name.Length; i++) if (char.IsUpper(name[i])) t = Engine.FindType(name.Substring(i));

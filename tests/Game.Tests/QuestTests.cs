@@ -1,5 +1,7 @@
 // Issue 9: quest selection, party, quest entry and the scenario player.
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -24,24 +26,153 @@ namespace GameTests
 			}
 		}
 
+		// A first start with asset bundles to fetch (as TitleMain sends it on): the prologue plays while they load, then hands back.
 		[Fact]
-		public void SecondStartPlaysThePrologueToItsEndAndHandsBack()
+		public void FirstStartPlaysThePrologueToItsEndAndHandsBack()
 		{
-			Boot.ToTitle();
-			Tap("TapToStart");
-			RunUntil(() => GameManager.currentSceneName == "MyPage");
-			Boot.Restart();
+			Boot.Fresh();
+			RunUntil(() => GameManager.currentSceneName == "UserPolicy");
+			RunUntil(() => false, 2);
+			Tap("Btn_Yes");
 			RunUntil(() => GameManager.currentSceneName == "Title2");
-			RunUntil(() => false, 3);
-			Tap("TapToStart");
+			RunUntil(() => false, 2);
+			GameManager.SetGameStartStatus(1);
+			GameManager.PrologueState = new ApplicationModel().GetPrologueState();
+			SessionManager.SetFirstDownloadSceneParam(new SessionData.FirstDownloadSceneParam { is_asset_bundle_to_down_load = true, asset_bundle_list = new List<Hashtable>() });
+			Application.LoadLevel("FirstDownLoad");
 			ScenarioManager scenario = null;
-			RunUntil(() => (scenario = UnityEngine.Object.FindObjectOfType<ScenarioManager>()) != null && scenario.scenario_phase_no == 1);
-			Assert.Equal(1, scenario.scenario_phase_no);
-			Assert.Equal(1, scenario.phaseCount);
-			RunUntil(() => GameManager.currentSceneName == "MyPage");
+			RunUntil(() => { FirstDownloadMain f = UnityEngine.Object.FindObjectOfType<FirstDownloadMain>(); if (f != null && f.scenarioMain.scenarioManager.phaseCount > 0) scenario = f.scenarioMain.scenarioManager; return GameManager.currentSceneName == "MyPage"; });
 			Assert.Equal("MyPage", GameManager.currentSceneName);
+			Assert.Equal(1, scenario.phaseCount);
+			Assert.Equal(1, scenario.scenario_phase_no);
 			Assert.False(scenario.scenarioFlag);
-			Assert.Equal(APPLICATION_PROLOGUE_STATE.TRUE, GameManager.PrologueState);
+			Assert.Equal(APPLICATION_PROLOGUE_STATE.TRUE, new ApplicationModel().GetPrologueState());
+		}
+
+		// A new player's first start up to MyPage, then the scene the test looks at, loaded as the host's load command does.
+		static void StartAt(string scene)
+		{
+			Boot.Fresh();
+			RunUntil(() => GameManager.currentSceneName == "UserPolicy");
+			RunUntil(() => false, 2);
+			Tap("Btn_Yes");
+			RunUntil(() => GameManager.currentSceneName == "Title2");
+			RunUntil(() => false, 2);
+			Tap("TapToStart");
+			RunUntil(() => false, 2);
+			Tap("Btn_201_NewGame");
+			RunUntil(() => GameManager.currentSceneName == "MyPage");
+			RunUntil(() => false, 2);
+			if (scene != "MyPage")
+				Application.LoadLevel(scene);
+			RunUntil(() => Application.loadedLevelName == scene);
+		}
+
+		static T Screen<T>() where T : UIStateScene { return GameManager.CurrentUiStateScene as T; }
+
+		// Until the screen takes taps again.
+		static void Settle() { RunUntil(() => GameManager.CurrentUiStateScene.load && !GameManager.CurrentUiStateScene.onClicked && !UIStateScene.inStateAnimation); }
+
+		[Fact]
+		public void AWorldsAreaShowsItsStageAndQuestWithCostAndTheQuestIsChosen()
+		{
+			StartAt("QuestWorldSelect");
+			RunUntil(() => Screen<QuestWorldSelectMain>().circleList.listState == UICircleListState.SHOW);
+			Assert.Equal("Sunny Meadow", Screen<QuestWorldSelectMain>().areaStatus.areaName.text);
+			Settle();
+			Tap("Btn_Area_Ok");
+			RunUntil(() => Screen<QuestStageSelectMain>() != null && Screen<QuestStageSelectMain>().state == 3 && !Screen<QuestStageSelectMain>().onClicked);
+			QuestStageSelectMain stages = Screen<QuestStageSelectMain>();
+			Assert.Equal("11", GameManager.playerStatus.ActiveAreaNo);
+			Assert.Equal("101", GameManager.playerStatus.ActiveStageNo);
+			UIQuestData quest = ((UICircleQuest)stages.circleList.selectedItem).questData;
+			Assert.Equal("Slime Trouble", quest.questName);
+			Assert.Equal("5", quest.comsumptionAp);
+			RunUntil(() => stages.circleList.listState == UICircleListState.SHOW);
+			Settle();
+			Tap("Btn_OK");
+			RunUntil(() => Screen<QuestSupportSelectMain>() != null);
+			Assert.Equal("1001", GameManager.playerStatus.ActiveQuestNo);
+		}
+
+		// From a world's area to its quest shown on the stage screen.
+		static QuestStageSelectMain ToQuest()
+		{
+			StartAt("QuestWorldSelect");
+			RunUntil(() => Screen<QuestWorldSelectMain>().circleList.listState == UICircleListState.SHOW);
+			Settle();
+			Tap("Btn_Area_Ok");
+			RunUntil(() => Screen<QuestStageSelectMain>() != null && Screen<QuestStageSelectMain>().state == 3 && Screen<QuestStageSelectMain>().circleList.listState == UICircleListState.SHOW);
+			Settle();
+			return Screen<QuestStageSelectMain>();
+		}
+
+		static void ToSupportSelect()
+		{
+			ToQuest();
+			Tap("Btn_OK");
+			RunUntil(() => Screen<QuestSupportSelectMain>() != null && Screen<QuestSupportSelectMain>().load);
+			Settle();
+		}
+
+		[Fact]
+		public void ASupportAndPartyStartTheQuestThroughQuestEnter()
+		{
+			ToSupportSelect();
+			QuestSupportSelectMain support = Screen<QuestSupportSelectMain>();
+			// What the list's grid sends for a tapped player.
+			var chosen = (ApiGetUserList.ApiGetUserListResult)support.supportList.thumGrid.datas[0];
+			support.SendMessage("SelectSupport", chosen);
+			RunUntil(() => Screen<QuestPartySelectMain>() != null && Screen<QuestPartySelectMain>().load);
+			Settle();
+			Tap("Btn_Go");
+			RunUntil(() => Application.loadedLevelName == "QuestEnter");
+			Assert.Equal("9001", QuestManager.ManageID);
+			Assert.Equal(chosen.player_id, SessionManager.GetQuestSceneParam().session_support_player_id);
+			// QuestEnter fetches the quest's bundles and goes on to the quest's start scenario (m_scenario_list: quest 1001).
+			Assert.True(SessionManager.GetQuestEnterSceneParam().session_is_start_scenario);
+			RunUntil(() => Application.loadedLevelName == "QuestScenario");
+			Assert.Equal("QuestScenario", Application.loadedLevelName);
+		}
+
+		// Too little stamina for the quest's cost: the cure dialog instead of the support list; its yes recovers the stamina (chargeElement).
+		[Fact]
+		public void TooLittleStaminaAsksToRecoverItAndYesRecoversIt()
+		{
+			QuestStageSelectMain stages = ToQuest();
+			GameManager.playerStatus.StaminaVal = "4";
+			Tap("Btn_OK");
+			RunUntil(() => stages.staticObject.popupManager.showingPopup is CommonDialog);
+			Assert.Equal("QuestStageSelect", GameManager.currentSceneName);
+			Assert.Equal("CureStamina", ((CommonDialog)stages.staticObject.popupManager.showingPopup).flag);
+			stages.staticObject.popupManager.showingPopup.SendMessage("OnButtonL", new GameObject("Btn_Yes"));
+			RunUntil(() => GameManager.playerStatus.StaminaVal == "30");
+			Assert.Equal("30", GameManager.playerStatus.StaminaVal);
+		}
+
+		// The quest's start scenario as PartySelect's CheckScenario sets it (getScenario): two timed phases, then on to the quest.
+		[Fact]
+		public void AQuestsStoryPlaysItsPhasesToTheEndAndGoesOnToTheQuest()
+		{
+			StartAt("MyPage");
+			var api = GameManager.CurrentUiStateScene.gameObject.AddComponent<ApiGetScenario>();
+			api.SetPostData("1", 0);
+			GameManager.CurrentUiStateScene.StartCoroutine(api.Request(0));
+			RunUntil(() => api.ScenarioList != null);
+			QuestData.scenarioData = api.ScenarioList;
+			QuestScenario.scenarioData = api.ScenarioList[0];
+			GameManager.playerStatus.ActiveQuestNo = "1001";
+			Application.LoadLevel("QuestScenario");
+			RunUntil(() => Screen<QuestScenarioMain>() != null && Screen<QuestScenarioMain>().scenarioMain.scenarioManager.scenario_phase_no == 1);
+			ScenarioManager scenario = Screen<QuestScenarioMain>().scenarioMain.scenarioManager;
+			Assert.Equal(2, scenario.phaseCount);
+			RunUntil(() => GameObject.Find("ScenarioSpeak_1001") != null && GameObject.Find("ScenarioSpeak_1001").GetComponent<UILabel>().text.Length > 0, 4);
+			Assert.StartsWith(GameObject.Find("ScenarioSpeak_1001").GetComponent<UILabel>().text, "Let's go, partner!");
+			Assert.InRange(scenario.go_camera.GetComponent<Camera>().fieldOfView, 30f, 39.9f);
+			RunUntil(() => scenario.scenario_phase_no == 2);
+			RunUntil(() => GameManager.currentSceneName == "QuestMain");
+			Assert.Equal("QuestMain", GameManager.currentSceneName);
+			Assert.Empty(new ScenarioModel().GetQuestScenarioUnread("1", "4", "1001") ?? new List<Hashtable>());
 		}
 	}
 }
