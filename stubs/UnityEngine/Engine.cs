@@ -238,7 +238,7 @@ namespace UnityEngine
 					if (cur != null && ((Array)cur).Length > 0)
 					{
 						// Unity's serialized array of a data class never holds null: an initializer's empty slots are made.
-						for (int i = 0; i < ((Array)cur).Length && IsData(ft.GetElementType()); i++) if (((Array)cur).GetValue(i) == null) ((Array)cur).SetValue(MakeData(c, prefix + f.Name + i, ft.GetElementType(), path, depth), i);
+						for (int i = 0; i < ((Array)cur).Length && IsData(ft.GetElementType()); i++) if (((Array)cur).GetValue(i) == null) ((Array)cur).SetValue(MakeData(c, prefix + f.Name + i, ft.GetElementType(), path, depth, lengths), i);
 						continue;
 					}
 					Array a = Array.CreateInstance(ft.GetElementType(), n);

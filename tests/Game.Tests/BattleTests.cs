@@ -107,13 +107,13 @@ namespace GameTests
 			Assert.Equal("50", ui.resultUI.exp_num.text);
 			Assert.True(ui.resultUI.missions[0].star_clear.activeSelf);
 			Assert.False(ui.resultUI.missions[1].background.activeSelf);
-			for (int i = 0; i < 8 && Application.loadedLevelName == "QuestMain"; i++)
+			for (int i = 0; i < 8 && Application.loadedLevelName != "QuestStageSelect"; i++)
 			{
 				Tap(GameManager.staticManager.popupManager.showingPopup != null ? "Btn_OK" : "Btn_Touch");
 				Play(3);
 			}
 			Assert.Equal("QuestStageSelect", ui.nextSceneName);
-			Assert.Equal("Loading", Application.loadedLevelName);
+			Assert.Equal("QuestStageSelect", Application.loadedLevelName);
 			Assert.Equal(0, DBTransfer.dbManager.Select("SELECT * FROM quest_character_data", null).Count);
 		}
 
@@ -146,10 +146,10 @@ namespace GameTests
 			Play(1);
 			Assert.Equal(147, GameManager.staticManager.popupManager.showingNum);
 			Tap("Btn_RetireYes");
-			for (int i = 0; i < 15 && Application.loadedLevelName == "QuestMain"; i++) Play(1);
+			for (int i = 0; i < 20 && Application.loadedLevelName != "QuestStageSelect"; i++) Play(1);
 			Assert.Equal("120", GameManager.playerStatus.Crystal);
 			Assert.Equal("QuestStageSelect", ui.nextSceneName);
-			Assert.Equal("Loading", Application.loadedLevelName);
+			Assert.Equal("QuestStageSelect", Application.loadedLevelName);
 		}
 
 		// A character button's tap selects; its drag with a tension stock opens the skill dialog; yes casts the skill.
