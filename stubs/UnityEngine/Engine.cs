@@ -15,12 +15,17 @@ namespace UnityEngine
 		internal readonly Dictionary<string, int> lengths = new Dictionary<string, int>();
 		internal readonly List<SceneObject> children = new List<SceneObject>();
 		internal readonly Dictionary<string, object> values = new Dictionary<string, object>();
+		internal string tag = "Untagged";
+		internal bool asset;
 
 		public SceneObject(string name, params Type[] components) { this.name = name; this.components = components; }
 		public SceneObject Length(string field, int length) { lengths[field] = length; return this; }
 		public SceneObject With(params SceneObject[] children) { this.children.AddRange(children); return this; }
 		// A value that the scene file holds for a field of the object's components: ids, numbers, string arrays; for a GameObject field, the name of the scene object it refers to.
 		public SceneObject Set(string field, object value) { values[field] = value; return this; }
+		public SceneObject Tag(string tag) { this.tag = tag; return this; }
+		// A prefab that a field holds: an asset, outside the scene (no messages, not found), copied by Instantiate.
+		public SceneObject Asset() { asset = true; return this; }
 	}
 
 	public static class Engine
@@ -203,11 +208,14 @@ namespace UnityEngine
 
 		static GameObject Build(SceneObject so, Transform parent, List<KeyValuePair<Component, SceneObject>> built)
 		{
-			var g = new GameObject(so.name);
+			bool was = detached;
+			detached |= so.asset;
+			var g = new GameObject(so.name) { tag = so.tag };
 			fromTable.Add(g);
 			if (parent != null) g.tr.SetParent(parent, false);
 			foreach (Type t in so.components) built.Add(new KeyValuePair<Component, SceneObject>(g.AddComponent(t), so));
 			foreach (SceneObject c in so.children) Build(c, g.tr, built);
+			detached = was;
 			return g;
 		}
 
@@ -233,21 +241,23 @@ namespace UnityEngine
 				object cur = f.GetValue(o);
 				int n = 0;
 				if (lengths != null) lengths.TryGetValue(f.Name, out n);
-				if (ft.IsArray && (IsRef(ft.GetElementType()) || IsData(ft.GetElementType())))
+				if (ft.IsArray && (IsRef(ft.GetElementType()) || IsData(ft.GetElementType()) || typeof(Object).IsAssignableFrom(ft.GetElementType())))
 				{
 					if (cur != null && ((Array)cur).Length > 0)
 					{
 						// Unity's serialized array of a data class never holds null: an initializer's empty slots are made.
-						for (int i = 0; i < ((Array)cur).Length && IsData(ft.GetElementType()); i++) if (((Array)cur).GetValue(i) == null) ((Array)cur).SetValue(MakeData(c, prefix + f.Name + i, ft.GetElementType(), path, depth), i);
+						for (int i = 0; i < ((Array)cur).Length && IsData(ft.GetElementType()); i++) if (((Array)cur).GetValue(i) == null) ((Array)cur).SetValue(MakeData(c, prefix + f.Name + i, ft.GetElementType(), path, depth, lengths), i);
 						continue;
 					}
 					Array a = Array.CreateInstance(ft.GetElementType(), n);
-					for (int i = 0; i < n; i++) a.SetValue(IsData(ft.GetElementType()) ? MakeData(c, prefix + f.Name + i, ft.GetElementType(), path, depth) : Make(c, prefix + f.Name + i, ft.GetElementType(), path, depth), i);
+					// arrays of assets (textures, clips, materials) hold blank assets
+					for (int i = 0; i < n; i++) a.SetValue(IsData(ft.GetElementType()) ? MakeData(c, prefix + f.Name + i, ft.GetElementType(), path, depth, lengths) : IsRef(ft.GetElementType()) ? Make(c, prefix + f.Name + i, ft.GetElementType(), path, depth) : Resources.Blank(f.Name + i, ft.GetElementType()), i);
 					f.SetValue(o, a);
 				}
 				else if (IsData(ft))
 				{
-					if (depth < PlaceholderDepth && !making.Contains(ft)) f.SetValue(o, cur ?? MakeData(c, prefix + f.Name, ft, path, depth));
+					// a data field the code made (= new UIImage()) is filled as Unity fills it
+					if (depth < PlaceholderDepth && !making.Contains(ft)) { if (cur == null) f.SetValue(o, MakeData(c, prefix + f.Name, ft, path, depth, lengths)); else Fill(cur, c, lengths, path, depth, prefix + f.Name + "."); }
 				}
 				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsRef(ft.GetGenericArguments()[0]))
 				{
@@ -261,15 +271,15 @@ namespace UnityEngine
 			}
 		}
 
-		// A data object holds its fields on its owner's level; one of its own type inside it is left null.
+		// A data object holds its fields on its owner's level; one of its own type inside it is left null. The scene table's lengths reach its arrays.
 		static readonly HashSet<Type> making = new HashSet<Type>();
 		// The objects the scene table made: the only ones a field takes by name.
 		static readonly HashSet<GameObject> fromTable = new HashSet<GameObject>();
-		static object MakeData(Component owner, string name, Type type, List<Component> path, int depth)
+		static object MakeData(Component owner, string name, Type type, List<Component> path, int depth, Dictionary<string, int> lengths)
 		{
 			object d = Activator.CreateInstance(type);
 			making.Add(type);
-			Fill(d, owner, null, path, depth, name + ".");
+			Fill(d, owner, lengths, path, depth, name + ".");
 			making.Remove(type);
 			return d;
 		}
@@ -287,7 +297,9 @@ namespace UnityEngine
 			// An object that the scene table put under the owner with the field's name is the one the field holds.
 			Transform given = owner.transform.Find(name);
 			if (given != null && !fromTable.Contains(given.gameObject)) given = null;
+			detached = !owner.gameObject.inWorld;
 			var g = given != null ? given.gameObject : new GameObject(name);
+			detached = false;
 			g.tr.SetParent(owner.transform, false);
 			if (type == typeof(GameObject)) return g;
 			if (type == typeof(Transform)) return g.tr;
