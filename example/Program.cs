@@ -21,22 +21,25 @@ public static class Program
 		Engine.AddScene("Loading", new SceneObject("LoadingMain", typeof(LoadingMain)));
 		Engine.AddScene("MyPage", new SceneObject("MyPageMain", typeof(MyPageMain)));
 		// The monster screens.
-		Func<string, SceneObject> thum = name => new SceneObject(name, typeof(UIThumMonster), typeof(UIMonsterStatus), typeof(UIWidget)).With(new SceneObject("character_rarity_type_1", typeof(UISprite)).With(new SceneObject("TL_RarityStar", typeof(UISprite))));
+		// A monster's status finds the rarity's star under the rarity sprite.
+		Func<SceneObject> rarity = () => new SceneObject("character_rarity_type_1", typeof(UISprite)).With(new SceneObject("TL_RarityStar", typeof(UISprite)));
+		Func<string, Type, SceneObject> thum = (name, type) => new SceneObject(name, type, typeof(UIMonsterStatus), typeof(UIWidget)).With(rarity());
+		Engine.AddPrefab("DetailBaseSelectPopup", new SceneObject("DetailBaseSelectPopup", typeof(DetailBaseSelectPopup)).With(new SceneObject("status", typeof(UIMonsterStatus)).With(rarity())));
 		Func<string, SceneObject> list = name => new SceneObject(name, typeof(UIThumList)).With(new SceneObject("thumGrid", typeof(UIThumGrid)).With(new SceneObject("pageIndicator", typeof(IndicatorSet)).With(new SceneObject("indicator", typeof(UISprite)).With(new SceneObject("Focus", typeof(UISprite))))));
 		Func<string, SceneObject> button = name => new SceneObject(name, typeof(UISprite), typeof(BoxCollider));
 		Engine.AddScene("MonsterMenu", new SceneObject("MonsterMenuMain", typeof(MonsterMenuMain)));
-		Engine.AddScene("MonsterList", new SceneObject("MonsterListMain", typeof(MonsterListMain)).With(thum("monsterPrefab"), list("list"), button("btnClear"), button("btnSell")));
+		Engine.AddScene("MonsterList", new SceneObject("MonsterListMain", typeof(MonsterListMain)).With(thum("monsterPrefab", typeof(UIThumMonster)), list("list"), button("btnClear"), button("btnSell")));
 		Func<string, SceneObject> blinks = name => new SceneObject(name, typeof(BlinkObjects)).Length("tas", 2);
-		Engine.AddScene("MonsterDetail", new SceneObject("MonsterDetailMain", typeof(MonsterDetailMain), typeof(UIMonsterStatus)).With(new SceneObject("character_rarity_type_1", typeof(UISprite)).With(new SceneObject("TL_RarityStar", typeof(UISprite))),
+		Engine.AddScene("MonsterDetail", new SceneObject("MonsterDetailMain", typeof(MonsterDetailMain), typeof(UIMonsterStatus)).With(rarity(),
 			new SceneObject("blink", typeof(BlinkStatus)).With(blinks("atkBlink"), blinks("hpBlink"))));
-		Engine.AddScene("MonsterDeckMaking", new SceneObject("MonsterDeckMakingMain", typeof(MonsterDeckMakingMain)).With(thum("monsterPrefab"), list("deckList"), list("characterList")));
-		Engine.AddScene("MonsterElaboration", new SceneObject("MonsterElaborationMain", typeof(MonsterElaborationMain)).With(thum("monsterPrefab"), list("list")));
+		Engine.AddScene("MonsterDeckMaking", new SceneObject("MonsterDeckMakingMain", typeof(MonsterDeckMakingMain)).With(thum("monsterPrefab", typeof(UIThumMonster)), thum("deckPrefab", typeof(UIThumDeck)), list("deckList"), list("characterList")));
+		Engine.AddScene("MonsterElaboration", new SceneObject("MonsterElaborationMain", typeof(MonsterElaborationMain)).With(thum("monsterPrefab", typeof(UIThumMonster)), list("list")));
 		Engine.AddScene("MonsterElaborationAni", new SceneObject("MonsterElaborationAniMain", typeof(MonsterElaborationAniMain)));
-		Engine.AddScene("MonsterEvolution", new SceneObject("MonsterEvolutionMain", typeof(MonsterEvolutionMain)).With(thum("monsterPrefab"), list("list")));
+		Engine.AddScene("MonsterEvolution", new SceneObject("MonsterEvolutionMain", typeof(MonsterEvolutionMain)).With(thum("monsterPrefab", typeof(UIThumMonster)), list("list")));
 		Engine.AddScene("MonsterEvolutionAni", new SceneObject("MonsterEvolutionAniMain", typeof(MonsterEvolutionAniMain)));
 		Engine.AddScene("MonsterAwaken", new SceneObject("MonsterAwakenMain", typeof(MonsterAwakenMain)));
-		Engine.AddScene("MonsterClone", new SceneObject("MonsterCloneMain", typeof(MonsterCloneMain)).With(thum("monsterPrefab"), list("list")));
-		Engine.AddScene("MonsterDictionary", new SceneObject("MonsterDictionaryMain", typeof(MonsterDictionaryMain)).With(thum("monsterPrefab"), list("list")));
+		Engine.AddScene("MonsterClone", new SceneObject("MonsterCloneMain", typeof(MonsterCloneMain)).With(thum("monsterPrefab", typeof(UIThumMonster)), list("list")));
+		Engine.AddScene("MonsterDictionary", new SceneObject("MonsterDictionaryMain", typeof(MonsterDictionaryMain)).With(thum("monsterPrefab", typeof(UIThumMonster)), list("list")));
 
 		// Gacha.
 

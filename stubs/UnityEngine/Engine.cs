@@ -43,6 +43,18 @@ namespace UnityEngine
 		static int sceneIndex = -1;
 		const int PlaceholderDepth = 3;
 
+		// A prefab's contents where the game needs more than a blank placeholder (children it finds by name): Resources.Load builds it from this.
+		public static void AddPrefab(string name, SceneObject root) { prefabs[name] = root; }
+		static readonly Dictionary<string, SceneObject> prefabs = new Dictionary<string, SceneObject>();
+		internal static GameObject BuildPrefab(string name)
+		{
+			if (!prefabs.TryGetValue(name, out SceneObject so)) return null;
+			var built = new List<KeyValuePair<Component, SceneObject>>();
+			GameObject g = Build(so, null, built);
+			foreach (var p in built) Fill(p.Key, p.Key, p.Value.lengths, Above(p.Key), 0);
+			return g;
+		}
+
 		public static void AddScene(string name, params SceneObject[] roots)
 		{
 			if (!scenes.ContainsKey(name)) sceneOrder.Add(name);
@@ -59,6 +71,7 @@ namespace UnityEngine
 		{
 			ClearWorld();
 			scenes.Clear();
+			prefabs.Clear();
 			sceneOrder.Clear();
 			sceneName = "";
 			sceneIndex = -1;

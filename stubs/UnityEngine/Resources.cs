@@ -54,7 +54,9 @@ namespace UnityEngine
 			Engine.detached = true;
 			try
 			{
-				var g = new GameObject(name);
+				var g = Engine.BuildPrefab(name);
+				if (g != null) return g;
+				g = new GameObject(name);
 				Type t = Engine.FindType(name);
 				if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t)) Engine.FillPrefab(g.AddComponent(t));
 				return g;

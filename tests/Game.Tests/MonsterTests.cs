@@ -50,6 +50,9 @@ namespace GameTests
 				Tap("Btn_201_NewGame");
 			RunUntil(() => Application.loadedLevelName == "FirstDownLoad");
 			Application.LoadLevel("MonsterMenu");
+			RunUntil(() => GameManager.CurrentUiStateScene is MonsterMenuMain);
+			// The player's status as MyPage's ApiGetMyPageInfo sets it.
+			GameManager.CurrentUiStateScene.StartCoroutine(GameManager.CurrentUiStateScene.gameObject.AddComponent<ApiGetMyPageInfo>().Request(0));
 			RunUntil(Never, 3);
 			if (button != null)
 				Tap(button);
@@ -71,7 +74,13 @@ namespace GameTests
 		// A touch on a thumbnail, short or long, as UIThumDragEvent hands it to the grid.
 		static void Select(UIThumList list, string userCharId, bool longPress = false)
 		{
-			list.thumGrid.pressedIconId = Data(list, userCharId).listId;
+			Select(list, Data(list, userCharId).listId, longPress);
+		}
+
+		static void Select(UIThumList list, int listId, bool longPress = false)
+		{
+			RunUntil(() => !GameManager.CurrentUiStateScene.onClicked && !UIStateScene.inStateAnimation);
+			list.thumGrid.pressedIconId = listId;
 			if (longPress)
 				list.thumGrid.LongPress();
 			else
@@ -115,7 +124,7 @@ namespace GameTests
 		{
 			MonsterListMain main = Screen<MonsterListMain>("Btn_MonsterList");
 			Select(main.list, "200011", true);
-			Assert.IsType<DetailBaseSelectPopup>(Popup());
+			Assert.Equal("Btn_Regist_Favorite", ((DetailBaseSelectPopup)Popup()).btn2.name);
 			Tap("Btn_Regist_Favorite");
 			RunUntil(() => Popup() == null);
 			Assert.Equal("1", Data(main.list, "200011").Character.LockFlag);
@@ -135,6 +144,20 @@ namespace GameTests
 			UIMonsterStatus status = UnityEngine.Object.FindObjectOfType<MonsterDetailMain>().GetComponent<UIMonsterStatus>();
 			Assert.Equal("Leafling", status.character_name.text);
 			Assert.Equal("Lv 15", status.character_lv_old_attach.text);
+		}
+	
+		[Fact]
+		public void PartyEditingPutsInAndTakesOut()
+		{
+			MonsterDeckMakingMain main = Screen<MonsterDeckMakingMain>("Btn_DeckMaking");
+			Select(main.deckList, 3);
+			Select(main.characterList, "200011");
+			Tap("Btn_Select_DeckMaking");
+			RunUntil(() => ((UICharacterData)main.deckList.thumGrid.datas[3]).Character.PlayerCharacterID == "200011");
+			Boot.Run(1);
+			Select(main.deckList, 3);
+			Select(main.characterList, 0);
+			RunUntil(() => ((UICharacterData)main.deckList.thumGrid.datas[3]).Character.CharacterName == "-");
 		}
 	}
 }
