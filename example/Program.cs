@@ -33,7 +33,11 @@ public static class Program
 		Engine.AddScene("MonsterDetail", new SceneObject("MonsterDetailMain", typeof(MonsterDetailMain), typeof(UIMonsterStatus)).With(rarity(),
 			new SceneObject("blink", typeof(BlinkStatus)).With(blinks("atkBlink"), blinks("hpBlink"))));
 		Engine.AddScene("MonsterDeckMaking", new SceneObject("MonsterDeckMakingMain", typeof(MonsterDeckMakingMain)).With(thum("monsterPrefab", typeof(UIThumMonster)), thum("deckPrefab", typeof(UIThumDeck)), list("deckList"), list("characterList")));
-		Engine.AddScene("MonsterElaboration", new SceneObject("MonsterElaborationMain", typeof(MonsterElaborationMain)).With(thum("monsterPrefab", typeof(UIThumMonster)), list("list")));
+		SceneObject elaboration = new SceneObject("MonsterElaborationMain", typeof(MonsterElaborationMain)).Length("materialButtons", 8).With(thum("monsterPrefab", typeof(UIThumMonster)), list("list"), button("ConfirmButton"), button("clearButton"), button("okButton"),
+			new SceneObject("base_infomation", typeof(UIMonsterStatus)).With(rarity()));
+		for (int i = 0; i < 8; i++)
+			elaboration.With(new SceneObject("materialButtons" + i, typeof(StatusButton)).With(new SceneObject("status", typeof(UIMonsterStatus)).With(rarity())));
+		Engine.AddScene("MonsterElaboration", elaboration);
 		Engine.AddScene("MonsterElaborationAni", new SceneObject("MonsterElaborationAniMain", typeof(MonsterElaborationAniMain)));
 		Engine.AddScene("MonsterEvolution", new SceneObject("MonsterEvolutionMain", typeof(MonsterEvolutionMain)).With(thum("monsterPrefab", typeof(UIThumMonster)), list("list")));
 		Engine.AddScene("MonsterEvolutionAni", new SceneObject("MonsterEvolutionAniMain", typeof(MonsterEvolutionAniMain)));

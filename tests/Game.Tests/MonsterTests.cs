@@ -28,6 +28,7 @@ namespace GameTests
 		// What the host's tap does: OnButtonL to the open popup, else the screen.
 		static void Tap(string name, string target = null)
 		{
+			RunUntil(() => !UIStateScene.inStateAnimation);
 			UIPopup popup = Popup();
 			GameObject to = target != null ? GameObject.Find(target) : popup != null ? popup.gameObject : GameManager.CurrentUiStateScene.gameObject;
 			to.SendMessage("OnButtonL", new GameObject(name));
@@ -92,13 +93,13 @@ namespace GameTests
 		public void ListShowsTheMonstersAndSortAndFilterChangeTheOrder()
 		{
 			MonsterListMain main = Screen<MonsterListMain>("Btn_MonsterList");
-			Assert.Equal(new[] { "1001", "1001", "1002", "1002", "1003" }, Shown(main.list).Select(d => d.Character.CharacterID));
+			Assert.Equal(new[] { "1001", "1001", "1002", "1002", "1003", "1003" }, Shown(main.list).Select(d => d.Character.CharacterID));
 			Tap("Btn_SortLV", "list/thumSort");
 			Boot.Run(2);
-			Assert.Equal(new[] { "1003", "1001", "1002", "1001", "1002" }, Shown(main.list).Select(d => d.Character.CharacterID));
+			Assert.Equal(new[] { "1003", "1001", "1002", "1001", "1002", "1003" }, Shown(main.list).Select(d => d.Character.CharacterID));
 			Tap("Btn_Attribute2", "list/thumSort");
 			Boot.Run(2);
-			Assert.Equal(new[] { "1003", "1001", "1001" }, Shown(main.list).Select(d => d.Character.CharacterID));
+			Assert.Equal(new[] { "1003", "1001", "1001", "1003" }, Shown(main.list).Select(d => d.Character.CharacterID));
 		}
 
 		[Fact]
@@ -115,8 +116,8 @@ namespace GameTests
 			Boot.Run(0.5f);
 			Assert.IsType<SellConfirmPopup>(GameManager.staticManager.popupManager.showingPopup);
 			Tap("Btn_Yes");
-			RunUntil(() => main.list.thumGrid.datas.Length == 3);
-			Assert.DoesNotContain(main.list.thumGrid.datas.Cast<UICharacterData>(), d => d.Character.PlayerCharacterID.StartsWith("20001"));
+			RunUntil(() => main.list.thumGrid.datas.Length == 4);
+			Assert.Equal(new[] { "200001", "200002", "200003", "200013" }, main.list.thumGrid.datas.Cast<UICharacterData>().Select(d => d.Character.PlayerCharacterID).OrderBy(id => id));
 		}
 	
 		[Fact]
@@ -158,6 +159,22 @@ namespace GameTests
 			Select(main.deckList, 3);
 			Select(main.characterList, 0);
 			RunUntil(() => ((UICharacterData)main.deckList.thumGrid.datas[3]).Character.CharacterName == "-");
+		}
+	
+		[Fact]
+		public void PowerUpWithABaseAndTwoMaterials()
+		{
+			MonsterElaborationMain main = Screen<MonsterElaborationMain>("Btn_Elaboration");
+			Select(main.list, "200003");
+			Tap("Btn_Select_Elaboration");
+			Tap("Btn_Material");
+			Select(main.list, "200012");
+			Select(main.list, "200013");
+			Tap("Btn_Ok");
+			RunUntil(Never, 1);
+			Assert.Equal((int.Parse(GameManager.playerStatus.Gold) - 2 * 15 * 100).ToString(), main.expectGoldInfo2.text);
+			Tap("Btn_Create");
+			RunUntil(() => GameManager.CurrentUiStateScene is MonsterElaborationAniMain);
 		}
 	}
 }
