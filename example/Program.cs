@@ -42,7 +42,7 @@ public static class Program
 		Engine.AddScene("MonsterEvolution", new SceneObject("MonsterEvolutionMain", typeof(MonsterEvolutionMain)).With(thum("monsterPrefab", typeof(UIThumMonster)), list("list")));
 		Engine.AddScene("MonsterEvolutionAni", new SceneObject("MonsterEvolutionAniMain", typeof(MonsterEvolutionAniMain)));
 		Engine.AddScene("MonsterAwaken", new SceneObject("MonsterAwakenMain", typeof(MonsterAwakenMain)));
-		Engine.AddScene("MonsterClone", new SceneObject("MonsterCloneMain", typeof(MonsterCloneMain)).With(thum("monsterPrefab", typeof(UIThumMonster)), list("list")));
+		Engine.AddScene("MonsterClone", new SceneObject("MonsterCloneMain", typeof(MonsterCloneMain)).Length("status", 4).With(thum("monsterPrefab", typeof(UIThumMonster)), list("list")));
 		Engine.AddScene("MonsterDictionary", new SceneObject("MonsterDictionaryMain", typeof(MonsterDictionaryMain)).With(thum("monsterPrefab", typeof(UIThumMonster)), list("list")));
 
 		// Gacha.

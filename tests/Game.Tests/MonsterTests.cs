@@ -35,7 +35,7 @@ namespace GameTests
 			Boot.Run(0.2f);
 		}
 
-		static T Screen<T>(string button) where T : UIStateScene
+		static T Screen<T>(string button, string scene = "MonsterMenu") where T : UIStateScene
 		{
 			Boot.Fresh();
 			RunUntil(() => GameManager.currentSceneName == "UserPolicy");
@@ -50,8 +50,8 @@ namespace GameTests
 			if (Popup() != null)
 				Tap("Btn_201_NewGame");
 			RunUntil(() => Application.loadedLevelName == "FirstDownLoad");
-			Application.LoadLevel("MonsterMenu");
-			RunUntil(() => GameManager.CurrentUiStateScene is MonsterMenuMain);
+			Application.LoadLevel(scene);
+			RunUntil(() => Application.loadedLevelName == scene && GameManager.CurrentUiStateScene != null);
 			// The player's status as MyPage's ApiGetMyPageInfo sets it.
 			GameManager.CurrentUiStateScene.StartCoroutine(GameManager.CurrentUiStateScene.gameObject.AddComponent<ApiGetMyPageInfo>().Request(0));
 			RunUntil(Never, 3);
@@ -175,6 +175,13 @@ namespace GameTests
 			Assert.Equal((int.Parse(GameManager.playerStatus.Gold) - 2 * 15 * 100).ToString(), main.expectGoldInfo2.text);
 			Tap("Btn_Create");
 			RunUntil(() => GameManager.CurrentUiStateScene is MonsterElaborationAniMain);
+		}
+	
+		[Fact]
+		public void DictionaryShowsSeenAndOwnedFromTheUserBook()
+		{
+			MonsterDictionaryMain main = Screen<MonsterDictionaryMain>(null, "MonsterDictionary");
+			Assert.Equal(new[] { "1001:1", "1002:1", "1003:1", "1004:0.5", "2001:0" }, main.list.thumGrid.datas.Cast<UICharacterData>().Select(d => d.Character.CharacterID + ":" + d.gray.ToString(System.Globalization.CultureInfo.InvariantCulture)));
 		}
 	}
 }
