@@ -38,7 +38,7 @@ public static class Program
 		for (int i = 0; i < 8; i++)
 			elaboration.With(new SceneObject("materialButtons" + i, typeof(StatusButton)).With(new SceneObject("status", typeof(UIMonsterStatus)).With(rarity())));
 		Engine.AddScene("MonsterElaboration", elaboration);
-		Engine.AddScene("MonsterElaborationAni", new SceneObject("MonsterElaborationAniMain", typeof(MonsterElaborationAniMain)));
+		Engine.AddScene("MonsterElaborationAni", new SceneObject("MonsterElaborationAniMain", typeof(MonsterElaborationAniMain), typeof(UIMonsterStatus)).With(rarity(), new SceneObject("administration", typeof(PlayMakerFSM))));
 		Engine.AddScene("MonsterEvolution", new SceneObject("MonsterEvolutionMain", typeof(MonsterEvolutionMain)).With(thum("monsterPrefab", typeof(UIThumMonster)), list("list")));
 		Engine.AddScene("MonsterEvolutionAni", new SceneObject("MonsterEvolutionAniMain", typeof(MonsterEvolutionAniMain)));
 		Engine.AddScene("MonsterAwaken", new SceneObject("MonsterAwakenMain", typeof(MonsterAwakenMain)));

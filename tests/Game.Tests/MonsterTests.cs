@@ -175,6 +175,8 @@ namespace GameTests
 			Assert.Equal((int.Parse(GameManager.playerStatus.Gold) - 2 * 15 * 100).ToString(), main.expectGoldInfo2.text);
 			Tap("Btn_Create");
 			RunUntil(() => GameManager.CurrentUiStateScene is MonsterElaborationAniMain);
+			RunUntil(() => !GameManager.CurrentUiStateScene.onClicked);
+			Assert.Equal("Leafling", GameManager.CurrentUiStateScene.GetComponent<UIMonsterStatus>().character_name.text);
 		}
 	
 		[Fact]
