@@ -58,7 +58,7 @@ namespace UnityEngine
 			scenes[name] = roots;
 		}
 
-		// A prefab in an asset bundle whose children the code looks for (an area map's Stage_ points): its objects, as a scene row gives them.
+		// A prefab whose objects the code looks for (a popup's parts, an area map's Stage_ points): Resources.Load and asset bundles build it as a scene row gives it.
 		public static void AddAsset(string name, SceneObject root) { assets[name] = root; }
 
 		internal static GameObject BuildAsset(string name)
@@ -66,7 +66,8 @@ namespace UnityEngine
 			if (!assets.TryGetValue(name, out SceneObject so)) return null;
 			var built = new List<KeyValuePair<Component, SceneObject>>();
 			GameObject g = Build(so, null, built);
-			foreach (var p in built) FillPrefab(p.Key);
+			foreach (var p in built) Fill(p.Key, p.Key, p.Value.lengths, Above(p.Key), 0);
+			fromTable.Clear();
 			return g;
 		}
 

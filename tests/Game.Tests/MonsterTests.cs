@@ -28,13 +28,14 @@ namespace GameTests
 		// What the host's tap does: OnButtonL to the open popup, else the screen.
 		static void Tap(string name, string target = null)
 		{
+			RunUntil(() => !UIStateScene.inStateAnimation);
 			UIPopup popup = Popup();
 			GameObject to = target != null ? GameObject.Find(target) : popup != null ? popup.gameObject : GameManager.CurrentUiStateScene.gameObject;
 			to.SendMessage("OnButtonL", new GameObject(name));
 			Boot.Run(0.2f);
 		}
 
-		static T Screen<T>(string button) where T : UIStateScene
+		static T Screen<T>(string button, string scene = "MonsterMenu") where T : UIStateScene
 		{
 			Boot.Fresh();
 			RunUntil(() => GameManager.currentSceneName == "UserPolicy");
@@ -49,7 +50,10 @@ namespace GameTests
 			if (Popup() != null)
 				Tap("Btn_201_NewGame");
 			RunUntil(() => Application.loadedLevelName == "FirstDownLoad");
-			Application.LoadLevel("MonsterMenu");
+			Application.LoadLevel(scene);
+			RunUntil(() => Application.loadedLevelName == scene && GameManager.CurrentUiStateScene != null);
+			// The player's status as MyPage's ApiGetMyPageInfo sets it.
+			GameManager.CurrentUiStateScene.StartCoroutine(GameManager.CurrentUiStateScene.gameObject.AddComponent<ApiGetMyPageInfo>().Request(0));
 			RunUntil(Never, 3);
 			if (button != null)
 				Tap(button);
@@ -71,7 +75,13 @@ namespace GameTests
 		// A touch on a thumbnail, short or long, as UIThumDragEvent hands it to the grid.
 		static void Select(UIThumList list, string userCharId, bool longPress = false)
 		{
-			list.thumGrid.pressedIconId = Data(list, userCharId).listId;
+			Select(list, Data(list, userCharId).listId, longPress);
+		}
+
+		static void Select(UIThumList list, int listId, bool longPress = false)
+		{
+			RunUntil(() => !GameManager.CurrentUiStateScene.onClicked && !UIStateScene.inStateAnimation);
+			list.thumGrid.pressedIconId = listId;
 			if (longPress)
 				list.thumGrid.LongPress();
 			else
@@ -83,13 +93,13 @@ namespace GameTests
 		public void ListShowsTheMonstersAndSortAndFilterChangeTheOrder()
 		{
 			MonsterListMain main = Screen<MonsterListMain>("Btn_MonsterList");
-			Assert.Equal(new[] { "1001", "1001", "1002", "1002", "1003" }, Shown(main.list).Select(d => d.Character.CharacterID));
+			Assert.Equal(new[] { "1001", "1001", "1002", "1002", "1003", "1003" }, Shown(main.list).Select(d => d.Character.CharacterID));
 			Tap("Btn_SortLV", "list/thumSort");
 			Boot.Run(2);
-			Assert.Equal(new[] { "1003", "1001", "1002", "1001", "1002" }, Shown(main.list).Select(d => d.Character.CharacterID));
+			Assert.Equal(new[] { "1003", "1001", "1002", "1001", "1002", "1003" }, Shown(main.list).Select(d => d.Character.CharacterID));
 			Tap("Btn_Attribute2", "list/thumSort");
 			Boot.Run(2);
-			Assert.Equal(new[] { "1003", "1001", "1001" }, Shown(main.list).Select(d => d.Character.CharacterID));
+			Assert.Equal(new[] { "1003", "1001", "1001", "1003" }, Shown(main.list).Select(d => d.Character.CharacterID));
 		}
 
 		[Fact]
@@ -106,8 +116,8 @@ namespace GameTests
 			Boot.Run(0.5f);
 			Assert.IsType<SellConfirmPopup>(GameManager.staticManager.popupManager.showingPopup);
 			Tap("Btn_Yes");
-			RunUntil(() => main.list.thumGrid.datas.Length == 3);
-			Assert.DoesNotContain(main.list.thumGrid.datas.Cast<UICharacterData>(), d => d.Character.PlayerCharacterID.StartsWith("20001"));
+			RunUntil(() => main.list.thumGrid.datas.Length == 4);
+			Assert.Equal(new[] { "200001", "200002", "200003", "200013" }, main.list.thumGrid.datas.Cast<UICharacterData>().Select(d => d.Character.PlayerCharacterID).OrderBy(id => id));
 		}
 	
 		[Fact]
@@ -115,7 +125,7 @@ namespace GameTests
 		{
 			MonsterListMain main = Screen<MonsterListMain>("Btn_MonsterList");
 			Select(main.list, "200011", true);
-			Assert.IsType<DetailBaseSelectPopup>(Popup());
+			Assert.Equal("Btn_Regist_Favorite", ((DetailBaseSelectPopup)Popup()).btn2.name);
 			Tap("Btn_Regist_Favorite");
 			RunUntil(() => Popup() == null);
 			Assert.Equal("1", Data(main.list, "200011").Character.LockFlag);
@@ -135,6 +145,45 @@ namespace GameTests
 			UIMonsterStatus status = UnityEngine.Object.FindObjectOfType<MonsterDetailMain>().GetComponent<UIMonsterStatus>();
 			Assert.Equal("Leafling", status.character_name.text);
 			Assert.Equal("Lv 15", status.character_lv_old_attach.text);
+		}
+	
+		[Fact]
+		public void PartyEditingPutsInAndTakesOut()
+		{
+			MonsterDeckMakingMain main = Screen<MonsterDeckMakingMain>("Btn_DeckMaking");
+			Select(main.deckList, 3);
+			Select(main.characterList, "200011");
+			Tap("Btn_Select_DeckMaking");
+			RunUntil(() => ((UICharacterData)main.deckList.thumGrid.datas[3]).Character.PlayerCharacterID == "200011");
+			Boot.Run(1);
+			Select(main.deckList, 3);
+			Select(main.characterList, 0);
+			RunUntil(() => ((UICharacterData)main.deckList.thumGrid.datas[3]).Character.CharacterName == "-");
+		}
+	
+		[Fact]
+		public void PowerUpWithABaseAndTwoMaterials()
+		{
+			MonsterElaborationMain main = Screen<MonsterElaborationMain>("Btn_Elaboration");
+			Select(main.list, "200003");
+			Tap("Btn_Select_Elaboration");
+			Tap("Btn_Material");
+			Select(main.list, "200012");
+			Select(main.list, "200013");
+			Tap("Btn_Ok");
+			RunUntil(Never, 1);
+			Assert.Equal((int.Parse(GameManager.playerStatus.Gold) - 2 * 15 * 100).ToString(), main.expectGoldInfo2.text);
+			Tap("Btn_Create");
+			RunUntil(() => GameManager.CurrentUiStateScene is MonsterElaborationAniMain);
+			RunUntil(() => !GameManager.CurrentUiStateScene.onClicked);
+			Assert.Equal("Leafling", GameManager.CurrentUiStateScene.GetComponent<UIMonsterStatus>().character_name.text);
+		}
+	
+		[Fact]
+		public void DictionaryShowsSeenAndOwnedFromTheUserBook()
+		{
+			MonsterDictionaryMain main = Screen<MonsterDictionaryMain>(null, "MonsterDictionary");
+			Assert.Equal(new[] { "1001:1", "1002:1", "1003:1", "1004:0.5", "2001:0" }, main.list.thumGrid.datas.Cast<UICharacterData>().Select(d => d.Character.CharacterID + ":" + d.gray.ToString(System.Globalization.CultureInfo.InvariantCulture)));
 		}
 	}
 }
