@@ -36,8 +36,6 @@ namespace GameTests
 			Boot.Server.Log = line => { lock (requests) requests.Add(line); };
 			GachaMenuMain.snapId = 0;	// a new process
 			Boot.ToTitle();
-			Until(() => GameManager.playerStatus.MaxCharacter != "0");	// the last thing Title2 asks before its title screen takes a tap
-			Boot.Run(0.5f);
 			Tap("TapToStart");
 			Until(() => Application.loadedLevelName == "MyPage" && Ready());
 			Tap("btnGacha", "menuManager");

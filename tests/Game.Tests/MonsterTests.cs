@@ -37,19 +37,9 @@ namespace GameTests
 
 		static T Screen<T>(string button, string scene = "MonsterMenu") where T : UIStateScene
 		{
-			Boot.Fresh();
-			RunUntil(() => GameManager.currentSceneName == "UserPolicy");
-			Boot.Run(2);
-			Tap("Btn_Yes");
-			RunUntil(() => GameManager.CurrentUiStateScene is TitleMain title && title.is_loaded && !title.onClicked);
-			for (int i = 0; i < 10 && Popup() == null && Application.loadedLevelName == "Title2"; i++)
-			{
-				Tap("TapToStart");
-				RunUntil(Never, 1);
-			}
-			if (Popup() != null)
-				Tap("Btn_201_NewGame");
-			RunUntil(() => Application.loadedLevelName == "FirstDownLoad");
+			Boot.ToTitle();
+			Program.Tap("TapToStart");
+			Boot.RunUntil(() => Boot.Ready<MyPageMain>(), 60);
 			Application.LoadLevel(scene);
 			RunUntil(() => Application.loadedLevelName == scene && GameManager.CurrentUiStateScene != null);
 			// The player's status as MyPage's ApiGetMyPageInfo sets it.
