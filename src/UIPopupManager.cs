@@ -27,7 +27,7 @@ public class UIPopupManager : MonoBehaviour
 		{ 111, "DetailBaseSelectPopup" }, { 112, "CloneProgressPopup" }, { 116, "EvolutionResultPopup" },
 		{ 122, "FriendDetailPopup" }, { 124, "FriendDetailPopup" }, { 135, "OverRackPopup" },
 		{ 136, "EditUserNamePopup" }, { 137, "EditUserCommentPopup" }, { 138, "GachaListPopup" },
-		{ 139, "FindRoomPopup" }, { 144, "MissionRewardPopup" }, { 148, "UIPopupInput" },
+		{ 139, "FindRoomPopup" }, { 144, "MissionRewardPopup" }, { 146, "CreateRoomPopup" }, { 148, "UIPopupInput" },
 		{ 150, "Popup_150_MultiDevice" }, { 151, "HelpMenuPopup" }, { 152, "CloseMainPopup" },
 		{ 154, "ScrollViewPopup" }, { 156, "TutorialEndPopup" }, { 157, "ScrollViewPopup" },
 		{ 998, "ErrorPopup" }, { 1002, "ErrorPopup" }, { 1101, "UIPopupWebView" }
