@@ -70,7 +70,7 @@ public static class Program
 		// Multi-player rooms.
 		SceneObject Member(string name) => new SceneObject(name, typeof(UIRoomMemberStatus)).With(new SceneObject("PartyButton", typeof(UISprite)).With(new SceneObject("LL_", typeof(UILabel))));
 		Engine.AddScene("QuestMultiStageSelect", new SceneObject("QuestMultiStageSelectMain", typeof(QuestMultiStageSelectMain)).With(new SceneObject("stagePrefab", typeof(UICircleStage)), new SceneObject("questPrefab", typeof(UICircleQuest)), new SceneObject("btn_ok", typeof(UISprite))));
-		Engine.AddScene("QuestRoomSelect", new SceneObject("QuestRoomSelectMain", typeof(QuestRoomSelectMain)));
+		Engine.AddScene("QuestRoomSelect", new SceneObject("QuestRoomSelectMain", typeof(QuestRoomSelectMain)).With(ThumList("roomList"), new SceneObject("roomPrefab", typeof(UIThumRoom), typeof(UIWidget)).With(new SceneObject("status", typeof(UIRoomStatus)).With(Member("host_status"), Member("member1_status"), Member("member2_status")))));
 		Engine.AddScene("QuestRoomInside", new SceneObject("QuestRoomInsideMain", typeof(QuestRoomInsideMain)).Length("buttonPattern", 2).With(
 			new SceneObject("btn_start", typeof(UISprite)).With(new SceneObject("LL_", typeof(UILabel))), new SceneObject("btn_ready", typeof(UISprite)).With(new SceneObject("LL_", typeof(UILabel))),
 			new SceneObject("room_status", typeof(UIRoomStatus)).With(Member("host_status"), Member("member1_status"), Member("member2_status"))));
