@@ -74,7 +74,6 @@ public static class Program
 		Engine.AddScene("QuestRoomInside", new SceneObject("QuestRoomInsideMain", typeof(QuestRoomInsideMain)).Length("buttonPattern", 2).With(
 			new SceneObject("btn_start", typeof(UISprite)).With(new SceneObject("LL_", typeof(UILabel))), new SceneObject("btn_ready", typeof(UISprite)).With(new SceneObject("LL_", typeof(UILabel))),
 			new SceneObject("room_status", typeof(UIRoomStatus)).With(Member("host_status"), Member("member1_status"), Member("member2_status"))));
-		Engine.AddScene("Sandbox", new SceneObject("SandboxMain", typeof(SandboxMain)));
 
 		// The tutorial.
 

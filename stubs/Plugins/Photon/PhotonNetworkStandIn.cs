@@ -93,7 +93,7 @@ public static class PhotonNetwork
 		if (!connected) return;
 		Leave();
 		offline = false;
-		state = PeerState.Disconnected;
+		state = PeerState.PeerCreated;	// as PUN classic's NetworkingPeer: a new connect is possible
 		PhotonHandler.Send("OnDisconnectedFromPhoton");
 	}
 

@@ -1,0 +1,114 @@
+// Issue 11: multi-player rooms over the Photon stand-in.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace GameTests
+{
+	[Collection("Engine")]
+	public class MultiTests
+	{
+		static bool Shows(string text)
+		{
+			return Object.FindObjectsOfType<UILabel>().Any(l => l.text == text);
+		}
+
+		// The first start to MyPage, then the multi quest list with its quest chosen and a public room made from it.
+		static void InRoom()
+		{
+			PhotonNetwork.Disconnect();
+			Boot.ToTitle();
+			Program.Tap("TapToStart");
+			Boot.RunUntil(() => Boot.Ready<MyPageMain>(), 60);
+			Application.LoadLevel("QuestMultiStageSelect");
+			Boot.RunUntil(() => Boot.Ready<QuestMultiStageSelectMain>(), 30);
+			Program.Tap("Btn_SelectQuest");
+			Boot.RunUntil(() => Boot.Ready<QuestMultiStageSelectMain>() && GameManager.CurrentUiStateScene.state == 2, 10);
+			Program.Tap("Btn_CreateRoom");
+			Boot.Run(1);
+			Program.Tap("Btn_Open");
+			Boot.RunUntil(() => Boot.Ready<QuestRoomInsideMain>() && Shows("Tester"), 30);
+		}
+
+		static QuestRoomSelectMain ToRoomSelect()
+		{
+			Application.LoadLevel("QuestRoomSelect");
+			Boot.RunUntil(() => Boot.Ready<QuestRoomSelectMain>(), 30);
+			return (QuestRoomSelectMain)GameManager.CurrentUiStateScene;
+		}
+
+		[Fact]
+		public void RoomMadeListedFoundAndEntered()
+		{
+			InRoom();
+			string id = PhotonUtils.roomData.room_id;
+			Assert.Equal(new[] { "100001", "", "" }, new[] { PhotonUtils.roomData.roomHost.userId, PhotonUtils.roomData.roomMember1.userId, PhotonUtils.roomData.roomMember2.userId });
+			Assert.Equal(id + "_100001_1001_1001_1", PhotonNetwork.room.name);
+			Assert.True(Shows(id) && Shows("QuestNotReady"));
+
+			QuestRoomSelectMain select = ToRoomSelect();
+			Assert.False(PhotonNetwork.inRoom);
+			Assert.Contains(Object.FindObjectsOfType<UIThumRoom>(), t => t.status.room_Id.text == id);
+			select.FindRoom("99999");
+			Boot.Run(1);
+			Assert.True(Shows("Popup_No_Room"));
+			Program.Tap("Btn_Yes");
+			Boot.Run(1);
+			select.FindRoom(id);
+			Boot.RunUntil(() => Boot.Ready<QuestRoomInsideMain>(), 30);
+			Assert.Equal(id, PhotonNetwork.room.name.Split('_')[0]);
+		}
+
+		[Fact]
+		public void ReadyAndStartCallStartMultiQuestIntoQuestMain()
+		{
+			InRoom();
+			Program.Tap("Btn_StartQuest");
+			Boot.RunUntil(() => SceneController.nextSceneName == "QuestMain", 30);
+			Assert.True(PhotonUtils.roomData.roomHost.userReady);
+			Assert.Equal("3", PhotonUtils.roomData.start_flag);
+			Assert.Equal(1, PhotonUtils.memberCount);
+			Assert.True(PhotonNetwork.room.removedFromList && !PhotonNetwork.room.visible);
+			Assert.Contains("1001", SessionManager.GetQuestSceneParam().session_quest_id);
+			Assert.False(string.IsNullOrEmpty(SessionManager.GetQuestSceneParam().session_api_response_text));
+		}
+
+		[Fact]
+		public void HostDismissesTheRoomAndLeaves()
+		{
+			InRoom();
+			Program.Tap("Btn_CloseRoom");
+			Boot.Run(1);
+			Program.Tap("Btn_Yes");
+			Boot.RunUntil(() => SceneController.nextSceneName == "QuestMenu", 10);
+			Assert.False(PhotonNetwork.inRoom);
+			Assert.Equal("-2", PhotonUtils.roomData.start_flag);
+			Assert.Equal(0, SessionManager.GetQuestRoomSceneParam().room_status);
+		}
+
+		[Fact]
+		public void RoomDataConversions()
+		{
+			GameManager.playerStatus = new PlayerStatus { ID = "100001" };
+			PhotonUtils.roomData = PhotonUtils.ConvertRoomNameToRoomData("12345_100002_1001_1003_0");
+			Assert.True(PhotonUtils.roomData.room_lock);
+			Assert.Equal(new[] { "12345", "100002", "1001", "1003" }, new[] { PhotonUtils.roomData.room_id, PhotonUtils.roomData.roomHost.userId, PhotonUtils.roomData.quest_id, PhotonUtils.roomData.icon_id });
+			Assert.False(PhotonUtils.ConvertRoomNameToRoomData("12345_100002_1001_1003_1").room_lock);
+
+			PhotonUtils.roomData.stage_id = "101";
+			PhotonUtils.roomData.stage_name = "Meadow";
+			PhotonUtils.roomData.quest_data = new UIQuestData();
+			PhotonUtils.roomData.roomHost.detail = new UIRoomMemberData.DataDetail { userName = "Host" };
+			PhotonUtils.roomData.roomMember1.userId = "100001";
+			PhotonUtils.roomData.roomMember1.userReady = true;
+			UIQuestData quest = PhotonUtils.roomData.quest_data;
+			QuestRoomData back = PhotonUtils.ConvertPhotonHashtableToRoomdata(PhotonUtils.ConvertRoomdataToPhotonHashtable());
+			Assert.Same(quest, back.quest_data);
+			Assert.Equal("Host", back.roomHost.detail.userName);
+			Assert.True(back.roomMember1.userReady && !back.roomHost.userReady && back.room_lock);
+			Assert.Equal(1, PhotonUtils.GetNumber(string.Empty));
+			Assert.Equal(0, PhotonUtils.GetNumber("100002"));
+			Assert.Equal(new[] { "100001" }, PhotonUtils.GetReadyPlayerIdList());
+		}
+	}
+}
