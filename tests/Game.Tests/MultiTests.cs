@@ -87,6 +87,28 @@ namespace GameTests
 		}
 
 		[Fact]
+		public void PrivateRoomsAreNotListedAndAClosedRoomIsFull()
+		{
+			InRoom();
+			QuestRoomSelectMain select = ToRoomSelect();
+			foreach (string name in new[] { "11111_100002_1001_1001_0", "22222_100002_1001_1001_1" })
+			{
+				PhotonNetwork.CreateRoom(name, new RoomOptions { maxPlayers = 3 }, null);
+				PhotonNetwork.room.open = false;
+				PhotonNetwork.LeaveRoom();
+				Boot.Run(0.5f);
+			}
+			Program.Tap("Btn_Refresh");
+			Boot.Run(1);
+			Assert.DoesNotContain(select.roomList.thumGrid.datas, d => ((QuestRoomData)d).room_id == "11111");
+			Assert.Contains(select.roomList.thumGrid.datas, d => ((QuestRoomData)d).room_id == "22222");
+			select.FindRoom("22222");
+			Boot.Run(1);
+			Assert.True(Shows("Popup_Full_Room"));
+			Assert.False(PhotonNetwork.inRoom);
+		}
+
+		[Fact]
 		public void RoomDataConversions()
 		{
 			GameManager.playerStatus = new PlayerStatus { ID = "100001" };
