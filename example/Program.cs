@@ -20,7 +20,7 @@ public static class Program
 		Engine.AddScene("FirstDownLoad", new SceneObject("FirstDownloadMain", typeof(FirstDownloadMain)).With(new SceneObject("skipButton", typeof(TweenAlpha))));
 		Engine.AddScene("Loading", new SceneObject("LoadingMain", typeof(LoadingMain)));
 		Engine.AddScene("MyPage", new SceneObject("MyPageMain", typeof(MyPageMain)).Length("characters", 5).With(new SceneObject("bannerGridChildCell", typeof(BannerData), typeof(UITexture)),
-			new SceneObject("banner_indicator", typeof(IndicatorSet)).With(new SceneObject("indicator", typeof(UISprite)).With(new SceneObject("Focus", typeof(UISprite))))));
+			new SceneObject("banner_indicator", typeof(IndicatorSet)).With(new SceneObject("indicator", typeof(UISprite)).With(new SceneObject("Focus", typeof(UISprite)))), TutorialController()));
 		// The monster screens.
 
 		// Gacha.
@@ -37,6 +37,14 @@ public static class Program
 
 		// The tutorial.
 
+	}
+
+	// The tutorial's prefab that a screen instantiates: its dialogue windows and focus are prefabs of their own.
+	public static SceneObject TutorialController()
+	{
+		SceneObject Dialogue(string name) => new SceneObject(name, typeof(ComponentUISpeak)).Prefab().With(new SceneObject("label", typeof(UILabel)), new SceneObject("icon", typeof(ScenarioDialogIcon)));
+		return new SceneObject("tutorialUIController", typeof(TutorialUIMain), typeof(TutorialUIManager)).Prefab().Length("tutorial_images", 1).With(Dialogue("as_dialogue_ui_l"), Dialogue("as_dialogue_ui_r"),
+			new SceneObject("tutorial_focus", typeof(TutorialFocus)).Prefab().With(new SceneObject("balloon_animation", typeof(Animation))), new SceneObject("TutorialAnchor"), new SceneObject("GrayOut", typeof(UISprite)), new SceneObject("Div_Dialogues"));
 	}
 
 	public static int Main()

@@ -14,10 +14,13 @@ namespace UnityEngine
 		internal readonly Type[] components;
 		internal readonly Dictionary<string, int> lengths = new Dictionary<string, int>();
 		internal readonly List<SceneObject> children = new List<SceneObject>();
+		internal bool prefab;
 
 		public SceneObject(string name, params Type[] components) { this.name = name; this.components = components; }
 		public SceneObject Length(string field, int length) { lengths[field] = length; return this; }
 		public SceneObject With(params SceneObject[] children) { this.children.AddRange(children); return this; }
+		// A prefab asset the field refers to: not in the scene's world until instantiated.
+		public SceneObject Prefab() { prefab = true; return this; }
 	}
 
 	public static class Engine
@@ -169,10 +172,10 @@ namespace UnityEngine
 			try
 			{
 				foreach (SceneObject so in scenes[name]) roots.Add(Build(so, null, built));
-				foreach (var p in built) Fill(p.Key, p.Key, p.Value.lengths, Above(p.Key), 0);
+				foreach (var p in built) { detached = !p.Key.go.inWorld; Fill(p.Key, p.Key, p.Value.lengths, Above(p.Key), 0); }
 				fromTable.Clear();
 			}
-			finally { suspend--; }
+			finally { suspend--; detached = false; }
 			foreach (GameObject r in roots) Activate(r);
 			if (notify)
 				foreach (MonoBehaviour b in Behaviours())
@@ -181,11 +184,14 @@ namespace UnityEngine
 
 		static GameObject Build(SceneObject so, Transform parent, List<KeyValuePair<Component, SceneObject>> built)
 		{
-			var g = new GameObject(so.name);
+			bool was = detached;
+			detached |= so.prefab;
+			var g = new GameObject(so.name) { asset = so.prefab };
 			fromTable.Add(g);
 			if (parent != null) g.tr.SetParent(parent, false);
 			foreach (Type t in so.components) built.Add(new KeyValuePair<Component, SceneObject>(g.AddComponent(t), so));
 			foreach (SceneObject c in so.children) Build(c, g.tr, built);
+			detached = was;
 			return g;
 		}
 
@@ -453,7 +459,7 @@ namespace UnityEngine
 				}
 			foreach (Transform t in src.tr.children)
 			{
-				if (t.go.destroyed) continue;
+				if (t.go.destroyed || t.go.asset) continue;
 				GameObject cg = CopyTree(t.go, map);
 				cg.tr.par = g.tr;
 				g.tr.children.Add(cg.tr);

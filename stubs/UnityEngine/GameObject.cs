@@ -8,7 +8,7 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> comps = new List<Component>();
-		internal bool inWorld, keep, self = true;
+		internal bool inWorld, keep, asset, self = true;
 		internal Transform tr;
 
 		public GameObject() : this("New Game Object") { }
