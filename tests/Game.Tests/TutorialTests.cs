@@ -1,0 +1,102 @@
+// Issue 12: the tutorial, with the server stand-in's tutorial status swapped for each test.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace GameTests
+{
+	[Collection("Engine")]
+	public class TutorialTests
+	{
+		const string Speaker = "tutorialUIController(Clone)";
+		static readonly string StatusFile = Path.Combine(Boot.Server.DataDirectory, "tutorial", "getTutorialStatus.json");
+
+		static bool Shows(string text)
+		{
+			return UnityEngine.Object.FindObjectsOfType<UILabel>().Any(l => l.text.StartsWith(text));
+		}
+
+		// Runs the test with the server saying the tutorial is at the given scene; counts the status saves.
+		static void WithStatus(string scene, Action<Func<int>> test)
+		{
+			string kept = File.ReadAllText(StatusFile);
+			int saves = 0;
+			Boot.Server.Log = line => { if (line.Contains("/tutorial/setTutorialStatus")) System.Threading.Interlocked.Increment(ref saves); };
+			try
+			{
+				File.WriteAllText(StatusFile, kept.Replace("\"999\"", "\"" + scene + "\""));
+				Boot.ToTitle();
+				test(() => saves);
+			}
+			finally
+			{
+				Boot.Server.Log = null;
+				File.WriteAllText(StatusFile, kept);
+			}
+		}
+
+		static void StartNewGame()
+		{
+			Program.Tap("TapToStart");
+			Boot.Run(1);
+			Program.Tap("Btn_201_NewGame");
+			Boot.RunUntil(() => Shows("Your party stands here."), 60);
+		}
+
+		[Fact]
+		public void NewPlayerIsLedFromMyPageToTheGachaEachStepSaved()
+		{
+			WithStatus("0", saves =>
+			{
+				Assert.Equal(2, GameManager.GamePlayMode);
+				Assert.Equal(TUTORIAL_STATUS.CFT_ATTACK, GameManager.TutorialState);
+				StartNewGame();
+				Assert.Equal("MyPage", Engine.SceneName);
+				Assert.Equal(TUTORIAL_STATUS.CONFIRM_MENU, GameManager.TutorialState);
+				Assert.NotNull(UnityEngine.Object.FindObjectOfType<TutorialFocus>());
+				Program.Tap("Next", Speaker);
+				Boot.RunUntil(() => Shows("Tap the Gacha button."), 5);
+				Assert.True(Shows("Tap the Gacha button."));
+				Program.Tap("btnGacha", "menuManager");
+				Boot.RunUntil(() => saves() == 3, 5);
+				Assert.Equal(3, saves());
+				Assert.Equal(TUTORIAL_STATUS.GACHA, GameManager.TutorialState);
+				Assert.Null(UnityEngine.Object.FindObjectOfType<TutorialFocus>());
+			});
+		}
+
+		// A midway state resumes there: before the menu it is moved on to the menu and saved; the menu's own step is not saved again.
+		[Theory]
+		[InlineData("2", 1)]
+		[InlineData("3", 0)]
+		public void MidwayPlayerResumesAtTheSavedStep(string scene, int saved)
+		{
+			WithStatus(scene, saves =>
+			{
+				StartNewGame();
+				Assert.Equal(TUTORIAL_STATUS.CONFIRM_MENU, GameManager.TutorialState);
+				Assert.Equal(saved, saves());
+			});
+		}
+
+		// A player who has finished the tutorial goes straight to MyPage, where the sub-tutorial runs once.
+		[Fact]
+		public void FinishedPlayerGoesStraightOnAndSeesTheSubTutorialOnce()
+		{
+			WithStatus("999", saves =>
+			{
+				Program.Tap("TapToStart");
+				Boot.RunUntil(() => Shows("Quests, gacha and your monsters"), 60);
+				Assert.Equal(1, GameManager.GamePlayMode);
+				Program.Tap("Next", Speaker);
+				Boot.RunUntil(() => GameObject.Find(Speaker) == null, 5);
+				Assert.Null(GameObject.Find(Speaker));
+				Assert.Equal(1, new TutorialModel().CheckSubTutorialState("MyPage"));
+				Assert.Equal(0, saves());
+			});
+		}
+	}
+}
