@@ -15,12 +15,15 @@ namespace UnityEngine
 		internal readonly Dictionary<string, int> lengths = new Dictionary<string, int>();
 		internal readonly List<SceneObject> children = new List<SceneObject>();
 		internal bool prefab;
+		internal readonly Dictionary<string, object> values = new Dictionary<string, object>();
 
 		public SceneObject(string name, params Type[] components) { this.name = name; this.components = components; }
 		public SceneObject Length(string field, int length) { lengths[field] = length; return this; }
 		public SceneObject With(params SceneObject[] children) { this.children.AddRange(children); return this; }
 		// A prefab asset the field refers to: not in the scene's world until instantiated.
 		public SceneObject Prefab() { prefab = true; return this; }
+		// A value that the scene file holds for a field of the object's components: ids, numbers, string arrays; for a GameObject field, the name of the scene object it refers to.
+		public SceneObject Set(string field, object value) { values[field] = value; return this; }
 	}
 
 	public static class Engine
@@ -172,7 +175,13 @@ namespace UnityEngine
 			try
 			{
 				foreach (SceneObject so in scenes[name]) roots.Add(Build(so, null, built));
-				foreach (var p in built) { detached = !p.Key.go.inWorld; Fill(p.Key, p.Key, p.Value.lengths, Above(p.Key), 0); }
+				foreach (var p in built)
+				{
+					detached = !p.Key.go.inWorld;
+					foreach (FieldInfo f in Serialized(p.Key.GetType()).Where(f => p.Value.values.ContainsKey(f.Name)))
+						f.SetValue(p.Key, f.FieldType == typeof(GameObject) ? GameObject.Find((string)p.Value.values[f.Name]) : p.Value.values[f.Name]);
+					Fill(p.Key, p.Key, p.Value.lengths, Above(p.Key), 0);
+				}
 				fromTable.Clear();
 			}
 			finally { suspend--; detached = false; }
@@ -219,7 +228,13 @@ namespace UnityEngine
 				if (lengths != null) lengths.TryGetValue(f.Name, out n);
 				if (ft.IsArray && (IsRef(ft.GetElementType()) || IsData(ft.GetElementType())))
 				{
-					if (cur != null && ((Array)cur).Length > 0) continue;
+					if (cur != null && ((Array)cur).Length > 0)
+					{
+						// Unity makes the elements of a serialized array of a data class.
+						for (int i = 0; i < ((Array)cur).Length; i++)
+							if (IsData(ft.GetElementType()) && ((Array)cur).GetValue(i) == null) ((Array)cur).SetValue(MakeData(c, prefix + f.Name + i, ft.GetElementType(), path, depth), i);
+						continue;
+					}
 					Array a = Array.CreateInstance(ft.GetElementType(), n);
 					for (int i = 0; i < n; i++) a.SetValue(IsData(ft.GetElementType()) ? MakeData(c, prefix + f.Name + i, ft.GetElementType(), path, depth) : Make(c, prefix + f.Name + i, ft.GetElementType(), path, depth), i);
 					f.SetValue(o, a);
