@@ -25,12 +25,13 @@ public static class Program
 
 		// Gacha.
 		Engine.AddScene("GachaMenu", new SceneObject("GachaMenuMain", typeof(GachaMenuMain)).With(new SceneObject("gachaPrefab", typeof(UICircleGacha)),
-			new SceneObject("gachaAnimation", typeof(GachaTopAnimation)).With(new SceneObject("indicator", typeof(IndicatorSet)).With(new SceneObject("indicator", typeof(UISprite)).With(new SceneObject("Focus", typeof(UISprite))))), TutorialController()));
+			new SceneObject("gachaAnimation", typeof(GachaTopAnimation)).With(new SceneObject("indicator", typeof(IndicatorSet)).With(new SceneObject("indicator", typeof(UISprite)).With(new SceneObject("Focus", typeof(UISprite))))), new SceneObject("Btn_CreateMax", typeof(UISprite)), TutorialController()));
 		string[] eggs = { "200036", "200037", "200038", "200039" }, effects = { "200022", "200023", "200024", "200036", "200037", "200038", "200039" };
-		Engine.AddScene("GachaAni1", new SceneObject("GachaAni1Main", typeof(GachaAni1Main)).Set("effectIds", effects).Length("lineEggs", 2).With(
+		Engine.AddScene("GachaAni1", new SceneObject("GachaAni1Main", typeof(GachaAni1Main)).Set("effectIds", effects).Length("lineEggs", 3).With(
 			new SceneObject("administration", typeof(PlayMakerFSM), typeof(UIGachaReadyAnimationSkip)).With(new SceneObject("camera3d", typeof(Animation)))
 				.Set("graph", new[] { "Btn_Skip>administration.SkipClick", "Skip>administration.SkipAnimation", "Skip>GachaAni1Main.GoNextScene" }),
-			new SceneObject("lineEggs0", typeof(MakeEffects)).Length("transforms", 1), new SceneObject("lineEggs1", typeof(MakeEffects)).Length("transforms", 2)));
+			new SceneObject("lineEggs0", typeof(MakeEffects)).Length("transforms", 1), new SceneObject("lineEggs1", typeof(MakeEffects)).Length("transforms", 2),
+			new SceneObject("lineEggs2", typeof(MakeEffects)).Length("transforms", 3)));
 		Engine.AddScene("GachaAni2", new SceneObject("GachaAni2Main", typeof(GachaAni2Main)).Set("effectIds", effects).With(
 			new SceneObject("administration", typeof(PlayMakerFSM), typeof(UIGachaAnimationSkip)).Set("root", "GachaAni2Main").Length("rares", 5)
 				.Set("graph", new[] { "Btn_Skip>administration.SkipClick", "Skip>administration.SkipAnimation", "Btn_Next>GachaAni2Main.GoNextScene" }),
@@ -75,6 +76,7 @@ public static class Program
 		{
 			double now = clock.Elapsed.TotalSeconds;
 			Engine.Step((float)(now - last));
+			Input.touchList.Clear();
 			last = now;
 			Thread.Sleep(15);
 			if (now < waitUntil || commands.Count == 0 && !commands.IsAddingCompleted)
@@ -89,11 +91,12 @@ public static class Program
 				case "wait": waitUntil = now + double.Parse(rest, System.Globalization.CultureInfo.InvariantCulture); break;
 				case "tap": Tap(rest.Split(' ', StringSplitOptions.RemoveEmptyEntries)); break;
 				case "type": Type(rest); break;
+				case "touch": Input.touchList.Add(new Touch { phase = TouchPhase.Began }); break;
 				case "load": Application.LoadLevel(rest); break;
 				case "show": Show(); break;
 				case "quit": return 0;
 				case "": break;
-				default: Console.WriteLine("commands: wait SECONDS, tap NAME [TARGET], type TEXT, load SCENE, show, quit"); break;
+				default: Console.WriteLine("commands: wait SECONDS, tap NAME [TARGET], touch, type TEXT, load SCENE, show, quit"); break;
 			}
 		}
 	}

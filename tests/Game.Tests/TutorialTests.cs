@@ -38,6 +38,12 @@ namespace GameTests
 			}
 		}
 
+		static void Skip<T>() where T : UIStateScene
+		{
+			Boot.RunUntil(() => GameManager.CurrentUiStateScene is T screen && screen.load, 30);
+			Program.Tap("Btn_Skip", "administration");
+		}
+
 		static void StartNewGame()
 		{
 			Program.Tap("TapToStart");
@@ -47,7 +53,7 @@ namespace GameTests
 		}
 
 		[Fact]
-		public void NewPlayerIsLedFromMyPageToTheGachaEachStepSaved()
+		public void NewPlayerIsLedFromMyPageThroughTheGachaToTheQuestEachStepSaved()
 		{
 			WithStatus("0", saves =>
 			{
@@ -64,7 +70,23 @@ namespace GameTests
 				Boot.RunUntil(() => saves() == 3, 5);
 				Assert.Equal(3, saves());
 				Assert.Equal(TUTORIAL_STATUS.GACHA, GameManager.TutorialState);
-				Assert.Null(UnityEngine.Object.FindObjectOfType<TutorialFocus>());
+				Boot.RunUntil(() => Boot.Ready<GachaMenuMain>() && UnityEngine.Object.FindObjectOfType<TutorialUIManager>()?.event_phase_no == 2, 30);
+				Program.Tap("Btn_CreateMax");
+				Skip<GachaAni1Main>();
+				UIStateScene last = null;
+				for (int egg = 0; egg < 3; egg++, last = GameManager.CurrentUiStateScene)	// the tutorial's three monsters, one GachaAni2 each
+				{
+					Boot.RunUntil(() => GameManager.CurrentUiStateScene is GachaAni2Main && GameManager.CurrentUiStateScene != last, 30);
+					Skip<GachaAni2Main>();
+					if (egg < 2)
+						Program.Tap("Btn_Next", "administration");
+				}
+				Boot.RunUntil(() => UnityEngine.Object.FindObjectOfType<TutorialUIManager>() is TutorialUIManager m && !m.tutorial_lock, 10);
+				Input.touchList.Add(new Touch { phase = TouchPhase.Began });
+				Boot.Run(0.1f);
+				Input.touchList.Clear();
+				Boot.RunUntil(() => saves() == 4, 20);
+				Assert.Equal(TUTORIAL_STATUS.NORMAL_QUEST, GameManager.TutorialState);
 			});
 		}
 
