@@ -96,6 +96,17 @@ public static class Program
 		Engine.AddAsset("11", new SceneObject("11").With(new SceneObject("Stage_101"), new SceneObject("DotLineTo101")));
 
 		// The quest battle.
+		Engine.AddScene("QuestMain", new SceneObject("ui_main_battle", typeof(BattleUIMain), typeof(UIRoot)).Length("characterButtons", 6).Length("first_uis", 2)
+				.Length("resultTweens", 7).Length("missions", 3).Length("monsterIcon", 5).Length("itemIcon", 5).With(Row("resultUI.resultTweens", 7, typeof(TweenPosition)))
+				.With(Row("resultUI.monsterIcon", 5, typeof(UIMonsterStatus))).With(Row("resultUI.itemIcon", 5, typeof(UIItemStatus))).With(
+				Profile("resultUI.support"), Profile("resultUI.member1"), Profile("resultUI.member2"), new SceneObject("skillLabelSet", typeof(LabelSet)).Length("labels", 4), new SceneObject("skillYesBtn", typeof(UISprite)), new SceneObject("skillNoBtn", typeof(UISprite)),
+				new SceneObject("quest_minimap_manager", typeof(QuestMinimap)).With(new SceneObject("markPrefab", typeof(QuestMinimapCharacter)).Asset()),
+				new SceneObject("quest_arrow_manager", typeof(QuestArrow)).With(new SceneObject("arrowPrefab", typeof(UITexture), typeof(QuestArrowCharacter)).Length("charTextures", 4).Asset()),
+				new SceneObject("QuestMain", typeof(QuestMain)).With(new SceneObject("go_sandbox", typeof(SandboxMain)).With(
+					new SceneObject("go_team_prefab", typeof(TeamManager)).Asset(), new SceneObject("go_player_prefab", typeof(PlayerManager)).Asset()))),
+			new SceneObject("Camera", typeof(Camera), typeof(CameraController)).Tag("MainCamera"),
+			new SceneObject("UICamera", typeof(Camera)).Tag("UICamera"), new SceneObject("QuestAnimationManager", typeof(QuestAnimationManager)).Length("skillCutIn", 1)
+				.With(new SceneObject("maskEffect", typeof(MakeEffects)).Length("gameObjects", 1)));
 
 		// Multi-player rooms.
 
@@ -103,12 +114,25 @@ public static class Program
 
 	}
 
+	// The objects of an array field, named as the engine names their placeholders.
+	static SceneObject[] Row(string field, int n, params Type[] components)
+	{
+		return Enumerable.Range(0, n).Select(i => new SceneObject(field + i, components)).ToArray();
+	}
+
+	// A player's profile with the leader's status, whose rarity sprite has its star under it.
+	static SceneObject Profile(string field)
+	{
+		return new SceneObject(field, typeof(UIProfileStatus)).With(new SceneObject("leaderCharacter", typeof(UIMonsterStatus)).With(
+			new SceneObject("character_rarity_type_1", typeof(UISprite)).With(new SceneObject("TL_RarityStar", typeof(UISprite)))));
+	}
+
 	// The tutorial's prefab that a screen instantiates: its dialogue windows and focus are prefabs of their own.
 	public static SceneObject TutorialController()
 	{
-		SceneObject Dialogue(string name) => new SceneObject(name, typeof(ComponentUISpeak)).Prefab().With(new SceneObject("label", typeof(UILabel)), new SceneObject("icon", typeof(ScenarioDialogIcon)));
-		return new SceneObject("tutorialUIController", typeof(TutorialUIMain), typeof(TutorialUIManager)).Prefab().Length("tutorial_images", 1).With(Dialogue("as_dialogue_ui_l"), Dialogue("as_dialogue_ui_r"),
-			new SceneObject("tutorial_focus", typeof(TutorialFocus)).Prefab().With(new SceneObject("balloon_animation", typeof(Animation))), new SceneObject("TutorialAnchor"), new SceneObject("GrayOut", typeof(UISprite)), new SceneObject("Div_Dialogues"));
+		SceneObject Dialogue(string name) => new SceneObject(name, typeof(ComponentUISpeak)).Asset().With(new SceneObject("label", typeof(UILabel)), new SceneObject("icon", typeof(ScenarioDialogIcon)));
+		return new SceneObject("tutorialUIController", typeof(TutorialUIMain), typeof(TutorialUIManager)).Asset().Length("tutorial_images", 1).With(Dialogue("as_dialogue_ui_l"), Dialogue("as_dialogue_ui_r"),
+			new SceneObject("tutorial_focus", typeof(TutorialFocus)).Asset().With(new SceneObject("balloon_animation", typeof(Animation))), new SceneObject("TutorialAnchor"), new SceneObject("GrayOut", typeof(UISprite)), new SceneObject("Div_Dialogues"));
 	}
 
 	public static int Main()

@@ -14,16 +14,18 @@ namespace UnityEngine
 		internal readonly Type[] components;
 		internal readonly Dictionary<string, int> lengths = new Dictionary<string, int>();
 		internal readonly List<SceneObject> children = new List<SceneObject>();
-		internal bool prefab;
 		internal readonly Dictionary<string, object> values = new Dictionary<string, object>();
+		internal string tag = "Untagged";
+		internal bool asset;
 
 		public SceneObject(string name, params Type[] components) { this.name = name; this.components = components; }
 		public SceneObject Length(string field, int length) { lengths[field] = length; return this; }
 		public SceneObject With(params SceneObject[] children) { this.children.AddRange(children); return this; }
-		// A prefab asset the field refers to: not in the scene's world until instantiated.
-		public SceneObject Prefab() { prefab = true; return this; }
 		// A value that the scene file holds for a field of the object's components: ids, numbers, string arrays; for a GameObject field, the name of the scene object it refers to.
 		public SceneObject Set(string field, object value) { values[field] = value; return this; }
+		public SceneObject Tag(string tag) { this.tag = tag; return this; }
+		// A prefab that a field holds: an asset, outside the scene (no messages, not found), copied by Instantiate.
+		public SceneObject Asset() { asset = true; return this; }
 	}
 
 	public static class Engine
@@ -191,14 +193,13 @@ namespace UnityEngine
 				foreach (SceneObject so in scenes[name]) roots.Add(Build(so, null, built));
 				foreach (var p in built)
 				{
-					detached = !p.Key.go.inWorld;
 					foreach (FieldInfo f in Serialized(p.Key.GetType()).Where(f => p.Value.values.ContainsKey(f.Name)))
 						f.SetValue(p.Key, f.FieldType == typeof(GameObject) ? GameObject.Find((string)p.Value.values[f.Name]) : p.Value.values[f.Name]);
 					Fill(p.Key, p.Key, p.Value.lengths, Above(p.Key), 0);
 				}
 				fromTable.Clear();
 			}
-			finally { suspend--; detached = false; }
+			finally { suspend--; }
 			foreach (GameObject r in roots) Activate(r);
 			if (notify)
 				foreach (MonoBehaviour b in Behaviours())
@@ -208,8 +209,8 @@ namespace UnityEngine
 		static GameObject Build(SceneObject so, Transform parent, List<KeyValuePair<Component, SceneObject>> built)
 		{
 			bool was = detached;
-			detached |= so.prefab;
-			var g = new GameObject(so.name) { asset = so.prefab };
+			detached |= so.asset;
+			var g = new GameObject(so.name) { tag = so.tag, asset = so.asset };
 			fromTable.Add(g);
 			if (parent != null) g.tr.SetParent(parent, false);
 			foreach (Type t in so.components) built.Add(new KeyValuePair<Component, SceneObject>(g.AddComponent(t), so));
@@ -240,21 +241,23 @@ namespace UnityEngine
 				object cur = f.GetValue(o);
 				int n = 0;
 				if (lengths != null) lengths.TryGetValue(f.Name, out n);
-				if (ft.IsArray && (IsRef(ft.GetElementType()) || IsData(ft.GetElementType())))
+				if (ft.IsArray && (IsRef(ft.GetElementType()) || IsData(ft.GetElementType()) || typeof(Object).IsAssignableFrom(ft.GetElementType())))
 				{
 					if (cur != null && ((Array)cur).Length > 0)
 					{
 						// Unity's serialized array of a data class never holds null: an initializer's empty slots are made.
-						for (int i = 0; i < ((Array)cur).Length && IsData(ft.GetElementType()); i++) if (((Array)cur).GetValue(i) == null) ((Array)cur).SetValue(MakeData(c, prefix + f.Name + i, ft.GetElementType(), path, depth), i);
+						for (int i = 0; i < ((Array)cur).Length && IsData(ft.GetElementType()); i++) if (((Array)cur).GetValue(i) == null) ((Array)cur).SetValue(MakeData(c, prefix + f.Name + i, ft.GetElementType(), path, depth, lengths), i);
 						continue;
 					}
 					Array a = Array.CreateInstance(ft.GetElementType(), n);
-					for (int i = 0; i < n; i++) a.SetValue(IsData(ft.GetElementType()) ? MakeData(c, prefix + f.Name + i, ft.GetElementType(), path, depth) : Make(c, prefix + f.Name + i, ft.GetElementType(), path, depth), i);
+					// arrays of assets (textures, clips, materials) hold blank assets
+					for (int i = 0; i < n; i++) a.SetValue(IsData(ft.GetElementType()) ? MakeData(c, prefix + f.Name + i, ft.GetElementType(), path, depth, lengths) : IsRef(ft.GetElementType()) ? Make(c, prefix + f.Name + i, ft.GetElementType(), path, depth) : Resources.Blank(f.Name + i, ft.GetElementType()), i);
 					f.SetValue(o, a);
 				}
 				else if (IsData(ft))
 				{
-					if (depth < PlaceholderDepth && !making.Contains(ft)) f.SetValue(o, cur ?? MakeData(c, prefix + f.Name, ft, path, depth));
+					// a data field the code made (= new UIImage()) is filled as Unity fills it
+					if (depth < PlaceholderDepth && !making.Contains(ft)) { if (cur == null) f.SetValue(o, MakeData(c, prefix + f.Name, ft, path, depth, lengths)); else Fill(cur, c, lengths, path, depth, prefix + f.Name + "."); }
 				}
 				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsRef(ft.GetGenericArguments()[0]))
 				{
@@ -268,15 +271,15 @@ namespace UnityEngine
 			}
 		}
 
-		// A data object holds its fields on its owner's level; one of its own type inside it is left null.
+		// A data object holds its fields on its owner's level; one of its own type inside it is left null. The scene table's lengths reach its arrays.
 		static readonly HashSet<Type> making = new HashSet<Type>();
 		// The objects the scene table made: the only ones a field takes by name.
 		static readonly HashSet<GameObject> fromTable = new HashSet<GameObject>();
-		static object MakeData(Component owner, string name, Type type, List<Component> path, int depth)
+		static object MakeData(Component owner, string name, Type type, List<Component> path, int depth, Dictionary<string, int> lengths)
 		{
 			object d = Activator.CreateInstance(type);
 			making.Add(type);
-			Fill(d, owner, null, path, depth, name + ".");
+			Fill(d, owner, lengths, path, depth, name + ".");
 			making.Remove(type);
 			return d;
 		}
@@ -294,7 +297,9 @@ namespace UnityEngine
 			// An object that the scene table put under the owner with the field's name is the one the field holds.
 			Transform given = owner.transform.Find(name);
 			if (given != null && !fromTable.Contains(given.gameObject)) given = null;
+			detached = !owner.gameObject.inWorld;
 			var g = given != null ? given.gameObject : new GameObject(name);
+			detached = false;
 			g.tr.SetParent(owner.transform, false);
 			if (type == typeof(GameObject)) return g;
 			if (type == typeof(Transform)) return g.tr;
@@ -487,7 +492,7 @@ namespace UnityEngine
 				}
 			foreach (Transform t in src.tr.children)
 			{
-				if (t.go.destroyed || t.go.asset) continue;
+				if (t.go.destroyed || t.go.asset) continue;	// a prefab that a prefab's field holds is an asset of its own
 				GameObject cg = CopyTree(t.go, map);
 				cg.tr.par = g.tr;
 				g.tr.children.Add(cg.tr);

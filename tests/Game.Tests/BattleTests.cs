@@ -1,0 +1,229 @@
+// Issue 10: the quest battle (scene QuestMain), single player.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace GameTests
+{
+	[Collection("Engine")]
+	public class BattleTests
+	{
+		// Frames of game time, with real time for the HTTP requests in between.
+		static void Play(float seconds) { for (float t = 0; t < seconds; t += 0.05f) { Engine.Step(0.05f); System.Threading.Thread.Sleep(5); } }
+
+		static IEnumerator Wrap(IEnumerator e, Action end) { yield return e; end(); }
+
+		// Runs a request of the game's to its end.
+		static void Call(ApiController api, Func<IEnumerator> request)
+		{
+			bool done = false;
+			api.StartCoroutine(Wrap(request(), () => done = true));
+			for (int i = 0; i < 400 && !done; i++) Play(0.05f);
+			Assert.True(done);
+		}
+
+		// What a tap does in the example: OnButtonL to the open popup, else the screen.
+		static void Tap(string button)
+		{
+			UIPopup popup = UnityEngine.Object.FindObjectsOfType<UIPopup>().LastOrDefault(p => p.gameObject.activeInHierarchy);
+			(popup != null ? popup.gameObject : GameManager.CurrentUiStateScene.gameObject).SendMessage("OnButtonL", new GameObject(button));
+		}
+
+		// What the game sets before QuestMain: the master and the AI table (Title2), the quest list (stage select), the
+		// offline room, the player, the party and startQuest (QuestPartySelectMain.PrepareQuest), the quest's asset bundles (QuestEnter).
+		static QuestManager Enter()
+		{
+			Boot.Fresh();
+			Boot.Run(3);
+			GameManager.playerStatus.ID = GameServer.Server.PlayerId;
+			GameManager.playerStatus.ActiveQuestNo = "1001";
+			GameManager.playerStatus.ActiveDeckNo = "1";
+			var go = new GameObject("api");
+			var master = go.AddComponent<ApiGetMaster>(); Call(master, master.Request);
+			new QuestModel().SetCharacterAi();
+			var chars = go.AddComponent<ApiGetUserCharInfo>(); Call(chars, () => chars.Request());
+			var quests = go.AddComponent<ApiGetQuestList>(); quests.SetPostData("101"); Call(quests, quests.Request); quests.InsertDB();
+			PhotonUtils.roomData = new QuestRoomData { quest_data = new UIQuestData { questId = "1001", questName = "Slime Trouble" } };
+			if (PhotonNetwork.inRoom) PhotonNetwork.LeaveRoom();
+			PhotonNetwork.offlineMode = true;
+			PhotonNetwork.CreateRoom("SingleRoom");
+			DBTransfer.dbManager.ClearTable("quest_player");
+			new QuestModel().InsertQuestPlayer(new Hashtable { { "team_id", "1" }, { "player_id", GameManager.playerStatus.ID }, { "player_type", "1" }, { "player_name", "Tester" }, { "photon_id", "0" }, { "player_no", "0" } });
+			var setParty = go.AddComponent<ApiSetUserParty>(); setParty.SetPostData("1"); Call(setParty, setParty.Request);
+			var party = go.AddComponent<ApiGetUserParty>(); party.SetCase(2); party.SetPostData(new List<string> { GameManager.playerStatus.ID }, 1); Call(party, () => party.Request(0));
+			var start = go.AddComponent<ApiStartQuest>(); start.SetPostData("1001"); Call(start, start.Request);
+			var download = go.AddComponent<DownloadQuestAssetBundles>(); download.StartDownloadAssetBundles(go);
+			while (download != null) Play(0.1f);
+			Application.LoadLevel("QuestMain");
+			Play(11);
+			return UnityEngine.Object.FindObjectOfType<QuestManager>();
+		}
+
+		// The start button: stamina, the start effect, then the quest plays.
+		static QuestManager Started()
+		{
+			QuestManager qm = Enter();
+			UIStateScene ui = GameManager.CurrentUiStateScene;
+			for (int i = 0; i < 40 && (ui.state != 10 || ui.onClicked || UIStateScene.inStateAnimation); i++) Play(0.5f);
+			Tap("Btn_Start");
+			for (int i = 0; i < 20 && qm.questData.QuestStatus != QuestMessage.QuestStatus.PLAY; i++) Play(0.5f);
+			Assert.Equal(QuestMessage.QuestStatus.PLAY, qm.questData.QuestStatus);
+			return qm;
+		}
+
+		static IEnumerable<CharacterManager> Team(QuestManager qm, string team) { return qm.characterManagerList.Where(cm => cm.characterData.TeamID == team); }
+
+		[Fact]
+		public void QuestLoadsThePartyAndTheEnemiesAndTheAIFights()
+		{
+			QuestManager qm = Enter();
+			Assert.Equal(new[] { "200001", "200002", "200003" }, Team(qm, "1").Select(cm => cm.characterData.PlayerCharacterID));
+			Assert.Equal(new[] { "ec4_1", "ec4_2" }, Team(qm, "2").Select(cm => cm.characterData.PlayerCharacterID));
+			Assert.All(qm.characterManagerList, cm => Assert.True(cm.characterData.InvokeFlag && cm.characterData.ActiveFlag));
+			Assert.Equal(10, GameManager.CurrentUiStateScene.state);
+			Vector3 before = Team(qm, "2").First().transform.position;
+
+			qm = Started();
+			Play(15);
+			Assert.True(Vector3.Distance(before, Team(qm, "2").First().transform.position) > 1f);
+			Assert.Contains(Team(qm, "1"), cm => cm.characterData.CurrentHP < cm.characterData.CurrentMaxHP);
+			Assert.Contains(Team(qm, "2"), cm => cm.characterData.CurrentHP < cm.characterData.CurrentMaxHP);
+		}
+
+		[Fact]
+		public void WonQuestShowsTheResultAndGoesToTheStageSelect()
+		{
+			QuestManager qm = Started();
+			BattleUIMain ui = UnityEngine.Object.FindObjectOfType<BattleUIMain>();
+			for (int i = 0; i < 90 && qm.questData.QuestStatus != QuestMessage.QuestStatus.RESULT; i++) Play(1);
+			Assert.Equal(QuestData.QUEST_RESULT_STATUS_WIN, QuestData.QuestResultStatus);
+			Assert.All(Team(qm, "2"), cm => Assert.False(cm.characterData.SubsistenceFlag));
+			Play(8);
+			Assert.True(qm.sendEndQuest);
+			Assert.Equal(12, ui.state);
+			Assert.Equal("50", ui.resultUI.exp_num.text);
+			Assert.True(ui.resultUI.missions[0].star_clear.activeSelf);
+			Assert.False(ui.resultUI.missions[1].background.activeSelf);
+			for (int i = 0; i < 8 && Application.loadedLevelName != "QuestStageSelect"; i++)
+			{
+				Tap(GameManager.staticManager.popupManager.showingPopup != null ? "Btn_OK" : "Btn_Touch");
+				Play(3);
+			}
+			Assert.Equal("QuestStageSelect", ui.nextSceneName);
+			Assert.Equal("QuestStageSelect", Application.loadedLevelName);
+			Assert.Equal(0, DBTransfer.dbManager.Select("SELECT * FROM quest_character_data", null).Count);
+		}
+
+		// The party at 1 HP: the slimes defeat it and the continue dialog shows the crystals.
+		static QuestManager Lost(QuestManager qm)
+		{
+			foreach (CharacterManager cm in Team(qm, "1")) cm.characterData.CurrentHP = 1;
+			for (int i = 0; i < 60 && (GameManager.staticManager.popupManager.showingPopup == null || GameManager.staticManager.popupManager.showingNum != 145); i++) Play(1);
+			Play(2);
+			Assert.Equal(QuestData.QUEST_RESULT_STATUS_LOSE, QuestData.QuestResultStatus);
+			Assert.Equal(QuestMessage.QuestStatus.PAUSE, qm.questData.QuestStatus);
+			return qm;
+		}
+
+		[Fact]
+		public void LostQuestContinuesThenRetires()
+		{
+			QuestManager qm = Lost(Started());
+			Tap("Btn_ContinueYes");
+			Play(3);
+			Assert.Equal("115", GameManager.playerStatus.Crystal);
+			Assert.Null(GameManager.staticManager.popupManager.showingPopup);
+			Assert.Equal(QuestMessage.QuestStatus.PLAY, qm.questData.QuestStatus);
+			Assert.All(Team(qm, "1"), cm => Assert.True(cm.characterData.SubsistenceFlag && cm.characterData.CurrentHP > 1));
+			Assert.Contains(Team(qm, "2"), cm => cm.characterData.CurrentHP < cm.characterData.CurrentMaxHP);
+
+			BattleUIMain ui = UnityEngine.Object.FindObjectOfType<BattleUIMain>();
+			Lost(qm);
+			Tap("Btn_ContinueNo");
+			Play(1);
+			Assert.Equal(147, GameManager.staticManager.popupManager.showingNum);
+			Tap("Btn_RetireYes");
+			for (int i = 0; i < 20 && Application.loadedLevelName != "QuestStageSelect"; i++) Play(1);
+			Assert.Equal("120", GameManager.playerStatus.Crystal);
+			Assert.Equal("QuestStageSelect", ui.nextSceneName);
+			Assert.Equal("QuestStageSelect", Application.loadedLevelName);
+		}
+
+		// A character button's tap selects; its drag with a tension stock opens the skill dialog; yes casts the skill.
+		[Fact]
+		public void ButtonSelectsAndDragCastsTheActiveSkill()
+		{
+			QuestManager qm = Started();
+			BattleUIMain ui = UnityEngine.Object.FindObjectOfType<BattleUIMain>();
+			CharacterButton button = ui.characterButtons[2];
+			CharacterManager caster = button.characterManager;
+			button.OnButtonL(button.gameObject);
+			Assert.Equal(new[] { "200003" }, qm.characterManagerList.Where(cm => cm.characterData.CharacterSelectStatus == 1).Select(cm => cm.characterData.PlayerCharacterID));
+			Assert.True(caster.characterOptions.go_character_select_mark.activeSelf);
+
+			PlayerManager pm = caster.playerManager;
+			for (int i = 0; i < 80 && !(pm.skillManager.CanSkill(caster) && button.tensionEffect.activeSelf && !UIStateScene.inStateAnimation); i++) Play(0.5f);
+			Assert.Equal(caster.characterData.CurrentHP.ToString(), button.hitPointLabel.text);
+			Input.mousePosition = new Vector3(200, 100, 0);
+			button.PressDown();
+			Input.mousePosition = new Vector3(300, 100, 0);
+			button.PressUp();
+			Play(2);
+			Assert.Equal(9, ui.state);
+			Assert.Equal(QuestMessage.QuestStatus.PAUSE, qm.questData.QuestStatus);
+			Assert.Equal(new[] { "ec4_2" }, pm.skillManager.co_skill_range_selector.GetInRangeCharacters().Select(cm => cm.characterData.PlayerCharacterID));
+			int tension = pm.playerData.Tension, hp = Team(qm, "2").Sum(cm => cm.characterData.CurrentHP);
+			Tap("Btn_SkillYes");
+			Play(5);
+			Assert.Equal(QuestMessage.QuestStatus.PLAY, qm.questData.QuestStatus);
+			Assert.True(pm.playerData.Tension < tension);
+			Assert.True(Team(qm, "2").Sum(cm => cm.characterData.CurrentHP) < hp);
+		}
+
+		// The rules the fight rests on, on a started quest's characters placed by hand (no frame runs in between).
+		[Fact]
+		public void DamageSkillRangeAndAIFollowTheRules()
+		{
+			QuestManager qm = Started();
+			CharacterManager fire = Team(qm, "1").First(), leaf = Team(qm, "1").Last(), slime = Team(qm, "2").First(), slime2 = Team(qm, "2").Last();
+			fire.transform.position = Vector3.zero;
+			slime.transform.position = new Vector3(0, 0, 1);
+			slime.transform.LookAt(fire.transform.position);
+
+			// attributes: fire (1) over water (2), water under fire, the same attribute plain; a hit deals more than a plain blow
+			Assert.Equal((int)NetworkDefine.DAMAGE_INFO.COMPATIBLE_HIT, CharacterUtils.GetCompatible(fire, slime));
+			Assert.Equal((int)NetworkDefine.DAMAGE_INFO.COMPATIBLE_BAD, CharacterUtils.GetCompatible(slime, fire));
+			Assert.Equal((int)NetworkDefine.DAMAGE_INFO.COMPATIBLE_NORMAL, CharacterUtils.GetCompatible(slime2, slime));
+			Hashtable front = CharacterUtils.GetDamageInfomation(fire, slime);
+			Assert.Equal((int)NetworkDefine.Direction.DIRECTION_FRONT, front["direction"]);
+			Assert.True(CharacterUtils.GetAttributeCoefficient(fire, slime) > CharacterUtils.GetAttributeCoefficient(slime2, slime));
+			// from behind: more damage and the behind-attack tension
+			slime.transform.rotation = Quaternion.Euler(0, slime.transform.rotation.eulerAngles.y + 180, 0);
+			Hashtable behind = CharacterUtils.GetDamageInfomation(fire, slime);
+			Assert.Equal((int)NetworkDefine.Direction.DIRECTION_BEHIND, behind["direction"]);
+			Assert.True((int)behind["damage"] > (int)front["damage"]);
+			Assert.NotEqual(front["tension"], behind["tension"]);
+
+			// the fan of Fire Breath (radius 3, 90 degrees ahead): the slime in front is in, the one behind and the far one are out
+			fire.transform.rotation = Quaternion.identity;
+			slime.transform.position = new Vector3(0, 0, 0.2f);
+			slime2.transform.position = new Vector3(0, 0, -0.2f);
+			var selector = (UnityEngine.Object.Instantiate(Resources.Load("Contents/Models/Characters/Options/SkillRangeSelector/Prefabs/SkillRangeSelector")) as GameObject).GetComponent<SkillRangeSelector>();
+			selector.Init(fire);
+			Assert.Equal(new[] { slime }, selector.GetInRangeCharacters());
+			slime.transform.position = new Vector3(0, 0, 4f);
+			Assert.Empty(selector.GetInRangeCharacters());
+
+			// the slimes' AI locks on the nearest party member
+			leaf.transform.position = new Vector3(5, 0, 5);
+			slime2.characterData.CharacterAISelectStatus = 1;
+			var ai = new CharacterAIData { characterManager = slime2, characterData = slime2.characterData };
+			ai.TargetNearestCharacter();
+			Assert.Same(fire, slime2.characterData.AiAttackTarget);
+			Assert.Equal(2, slime2.characterData.CharacterAISelectStatus);
+		}
+	}
+}
