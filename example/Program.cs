@@ -20,7 +20,7 @@ public static class Program
 		Engine.AddScene("FirstDownLoad", new SceneObject("FirstDownloadMain", typeof(FirstDownloadMain)).With(new SceneObject("skipButton", typeof(TweenAlpha))));
 		Engine.AddScene("Loading", new SceneObject("LoadingMain", typeof(LoadingMain)));
 		Engine.AddScene("MyPage", new SceneObject("MyPageMain", typeof(MyPageMain)).Length("characters", 5).With(new SceneObject("bannerGridChildCell", typeof(BannerData), typeof(UITexture)),
-			new SceneObject("banner_indicator", typeof(IndicatorSet)).With(new SceneObject("indicator", typeof(UISprite)).With(new SceneObject("Focus", typeof(UISprite))))));
+			new SceneObject("banner_indicator", typeof(IndicatorSet)).With(new SceneObject("indicator", typeof(UISprite)).With(new SceneObject("Focus", typeof(UISprite)))), TutorialController()));
 		// The monster screens.
 		// A monster's status finds the rarity's star under the rarity sprite.
 		Func<SceneObject> rarity = () => new SceneObject("character_rarity_type_1", typeof(UISprite)).With(new SceneObject("TL_RarityStar", typeof(UISprite)));
@@ -48,17 +48,18 @@ public static class Program
 
 		// Gacha.
 		Engine.AddScene("GachaMenu", new SceneObject("GachaMenuMain", typeof(GachaMenuMain)).With(new SceneObject("gachaPrefab", typeof(UICircleGacha)),
-			new SceneObject("gachaAnimation", typeof(GachaTopAnimation)).With(new SceneObject("indicator", typeof(IndicatorSet)).With(new SceneObject("indicator", typeof(UISprite)).With(new SceneObject("Focus", typeof(UISprite)))))));
+			new SceneObject("gachaAnimation", typeof(GachaTopAnimation)).With(new SceneObject("indicator", typeof(IndicatorSet)).With(new SceneObject("indicator", typeof(UISprite)).With(new SceneObject("Focus", typeof(UISprite))))), new SceneObject("Btn_CreateMax", typeof(UISprite)), TutorialController()));
 		string[] eggs = { "200036", "200037", "200038", "200039" }, effects = { "200022", "200023", "200024", "200036", "200037", "200038", "200039" };
-		Engine.AddScene("GachaAni1", new SceneObject("GachaAni1Main", typeof(GachaAni1Main)).Set("effectIds", effects).Length("lineEggs", 2).With(
+		Engine.AddScene("GachaAni1", new SceneObject("GachaAni1Main", typeof(GachaAni1Main)).Set("effectIds", effects).Length("lineEggs", 3).With(
 			new SceneObject("administration", typeof(PlayMakerFSM), typeof(UIGachaReadyAnimationSkip)).With(new SceneObject("camera3d", typeof(Animation)))
 				.Set("graph", new[] { "Btn_Skip>administration.SkipClick", "Skip>administration.SkipAnimation", "Skip>GachaAni1Main.GoNextScene" }),
-			new SceneObject("lineEggs0", typeof(MakeEffects)).Length("transforms", 1), new SceneObject("lineEggs1", typeof(MakeEffects)).Length("transforms", 2)));
+			new SceneObject("lineEggs0", typeof(MakeEffects)).Length("transforms", 1), new SceneObject("lineEggs1", typeof(MakeEffects)).Length("transforms", 2),
+			new SceneObject("lineEggs2", typeof(MakeEffects)).Length("transforms", 3)));
 		Engine.AddScene("GachaAni2", new SceneObject("GachaAni2Main", typeof(GachaAni2Main)).Set("effectIds", effects).With(
 			new SceneObject("administration", typeof(PlayMakerFSM), typeof(UIGachaAnimationSkip)).Set("root", "GachaAni2Main").Length("rares", 5)
 				.Set("graph", new[] { "Btn_Skip>administration.SkipClick", "Skip>administration.SkipAnimation", "Btn_Next>GachaAni2Main.GoNextScene" }),
 			new SceneObject("eggs", typeof(MakeEffects)).Set("effectIds", eggs),
-			Status("status", typeof(UIMonsterStatus))));
+			Status("status", typeof(UIMonsterStatus)), TutorialController()));
 		Engine.AddScene("GachaResult", new SceneObject("GachaResultMain", typeof(GachaResultMain)).Length("monsterTextures", 10).With(
 			new SceneObject("fsm", typeof(PlayMakerFSM)).Set("graph", new[] { "FadeOut>load GachaAni2" })).With(Enumerable.Range(0, 10).Select(i =>
 			new SceneObject("monsterTextures" + i, typeof(GachaResultAnimation)).With(Status("thum", typeof(UIThumMonster), typeof(UIMonsterStatus), typeof(UITexture)))).ToArray()));
@@ -139,6 +140,14 @@ public static class Program
 			new SceneObject("character_rarity_type_1", typeof(UISprite)).With(new SceneObject("TL_RarityStar", typeof(UISprite)))));
 	}
 
+	// The tutorial's prefab that a screen instantiates: its dialogue windows and focus are prefabs of their own.
+	public static SceneObject TutorialController()
+	{
+		SceneObject Dialogue(string name) => new SceneObject(name, typeof(ComponentUISpeak)).Asset().With(new SceneObject("label", typeof(UILabel)), new SceneObject("icon", typeof(ScenarioDialogIcon)));
+		return new SceneObject("tutorialUIController", typeof(TutorialUIMain), typeof(TutorialUIManager)).Asset().Length("tutorial_images", 1).With(Dialogue("as_dialogue_ui_l"), Dialogue("as_dialogue_ui_r"),
+			new SceneObject("tutorial_focus", typeof(TutorialFocus)).Asset().With(new SceneObject("balloon_animation", typeof(Animation))), new SceneObject("TutorialAnchor"), new SceneObject("GrayOut", typeof(UISprite)), new SceneObject("Div_Dialogues"));
+	}
+
 	public static int Main()
 	{
 		var commands = new BlockingCollection<string>();
@@ -151,6 +160,7 @@ public static class Program
 		{
 			double now = clock.Elapsed.TotalSeconds;
 			Engine.Step((float)(now - last));
+			Input.touchList.Clear();
 			last = now;
 			Thread.Sleep(15);
 			if (now < waitUntil || commands.Count == 0 && !commands.IsAddingCompleted)
@@ -165,11 +175,12 @@ public static class Program
 				case "wait": waitUntil = now + double.Parse(rest, System.Globalization.CultureInfo.InvariantCulture); break;
 				case "tap": Tap(rest.Split(' ', StringSplitOptions.RemoveEmptyEntries)); break;
 				case "type": Type(rest); break;
+				case "touch": Input.touchList.Add(new Touch { phase = TouchPhase.Began }); break;
 				case "load": Application.LoadLevel(rest); break;
 				case "show": Show(); break;
 				case "quit": return 0;
 				case "": break;
-				default: Console.WriteLine("commands: wait SECONDS, tap NAME [TARGET], type TEXT, load SCENE, show, quit"); break;
+				default: Console.WriteLine("commands: wait SECONDS, tap NAME [TARGET], touch, type TEXT, load SCENE, show, quit"); break;
 			}
 		}
 	}

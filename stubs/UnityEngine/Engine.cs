@@ -211,7 +211,7 @@ namespace UnityEngine
 		{
 			bool was = detached;
 			detached |= so.asset;
-			var g = new GameObject(so.name) { tag = so.tag };
+			var g = new GameObject(so.name) { tag = so.tag, asset = so.asset };
 			fromTable.Add(g);
 			if (parent != null) g.tr.SetParent(parent, false);
 			foreach (Type t in so.components) built.Add(new KeyValuePair<Component, SceneObject>(g.AddComponent(t), so));
@@ -493,7 +493,7 @@ namespace UnityEngine
 				}
 			foreach (Transform t in src.tr.children)
 			{
-				if (t.go.destroyed) continue;
+				if (t.go.destroyed || t.go.asset) continue;	// a prefab that a prefab's field holds is an asset of its own
 				GameObject cg = CopyTree(t.go, map);
 				cg.tr.par = g.tr;
 				g.tr.children.Add(cg.tr);
