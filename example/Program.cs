@@ -25,6 +25,20 @@ public static class Program
 		// Gacha.
 
 		// Accessories, achievements and friends.
+		SceneObject rarity = new SceneObject("character_rarity_type_1", typeof(UISprite)).With(new SceneObject("TL_RarityStar", typeof(UISprite)));
+		SceneObject profile = new SceneObject("status", typeof(UIProfileStatus)).With(new SceneObject("leaderCharacter", typeof(UIMonsterStatus)).With(rarity));
+		SceneObject List(string name) => new SceneObject(name, typeof(UIThumList)).With(new SceneObject("thumGrid", typeof(UIThumGrid)).With(
+			new SceneObject("pageIndicator", typeof(IndicatorSet)).With(new SceneObject("indicator", typeof(UISprite)).With(new SceneObject("Focus", typeof(UISprite))))));
+		SceneObject Thum(string name, params Type[] types) => new SceneObject(name, types.Append(typeof(UIWidget)).ToArray());
+		Engine.AddPrefab("FriendDetailPopup", new SceneObject("FriendDetailPopup", typeof(FriendDetailPopup)).With(profile));
+		Engine.AddScene("AccessoryMenu", new SceneObject("AccessoryMenuMain", typeof(AccessoryMenuMain)));
+		Engine.AddScene("AccessoryEquip", new SceneObject("AccessoryEquipMain", typeof(AccessoryEquipMain)).With(List("equipList"), List("monsterList"),
+			Thum("accessoryPrefab", typeof(UIThumItem), typeof(UIItemStatus)), Thum("monsterPrefab", typeof(UIThumMonster), typeof(UIMonsterStatus)).With(rarity)));
+		Engine.AddScene("AccessoryRecipe", new SceneObject("AccessoryRecipeMain", typeof(AccessoryRecipeMain), typeof(UIRecipeStatus)).Length("AnimationMaterials", 4).With(List("recipeList"), Thum("recipePrefab", typeof(UIThumRecipe), typeof(UIRecipeStatus))));
+		Engine.AddScene("AchievementMenu", new SceneObject("AchievementMenuMain", typeof(AchievementMenuMain)).Length("dailys", 3).With(new SceneObject("totalPrefab", typeof(AchievementPrefab)).Length("backgrounds", 2)));
+		Engine.AddScene("FriendMenu", new SceneObject("FriendMenuMain", typeof(FriendMenuMain)));
+		Engine.AddScene("FriendRequest", new SceneObject("FriendRequestMain", typeof(FriendRequestMain)).With(List("list"), Thum("friendPrefab", typeof(UIThumFriend)).With(profile)));
+		Engine.AddScene("FriendRequested", new SceneObject("FriendRequestedMain", typeof(FriendRequestedMain)).With(List("list"), Thum("friendPrefab", typeof(UIThumFriend)).With(profile)));
 
 		// Shop, options, settings, profile, help, contract, multi-device and maintenance.
 
@@ -62,7 +76,7 @@ public static class Program
 			switch (words.Length > 0 ? words[0] : string.Empty)
 			{
 				case "wait": waitUntil = now + double.Parse(rest, System.Globalization.CultureInfo.InvariantCulture); break;
-				case "tap": Tap(rest.Split(' ', StringSplitOptions.RemoveEmptyEntries)); break;
+				case "tap": Tap(rest.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries)); break;
 				case "type": Type(rest); break;
 				case "load": Application.LoadLevel(rest); break;
 				case "show": Show(); break;

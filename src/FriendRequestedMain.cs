@@ -40,11 +40,6 @@ public class FriendRequestedMain : UIStateScene
 
 	public void ApprovalFriend(UIProfileData data)
 	{
-		if (int.Parse(GameManager.playerStatus.FriendCount) >= int.Parse(GameManager.playerStatus.MaxFriend))
-		{
-			OkDialog("maxownfriend", "s601_p95_title_maxownfriend", "s601_p95_msg_maxownfriend");
-			return;
-		}
 		ApiAgreeRequest api_agree_request = gameObject.AddComponent<ApiAgreeRequest>();
 		api_agree_request.SetPostData(data.user_id);
 		StartCoroutine(Answer(data, api_agree_request, api_agree_request.Request(), "s604_p95_title_approval", "s604_p95_msg_approval"));
@@ -68,10 +63,6 @@ public class FriendRequestedMain : UIStateScene
 		Destroy(api);
 
 		scene_param.apiResult.requested.Remove(data);
-		if (api is ApiAgreeRequest)
-		{
-			scene_param.apiResult.friends.Add(data);
-		}
 		ShowList();
 		onClicked = false;
 		OkDialog("AnswerRequest", title, message);

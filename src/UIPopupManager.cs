@@ -25,7 +25,7 @@ public class UIPopupManager : MonoBehaviour
 		{ 104, "RarityWarningPopup" }, { 105, "SellConfirmPopup" }, { 106, "LoginBonusPopup" },
 		{ 107, "DetailBaseSelectPopup" }, { 109, "EvolutionResultPopup" }, { 110, "SpecialLoginPopup" },
 		{ 111, "DetailBaseSelectPopup" }, { 112, "CloneProgressPopup" }, { 116, "EvolutionResultPopup" },
-		{ 122, "FriendDetailPopup" }, { 124, "FriendDetailPopup" }, { 135, "OverRackPopup" },
+		{ 122, "FriendDetailPopup" }, { 124, "FriendDetailPopup" }, { 125, "FriendSearchPopup" }, { 135, "OverRackPopup" },
 		{ 136, "EditUserNamePopup" }, { 137, "EditUserCommentPopup" }, { 138, "GachaListPopup" },
 		{ 139, "FindRoomPopup" }, { 144, "MissionRewardPopup" }, { 148, "UIPopupInput" },
 		{ 150, "Popup_150_MultiDevice" }, { 151, "HelpMenuPopup" }, { 152, "CloseMainPopup" },

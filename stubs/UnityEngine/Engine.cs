@@ -49,6 +49,17 @@ namespace UnityEngine
 			scenes[name] = roots;
 		}
 
+		// A prefab that Resources.Load gives by its name, built as a scene object is, where the code needs more than a blank one.
+		public static void AddPrefab(string name, SceneObject root) { prefabs[name] = root; }
+		internal static readonly Dictionary<string, SceneObject> prefabs = new Dictionary<string, SceneObject>();
+		internal static GameObject BuildPrefab(SceneObject root)
+		{
+			var built = new List<KeyValuePair<Component, SceneObject>>();
+			GameObject g = Build(root, null, built);
+			foreach (var p in built) Fill(p.Key, p.Key, p.Value.lengths, Above(p.Key), 0);
+			return g;
+		}
+
 		public static void Start(string scene)
 		{
 			ClearWorld();
@@ -59,6 +70,7 @@ namespace UnityEngine
 		{
 			ClearWorld();
 			scenes.Clear();
+			prefabs.Clear();
 			sceneOrder.Clear();
 			sceneName = "";
 			sceneIndex = -1;
@@ -201,41 +213,48 @@ namespace UnityEngine
 		// A [Serializable] class of the game's, which Unity creates for a serialized field.
 		static bool IsData(Type t) { return t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false) && !t.FullName.StartsWith("System") && t.GetConstructor(Type.EmptyTypes) != null; }
 
-		static void Fill(object o, Component c, Dictionary<string, int> lengths, List<Component> path, int depth)
+		static void Fill(object o, Component c, Dictionary<string, int> lengths, List<Component> path, int depth, string prefix = null)
 		{
 			foreach (FieldInfo f in Serialized(o.GetType()))
 			{
+				// A data class's objects are named after the field that holds it: user_name.label.
+				string name = prefix == null ? f.Name : prefix + "." + f.Name;
 				Type ft = f.FieldType;
 				object cur = f.GetValue(o);
 				int n = 0;
 				if (lengths != null) lengths.TryGetValue(f.Name, out n);
 				if (ft.IsArray && (IsRef(ft.GetElementType()) || IsData(ft.GetElementType())))
 				{
-					if (cur != null && ((Array)cur).Length > 0) continue;
+					if (cur != null && ((Array)cur).Length > 0)
+					{
+						// Unity's serialized array of a data class never holds null: an initializer's empty slots are made.
+						for (int i = 0; i < ((Array)cur).Length && IsData(ft.GetElementType()); i++) if (((Array)cur).GetValue(i) == null) ((Array)cur).SetValue(MakeData(c, ft.GetElementType(), path, depth, name + i), i);
+						continue;
+					}
 					Array a = Array.CreateInstance(ft.GetElementType(), n);
-					for (int i = 0; i < n; i++) a.SetValue(IsData(ft.GetElementType()) ? MakeData(c, ft.GetElementType(), path, depth) : Make(c, f.Name + i, ft.GetElementType(), path, depth), i);
+					for (int i = 0; i < n; i++) a.SetValue(IsData(ft.GetElementType()) ? MakeData(c, ft.GetElementType(), path, depth, name + i) : Make(c, name + i, ft.GetElementType(), path, depth), i);
 					f.SetValue(o, a);
 				}
 				else if (IsData(ft))
 				{
-					if (depth < PlaceholderDepth) f.SetValue(o, cur ?? MakeData(c, ft, path, depth));
+					if (depth < PlaceholderDepth) { if (cur != null) Fill(cur, c, null, path, depth + 1, name); else f.SetValue(o, MakeData(c, ft, path, depth, name)); }
 				}
 				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsRef(ft.GetGenericArguments()[0]))
 				{
 					var list = (IList)cur ?? (IList)Activator.CreateInstance(ft);
 					if (list.Count == 0)
-						for (int i = 0; i < n; i++) list.Add(Make(c, f.Name + i, ft.GetGenericArguments()[0], path, depth));
+						for (int i = 0; i < n; i++) list.Add(Make(c, name + i, ft.GetGenericArguments()[0], path, depth));
 					f.SetValue(o, list);
 				}
 				else if (IsRef(ft) && (cur == null || !(Object)cur))
-					f.SetValue(o, Make(c, f.Name, ft, path, depth));
+					f.SetValue(o, Make(c, name, ft, path, depth));
 			}
 		}
 
-		static object MakeData(Component owner, Type type, List<Component> path, int depth)
+		static object MakeData(Component owner, Type type, List<Component> path, int depth, string name)
 		{
 			object d = Activator.CreateInstance(type);
-			Fill(d, owner, null, path, depth + 1);
+			Fill(d, owner, null, path, depth + 1, name);
 			return d;
 		}
 
@@ -458,8 +477,15 @@ namespace UnityEngine
 			if (v is Array a)
 			{
 				var r = (Array)a.Clone();
-				for (int i = 0; i < r.Length; i++) if (r.GetValue(i) is Object e) r.SetValue(Remap(e, map), i);
+				for (int i = 0; i < r.Length; i++) if (r.GetValue(i) is Object || r.GetValue(i) != null && IsData(r.GetValue(i).GetType())) r.SetValue(Remap(r.GetValue(i), map), i);
 				return r;
+			}
+			// Unity serializes a data class by value: the copy gets its own, referring to the copied objects.
+			if (v != null && IsData(v.GetType()))
+			{
+				object d = Activator.CreateInstance(v.GetType());
+				foreach (FieldInfo f in Copied(v.GetType())) f.SetValue(d, Remap(f.GetValue(v), map));
+				return d;
 			}
 			if (v is IList l && v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>))
 			{

@@ -54,6 +54,7 @@ namespace UnityEngine
 			Engine.detached = true;
 			try
 			{
+				if (Engine.prefabs.TryGetValue(name, out SceneObject so)) return Engine.BuildPrefab(so);
 				var g = new GameObject(name);
 				Type t = Engine.FindType(name);
 				if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t)) Engine.FillPrefab(g.AddComponent(t));
