@@ -29,13 +29,14 @@ public static class Program
 		SceneObject profile = new SceneObject("status", typeof(UIProfileStatus)).With(new SceneObject("leaderCharacter", typeof(UIMonsterStatus)).With(rarity));
 		SceneObject List(string name) => new SceneObject(name, typeof(UIThumList)).With(new SceneObject("thumGrid", typeof(UIThumGrid)).With(
 			new SceneObject("pageIndicator", typeof(IndicatorSet)).With(new SceneObject("indicator", typeof(UISprite)).With(new SceneObject("Focus", typeof(UISprite))))));
-		SceneObject Thum(string name, params Type[] types) => new SceneObject(name, types.Append(typeof(UIWidget)).ToArray());
+		SceneObject Thum(string name, params Type[] types) => new SceneObject(name, types.Append(typeof(UIWidget)).ToArray()).Asset();
 		Engine.AddPrefab("FriendDetailPopup", new SceneObject("FriendDetailPopup", typeof(FriendDetailPopup)).With(profile));
 		Engine.AddScene("AccessoryMenu", new SceneObject("AccessoryMenuMain", typeof(AccessoryMenuMain)));
 		Engine.AddScene("AccessoryEquip", new SceneObject("AccessoryEquipMain", typeof(AccessoryEquipMain)).With(List("equipList"), List("monsterList"),
 			Thum("accessoryPrefab", typeof(UIThumItem), typeof(UIItemStatus)), Thum("monsterPrefab", typeof(UIThumMonster), typeof(UIMonsterStatus)).With(rarity)));
 		Engine.AddScene("AccessoryRecipe", new SceneObject("AccessoryRecipeMain", typeof(AccessoryRecipeMain), typeof(UIRecipeStatus)).Length("AnimationMaterials", 4).With(List("recipeList"), Thum("recipePrefab", typeof(UIThumRecipe), typeof(UIRecipeStatus))));
-		Engine.AddScene("AchievementMenu", new SceneObject("AchievementMenuMain", typeof(AchievementMenuMain)).Length("dailys", 3).With(new SceneObject("totalPrefab", typeof(AchievementPrefab)).Length("backgrounds", 2)));
+		Engine.AddScene("AchievementMenu", new SceneObject("AchievementMenuMain", typeof(AchievementMenuMain)).Length("dailys", 3).With(new SceneObject("totalPrefab", typeof(AchievementPrefab)).Length("backgrounds", 2).Asset().With(
+			new SceneObject("status", typeof(UIAchievementStatus)).With(new SceneObject("btnReceive").With(new SceneObject("Btn_Receive"))))));
 		Engine.AddScene("FriendMenu", new SceneObject("FriendMenuMain", typeof(FriendMenuMain)));
 		Engine.AddScene("FriendRequest", new SceneObject("FriendRequestMain", typeof(FriendRequestMain)).With(List("list"), Thum("friendPrefab", typeof(UIThumFriend)).With(profile)));
 		Engine.AddScene("FriendRequested", new SceneObject("FriendRequestedMain", typeof(FriendRequestedMain)).With(List("list"), Thum("friendPrefab", typeof(UIThumFriend)).With(profile)));

@@ -18,6 +18,9 @@ namespace UnityEngine
 		public SceneObject(string name, params Type[] components) { this.name = name; this.components = components; }
 		public SceneObject Length(string field, int length) { lengths[field] = length; return this; }
 		public SceneObject With(params SceneObject[] children) { this.children.AddRange(children); return this; }
+		// A prefab asset that the field named like it refers to: made outside the scene (no Awake, not found), as Instantiate's original.
+		public SceneObject Asset() { asset = true; return this; }
+		internal bool asset;
 	}
 
 	public static class Engine
@@ -56,7 +59,7 @@ namespace UnityEngine
 		{
 			var built = new List<KeyValuePair<Component, SceneObject>>();
 			GameObject g = Build(root, null, built);
-			foreach (var p in built) Fill(p.Key, p.Key, p.Value.lengths, Above(p.Key), 0);
+			FillAll(built);
 			return g;
 		}
 
@@ -181,7 +184,7 @@ namespace UnityEngine
 			try
 			{
 				foreach (SceneObject so in scenes[name]) roots.Add(Build(so, null, built));
-				foreach (var p in built) Fill(p.Key, p.Key, p.Value.lengths, Above(p.Key), 0);
+				FillAll(built);
 			}
 			finally { suspend--; }
 			foreach (GameObject r in roots) Activate(r);
@@ -190,13 +193,27 @@ namespace UnityEngine
 					if (Method(b.GetType(), "OnLevelWasLoaded", sceneIndex) != null) Message(b, "OnLevelWasLoaded", sceneIndex);
 		}
 
+		// Placeholders under a prefab asset stay out of the scene as the asset does.
+		static void FillAll(List<KeyValuePair<Component, SceneObject>> built)
+		{
+			bool was = detached;
+			try { foreach (var p in built) { detached = was || !p.Key.gameObject.inWorld; Fill(p.Key, p.Key, p.Value.lengths, Above(p.Key), 0); } }
+			finally { detached = was; }
+		}
+
 		static GameObject Build(SceneObject so, Transform parent, List<KeyValuePair<Component, SceneObject>> built)
 		{
-			var g = new GameObject(so.name);
-			if (parent != null) g.tr.SetParent(parent, false);
-			foreach (Type t in so.components) built.Add(new KeyValuePair<Component, SceneObject>(g.AddComponent(t), so));
-			foreach (SceneObject c in so.children) Build(c, g.tr, built);
-			return g;
+			bool was = detached;
+			detached |= so.asset;
+			try
+			{
+				var g = new GameObject(so.name);
+				if (parent != null) g.tr.SetParent(parent, false);
+				foreach (Type t in so.components) built.Add(new KeyValuePair<Component, SceneObject>(g.AddComponent(t), so));
+				foreach (SceneObject c in so.children) Build(c, g.tr, built);
+				return g;
+			}
+			finally { detached = was; }
 		}
 
 		// The components of a scene object and of the objects above it, nearest last: a field of their type refers back to them.
