@@ -34,7 +34,8 @@ public static class Program
 		Engine.AddScene("AccessoryMenu", new SceneObject("AccessoryMenuMain", typeof(AccessoryMenuMain)));
 		Engine.AddScene("AccessoryEquip", new SceneObject("AccessoryEquipMain", typeof(AccessoryEquipMain)).With(List("equipList"), List("monsterList"),
 			Thum("accessoryPrefab", typeof(UIThumItem), typeof(UIItemStatus)), Thum("monsterPrefab", typeof(UIThumMonster), typeof(UIMonsterStatus)).With(rarity)));
-		Engine.AddScene("AccessoryRecipe", new SceneObject("AccessoryRecipeMain", typeof(AccessoryRecipeMain), typeof(UIRecipeStatus)).Length("AnimationMaterials", 4).With(List("recipeList"), Thum("recipePrefab", typeof(UIThumRecipe), typeof(UIRecipeStatus))));
+		Engine.AddScene("AccessoryRecipe", new SceneObject("AccessoryRecipeMain", typeof(AccessoryRecipeMain), typeof(UIRecipeStatus)).Length("AnimationMaterials", 3).Length("ingredients", 3).With(List("recipeList"),
+			Thum("recipePrefab", typeof(UIThumRecipe), typeof(UIRecipeStatus)).Length("ingredients", 3), new SceneObject("btn_create", typeof(UISprite)).With(new SceneObject("Btn_Create", typeof(BoxCollider)))));
 		Engine.AddScene("AchievementMenu", new SceneObject("AchievementMenuMain", typeof(AchievementMenuMain)).Length("dailys", 3).With(new SceneObject("totalPrefab", typeof(AchievementPrefab)).Length("backgrounds", 2).Asset().With(
 			new SceneObject("status", typeof(UIAchievementStatus)).With(new SceneObject("btnReceive").With(new SceneObject("Btn_Receive"))))));
 		Engine.AddScene("FriendMenu", new SceneObject("FriendMenuMain", typeof(FriendMenuMain)));
@@ -79,11 +80,12 @@ public static class Program
 				case "wait": waitUntil = now + double.Parse(rest, System.Globalization.CultureInfo.InvariantCulture); break;
 				case "tap": Tap(rest.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries)); break;
 				case "type": Type(rest); break;
+				case "thum": Thum(int.Parse(rest)); break;
 				case "load": Application.LoadLevel(rest); break;
 				case "show": Show(); break;
 				case "quit": return 0;
 				case "": break;
-				default: Console.WriteLine("commands: wait SECONDS, tap NAME [TARGET], type TEXT, load SCENE, show, quit"); break;
+				default: Console.WriteLine("commands: wait SECONDS, tap NAME [TARGET], thum N, type TEXT, load SCENE, show, quit"); break;
 			}
 		}
 	}
@@ -92,6 +94,11 @@ public static class Program
 	static void Tap(string[] words)
 	{
 		GameObject button = GameObject.Find(words[0]) ?? new GameObject(words[0]);
+		if (button.GetComponent<Collider>() is Collider collider && !collider.enabled)
+		{
+			Console.WriteLine(words[0] + " does not take taps (collider off)");
+			return;
+		}
 		GameObject target = words.Length > 1 ? GameObject.Find(words[1]) : OpenPopup() ?? (GameManager.CurrentUiStateScene != null ? GameManager.CurrentUiStateScene.gameObject : null);
 		if (target == null)
 			Console.WriteLine("no target " + (words.Length > 1 ? words[1] : "screen"));
@@ -103,6 +110,19 @@ public static class Program
 	{
 		UIPopup popup = UnityEngine.Object.FindObjectsOfType<UIPopup>().LastOrDefault(p => p.gameObject.activeInHierarchy);
 		return popup != null ? popup.gameObject : null;
+	}
+
+	// A touch on the Nth thumbnail of the list shown: what UIThumDragEvent hands its grid once it has found the thumbnail under the finger.
+	static void Thum(int id)
+	{
+		UIThumList list = UnityEngine.Object.FindObjectsOfType<UIThumList>().FirstOrDefault(l => l.listFlag && l.gameObject.activeInHierarchy);
+		if (list == null)
+		{
+			Console.WriteLine("no list shown");
+			return;
+		}
+		list.thumGrid.pressedIconId = id;
+		list.thumGrid.Select();
 	}
 
 	static void Type(string text)
