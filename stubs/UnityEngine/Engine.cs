@@ -241,6 +241,15 @@ namespace UnityEngine
 				object cur = f.GetValue(o);
 				int n = 0;
 				if (lengths != null) lengths.TryGetValue(f.Name, out n);
+				Type et = ft.IsArray ? ft.GetElementType() : null;
+				if (et != null && n > 0 && !IsRef(et) && !IsData(et) && typeof(Object).IsAssignableFrom(et) && (cur == null || ((Array)cur).Length == 0))
+				{
+					// Assets (materials, textures) in an array whose length the scene table gives: blank ones.
+					Array assets = Array.CreateInstance(et, n);
+					for (int i = 0; i < n; i++) assets.SetValue(Resources.Blank(f.Name + i, et), i);
+					f.SetValue(o, assets);
+					continue;
+				}
 				if (ft.IsArray && (IsRef(ft.GetElementType()) || IsData(ft.GetElementType())))
 				{
 					if (cur != null && ((Array)cur).Length > 0)
