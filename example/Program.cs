@@ -114,7 +114,7 @@ public static class Program
 	}
 
 	// A touch on the Nth thumbnail of the list shown: what UIThumDragEvent hands its grid once it has found the thumbnail under the finger.
-	static void Thum(int id)
+	public static void Thum(int id)
 	{
 		UIThumList list = UnityEngine.Object.FindObjectsOfType<UIThumList>().FirstOrDefault(l => l.listFlag && l.gameObject.activeInHierarchy);
 		if (list == null)
