@@ -159,5 +159,30 @@ namespace GameTests
 			Assert.Contains("/friend/agreeRequest", requests);
 			Assert.Contains("/friend/refuseRequest", requests);
 		}
+
+		[Fact]
+		public void AFriendRequestIsRefusedAtEitherSidesLimitOrAKnownPlayer()
+		{
+			FriendMenuMain menu = Open<FriendMenuMain>("FriendMenu");
+			string Answer(System.Action<ApiSearchByIdResult> change, string max = "20")
+			{
+				var found = new ApiSearchByIdResult { user_id = "100006", is_friend = "0", is_request = "0", is_requested = "0", can_request_cnt = "10", friend_max = "20", friend_num = "2" };
+				change(found);
+				GameManager.playerStatus.MaxFriend = max;
+				Do(() => menu.ApplyFriend(found));
+				string title = PopupTitle();
+				ClosePopup();
+				return title;
+			}
+			Assert.Equal("s601_p95_title_friendalready", Answer(f => f.is_friend = "1"));
+			Assert.Equal("s601_p95_title_requestid", Answer(f => f.is_request = "1"));
+			Assert.Equal("s601_p95_title_requestedid", Answer(f => f.is_requested = "1"));
+			Assert.Equal("s601_p95_title_maxownfriend", Answer(f => { }, "2"));
+			Assert.Equal("s601_p95_title_maxfriend", Answer(f => f.can_request_cnt = "0"));
+			Assert.Equal("s601_p95_title_maxfriend", Answer(f => f.friend_num = "20"));
+			Assert.DoesNotContain("/friend/sendRequest", requests);
+			Do(() => menu.SearchById("000100001"));
+			Assert.Equal("s601_p95_title_searchownid", PopupTitle());
+		}
 	}
 }
