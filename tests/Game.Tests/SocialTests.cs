@@ -23,11 +23,16 @@ namespace GameTests
 			}
 		}
 
-		static T Open<T>(string scene) where T : UIStateScene
+		static void ToMyPage()
 		{
 			Boot.ToTitle();
 			Program.Tap("TapToStart");
 			RunUntil(() => GameManager.CurrentUiStateScene is MyPageMain && GameManager.CurrentUiStateScene.state > 0, 40);
+		}
+
+		static T Open<T>(string scene) where T : UIStateScene
+		{
+			ToMyPage();
 			Application.LoadLevel(scene);
 			return Ready<T>();
 		}
@@ -119,9 +124,7 @@ namespace GameTests
 		[Fact]
 		public void FriendsAreSearchedAskedCancelledApprovedAndRefused()
 		{
-			Open<MyPageMain>("MyPage");
-			Program.Tap("btnSocial", "menuManager");
-			FriendMenuMain menu = Ready<FriendMenuMain>();
+			FriendMenuMain menu = Open<FriendMenuMain>("FriendMenu");
 			Assert.Equal("2", GameManager.playerStatus.FriendCount);
 			Do(() => Program.Tap("Btn_FriendSearch"));
 			UIInput input = Object.FindObjectOfType<FriendSearchPopup>().input;
