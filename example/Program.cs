@@ -22,8 +22,40 @@ public static class Program
 		Engine.AddScene("MyPage", new SceneObject("MyPageMain", typeof(MyPageMain)).Length("characters", 5).With(new SceneObject("bannerGridChildCell", typeof(BannerData), typeof(UITexture)),
 			new SceneObject("banner_indicator", typeof(IndicatorSet)).With(new SceneObject("indicator", typeof(UISprite)).With(new SceneObject("Focus", typeof(UISprite))))));
 		// The monster screens.
+		Func<string, SceneObject> thum = name => new SceneObject(name, typeof(UIThumMonster), typeof(UIMonsterStatus), typeof(UIWidget)).With(new SceneObject("character_rarity_type_1", typeof(UISprite)).With(new SceneObject("TL_RarityStar", typeof(UISprite))));
+		Func<string, SceneObject> list = name => new SceneObject(name, typeof(UIThumList)).With(new SceneObject("thumGrid", typeof(UIThumGrid)).With(new SceneObject("pageIndicator", typeof(IndicatorSet)).With(new SceneObject("indicator", typeof(UISprite)).With(new SceneObject("Focus", typeof(UISprite))))));
+		Func<string, SceneObject> button = name => new SceneObject(name, typeof(UISprite), typeof(BoxCollider));
+		Engine.AddScene("MonsterMenu", new SceneObject("MonsterMenuMain", typeof(MonsterMenuMain)));
+		Engine.AddScene("MonsterList", new SceneObject("MonsterListMain", typeof(MonsterListMain)).With(thum("monsterPrefab"), list("list"), button("btnClear"), button("btnSell")));
+		Func<string, SceneObject> blinks = name => new SceneObject(name, typeof(BlinkObjects)).Length("tas", 2);
+		Engine.AddScene("MonsterDetail", new SceneObject("MonsterDetailMain", typeof(MonsterDetailMain), typeof(UIMonsterStatus)).With(new SceneObject("character_rarity_type_1", typeof(UISprite)).With(new SceneObject("TL_RarityStar", typeof(UISprite))),
+			new SceneObject("blink", typeof(BlinkStatus)).With(blinks("atkBlink"), blinks("hpBlink"))));
+		Engine.AddScene("MonsterDeckMaking", new SceneObject("MonsterDeckMakingMain", typeof(MonsterDeckMakingMain)).With(thum("monsterPrefab"), list("deckList"), list("characterList")));
+		Engine.AddScene("MonsterElaboration", new SceneObject("MonsterElaborationMain", typeof(MonsterElaborationMain)).With(thum("monsterPrefab"), list("list")));
+		Engine.AddScene("MonsterElaborationAni", new SceneObject("MonsterElaborationAniMain", typeof(MonsterElaborationAniMain)));
+		Engine.AddScene("MonsterEvolution", new SceneObject("MonsterEvolutionMain", typeof(MonsterEvolutionMain)).With(thum("monsterPrefab"), list("list")));
+		Engine.AddScene("MonsterEvolutionAni", new SceneObject("MonsterEvolutionAniMain", typeof(MonsterEvolutionAniMain)));
+		Engine.AddScene("MonsterAwaken", new SceneObject("MonsterAwakenMain", typeof(MonsterAwakenMain)));
+		Engine.AddScene("MonsterClone", new SceneObject("MonsterCloneMain", typeof(MonsterCloneMain)).With(thum("monsterPrefab"), list("list")));
+		Engine.AddScene("MonsterDictionary", new SceneObject("MonsterDictionaryMain", typeof(MonsterDictionaryMain)).With(thum("monsterPrefab"), list("list")));
 
 		// Gacha.
+		Engine.AddScene("GachaMenu", new SceneObject("GachaMenuMain", typeof(GachaMenuMain)).With(new SceneObject("gachaPrefab", typeof(UICircleGacha)),
+			new SceneObject("gachaAnimation", typeof(GachaTopAnimation)).With(new SceneObject("indicator", typeof(IndicatorSet)).With(new SceneObject("indicator", typeof(UISprite)).With(new SceneObject("Focus", typeof(UISprite)))))));
+		string[] eggs = { "200036", "200037", "200038", "200039" }, effects = { "200022", "200023", "200024", "200036", "200037", "200038", "200039" };
+		Engine.AddScene("GachaAni1", new SceneObject("GachaAni1Main", typeof(GachaAni1Main)).Set("effectIds", effects).Length("lineEggs", 2).With(
+			new SceneObject("administration", typeof(PlayMakerFSM), typeof(UIGachaReadyAnimationSkip)).With(new SceneObject("camera3d", typeof(Animation)))
+				.Set("graph", new[] { "Btn_Skip>administration.SkipClick", "Skip>administration.SkipAnimation", "Skip>GachaAni1Main.GoNextScene" }),
+			new SceneObject("lineEggs0", typeof(MakeEffects)).Length("transforms", 1), new SceneObject("lineEggs1", typeof(MakeEffects)).Length("transforms", 2)));
+		Engine.AddScene("GachaAni2", new SceneObject("GachaAni2Main", typeof(GachaAni2Main)).Set("effectIds", effects).With(
+			new SceneObject("administration", typeof(PlayMakerFSM), typeof(UIGachaAnimationSkip)).Set("root", "GachaAni2Main").Length("rares", 5)
+				.Set("graph", new[] { "Btn_Skip>administration.SkipClick", "Skip>administration.SkipAnimation", "Btn_Next>GachaAni2Main.GoNextScene" }),
+			new SceneObject("eggs", typeof(MakeEffects)).Set("effectIds", eggs),
+			Status("status", typeof(UIMonsterStatus))));
+		Engine.AddScene("GachaResult", new SceneObject("GachaResultMain", typeof(GachaResultMain)).Length("monsterTextures", 10).With(
+			new SceneObject("fsm", typeof(PlayMakerFSM)).Set("graph", new[] { "FadeOut>load GachaAni2" })).With(Enumerable.Range(0, 10).Select(i =>
+			new SceneObject("monsterTextures" + i, typeof(GachaResultAnimation)).With(Status("thum", typeof(UIThumMonster), typeof(UIMonsterStatus), typeof(UITexture)))).ToArray()));
+		SceneObject Status(string name, params Type[] types) => new SceneObject(name, types).With(new SceneObject("character_rarity_type_1", typeof(UISprite)).With(new SceneObject("TL_RarityStar", typeof(UISprite))));
 
 		// Accessories, achievements and friends.
 		SceneObject rarity = new SceneObject("character_rarity_type_1", typeof(UISprite)).With(new SceneObject("TL_RarityStar", typeof(UISprite)));
@@ -31,7 +63,7 @@ public static class Program
 		SceneObject List(string name) => new SceneObject(name, typeof(UIThumList)).With(new SceneObject("thumGrid", typeof(UIThumGrid)).With(
 			new SceneObject("pageIndicator", typeof(IndicatorSet)).With(new SceneObject("indicator", typeof(UISprite)).With(new SceneObject("Focus", typeof(UISprite))))));
 		SceneObject Thum(string name, params Type[] types) => new SceneObject(name, types.Append(typeof(UIWidget)).ToArray()).Asset();
-		Engine.AddPrefab("FriendDetailPopup", new SceneObject("FriendDetailPopup", typeof(FriendDetailPopup)).With(profile));
+		Engine.AddAsset("FriendDetailPopup", new SceneObject("FriendDetailPopup").With(profile));
 		Engine.AddScene("AccessoryMenu", new SceneObject("AccessoryMenuMain", typeof(AccessoryMenuMain)));
 		Engine.AddScene("AccessoryEquip", new SceneObject("AccessoryEquipMain", typeof(AccessoryEquipMain)).With(List("equipList"), List("monsterList"),
 			Thum("accessoryPrefab", typeof(UIThumItem), typeof(UIItemStatus)), Thum("monsterPrefab", typeof(UIThumMonster), typeof(UIMonsterStatus)).With(rarity)));
@@ -44,8 +76,39 @@ public static class Program
 		Engine.AddScene("FriendRequested", new SceneObject("FriendRequestedMain", typeof(FriendRequestedMain)).With(List("list"), Thum("friendPrefab", typeof(UIThumFriend)).With(profile)));
 
 		// Shop, options, settings, profile, help, contract, multi-device and maintenance.
+		Engine.AddScene("ShopMenu", new SceneObject("ShopMenuMain", typeof(ShopMenuMain)));
+		Engine.AddScene("ShopMana", new SceneObject("ShopManaMain", typeof(ShopManaMain)).With(new SceneObject("list", typeof(UIThumList)).With(new SceneObject("pageNum", typeof(UIWidget)), new SceneObject("thumGrid", typeof(UIThumGrid)).With(
+			new SceneObject("pageIndicator", typeof(IndicatorSet)).With(new SceneObject("indicator", typeof(UISprite)).With(new SceneObject("Focus", typeof(UISprite)))))), new SceneObject("manaPrefab", typeof(UIThumMana), typeof(UIWidget))));
+		Engine.AddScene("OptionMenu", new SceneObject("OptionMenuMain", typeof(OptionMenuMain)));
+		Engine.AddScene("Setting", new SceneObject("SettingMain", typeof(SettingMain)));
+		Engine.AddScene("UserProfile", new SceneObject("UserProfileMain", typeof(UserProfileMain)).With(new SceneObject("status", typeof(UIProfileStatus)).With(new SceneObject("leaderCharacter", typeof(UIMonsterStatus)).With(
+			new SceneObject("image_character", typeof(MonsterImage)).With(new SceneObject("texture", typeof(UITexture))),
+			new SceneObject("character_rarity_type_1", typeof(UISprite)).With(new SceneObject("TL_RarityStar", typeof(UISprite)))))));
+		Engine.AddScene("HelpMenu", new SceneObject("HelpMain", typeof(HelpMain)));
+		Engine.AddScene("Contract", new SceneObject("ContractMain", typeof(ContractMain)));
+		Engine.AddScene("MultiDevice", new SceneObject("MultiDeviceMain", typeof(MultiDeviceMain)));
+		Engine.AddScene("Close", new SceneObject("CloseMain", typeof(CloseMain)));
+		Engine.AddScene("Attension", new SceneObject("AttensionMain", typeof(AttensionMain)));
 
 		// Quest selection, party, quest entry and the scenario player.
+		Engine.AddScene("QuestWorldSelect", new SceneObject("QuestWorldSelectMain", typeof(QuestWorldSelectMain)).With(new SceneObject("worldPrefab", typeof(UICircleWorld)), new SceneObject("areaPrefab", typeof(UICircleArea))));
+		Engine.AddScene("QuestStageSelect", new SceneObject("QuestStageSelectMain", typeof(QuestStageSelectMain)).With(new SceneObject("areaPrefab", typeof(UICircleArea)), new SceneObject("questPrefab", typeof(UICircleQuest)),
+			new SceneObject("eventquestPrefab", typeof(UICircleQuest)), new SceneObject("btn_ok", typeof(UISprite)), new SceneObject("area", typeof(AssetLoadArea)).With(new SceneObject("stage_template", typeof(QuestStage)))));
+		SceneObject ThumList(string name) => new SceneObject(name, typeof(UIThumList)).With(new SceneObject("thumGrid", typeof(UIThumGrid)).With(
+			new SceneObject("pageIndicator", typeof(IndicatorSet)).With(new SceneObject("indicator", typeof(UISprite)).With(new SceneObject("Focus", typeof(UISprite))))));
+		SceneObject MonsterStatus(string name, params Type[] more) => new SceneObject(name, more.Prepend(typeof(UIMonsterStatus)).ToArray()).With(new SceneObject("image_character", typeof(MonsterImage)).With(new SceneObject("texture", typeof(UITexture))),
+			new SceneObject("character_rarity_type_1", typeof(UISprite)).With(new SceneObject("TL_RarityStar", typeof(UISprite))));
+		Engine.AddScene("QuestSupportSelect", new SceneObject("QuestSupportSelectMain", typeof(QuestSupportSelectMain)).With(ThumList("supportList"), new SceneObject("supportPrefab", typeof(UIThumSupport), typeof(UIWidget)).With(
+			new SceneObject("status", typeof(UISupportStatus)).With(MonsterStatus("monsterStatus")))));
+		Engine.AddScene("QuestPartySelect", new SceneObject("QuestPartySelectMain", typeof(QuestPartySelectMain)).With(ThumList("deckList"), MonsterStatus("deckPrefab", typeof(UIThumMonster), typeof(UIWidget)).With(new SceneObject("Ribbon", typeof(UISprite))),
+			MonsterStatus("supportMonster", typeof(UIThumMonster), typeof(UIWidget))));
+		Engine.AddScene("QuestEnter", new SceneObject("UIQuestEnterMain", typeof(UIQuestEnterMain)));
+		SceneObject Dialogue(string name) => new SceneObject(name, typeof(ScenarioSpeak)).With(new SceneObject("LabelScenario", typeof(UILabel)), new SceneObject("TextureCharacter", typeof(ScenarioDialogIcon), typeof(UITexture)));
+		Engine.AddScene("QuestScenario", new SceneObject("QuestScenarioMain", typeof(QuestScenarioMain)).With(new SceneObject("btn_skip", typeof(UISprite)), new SceneObject("scenarioMain", typeof(QuestScenario)).With(
+			new SceneObject("scenarioManager", typeof(ScenarioManager)).With(new SceneObject("go_camera", typeof(Camera)), Dialogue("go_dialogue_n"), Dialogue("go_dialogue_if_l"), Dialogue("go_dialogue_if_r"),
+				new SceneObject("go_fade", typeof(UITexture)), new SceneObject("go_fade_black_in", typeof(UITexture)), new SceneObject("go_fade_black_out", typeof(UITexture)),
+				new SceneObject("go_fade_white_in", typeof(UITexture)), new SceneObject("go_fade_white_out", typeof(UITexture))))));
+		Engine.AddAsset("11", new SceneObject("11").With(new SceneObject("Stage_101"), new SceneObject("DotLineTo101")));
 
 		// The quest battle.
 

@@ -14,6 +14,7 @@ namespace UnityEngine
 		internal readonly Type[] components;
 		internal readonly Dictionary<string, int> lengths = new Dictionary<string, int>();
 		internal readonly List<SceneObject> children = new List<SceneObject>();
+		internal readonly Dictionary<string, object> values = new Dictionary<string, object>();
 
 		public SceneObject(string name, params Type[] components) { this.name = name; this.components = components; }
 		public SceneObject Length(string field, int length) { lengths[field] = length; return this; }
@@ -21,6 +22,8 @@ namespace UnityEngine
 		// A prefab asset that the field named like it refers to: made outside the scene (no Awake, not found), as Instantiate's original.
 		public SceneObject Asset() { asset = true; return this; }
 		internal bool asset;
+		// A value that the scene file holds for a field of the object's components: ids, numbers, string arrays; for a GameObject field, the name of the scene object it refers to.
+		public SceneObject Set(string field, object value) { values[field] = value; return this; }
 	}
 
 	public static class Engine
@@ -38,6 +41,7 @@ namespace UnityEngine
 		internal static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
 		static readonly List<string> sceneOrder = new List<string>();
 		static readonly Dictionary<string, SceneObject[]> scenes = new Dictionary<string, SceneObject[]>();
+		static readonly Dictionary<string, SceneObject> assets = new Dictionary<string, SceneObject>();
 		internal static int suspend;
 		internal static bool detached;
 		static string pendingLoad;
@@ -52,15 +56,15 @@ namespace UnityEngine
 			scenes[name] = roots;
 		}
 
-		// A prefab that Resources.Load gives by its name, built as a scene object is, where the code needs more than a blank one.
-		public static void AddPrefab(string name, SceneObject root) { prefabs[name] = root; }
-		internal static readonly Dictionary<string, SceneObject> prefabs = new Dictionary<string, SceneObject>();
-		internal static GameObject BuildPrefab(SceneObject root)
+		// A prefab in an asset bundle whose children the code looks for (an area map's Stage_ points): its objects, as a scene row gives them.
+		public static void AddAsset(string name, SceneObject root) { assets[name] = root; }
+
+		internal static GameObject BuildAsset(string name)
 		{
+			if (!assets.TryGetValue(name, out SceneObject so)) return null;
 			var built = new List<KeyValuePair<Component, SceneObject>>();
-			GameObject g = Build(root, null, built);
-			FillAll(built);
-			fromTable.Clear();
+			GameObject g = Build(so, null, built);
+			foreach (var p in built) FillPrefab(p.Key);
 			return g;
 		}
 
@@ -74,7 +78,7 @@ namespace UnityEngine
 		{
 			ClearWorld();
 			scenes.Clear();
-			prefabs.Clear();
+			assets.Clear();
 			sceneOrder.Clear();
 			sceneName = "";
 			sceneIndex = -1;
@@ -185,7 +189,16 @@ namespace UnityEngine
 			try
 			{
 				foreach (SceneObject so in scenes[name]) roots.Add(Build(so, null, built));
-				FillAll(built);
+				bool was = detached;
+				foreach (var p in built)
+				{
+					// Placeholders under a prefab asset (SceneObject.Asset) stay out of the scene as the asset does.
+					detached = was || !p.Key.gameObject.inWorld;
+					foreach (FieldInfo f in Serialized(p.Key.GetType()).Where(f => p.Value.values.ContainsKey(f.Name)))
+						f.SetValue(p.Key, f.FieldType == typeof(GameObject) ? GameObject.Find((string)p.Value.values[f.Name]) : p.Value.values[f.Name]);
+					Fill(p.Key, p.Key, p.Value.lengths, Above(p.Key), 0);
+				}
+				detached = was;
 				fromTable.Clear();
 			}
 			finally { suspend--; }
@@ -193,14 +206,6 @@ namespace UnityEngine
 			if (notify)
 				foreach (MonoBehaviour b in Behaviours())
 					if (Method(b.GetType(), "OnLevelWasLoaded", sceneIndex) != null) Message(b, "OnLevelWasLoaded", sceneIndex);
-		}
-
-		// Placeholders under a prefab asset stay out of the scene as the asset does.
-		static void FillAll(List<KeyValuePair<Component, SceneObject>> built)
-		{
-			bool was = detached;
-			try { foreach (var p in built) { detached = was || !p.Key.gameObject.inWorld; Fill(p.Key, p.Key, p.Value.lengths, Above(p.Key), 0); } }
-			finally { detached = was; }
 		}
 
 		static GameObject Build(SceneObject so, Transform parent, List<KeyValuePair<Component, SceneObject>> built)
