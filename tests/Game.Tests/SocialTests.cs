@@ -64,8 +64,9 @@ namespace GameTests
 			Assert.Equal("Flamewing", Label("equipList/thumGrid/Page 1/Thum 0/item_equip"));
 			Do(() => Program.Thum(1));
 			RunUntil(() => equip.monsterList.listFlag, 10);
+			string monster = ((UICharacterData)equip.monsterList.thumGrid.datas[1]).Character.CharacterName;
 			Do(() => Program.Thum(1));
-			Assert.Equal("Aquafin", ((AccessoryData)equip.equipList.thumGrid.datas[1]).characterName);
+			Assert.Equal(monster, ((AccessoryData)equip.equipList.thumGrid.datas[1]).characterName);
 			Assert.Contains("/accessory/setAccessory", requests);
 
 			Application.LoadLevel("AccessoryMenu");
@@ -89,6 +90,7 @@ namespace GameTests
 			Open<AccessoryMenuMain>("AccessoryMenu");
 			Program.Tap("Btn_Create");
 			AccessoryRecipeMain screen = Ready<AccessoryRecipeMain>();
+			RunUntil(() => screen.recipeList.listFlag, 10);
 			UIThumGrid grid = screen.recipeList.thumGrid;
 			RecipeData ruby = (RecipeData)grid.datas[0], sapphire = (RecipeData)grid.datas[1];
 			// The Ruby Ring that 5002 takes is the one Flamewing wears: the code asks before using it.
