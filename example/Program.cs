@@ -63,9 +63,24 @@ public static class Program
 		Engine.AddScene("GachaResult", new SceneObject("GachaResultMain", typeof(GachaResultMain)).Length("monsterTextures", 10).With(
 			new SceneObject("fsm", typeof(PlayMakerFSM)).Set("graph", new[] { "FadeOut>load GachaAni2" })).With(Enumerable.Range(0, 10).Select(i =>
 			new SceneObject("monsterTextures" + i, typeof(GachaResultAnimation)).With(Status("thum", typeof(UIThumMonster), typeof(UIMonsterStatus), typeof(UITexture)))).ToArray()));
-		SceneObject Status(string name, params Type[] types) => new SceneObject(name, types).With(new SceneObject("character_rarity_type_1", typeof(UISprite)).With(new SceneObject("TL_RarityStar", typeof(UISprite))));
+		SceneObject Status(string name, params Type[] types) => new SceneObject(name, types).With(rarity());
 
 		// Accessories, achievements and friends.
+		SceneObject profile = new SceneObject("status", typeof(UIProfileStatus)).With(new SceneObject("leaderCharacter", typeof(UIMonsterStatus)).With(rarity()));
+		SceneObject List(string name) => new SceneObject(name, typeof(UIThumList)).With(new SceneObject("thumGrid", typeof(UIThumGrid)).With(
+			new SceneObject("pageIndicator", typeof(IndicatorSet)).With(new SceneObject("indicator", typeof(UISprite)).With(new SceneObject("Focus", typeof(UISprite))))));
+		SceneObject Thum(string name, params Type[] types) => new SceneObject(name, types.Append(typeof(UIWidget)).ToArray()).Asset();
+		Engine.AddAsset("FriendDetailPopup", new SceneObject("FriendDetailPopup").With(profile));
+		Engine.AddScene("AccessoryMenu", new SceneObject("AccessoryMenuMain", typeof(AccessoryMenuMain)));
+		Engine.AddScene("AccessoryEquip", new SceneObject("AccessoryEquipMain", typeof(AccessoryEquipMain)).With(List("equipList"), List("monsterList"),
+			Thum("accessoryPrefab", typeof(UIThumItem), typeof(UIItemStatus)), Thum("monsterPrefab", typeof(UIThumMonster), typeof(UIMonsterStatus)).With(rarity())));
+		Engine.AddScene("AccessoryRecipe", new SceneObject("AccessoryRecipeMain", typeof(AccessoryRecipeMain), typeof(UIRecipeStatus)).Length("AnimationMaterials", 3).Length("ingredients", 3).With(List("recipeList"),
+			Thum("recipePrefab", typeof(UIThumRecipe), typeof(UIRecipeStatus)).Length("ingredients", 3), new SceneObject("btn_create", typeof(UISprite)).With(new SceneObject("Btn_Create", typeof(BoxCollider)))));
+		Engine.AddScene("AchievementMenu", new SceneObject("AchievementMenuMain", typeof(AchievementMenuMain)).Length("dailys", 3).With(new SceneObject("totalPrefab", typeof(AchievementPrefab)).Length("backgrounds", 2).Asset().With(
+			new SceneObject("status", typeof(UIAchievementStatus)).With(new SceneObject("btnReceive").With(new SceneObject("Btn_Receive"))))));
+		Engine.AddScene("FriendMenu", new SceneObject("FriendMenuMain", typeof(FriendMenuMain)));
+		Engine.AddScene("FriendRequest", new SceneObject("FriendRequestMain", typeof(FriendRequestMain)).With(List("list"), Thum("friendPrefab", typeof(UIThumFriend)).With(profile)));
+		Engine.AddScene("FriendRequested", new SceneObject("FriendRequestedMain", typeof(FriendRequestedMain)).With(List("list"), Thum("friendPrefab", typeof(UIThumFriend)).With(profile)));
 
 		// Shop, options, settings, profile, help, contract, multi-device and maintenance.
 		Engine.AddScene("ShopMenu", new SceneObject("ShopMenuMain", typeof(ShopMenuMain)));
@@ -75,7 +90,7 @@ public static class Program
 		Engine.AddScene("Setting", new SceneObject("SettingMain", typeof(SettingMain)));
 		Engine.AddScene("UserProfile", new SceneObject("UserProfileMain", typeof(UserProfileMain)).With(new SceneObject("status", typeof(UIProfileStatus)).With(new SceneObject("leaderCharacter", typeof(UIMonsterStatus)).With(
 			new SceneObject("image_character", typeof(MonsterImage)).With(new SceneObject("texture", typeof(UITexture))),
-			new SceneObject("character_rarity_type_1", typeof(UISprite)).With(new SceneObject("TL_RarityStar", typeof(UISprite)))))));
+			rarity()))));
 		Engine.AddScene("HelpMenu", new SceneObject("HelpMain", typeof(HelpMain)));
 		Engine.AddScene("Contract", new SceneObject("ContractMain", typeof(ContractMain)));
 		Engine.AddScene("MultiDevice", new SceneObject("MultiDeviceMain", typeof(MultiDeviceMain)));
@@ -89,7 +104,7 @@ public static class Program
 		SceneObject ThumList(string name) => new SceneObject(name, typeof(UIThumList)).With(new SceneObject("thumGrid", typeof(UIThumGrid)).With(
 			new SceneObject("pageIndicator", typeof(IndicatorSet)).With(new SceneObject("indicator", typeof(UISprite)).With(new SceneObject("Focus", typeof(UISprite))))));
 		SceneObject MonsterStatus(string name, params Type[] more) => new SceneObject(name, more.Prepend(typeof(UIMonsterStatus)).ToArray()).With(new SceneObject("image_character", typeof(MonsterImage)).With(new SceneObject("texture", typeof(UITexture))),
-			new SceneObject("character_rarity_type_1", typeof(UISprite)).With(new SceneObject("TL_RarityStar", typeof(UISprite))));
+			rarity());
 		Engine.AddScene("QuestSupportSelect", new SceneObject("QuestSupportSelectMain", typeof(QuestSupportSelectMain)).With(ThumList("supportList"), new SceneObject("supportPrefab", typeof(UIThumSupport), typeof(UIWidget)).With(
 			new SceneObject("status", typeof(UISupportStatus)).With(MonsterStatus("monsterStatus")))));
 		Engine.AddScene("QuestPartySelect", new SceneObject("QuestPartySelectMain", typeof(QuestPartySelectMain)).With(ThumList("deckList"), MonsterStatus("deckPrefab", typeof(UIThumMonster), typeof(UIWidget)).With(new SceneObject("Ribbon", typeof(UISprite))),
@@ -173,14 +188,15 @@ public static class Program
 			switch (words.Length > 0 ? words[0] : string.Empty)
 			{
 				case "wait": waitUntil = now + double.Parse(rest, System.Globalization.CultureInfo.InvariantCulture); break;
-				case "tap": Tap(rest.Split(' ', StringSplitOptions.RemoveEmptyEntries)); break;
+				case "tap": Tap(rest.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries)); break;
 				case "type": Type(rest); break;
 				case "touch": Input.touchList.Add(new Touch { phase = TouchPhase.Began }); break;
+				case "thum": Thum(int.Parse(rest)); break;
 				case "load": Application.LoadLevel(rest); break;
 				case "show": Show(); break;
 				case "quit": return 0;
 				case "": break;
-				default: Console.WriteLine("commands: wait SECONDS, tap NAME [TARGET], touch, type TEXT, load SCENE, show, quit"); break;
+				default: Console.WriteLine("commands: wait SECONDS, tap NAME [TARGET], touch, thum N, type TEXT, load SCENE, show, quit"); break;
 			}
 		}
 	}
@@ -189,6 +205,11 @@ public static class Program
 	public static void Tap(params string[] words)
 	{
 		GameObject button = GameObject.Find(words[0]) ?? new GameObject(words[0]);
+		if (button.GetComponent<Collider>() is Collider collider && !collider.enabled)
+		{
+			Console.WriteLine(words[0] + " does not take taps (collider off)");
+			return;
+		}
 		GameObject target = words.Length > 1 ? GameObject.Find(words[1]) : OpenPopup() ?? (GameManager.CurrentUiStateScene != null ? GameManager.CurrentUiStateScene.gameObject : null);
 		if (target == null)
 			Console.WriteLine("no target " + (words.Length > 1 ? words[1] : "screen"));
@@ -200,6 +221,19 @@ public static class Program
 	{
 		UIPopup popup = UnityEngine.Object.FindObjectsOfType<UIPopup>().LastOrDefault(p => p.gameObject.activeInHierarchy);
 		return popup != null ? popup.gameObject : null;
+	}
+
+	// A touch on the Nth thumbnail of the list shown: what UIThumDragEvent hands its grid once it has found the thumbnail under the finger.
+	public static void Thum(int id)
+	{
+		UIThumList list = UnityEngine.Object.FindObjectsOfType<UIThumList>().FirstOrDefault(l => l.listFlag && l.gameObject.activeInHierarchy);
+		if (list == null)
+		{
+			Console.WriteLine("no list shown");
+			return;
+		}
+		list.thumGrid.pressedIconId = id;
+		list.thumGrid.Select();
 	}
 
 	static void Type(string text)

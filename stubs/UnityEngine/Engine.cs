@@ -192,12 +192,16 @@ namespace UnityEngine
 			try
 			{
 				foreach (SceneObject so in scenes[name]) roots.Add(Build(so, null, built));
+				bool was = detached;
 				foreach (var p in built)
 				{
+					// Placeholders under a prefab asset (SceneObject.Asset) stay out of the scene as the asset does.
+					detached = was || !p.Key.gameObject.inWorld;
 					foreach (FieldInfo f in Serialized(p.Key.GetType()).Where(f => p.Value.values.ContainsKey(f.Name)))
 						f.SetValue(p.Key, f.FieldType == typeof(GameObject) ? GameObject.Find((string)p.Value.values[f.Name]) : p.Value.values[f.Name]);
 					Fill(p.Key, p.Key, p.Value.lengths, Above(p.Key), 0);
 				}
+				detached = was;
 				fromTable.Clear();
 			}
 			finally { suspend--; }
@@ -507,8 +511,15 @@ namespace UnityEngine
 			if (v is Array a)
 			{
 				var r = (Array)a.Clone();
-				for (int i = 0; i < r.Length; i++) if (r.GetValue(i) is Object e) r.SetValue(Remap(e, map), i);
+				for (int i = 0; i < r.Length; i++) if (r.GetValue(i) is Object || r.GetValue(i) != null && IsData(r.GetValue(i).GetType())) r.SetValue(Remap(r.GetValue(i), map), i);
 				return r;
+			}
+			// Unity serializes a data class by value: the copy gets its own, referring to the copied objects.
+			if (v != null && IsData(v.GetType()))
+			{
+				object d = Activator.CreateInstance(v.GetType());
+				foreach (FieldInfo f in Copied(v.GetType())) f.SetValue(d, Remap(f.GetValue(v), map));
+				return d;
 			}
 			if (v is IList l && v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>))
 			{
