@@ -61,11 +61,12 @@ namespace UnityEngine
 		// A prefab whose objects the code looks for (a popup's parts, an area map's Stage_ points): Resources.Load and asset bundles build it as a scene row gives it.
 		public static void AddAsset(string name, SceneObject root) { assets[name] = root; }
 
-		internal static GameObject BuildAsset(string name)
+		// The prefab named so, from the table or blank, carrying the given component.
+		internal static GameObject BuildAsset(string name, Type component)
 		{
-			if (!assets.TryGetValue(name, out SceneObject so)) return null;
 			var built = new List<KeyValuePair<Component, SceneObject>>();
-			GameObject g = Build(so, null, built);
+			GameObject g = assets.TryGetValue(name, out SceneObject so) ? Build(so, null, built) : new GameObject(name);
+			if (component != null && g.GetComponent(component) == null) built.Add(new KeyValuePair<Component, SceneObject>(g.AddComponent(component), so ?? new SceneObject(name)));
 			foreach (var p in built) Fill(p.Key, p.Key, p.Value.lengths, Above(p.Key), 0);
 			fromTable.Clear();
 			return g;
@@ -192,16 +193,12 @@ namespace UnityEngine
 			try
 			{
 				foreach (SceneObject so in scenes[name]) roots.Add(Build(so, null, built));
-				bool was = detached;
 				foreach (var p in built)
 				{
-					// Placeholders under a prefab asset (SceneObject.Asset) stay out of the scene as the asset does.
-					detached = was || !p.Key.gameObject.inWorld;
 					foreach (FieldInfo f in Serialized(p.Key.GetType()).Where(f => p.Value.values.ContainsKey(f.Name)))
 						f.SetValue(p.Key, f.FieldType == typeof(GameObject) ? GameObject.Find((string)p.Value.values[f.Name]) : p.Value.values[f.Name]);
 					Fill(p.Key, p.Key, p.Value.lengths, Above(p.Key), 0);
 				}
-				detached = was;
 				fromTable.Clear();
 			}
 			finally { suspend--; }
@@ -289,7 +286,6 @@ namespace UnityEngine
 			return d;
 		}
 
-		internal static void FillPrefab(Component c) { Fill(c, c, null, new List<Component> { c }, 0); }
 
 		static object Make(Component owner, string name, Type type, List<Component> path, int depth)
 		{
@@ -514,8 +510,8 @@ namespace UnityEngine
 				for (int i = 0; i < r.Length; i++) if (r.GetValue(i) is Object || r.GetValue(i) != null && IsData(r.GetValue(i).GetType())) r.SetValue(Remap(r.GetValue(i), map), i);
 				return r;
 			}
-			// Unity serializes a data class by value: the copy gets its own, referring to the copied objects.
-			if (v != null && IsData(v.GetType()))
+			// Unity serializes a data class by value: the copy of one that refers into the copied objects gets its own.
+			if (v != null && IsData(v.GetType()) && Copied(v.GetType()).Any(f => f.GetValue(v) is Object e && map.ContainsKey(e)))
 			{
 				object d = Activator.CreateInstance(v.GetType());
 				foreach (FieldInfo f in Copied(v.GetType())) f.SetValue(d, Remap(f.GetValue(v), map));

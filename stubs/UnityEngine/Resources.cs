@@ -54,14 +54,10 @@ namespace UnityEngine
 			Engine.detached = true;
 			try
 			{
-				var g = Engine.BuildAsset(name);
-				if (g != null) return g;
-				g = new GameObject(name);
 				Type t = Engine.FindType(name);
 				// else the component named by the end of its name (CharacterDamageLabel and BaseDamageLabel carry DamageLabel)
 				for (int i = 1; t == null && i < name.Length; i++) if (char.IsUpper(name[i])) t = Engine.FindType(name.Substring(i));
-				if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t)) Engine.FillPrefab(g.AddComponent(t));
-				return g;
+				return Engine.BuildAsset(name, t != null && typeof(MonoBehaviour).IsAssignableFrom(t) ? t : null);
 			}
 			finally { Engine.detached = false; }
 		}
