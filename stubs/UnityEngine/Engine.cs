@@ -225,7 +225,7 @@ namespace UnityEngine
 		static List<Component> Above(Component c)
 		{
 			var path = new List<Component>();
-			for (Transform t = c.transform; t != null; t = t.parent) path.InsertRange(0, t.gameObject.comps.Where(k => k != c));
+			for (Transform t = c.transform; t != null; t = t.parent) path.InsertRange(0, t.gameObject.comps.Where(k => k != c && !(k is Transform)));
 			path.Add(c);
 			return path;
 		}

@@ -29,6 +29,7 @@ namespace GameTests
 		// The process starts again: the engine and the game's static state are new, the data stays.
 		public static void Restart()
 		{
+			PhotonNetwork.Disconnect();
 			Engine.Reset();
 			GameManager.Game_Initialized_flag = false;
 			GameManager.GameInitializedDBFlag = false;

@@ -95,5 +95,23 @@ namespace GameTests
 			Boot.Run(1);
 			Assert.Equal(96, Popups.showingNum);
 		}
+
+		[Fact]
+		public void BackLeadsToThePreviousSceneAndANewerMasterAsksForTheUpdate()
+		{
+			AtMyPage();
+			Program.Tap("btnOption", "menuManager");
+			Boot.RunUntil(() => Boot.Ready<OptionMenuMain>(), 30);
+			Program.Tap("Btn_Back");
+			Boot.RunUntil(() => Boot.Ready<MyPageMain>(), 30);
+			Assert.Equal("MyPage", SceneController.sceneNames.Last());
+			GameManager.MasterUpdatedTime = "2025/01/01 00:00:00";
+			Program.Tap("btnCharacter", "menuManager");
+			Boot.RunUntil(() => Popups.showingPopup != null, 30);
+			Assert.True(Shows("COMMON_MASTER_UPDATE"));
+			Program.Tap("Btn_Ok");
+			Boot.RunUntil(() => Engine.SceneName == "Title2", 30);
+			Assert.Equal(0, ApiController.MasterUpdateStatus);
+		}
 	}
 }
