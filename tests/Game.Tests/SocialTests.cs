@@ -114,8 +114,8 @@ namespace GameTests
 		public void AchievementsListProgressAndAClearedRewardIsReceived()
 		{
 			Open<AchievementMenuMain>("AchievementMenu");
-			Assert.Equal("1 / 1", Label("AchievementMenuMain/totalPrefab(Clone)/status/progress"));
-			GameObject first = GameObject.Find("AchievementMenuMain/totalPrefab(Clone)");
+			Assert.Equal("1 / 1", Label("AchievementMenuMain/totalGrid/totalPrefab(Clone)/status/progress"));
+			GameObject first = GameObject.Find("AchievementMenuMain/totalGrid/totalPrefab(Clone)");
 			Assert.Equal("Crystal x5 ", first.GetComponent<AchievementPrefab>().status.reward.text);
 			Do(() => Program.Tap("Btn_Receive", "totalPrefab(Clone)"));
 			Assert.Equal("s801_p95_title_achievement", PopupTitle());
