@@ -3,28 +3,8 @@ using UnityEngine;
 /// <summary>
 /// クエスト中のキャラボタンの丸アイコン
 /// </summary>
-public class MonsterCircleImage : MonoBehaviour
+public class MonsterCircleImage : MonsterImage
 {
 	/// <summary>アセットバンドルの種類: キャラクターアイコン円形</summary>
-	public const int ICON_ASSET_TYPE = 17;
-
-	public UITexture texture;
-
-	string _id = string.Empty;
-
-	public string id
-	{
-		get { return _id; }
-		set
-		{
-			_id = value;
-			if (string.IsNullOrEmpty(value) || value == "000000000")
-			{
-				texture.alpha = 0f;
-				return;
-			}
-			texture.mainTexture = AssetBundleManager.GetDownloadedTexture2dAssetBundle(ICON_ASSET_TYPE, value);
-			texture.alpha = 1f;
-		}
-	}
+	protected override int iconAssetType { get { return 17; } }
 }

@@ -6,7 +6,7 @@ using UnityEngine;
 public class MonsterImage : MonoBehaviour
 {
 	/// <summary>アセットバンドルの種類: キャラクターアイコン角</summary>
-	public const int ICON_ASSET_TYPE = 18;
+	protected virtual int iconAssetType { get { return 18; } }
 
 	public UITexture texture;
 
@@ -23,7 +23,7 @@ public class MonsterImage : MonoBehaviour
 				texture.alpha = 0f;
 				return;
 			}
-			texture.mainTexture = AssetBundleManager.GetDownloadedTexture2dAssetBundle(ICON_ASSET_TYPE, value);
+			texture.mainTexture = AssetBundleManager.GetDownloadedTexture2dAssetBundle(iconAssetType, value);
 			texture.alpha = 1f;
 		}
 	}
