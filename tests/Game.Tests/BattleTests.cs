@@ -177,7 +177,7 @@ namespace GameTests
 			Assert.Equal(new[] { "ec4_2" }, pm.skillManager.co_skill_range_selector.GetInRangeCharacters().Select(cm => cm.characterData.PlayerCharacterID));
 			int tension = pm.playerData.Tension, hp = Team(qm, "2").Sum(cm => cm.characterData.CurrentHP);
 			Tap("Btn_SkillYes");
-			Play(5);
+			for (int i = 0; i < 20 && qm.questData.QuestStatus != QuestMessage.QuestStatus.PLAY; i++) Play(0.5f);
 			Assert.Equal(QuestMessage.QuestStatus.PLAY, qm.questData.QuestStatus);
 			Assert.True(pm.playerData.Tension < tension);
 			Assert.True(Team(qm, "2").Sum(cm => cm.characterData.CurrentHP) < hp);

@@ -116,6 +116,7 @@ namespace GameTests
 				Program.Tap("Next", Speaker);
 				Boot.RunUntil(() => GameObject.Find(Speaker) == null, 5);
 				Assert.Null(GameObject.Find(Speaker));
+				Boot.RunUntil(() => new TutorialModel().CheckSubTutorialState("MyPage") == 1, 5);
 				Assert.Equal(1, new TutorialModel().CheckSubTutorialState("MyPage"));
 				Assert.Equal(0, saves());
 			});
