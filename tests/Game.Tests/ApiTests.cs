@@ -62,7 +62,7 @@ namespace GameTests
 		static void Booted()
 		{
 			Boot.Fresh();
-			Boot.Run(3);
+			Boot.RunUntil(() => GameManager.currentSceneName != string.Empty, 5);
 			GameManager.playerStatus.ID = GameServer.Server.PlayerId;
 			new GameObject("screen").AddComponent<ApiScreen>();
 		}
@@ -165,7 +165,7 @@ namespace GameTests
 			// Another player ID in the answer: the game takes it and goes back to the title.
 			api.ResponseHandler(Answer(0, user: "100009"));
 			Assert.Equal("100009", GameManager.playerStatus.ID);
-			Boot.Run(3);
+			Boot.RunUntil(() => GameManager.currentSceneName == "Title2", 10);
 			Assert.Equal("Title2", GameManager.currentSceneName);
 		}
 
@@ -176,7 +176,7 @@ namespace GameTests
 			var api = new GameObject("api").AddComponent<ApiController>();
 			api.OnSetInformation = () => { api.api_name = "noSuchApi"; api.request_url = "http://game-api.example/user/noSuchApi"; };
 			Drive(api, () => api.ApiRequest());
-			Boot.Run(1);
+			Boot.RunUntil(() => GameManager.staticManager.popupManager.showingPopup != null, 10);
 			Assert.Equal(2, api.ResponseStatus);
 			Assert.Equal(GameServer.Server.MissingApiErrorCode, api.ErrorStatus);
 			Assert.IsType<ErrorPopup>(GameManager.staticManager.popupManager.showingPopup);

@@ -33,7 +33,7 @@ namespace GameTests
 		public void SecondStartKeepsTheTablesOfTheFirst()
 		{
 			Boot.Fresh();
-			Boot.Run(3);
+			Boot.RunUntil(() => GameManager.currentSceneName != string.Empty, 5);
 			Engine.Reset();
 			Scalar("UPDATE t_application_status SET confirm_user_policy_status = '1'; UPDATE t_application_setting SET bgm_setting = '0.3'");
 			Boot.Restart();

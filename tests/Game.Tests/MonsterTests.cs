@@ -173,7 +173,7 @@ namespace GameTests
 		public void DictionaryShowsSeenAndOwnedFromTheUserBook()
 		{
 			MonsterDictionaryMain main = Screen<MonsterDictionaryMain>(null, "MonsterDictionary");
-			RunUntil(() => main.list.thumGrid.datas.Count == 5);
+			RunUntil(() => main.list.thumGrid.datas?.Length == 5);
 			Assert.Equal(new[] { "1001:1", "1002:1", "1003:1", "1004:0.5", "2001:0" }, main.list.thumGrid.datas.Cast<UICharacterData>().Select(d => d.Character.CharacterID + ":" + d.gray.ToString(System.Globalization.CultureInfo.InvariantCulture)));
 		}
 	}

@@ -39,10 +39,10 @@ namespace GameTests
 			Boot.Fresh();
 			Boot.RunUntil(() => Boot.Ready<UserPolicy>(), 10);
 			Program.Tap("Btn_No");
-			Boot.Run(1);
+			Boot.RunUntil(() => Popups.showingNum == 129, 10);
 			Assert.Equal(129, Popups.showingNum);
 			Program.Tap("Btn_Close");
-			Boot.Run(1);
+			Boot.RunUntil(() => Popups.showingNum == 128, 10);
 			Assert.Equal(128, Popups.showingNum);
 			Program.Tap("Btn_Yes");
 			Boot.RunUntil(() => Engine.SceneName == "Title2", 10);
@@ -70,11 +70,11 @@ namespace GameTests
 		public void MyPageShowsThePlayerAndItsPartyAndItsFooterLeads()
 		{
 			AtMyPage();
-			Boot.Run(2);
+			Boot.RunUntil(() => Shows("Tester") && Shows("Flamewing"), 10);
 			Assert.True(Shows("Tester"));
 			Assert.True(Shows("Flamewing"));
 			Program.Tap("btnCharacter", "menuManager");
-			Boot.Run(2);
+			Boot.RunUntil(() => GameManager.currentSceneName == "MonsterMenu", 10);
 			Assert.Equal("MonsterMenu", GameManager.currentSceneName);
 		}
 
@@ -83,16 +83,16 @@ namespace GameTests
 		{
 			Boot.ToTitle();
 			Program.Tap("Btn_Transportdate");
-			Boot.Run(1);
+			Boot.RunUntil(() => Popups.showingNum == 101, 10);
 			Assert.Equal(101, Popups.showingNum);
 			Program.Tap("Btn_101Next");
 			Boot.RunUntil(() => Popups.showingNum == 102, 10);
 			Assert.True(Shows("000100001"));
 			Program.Tap("Btn_102Close");
-			Boot.Run(1);
+			Boot.RunUntil(() => Popups.showingPopup == null, 10);
 			Assert.Null(Popups.showingPopup);
 			Program.Tap("Btn_CashClear");
-			Boot.Run(1);
+			Boot.RunUntil(() => Popups.showingNum == 96, 10);
 			Assert.Equal(96, Popups.showingNum);
 		}
 
