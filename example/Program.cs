@@ -176,6 +176,8 @@ public static class Program
 			double now = clock.Elapsed.TotalSeconds;
 			Engine.Step((float)(now - last));
 			Input.touchList.Clear();
+			released?.SendMessage("OnPress", false);
+			released = null;
 			last = now;
 			Thread.Sleep(15);
 			if (now < waitUntil || commands.Count == 0 && !commands.IsAddingCompleted)
@@ -192,11 +194,12 @@ public static class Program
 				case "type": Type(rest); break;
 				case "touch": Input.touchList.Add(new Touch { phase = TouchPhase.Began }); break;
 				case "thum": Thum(int.Parse(rest)); break;
+				case "drag": Drag(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture)); break;
 				case "load": Application.LoadLevel(rest); break;
 				case "show": Show(); break;
 				case "quit": return 0;
 				case "": break;
-				default: Console.WriteLine("commands: wait SECONDS, tap NAME [TARGET], touch, thum N, type TEXT, load SCENE, show, quit"); break;
+				default: Console.WriteLine("commands: wait SECONDS, tap NAME [TARGET], touch, thum N, drag DY, type TEXT, load SCENE, show, quit"); break;
 			}
 		}
 	}
@@ -234,6 +237,22 @@ public static class Program
 		}
 		list.thumGrid.pressedIconId = id;
 		list.thumGrid.Select();
+	}
+
+	// A finger dragged DY pixels along the circle list shown: what NGUI sends the list's collider (press and drag, then a frame later the release).
+	static UICircleList released;
+
+	public static void Drag(float dy)
+	{
+		UICircleList list = UnityEngine.Object.FindObjectsOfType<UICircleList>().FirstOrDefault(l => l.gameObject.activeInHierarchy);
+		if (list == null)
+		{
+			Console.WriteLine("no circle list shown");
+			return;
+		}
+		list.SendMessage("OnPress", true);
+		list.SendMessage("OnDrag", new Vector2(0, dy));
+		released = list;
 	}
 
 	static void Type(string text)

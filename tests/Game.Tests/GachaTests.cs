@@ -87,7 +87,7 @@ namespace GameTests
 			Tap("Btn_CreateOnce");
 			Skip<GachaAni1Main>();
 			Skip<GachaAni2Main>();
-			Assert.Equal("Blazewing", Screen<GachaAni2Main>().monster_name.text);
+			Until(() => Screen<GachaAni2Main>().monster_name.text == "Blazewing");
 			Tap("Btn_Next", "administration");
 			Until(() => Screen<GachaMenuMain>() != null);
 			Assert.Equal("70", GameManager.playerStatus.Crystal);
@@ -96,11 +96,10 @@ namespace GameTests
 			Tap("Btn_CreateMax");
 			Skip<GachaAni1Main>();
 			Skip<GachaAni2Main>();	// the result shows the new monster first in GachaAni2
-			Assert.Equal("Aquafin", Screen<GachaAni2Main>().monster_name.text);
+			Until(() => Screen<GachaAni2Main>().monster_name.text == "Aquafin");
 			Tap("Btn_Next", "administration");
 			Func<GachaResultAnimation, string> shown = i => i.thum.GetComponent<UIMonsterStatus>().data.Character.CharacterID;
-			Until(() => Screen<GachaResultMain>() != null && shown(Screen<GachaResultMain>().monsterTextures[1]) == "1003");
-			Boot.Run(1);
+			Until(() => Screen<GachaResultMain>() != null && shown(Screen<GachaResultMain>().monsterTextures[1]) == "1003" && Ready());
 			GachaResultAnimation[] icons = Screen<GachaResultMain>().monsterTextures;
 			Assert.Equal(new[] { "1002", "1003" }, icons.Take(2).Select(shown));
 			Assert.Equal(0, icons[2].gachaIcon.alpha);
@@ -110,29 +109,30 @@ namespace GameTests
 			Assert.Equal(2, Draws());
 		}
 
+		// The button shows the code's dialog, which is closed again.
+		static void Refused(string button, string popup)
+		{
+			Tap(button);
+			Until(() => Shown() == popup);
+			GameManager.staticManager.popupManager.ClosePopup();
+			Until(() => Shown() == null && Ready());
+		}
+
 		[Fact]
 		public void TooFewCrystalsOrPointsOrAFullMonsterBoxShowTheCodesDialogAndDrawNothing()
 		{
 			GachaMenuMain menu = Menu();
-			Tap("Btn_CreateTen");	// 500 crystals for ten, the player has 120
-			Boot.Run(1);
-			Assert.Equal("Popup_120", Shown());
+			Refused("Btn_CreateTen", "Popup_120");	// 500 crystals for ten, the player has 120
 			GameManager.playerStatus.Crystal = "49";	// one draw costs 50
-			Tap("Btn_CreateOnce");
-			Boot.Run(1);
-			Assert.Equal("Popup_120", Shown());
+			Refused("Btn_CreateOnce", "Popup_120");
 			GameManager.playerStatus.Crystal = "50";
 			GameManager.playerStatus.CharacterNum = int.Parse(GameManager.playerStatus.MaxCharacter);
-			Tap("Btn_CreateOnce");
-			Boot.Run(1);
-			Assert.Equal("Popup_135", Shown());
+			Refused("Btn_CreateOnce", "Popup_135");
 
 			SelectPointGacha(menu);
 			GameManager.playerStatus.CharacterNum = 0;
 			GameManager.playerStatus.GachaPoint = "299";	// a point draw asks for the points of the most draws: 300
-			Tap("Btn_CreateOnceNormal");
-			Boot.Run(1);
-			Assert.Equal("Popup_119", Shown());
+			Refused("Btn_CreateOnceNormal", "Popup_119");
 			Assert.Equal(0, Draws());
 			GameManager.playerStatus.GachaPoint = "300";
 			Tap("Btn_CreateOnceNormal");
