@@ -192,11 +192,12 @@ public static class Program
 				case "type": Type(rest); break;
 				case "touch": Input.touchList.Add(new Touch { phase = TouchPhase.Began }); break;
 				case "thum": Thum(int.Parse(rest)); break;
+				case "page": foreach (WebViewObject page in UnityEngine.Object.FindObjectsOfType<WebViewObject>()) page.Call(rest); break;
 				case "load": Application.LoadLevel(rest); break;
 				case "show": Show(); break;
 				case "quit": return 0;
 				case "": break;
-				default: Console.WriteLine("commands: wait SECONDS, tap NAME [TARGET], touch, thum N, type TEXT, load SCENE, show, quit"); break;
+				default: Console.WriteLine("commands: wait SECONDS, tap NAME [TARGET], touch, thum N, page MSG, type TEXT, load SCENE, show, quit"); break;
 			}
 		}
 	}

@@ -16,4 +16,7 @@ public class WebViewObject : MonoBehaviour
 	public void EvaluateJS(string js) { }
 
 	public void SetVisibility(bool v) { visibility = v; }
+
+	// What the page's script sends through Unity.call (its close button sends "close").
+	public void Call(string msg) { if (mCallback != null) mCallback(msg); }
 }
