@@ -195,11 +195,12 @@ public static class Program
 				case "touch": Input.touchList.Add(new Touch { phase = TouchPhase.Began }); break;
 				case "thum": Thum(int.Parse(rest)); break;
 				case "drag": Drag(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture)); break;
+				case "page": foreach (WebViewObject page in UnityEngine.Object.FindObjectsOfType<WebViewObject>()) page.Call(rest); break;
 				case "load": Application.LoadLevel(rest); break;
 				case "show": Show(); break;
 				case "quit": return 0;
 				case "": break;
-				default: Console.WriteLine("commands: wait SECONDS, tap NAME [TARGET], touch, thum N, drag DY, type TEXT, load SCENE, show, quit"); break;
+				default: Console.WriteLine("commands: wait SECONDS, tap NAME [TARGET], touch, thum N, drag DY, page MSG, type TEXT, load SCENE, show, quit"); break;
 			}
 		}
 	}
