@@ -92,6 +92,12 @@ public class ShopMenuMain : UIStateScene {
 			//ポップアップ表示
 			ShowPopup(127, "s1001_p127_title_ageconfirm", string.Empty);
 			break;
+		case "Btn_Age1":
+		case "Btn_Age2":
+		case "Btn_Age3":
+			//年齢確認 (127) の答えを送ってマナ購入へ
+			StartCoroutine(ChangeAdultLv(int.Parse(btn.name.Substring(7))));
+			break;
 		case "Btn_CureStamina":
 			expand = 0;
 			CureStaminaPopup();
@@ -114,6 +120,19 @@ public class ShopMenuMain : UIStateScene {
 			StartCoroutine(ExpandBox());
 			break;
 		}
+	}
+
+	//年齢確認API
+	IEnumerator ChangeAdultLv(int age_type) {
+		ApiChangeAdultLv api_adult = this.gameObject.AddComponent<ApiChangeAdultLv>();
+		api_adult.SetPostData(age_type);
+		yield return StartCoroutine(api_adult.Request());
+		
+		if(!api_adult.CheckResponseStatus()){
+			yield break;
+		}
+		ClosePopup();
+		GotoScene("ShopMana");
 	}
 
 	//box 上限拡大API
