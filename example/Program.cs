@@ -94,6 +94,9 @@ public static class Program
 		Engine.AddScene("HelpMenu", new SceneObject("HelpMain", typeof(HelpMain)));
 		Engine.AddScene("Contract", new SceneObject("ContractMain", typeof(ContractMain)));
 		Engine.AddScene("MultiDevice", new SceneObject("MultiDeviceMain", typeof(MultiDeviceMain)));
+		// The input popups: data transfer's three fields (148) and, for the secret word (102), LabelSet's labels 2 and 3 are the text of fields of their own.
+		Engine.AddAsset("UIPopupInput", new SceneObject("UIPopupInput", typeof(UIPopupInput), typeof(LabelSet)).Length("InputBoxList", 3).Length("labels", 4).With(
+			new SceneObject("labels2.label", typeof(UILabel), typeof(UIInput)), new SceneObject("labels3.label", typeof(UILabel), typeof(UIInput))));
 		Engine.AddScene("Close", new SceneObject("CloseMain", typeof(CloseMain)));
 		Engine.AddScene("Attension", new SceneObject("AttensionMain", typeof(AttensionMain)));
 
@@ -192,11 +195,12 @@ public static class Program
 				case "type": Type(rest); break;
 				case "touch": Input.touchList.Add(new Touch { phase = TouchPhase.Began }); break;
 				case "thum": Thum(int.Parse(rest)); break;
+				case "slide": Slide(rest.Split(' ')); break;
 				case "load": Application.LoadLevel(rest); break;
 				case "show": Show(); break;
 				case "quit": return 0;
 				case "": break;
-				default: Console.WriteLine("commands: wait SECONDS, tap NAME [TARGET], touch, thum N, type TEXT, load SCENE, show, quit"); break;
+				default: Console.WriteLine("commands: wait SECONDS, tap NAME [TARGET], touch, thum N, slide NAME VALUE, type TEXT, load SCENE, show, quit"); break;
 			}
 		}
 	}
@@ -205,6 +209,12 @@ public static class Program
 	public static void Tap(params string[] words)
 	{
 		GameObject button = GameObject.Find(words[0]) ?? new GameObject(words[0]);
+		if (button.GetComponent<UIInput>() is UIInput field)
+		{
+			// a tap on a text field selects it, as UICamera does; `type` types into it
+			field.isSelected = true;
+			return;
+		}
 		if (button.GetComponent<Collider>() is Collider collider && !collider.enabled)
 		{
 			Console.WriteLine(words[0] + " does not take taps (collider off)");
@@ -236,9 +246,19 @@ public static class Program
 		list.thumGrid.Select();
 	}
 
+	// A drag on a slider to where it ends: NGUI's UISlider takes the value under the finger.
+	static void Slide(string[] words)
+	{
+		UISlider slider = GameObject.Find(words[0])?.GetComponent<UISlider>();
+		if (slider == null)
+			Console.WriteLine("no slider " + words[0]);
+		else
+			slider.value = float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture);
+	}
+
 	static void Type(string text)
 	{
-		UIInput input = UIInput.selection ?? UnityEngine.Object.FindObjectsOfType<UIInput>().FirstOrDefault(i => i.gameObject.activeInHierarchy);
+		UIInput input = UIInput.selection != null && UIInput.selection.gameObject.activeInHierarchy ? UIInput.selection : UnityEngine.Object.FindObjectsOfType<UIInput>().FirstOrDefault(i => i.gameObject.activeInHierarchy);
 		if (input != null)
 			input.value = text;
 	}
@@ -252,6 +272,8 @@ public static class Program
 			if (what != null)
 				Console.WriteLine("  " + Path(widget.transform) + ": " + what);
 		}
+		foreach (UISlider slider in UnityEngine.Object.FindObjectsOfType<UISlider>().Where(s => s.gameObject.activeInHierarchy))
+			Console.WriteLine("  " + Path(slider.transform) + ": slider " + slider.value);
 		GameObject popup = OpenPopup();
 		if (popup != null)
 			Console.WriteLine("popup " + Path(popup.transform));

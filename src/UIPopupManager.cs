@@ -22,7 +22,7 @@ public class UIPopupManager : MonoBehaviour
 	static Dictionary<int, string> popupNames = new Dictionary<int, string>()
 	{
 		{ 93, "CommonDialog" }, { 94, "CommonDialog" }, { 95, "CommonDialog" }, { 96, "CommonDialog" },
-		{ 104, "RarityWarningPopup" }, { 105, "SellConfirmPopup" }, { 106, "LoginBonusPopup" },
+		{ 102, "UIPopupInput" }, { 104, "RarityWarningPopup" }, { 105, "SellConfirmPopup" }, { 106, "LoginBonusPopup" },
 		{ 107, "DetailBaseSelectPopup" }, { 109, "EvolutionResultPopup" }, { 110, "SpecialLoginPopup" },
 		{ 111, "DetailBaseSelectPopup" }, { 112, "CloneProgressPopup" }, { 116, "EvolutionResultPopup" },
 		{ 122, "FriendDetailPopup" }, { 124, "FriendDetailPopup" }, { 125, "FriendSearchPopup" }, { 135, "OverRackPopup" },
