@@ -78,6 +78,7 @@ namespace GameTests
 			Program.Tap("Btn_ExpandYes");
 			RunUntil(() => Title() == "s1001_p95_title_expandmonster");
 			Assert.Equal("110", GameManager.playerStatus.MaxCharacter);
+			Assert.Equal("110", GameManager.playerStatus.Crystal);
 		}
 
 		[Fact]
