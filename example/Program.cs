@@ -118,10 +118,10 @@ public static class Program
 		Engine.AddAsset("11", new SceneObject("11").With(new SceneObject("Stage_101"), new SceneObject("DotLineTo101")));
 
 		// The quest battle.
-		Engine.AddScene("QuestMain", new SceneObject("ui_main_battle", typeof(BattleUIMain), typeof(UIRoot)).Length("characterButtons", 6).Length("first_uis", 2)
+		Engine.AddScene("QuestMain", new SceneObject("ui_main_battle", typeof(BattleUIMain), typeof(UIRoot), typeof(TipsManager)).Length("characterButtons", 6).Length("first_uis", 2)
 				.Length("resultTweens", 7).Length("missions", 3).Length("monsterIcon", 5).Length("itemIcon", 5).With(Row("resultUI.resultTweens", 7, typeof(TweenPosition)))
 				.With(Row("resultUI.monsterIcon", 5, typeof(UIMonsterStatus))).With(Row("resultUI.itemIcon", 5, typeof(UIItemStatus))).With(
-				Profile("resultUI.support"), Profile("resultUI.member1"), Profile("resultUI.member2"), new SceneObject("skillLabelSet", typeof(LabelSet)).Length("labels", 4), new SceneObject("skillYesBtn", typeof(UISprite)), new SceneObject("skillNoBtn", typeof(UISprite)),
+				new SceneObject("startUI.fade", typeof(UIPanel), typeof(TweenAlpha)), Profile("resultUI.support"), Profile("resultUI.member1"), Profile("resultUI.member2"), new SceneObject("skillLabelSet", typeof(LabelSet)).Length("labels", 4), new SceneObject("skillYesBtn", typeof(UISprite)), new SceneObject("skillNoBtn", typeof(UISprite)),
 				new SceneObject("quest_minimap_manager", typeof(QuestMinimap)).With(new SceneObject("markPrefab", typeof(QuestMinimapCharacter)).Asset()),
 				new SceneObject("quest_arrow_manager", typeof(QuestArrow)).With(new SceneObject("arrowPrefab", typeof(UITexture), typeof(QuestArrowCharacter)).Length("charTextures", 4).Asset()),
 				new SceneObject("QuestMain", typeof(QuestMain)).With(new SceneObject("go_sandbox", typeof(SandboxMain)).With(

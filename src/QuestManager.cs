@@ -115,6 +115,7 @@ public class QuestManager : MonoBehaviour
 		if (QuestData.QuestPlayMode == 1) {
 			questContinueManager = gameObject.AddComponent<QuestContinueManager>();
 		} else {
+			questContinueManager = gameObject.AddComponent<QuestContinueManager>();
 			questMultiContinueManager = gameObject.AddComponent<QuestMultiContinueManager>();
 		}
 	}

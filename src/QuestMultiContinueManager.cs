@@ -5,8 +5,6 @@ using UnityEngine;
 /// </summary>
 public class QuestMultiContinueManager : MonoBehaviour
 {
-	public int questContinueCount = 0;
-
 	public void QuestContinueMulti()
 	{
 		QuestManager questManager = GetComponent<QuestManager>();
@@ -17,7 +15,7 @@ public class QuestMultiContinueManager : MonoBehaviour
 		questContinue.questTime.SetContinueData(questManager);
 		questContinue.exception.continue_base.SetContinueData(questManager);
 
-		questContinueCount++;
+		questManager.questContinueManager.questContinueCount++;
 		questContinue.player.RunContinue();
 		questContinue.enemy.RunContinue();
 		questContinue.questTime.RunContinue();

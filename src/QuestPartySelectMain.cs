@@ -574,6 +574,7 @@ public class QuestPartySelectMain : UIStateScene {
 		if (PhotonNetwork.connected) PhotonNetwork.Disconnect();
 
 		PhotonNetwork.offlineMode = true ;
+		QuestData.QuestPlayMode = 1;
 		PhotonNetwork.CreateRoom("SingleRoom") ;
 
 		/*

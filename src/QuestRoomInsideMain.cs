@@ -37,6 +37,7 @@ public class QuestRoomInsideMain : UIStateScene {
 		photonManager.onPhotonCustomRoomPropertiesChanged += RoomUpdate;
 		photonManager.onMasterClientSwitched += MasterChanged;
 		photonManager.onPhotonPlayerDisconnected += PlayerChanged;
+		GameManager.playerStatus.ActiveQuestNo = PhotonUtils.roomData.quest_id;
 
 		if(PhotonUtils.roomData.roomHost.userId == GameManager.playerStatus.ID)
 		{
@@ -77,6 +78,7 @@ public class QuestRoomInsideMain : UIStateScene {
 		yield return StartCoroutine(_api_get_quest_list.Request());
 		if (!_api_get_quest_list.CheckResponseStatus()) { yield break; }
 
+		_api_get_quest_list.InsertDB();
 		List<Hashtable> quest_list = _api_get_quest_list.QuestList;
 
 		foreach (Hashtable quest in quest_list)
@@ -354,6 +356,7 @@ public class QuestRoomInsideMain : UIStateScene {
 				if(readyCount == PhotonUtils.memberCount)
 				{
 					PhotonNetwork.offlineMode = false;
+					QuestData.QuestPlayMode = 2;
 					GotoScene("QuestMain", true);
 				}
 				break;

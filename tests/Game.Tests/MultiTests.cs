@@ -25,7 +25,7 @@ namespace GameTests
 			Program.Tap("Btn_SelectQuest");
 			Boot.RunUntil(() => Boot.Ready<QuestMultiStageSelectMain>() && GameManager.CurrentUiStateScene.state == 2, 10);
 			Program.Tap("Btn_CreateRoom");
-			Boot.Run(1);
+			Boot.RunUntil(() => GameManager.staticManager.popupManager.showingPopup != null, 5);
 			Program.Tap("Btn_Open");
 			Boot.RunUntil(() => Boot.Ready<QuestRoomInsideMain>() && Shows("Tester"), 30);
 		}
@@ -50,27 +50,69 @@ namespace GameTests
 			Assert.False(PhotonNetwork.inRoom);
 			Assert.Contains(Object.FindObjectsOfType<UIThumRoom>(), t => t.status.room_Id.text == id);
 			select.FindRoom("99999");
-			Boot.Run(1);
+			Boot.RunUntil(() => Shows("Popup_No_Room"), 5);
 			Assert.True(Shows("Popup_No_Room"));
 			Program.Tap("Btn_Yes");
-			Boot.Run(1);
+			Boot.RunUntil(() => GameManager.staticManager.popupManager.showingPopup == null, 5);
 			select.FindRoom(id);
 			Boot.RunUntil(() => Boot.Ready<QuestRoomInsideMain>(), 30);
 			Assert.Equal(id, PhotonNetwork.room.name.Split('_')[0]);
 		}
 
-		[Fact]
-		public void ReadyAndStartCallStartMultiQuestIntoQuestMain()
+		// The host started alone: startMultiQuest's data, then QuestMain in multi mode, set up by SandboxMain as master.
+		static QuestManager Started()
 		{
 			InRoom();
 			Program.Tap("Btn_StartQuest");
-			Boot.RunUntil(() => SceneController.nextSceneName == "QuestMain", 30);
+			Boot.RunUntil(() => Object.FindObjectOfType<QuestManager>() is QuestManager qm && qm.characterManagerList.Count == 5 && qm.baseManagerList.Count > 0, 60);
+			return Object.FindObjectOfType<QuestManager>();
+		}
+
+		[Fact]
+		public void ReadyAndStartCallStartMultiQuestIntoQuestMain()
+		{
+			QuestManager qm = Started();
 			Assert.True(PhotonUtils.roomData.roomHost.userReady);
 			Assert.Equal("3", PhotonUtils.roomData.start_flag);
 			Assert.Equal(1, PhotonUtils.memberCount);
 			Assert.True(PhotonNetwork.room.removedFromList && !PhotonNetwork.room.visible);
-			Assert.Contains("1001", SessionManager.GetQuestSceneParam().session_quest_id);
-			Assert.False(string.IsNullOrEmpty(SessionManager.GetQuestSceneParam().session_api_response_text));
+			Assert.Equal("1001", SessionManager.GetQuestSceneParam().session_quest_id);
+			Assert.Equal("QuestMain", Application.loadedLevelName);
+			Assert.Equal(2, QuestData.QuestPlayMode);
+			Assert.Equal("1001", qm.questData.QuestID);
+			Assert.Equal("9002", QuestManager.ManageID);
+			Assert.Equal(1, qm.IsMasterClient());
+		}
+
+		// SandboxMain's own set-up: the room's player count, teams/players/characters from its prefabs, each character with its
+		// allocated PhotonView, the bases under go_base (PhotonInitializeBase).
+		[Fact]
+		public void SandboxBuildsTheTeamsCharactersAndBasesThroughItsRPCs()
+		{
+			QuestManager qm = Started();
+			SandboxMain sandbox = Object.FindObjectOfType<SandboxMain>();
+			Assert.Equal(1, sandbox.PlayerCount);
+			Assert.NotNull(sandbox.transform.Find("Teams/Team1/Players/Player100001/Characters/Character"));
+			Assert.NotNull(sandbox.transform.Find("Teams/Team2/Players/Playerec1/Characters/Character"));
+			Assert.Equal(5, qm.characterManagerList.Select(cm => cm.photonView.viewID).Distinct().Count(id => id > 1000));
+			Assert.Equal(new[] { "200001", "200002", "200003", "ec4_1", "ec4_2" }, qm.characterManagerList.Select(cm => cm.characterData.PlayerCharacterID));
+			Assert.All(qm.baseManagerList, bm => Assert.Same(sandbox.go_base.transform, bm.transform.parent));
+		}
+
+		// The master's end of the multi quest: endMultiQuest, its result on the battle screen; then the room is left.
+		[Fact]
+		public void EndMultiQuestShowsItsResultAndTheRoomIsLeft()
+		{
+			QuestManager qm = Started();
+			qm.SendApiEndQuest();
+			Boot.RunUntil(() => qm.sendEndQuest, 30);
+			Assert.True(QuestData.firstClear);
+			Assert.Equal("0", qm.GetComponent<ApiEndMultiQuest>().apiResult.player_lv.is_lv_up);
+			BattleUIMain ui = Object.FindObjectOfType<BattleUIMain>();
+			ui.GotoScene("QuestMenu", true);
+			Boot.RunUntil(() => !PhotonNetwork.inRoom, 10);
+			Assert.False(PhotonNetwork.inRoom);
+			Assert.False(PhotonUtils.hideMenuHome);
 		}
 
 		[Fact]
@@ -78,7 +120,7 @@ namespace GameTests
 		{
 			InRoom();
 			Program.Tap("Btn_CloseRoom");
-			Boot.Run(1);
+			Boot.RunUntil(() => GameManager.staticManager.popupManager.showingPopup != null, 5);
 			Program.Tap("Btn_Yes");
 			Boot.RunUntil(() => SceneController.nextSceneName == "QuestMenu", 10);
 			Assert.False(PhotonNetwork.inRoom);
@@ -99,11 +141,11 @@ namespace GameTests
 				Boot.Run(0.5f);
 			}
 			Program.Tap("Btn_Refresh");
-			Boot.Run(1);
+			Boot.RunUntil(() => select.roomList.thumGrid.datas.Any(d => ((QuestRoomData)d).room_id == "22222"), 5);
 			Assert.DoesNotContain(select.roomList.thumGrid.datas, d => ((QuestRoomData)d).room_id == "11111");
 			Assert.Contains(select.roomList.thumGrid.datas, d => ((QuestRoomData)d).room_id == "22222");
 			select.FindRoom("22222");
-			Boot.Run(1);
+			Boot.RunUntil(() => Shows("Popup_Full_Room"), 5);
 			Assert.True(Shows("Popup_Full_Room"));
 			Assert.False(PhotonNetwork.inRoom);
 		}
