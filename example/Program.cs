@@ -134,8 +134,9 @@ public static class Program
 		SceneObject Member(string name) => new SceneObject(name, typeof(UIRoomMemberStatus)).With(new SceneObject("PartyButton", typeof(UISprite)).With(new SceneObject("LL_", typeof(UILabel))));
 		Engine.AddScene("QuestMultiStageSelect", new SceneObject("QuestMultiStageSelectMain", typeof(QuestMultiStageSelectMain)).With(new SceneObject("stagePrefab", typeof(UICircleStage)), new SceneObject("questPrefab", typeof(UICircleQuest)), new SceneObject("btn_ok", typeof(UISprite))));
 		Engine.AddScene("QuestRoomSelect", new SceneObject("QuestRoomSelectMain", typeof(QuestRoomSelectMain)).With(ThumList("roomList"), new SceneObject("roomPrefab", typeof(UIThumRoom), typeof(UIWidget)).With(new SceneObject("status", typeof(UIRoomStatus)).With(Member("host_status"), Member("member1_status"), Member("member2_status")))));
-		Engine.AddScene("QuestRoomInside", new SceneObject("QuestRoomInsideMain", typeof(QuestRoomInsideMain)).Length("buttonPattern", 2).With(
-			new SceneObject("btn_start", typeof(UISprite)).With(new SceneObject("LL_", typeof(UILabel))), new SceneObject("btn_ready", typeof(UISprite)).With(new SceneObject("LL_", typeof(UILabel))),
+		// The start and ready buttons are the objects the taps name, each with its label LL_.
+		Engine.AddScene("QuestRoomInside", new SceneObject("QuestRoomInsideMain", typeof(QuestRoomInsideMain)).Length("buttonPattern", 2).Set("btn_start", "Btn_StartQuest").Set("btn_ready", "Btn_Ready").With(
+			new SceneObject("Btn_StartQuest", typeof(UISprite)).With(new SceneObject("LL_", typeof(UILabel))), new SceneObject("Btn_Ready", typeof(UISprite)).With(new SceneObject("LL_", typeof(UILabel))),
 			new SceneObject("room_status", typeof(UIRoomStatus)).With(Member("host_status"), Member("member1_status"), Member("member2_status"))));
 
 		// The tutorial.
