@@ -121,10 +121,10 @@ public static class Program
 		Engine.AddAsset("11", new SceneObject("11").With(new SceneObject("Stage_101"), new SceneObject("DotLineTo101")));
 
 		// The quest battle.
-		Engine.AddScene("QuestMain", new SceneObject("ui_main_battle", typeof(BattleUIMain), typeof(UIRoot)).Length("characterButtons", 6).Length("first_uis", 2)
+		Engine.AddScene("QuestMain", new SceneObject("ui_main_battle", typeof(BattleUIMain), typeof(UIRoot), typeof(TipsManager)).Length("characterButtons", 6).Length("first_uis", 2)
 				.Length("resultTweens", 7).Length("missions", 3).Length("monsterIcon", 5).Length("itemIcon", 5).With(Row("resultUI.resultTweens", 7, typeof(TweenPosition)))
 				.With(Row("resultUI.monsterIcon", 5, typeof(UIMonsterStatus))).With(Row("resultUI.itemIcon", 5, typeof(UIItemStatus))).With(
-				Profile("resultUI.support"), Profile("resultUI.member1"), Profile("resultUI.member2"), new SceneObject("skillLabelSet", typeof(LabelSet)).Length("labels", 4), new SceneObject("skillYesBtn", typeof(UISprite)), new SceneObject("skillNoBtn", typeof(UISprite)),
+				new SceneObject("startUI.fade", typeof(UIPanel), typeof(TweenAlpha)), Profile("resultUI.support"), Profile("resultUI.member1"), Profile("resultUI.member2"), new SceneObject("skillLabelSet", typeof(LabelSet)).Length("labels", 4), new SceneObject("skillYesBtn", typeof(UISprite)), new SceneObject("skillNoBtn", typeof(UISprite)),
 				new SceneObject("quest_minimap_manager", typeof(QuestMinimap)).With(new SceneObject("markPrefab", typeof(QuestMinimapCharacter)).Asset()),
 				new SceneObject("quest_arrow_manager", typeof(QuestArrow)).With(new SceneObject("arrowPrefab", typeof(UITexture), typeof(QuestArrowCharacter)).Length("charTextures", 4).Asset()),
 				new SceneObject("QuestMain", typeof(QuestMain)).With(new SceneObject("go_sandbox", typeof(SandboxMain)).With(
@@ -137,8 +137,9 @@ public static class Program
 		SceneObject Member(string name) => new SceneObject(name, typeof(UIRoomMemberStatus)).With(new SceneObject("PartyButton", typeof(UISprite)).With(new SceneObject("LL_", typeof(UILabel))));
 		Engine.AddScene("QuestMultiStageSelect", new SceneObject("QuestMultiStageSelectMain", typeof(QuestMultiStageSelectMain)).With(new SceneObject("stagePrefab", typeof(UICircleStage)), new SceneObject("questPrefab", typeof(UICircleQuest)), new SceneObject("btn_ok", typeof(UISprite))));
 		Engine.AddScene("QuestRoomSelect", new SceneObject("QuestRoomSelectMain", typeof(QuestRoomSelectMain)).With(ThumList("roomList"), new SceneObject("roomPrefab", typeof(UIThumRoom), typeof(UIWidget)).With(new SceneObject("status", typeof(UIRoomStatus)).With(Member("host_status"), Member("member1_status"), Member("member2_status")))));
-		Engine.AddScene("QuestRoomInside", new SceneObject("QuestRoomInsideMain", typeof(QuestRoomInsideMain)).Length("buttonPattern", 2).With(
-			new SceneObject("btn_start", typeof(UISprite)).With(new SceneObject("LL_", typeof(UILabel))), new SceneObject("btn_ready", typeof(UISprite)).With(new SceneObject("LL_", typeof(UILabel))),
+		// The start and ready buttons are the objects the taps name, each with its label LL_.
+		Engine.AddScene("QuestRoomInside", new SceneObject("QuestRoomInsideMain", typeof(QuestRoomInsideMain)).Length("buttonPattern", 2).Set("btn_start", "Btn_StartQuest").Set("btn_ready", "Btn_Ready").With(
+			new SceneObject("Btn_StartQuest", typeof(UISprite)).With(new SceneObject("LL_", typeof(UILabel))), new SceneObject("Btn_Ready", typeof(UISprite)).With(new SceneObject("LL_", typeof(UILabel))),
 			new SceneObject("room_status", typeof(UIRoomStatus)).With(Member("host_status"), Member("member1_status"), Member("member2_status"))));
 
 		// The tutorial.
