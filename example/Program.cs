@@ -99,8 +99,10 @@ public static class Program
 
 		// Quest selection, party, quest entry and the scenario player.
 		Engine.AddScene("QuestWorldSelect", new SceneObject("QuestWorldSelectMain", typeof(QuestWorldSelectMain)).With(new SceneObject("worldPrefab", typeof(UICircleWorld)), new SceneObject("areaPrefab", typeof(UICircleArea))));
-		Engine.AddScene("QuestStageSelect", new SceneObject("QuestStageSelectMain", typeof(QuestStageSelectMain)).With(new SceneObject("areaPrefab", typeof(UICircleArea)), new SceneObject("questPrefab", typeof(UICircleQuest)),
-			new SceneObject("eventquestPrefab", typeof(UICircleQuest)), new SceneObject("btn_ok", typeof(UISprite)), new SceneObject("area", typeof(AssetLoadArea)).With(new SceneObject("stage_template", typeof(QuestStage)))));
+		// A quest's status shows its missions' stars and names.
+		SceneObject QuestStatus(string name) => new SceneObject(name, typeof(UIQuestStatus)).Length("stars", 3).Length("descripstions", 3);
+		Engine.AddScene("QuestStageSelect", new SceneObject("QuestStageSelectMain", typeof(QuestStageSelectMain)).With(new SceneObject("areaPrefab", typeof(UICircleArea)), new SceneObject("questPrefab", typeof(UICircleQuest)).With(QuestStatus("status")),
+			new SceneObject("eventquestPrefab", typeof(UICircleQuest)), QuestStatus("questStatus"), new SceneObject("btn_ok", typeof(UISprite)), new SceneObject("area", typeof(AssetLoadArea)).With(new SceneObject("stage_template", typeof(QuestStage)))));
 		SceneObject ThumList(string name) => new SceneObject(name, typeof(UIThumList)).With(new SceneObject("thumGrid", typeof(UIThumGrid)).With(
 			new SceneObject("pageIndicator", typeof(IndicatorSet)).With(new SceneObject("indicator", typeof(UISprite)).With(new SceneObject("Focus", typeof(UISprite))))));
 		SceneObject MonsterStatus(string name, params Type[] more) => new SceneObject(name, more.Prepend(typeof(UIMonsterStatus)).ToArray()).With(new SceneObject("image_character", typeof(MonsterImage)).With(new SceneObject("texture", typeof(UITexture))),
@@ -110,11 +112,12 @@ public static class Program
 		Engine.AddScene("QuestPartySelect", new SceneObject("QuestPartySelectMain", typeof(QuestPartySelectMain)).With(ThumList("deckList"), MonsterStatus("deckPrefab", typeof(UIThumMonster), typeof(UIWidget)).With(new SceneObject("Ribbon", typeof(UISprite))),
 			MonsterStatus("supportMonster", typeof(UIThumMonster), typeof(UIWidget))));
 		Engine.AddScene("QuestEnter", new SceneObject("UIQuestEnterMain", typeof(UIQuestEnterMain)));
-		SceneObject Dialogue(string name) => new SceneObject(name, typeof(ScenarioSpeak)).With(new SceneObject("LabelScenario", typeof(UILabel)), new SceneObject("TextureCharacter", typeof(ScenarioDialogIcon), typeof(UITexture)));
+		// The scenario's dialogue windows and fades are prefabs that the manager instantiates.
+		SceneObject Dialogue(string name) => new SceneObject(name, typeof(ScenarioSpeak)).Asset().With(new SceneObject("LabelScenario", typeof(UILabel)), new SceneObject("TextureCharacter", typeof(ScenarioDialogIcon), typeof(UITexture)));
 		Engine.AddScene("QuestScenario", new SceneObject("QuestScenarioMain", typeof(QuestScenarioMain)).With(new SceneObject("btn_skip", typeof(UISprite)), new SceneObject("scenarioMain", typeof(QuestScenario)).With(
 			new SceneObject("scenarioManager", typeof(ScenarioManager)).With(new SceneObject("go_camera", typeof(Camera)), Dialogue("go_dialogue_n"), Dialogue("go_dialogue_if_l"), Dialogue("go_dialogue_if_r"),
-				new SceneObject("go_fade", typeof(UITexture)), new SceneObject("go_fade_black_in", typeof(UITexture)), new SceneObject("go_fade_black_out", typeof(UITexture)),
-				new SceneObject("go_fade_white_in", typeof(UITexture)), new SceneObject("go_fade_white_out", typeof(UITexture))))));
+				new SceneObject("go_fade", typeof(UITexture)), Fade("go_fade_black_in"), Fade("go_fade_black_out"), Fade("go_fade_white_in"), Fade("go_fade_white_out")))));
+		SceneObject Fade(string name) => new SceneObject(name, typeof(UITexture)).Asset();
 		Engine.AddAsset("11", new SceneObject("11").With(new SceneObject("Stage_101"), new SceneObject("DotLineTo101")));
 
 		// The quest battle.
@@ -176,6 +179,8 @@ public static class Program
 			double now = clock.Elapsed.TotalSeconds;
 			Engine.Step((float)(now - last));
 			Input.touchList.Clear();
+			released?.SendMessage("OnPress", false);
+			released = null;
 			last = now;
 			Thread.Sleep(15);
 			if (now < waitUntil || commands.Count == 0 && !commands.IsAddingCompleted)
@@ -192,11 +197,13 @@ public static class Program
 				case "type": Type(rest); break;
 				case "touch": Input.touchList.Add(new Touch { phase = TouchPhase.Began }); break;
 				case "thum": Thum(int.Parse(rest)); break;
+				case "drag": Drag(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture)); break;
+				case "swipe": Swipe(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture)); break;
 				case "load": Application.LoadLevel(rest); break;
 				case "show": Show(); break;
 				case "quit": return 0;
 				case "": break;
-				default: Console.WriteLine("commands: wait SECONDS, tap NAME [TARGET], touch, thum N, type TEXT, load SCENE, show, quit"); break;
+				default: Console.WriteLine("commands: wait SECONDS, tap NAME [TARGET], touch, thum N, drag DY, swipe DX, type TEXT, load SCENE, show, quit"); break;
 			}
 		}
 	}
@@ -234,6 +241,35 @@ public static class Program
 		}
 		list.thumGrid.pressedIconId = id;
 		list.thumGrid.Select();
+	}
+
+	// A finger dragged DY pixels along the circle list shown: what NGUI sends the list's collider (press and drag, then a frame later the release).
+	static UICircleList released;
+
+	public static void Drag(float dy)
+	{
+		UICircleList list = UnityEngine.Object.FindObjectsOfType<UICircleList>().FirstOrDefault(l => l.gameObject.activeInHierarchy);
+		if (list == null)
+		{
+			Console.WriteLine("no circle list shown");
+			return;
+		}
+		list.SendMessage("OnPress", true);
+		list.SendMessage("OnDrag", new Vector2(0, dy));
+		released = list;
+	}
+
+	// A finger swiped DX pixels across the thumbnail list shown: what UIThumDragEvent hands its grid (the drag's start, then its end with the distance moved).
+	public static void Swipe(float dx)
+	{
+		UIThumList list = UnityEngine.Object.FindObjectsOfType<UIThumList>().FirstOrDefault(l => l.listFlag && l.gameObject.activeInHierarchy);
+		if (list == null)
+		{
+			Console.WriteLine("no list shown");
+			return;
+		}
+		list.thumGrid.StartDrag(list.dragEvent);
+		list.thumGrid.DragEndEvent(new Vector3(dx, 0, 0), 0);
 	}
 
 	static void Type(string text)

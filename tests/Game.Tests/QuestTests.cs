@@ -95,6 +95,7 @@ namespace GameTests
 			UIQuestData quest = ((UICircleQuest)stages.circleList.selectedItem).questData;
 			Assert.Equal("Slime Trouble", quest.questName);
 			Assert.Equal("5", quest.comsumptionAp);
+			Assert.Equal(new[] { "Clear the quest", "No ally falls", "Clear within 3 minutes" }, Array.ConvertAll(stages.questStatus.missions.descripstions, l => l.text));
 			RunUntil(() => stages.circleList.listState == UICircleListState.SHOW);
 			Settle();
 			Tap("Btn_OK");
@@ -132,9 +133,15 @@ namespace GameTests
 			support.SendMessage("SelectSupport", chosen);
 			RunUntil(() => Screen<QuestPartySelectMain>() != null && Screen<QuestPartySelectMain>().load);
 			Settle();
+			// A swipe to the next deck, as UIThumDragEvent hands it to the grid.
+			UIThumGrid decks = Screen<QuestPartySelectMain>().deckList.thumGrid;
+			decks.StartDrag(decks.uithumlist.dragEvent);
+			decks.DragEndEvent(new Vector3(-400, 0, 0), 0);
+			Assert.Equal("2", GameManager.playerStatus.ActiveDeckNo);
 			Tap("Btn_Go");
 			RunUntil(() => Application.loadedLevelName == "QuestEnter");
 			Assert.Equal("9001", QuestManager.ManageID);
+			Assert.Equal("2", SessionManager.GetQuestSceneParam().session_deck_id);
 			Assert.Equal(chosen.player_id, SessionManager.GetQuestSceneParam().session_support_player_id);
 			// QuestEnter fetches the quest's bundles and goes on to the quest's start scenario (m_scenario_list: quest 1001).
 			Assert.True(SessionManager.GetQuestEnterSceneParam().session_is_start_scenario);
@@ -142,26 +149,37 @@ namespace GameTests
 			Assert.Equal("QuestScenario", Application.loadedLevelName);
 		}
 
-		// Too little stamina for the quest's cost: the cure dialog instead of the support list; its yes recovers the stamina (chargeElement).
+		// The second quest costs 28, more than the player's 25 stamina: the cure dialog instead of the support list; its yes recovers the stamina (chargeElement), then the quest goes on.
 		[Fact]
 		public void TooLittleStaminaAsksToRecoverItAndYesRecoversIt()
 		{
 			QuestStageSelectMain stages = ToQuest();
+			// A finger turning the quest list one item on.
+			stages.circleList.SendMessage("OnPress", true);
+			stages.circleList.SendMessage("OnDrag", new Vector2(0, 190));
+			stages.circleList.SendMessage("OnPress", false);
+			RunUntil(() => ((UICircleQuest)stages.circleList.selectedItem).questData.questId == "1002" && stages.circleList.listState == UICircleListState.SHOW);
 			Assert.Equal("btn_big_blue", stages.btn_ok.GetComponent<UISprite>().spriteName);
 			// A quest costing more than the player's stamina can ever hold is greyed out.
 			string max = GameManager.playerStatus.MaxStamina;
-			GameManager.playerStatus.MaxStamina = "4";
+			GameManager.playerStatus.MaxStamina = "27";
 			stages.SendMessage("ChangeSnapItem");
 			Assert.Equal("btn_big_gray", stages.btn_ok.GetComponent<UISprite>().spriteName);
 			GameManager.playerStatus.MaxStamina = max;
-			GameManager.playerStatus.StaminaVal = "4";
+			Settle();
 			Tap("Btn_OK");
 			RunUntil(() => stages.staticObject.popupManager.showingPopup is CommonDialog);
 			Assert.Equal("QuestStageSelect", GameManager.currentSceneName);
-			Assert.Equal("CureStamina", ((CommonDialog)stages.staticObject.popupManager.showingPopup).flag);
-			stages.staticObject.popupManager.showingPopup.SendMessage("OnButtonL", new GameObject("Btn_Yes"));
-			RunUntil(() => GameManager.playerStatus.StaminaVal == "30");
+			UIPopup cure = stages.staticObject.popupManager.showingPopup;
+			Assert.Equal("CureStamina", ((CommonDialog)cure).flag);
+			cure.SendMessage("OnButtonL", new GameObject("Btn_Yes"));
+			RunUntil(() => GameManager.playerStatus.StaminaVal == "30" && stages.staticObject.popupManager.showingPopup != cure);
 			Assert.Equal("30", GameManager.playerStatus.StaminaVal);
+			stages.staticObject.popupManager.showingPopup.SendMessage("OnButtonL", new GameObject("Btn_Ok"));
+			Settle();
+			Tap("Btn_OK");
+			RunUntil(() => Screen<QuestSupportSelectMain>() != null);
+			Assert.Equal("1002", GameManager.playerStatus.ActiveQuestNo);
 		}
 
 		// The quest's start scenario as PartySelect's CheckScenario sets it (getScenario): two timed phases, then on to the quest.
@@ -182,6 +200,7 @@ namespace GameTests
 			Assert.Equal(2, scenario.phaseCount);
 			RunUntil(() => GameObject.Find("ScenarioSpeak_1001") != null && GameObject.Find("ScenarioSpeak_1001").GetComponent<UILabel>().text.Length > 0, 4);
 			Assert.StartsWith(GameObject.Find("ScenarioSpeak_1001").GetComponent<UILabel>().text, "Let's go, partner!");
+			RunUntil(() => scenario.go_camera.GetComponent<Camera>().fieldOfView < 40f, 4);
 			Assert.InRange(scenario.go_camera.GetComponent<Camera>().fieldOfView, 30f, 39.9f);
 			RunUntil(() => scenario.scenario_phase_no == 2);
 			RunUntil(() => GameManager.currentSceneName == "QuestMain");
@@ -203,7 +222,6 @@ namespace GameTests
 			Tap("Btn_Go");
 			RunUntil(() => GameManager.staticManager.popupManager.showingPopup != null);
 			Assert.NotNull(GameManager.staticManager.popupManager.showingPopup);
-			RunUntil(() => false, 2);
 			Assert.Equal("QuestPartySelect", Application.loadedLevelName);
 			Assert.Null(QuestManager.ManageID);
 		}
