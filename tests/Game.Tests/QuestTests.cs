@@ -202,6 +202,9 @@ namespace GameTests
 			Assert.StartsWith(GameObject.Find("ScenarioSpeak_1001").GetComponent<UILabel>().text, "Let's go, partner!");
 			RunUntil(() => scenario.go_camera.GetComponent<Camera>().fieldOfView < 40f, 4);
 			Assert.InRange(scenario.go_camera.GetComponent<Camera>().fieldOfView, 30f, 39.9f);
+			// The character walks from 0,0,0 to 0,0,2.
+			RunUntil(() => UnityEngine.Object.FindObjectOfType<ScenarioMove>() is ScenarioMove m && m.transform.position.z >= 1.9f, 6);
+			Assert.InRange(UnityEngine.Object.FindObjectOfType<ScenarioMove>().transform.position.z, 1.9f, 2.2f);
 			RunUntil(() => scenario.scenario_phase_no == 2);
 			RunUntil(() => GameManager.currentSceneName == "QuestMain");
 			Assert.Equal("QuestMain", GameManager.currentSceneName);
