@@ -102,8 +102,10 @@ public static class Program
 
 		// Quest selection, party, quest entry and the scenario player.
 		Engine.AddScene("QuestWorldSelect", new SceneObject("QuestWorldSelectMain", typeof(QuestWorldSelectMain)).With(new SceneObject("worldPrefab", typeof(UICircleWorld)), new SceneObject("areaPrefab", typeof(UICircleArea))));
-		Engine.AddScene("QuestStageSelect", new SceneObject("QuestStageSelectMain", typeof(QuestStageSelectMain)).With(new SceneObject("areaPrefab", typeof(UICircleArea)), new SceneObject("questPrefab", typeof(UICircleQuest)),
-			new SceneObject("eventquestPrefab", typeof(UICircleQuest)), new SceneObject("btn_ok", typeof(UISprite)), new SceneObject("area", typeof(AssetLoadArea)).With(new SceneObject("stage_template", typeof(QuestStage)))));
+		// A quest's status shows its missions' stars and names.
+		SceneObject QuestStatus(string name) => new SceneObject(name, typeof(UIQuestStatus)).Length("stars", 3).Length("descripstions", 3);
+		Engine.AddScene("QuestStageSelect", new SceneObject("QuestStageSelectMain", typeof(QuestStageSelectMain)).With(new SceneObject("areaPrefab", typeof(UICircleArea)), new SceneObject("questPrefab", typeof(UICircleQuest)).With(QuestStatus("status")),
+			new SceneObject("eventquestPrefab", typeof(UICircleQuest)), QuestStatus("questStatus"), new SceneObject("btn_ok", typeof(UISprite)), new SceneObject("area", typeof(AssetLoadArea)).With(new SceneObject("stage_template", typeof(QuestStage)))));
 		SceneObject ThumList(string name) => new SceneObject(name, typeof(UIThumList)).With(new SceneObject("thumGrid", typeof(UIThumGrid)).With(
 			new SceneObject("pageIndicator", typeof(IndicatorSet)).With(new SceneObject("indicator", typeof(UISprite)).With(new SceneObject("Focus", typeof(UISprite))))));
 		SceneObject MonsterStatus(string name, params Type[] more) => new SceneObject(name, more.Prepend(typeof(UIMonsterStatus)).ToArray()).With(new SceneObject("image_character", typeof(MonsterImage)).With(new SceneObject("texture", typeof(UITexture))),
@@ -113,11 +115,12 @@ public static class Program
 		Engine.AddScene("QuestPartySelect", new SceneObject("QuestPartySelectMain", typeof(QuestPartySelectMain)).With(ThumList("deckList"), MonsterStatus("deckPrefab", typeof(UIThumMonster), typeof(UIWidget)).With(new SceneObject("Ribbon", typeof(UISprite))),
 			MonsterStatus("supportMonster", typeof(UIThumMonster), typeof(UIWidget))));
 		Engine.AddScene("QuestEnter", new SceneObject("UIQuestEnterMain", typeof(UIQuestEnterMain)));
-		SceneObject Dialogue(string name) => new SceneObject(name, typeof(ScenarioSpeak)).With(new SceneObject("LabelScenario", typeof(UILabel)), new SceneObject("TextureCharacter", typeof(ScenarioDialogIcon), typeof(UITexture)));
+		// The scenario's dialogue windows and fades are prefabs that the manager instantiates.
+		SceneObject Dialogue(string name) => new SceneObject(name, typeof(ScenarioSpeak)).Asset().With(new SceneObject("LabelScenario", typeof(UILabel)), new SceneObject("TextureCharacter", typeof(ScenarioDialogIcon), typeof(UITexture)));
 		Engine.AddScene("QuestScenario", new SceneObject("QuestScenarioMain", typeof(QuestScenarioMain)).With(new SceneObject("btn_skip", typeof(UISprite)), new SceneObject("scenarioMain", typeof(QuestScenario)).With(
 			new SceneObject("scenarioManager", typeof(ScenarioManager)).With(new SceneObject("go_camera", typeof(Camera)), Dialogue("go_dialogue_n"), Dialogue("go_dialogue_if_l"), Dialogue("go_dialogue_if_r"),
-				new SceneObject("go_fade", typeof(UITexture)), new SceneObject("go_fade_black_in", typeof(UITexture)), new SceneObject("go_fade_black_out", typeof(UITexture)),
-				new SceneObject("go_fade_white_in", typeof(UITexture)), new SceneObject("go_fade_white_out", typeof(UITexture))))));
+				new SceneObject("go_fade", typeof(UITexture)), Fade("go_fade_black_in"), Fade("go_fade_black_out"), Fade("go_fade_white_in"), Fade("go_fade_white_out")))));
+		SceneObject Fade(string name) => new SceneObject(name, typeof(UITexture)).Asset();
 		Engine.AddAsset("11", new SceneObject("11").With(new SceneObject("Stage_101"), new SceneObject("DotLineTo101")));
 
 		// The quest battle.
@@ -201,11 +204,12 @@ public static class Program
 				case "drag": Drag(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture)); break;
 				case "page": foreach (WebViewObject page in UnityEngine.Object.FindObjectsOfType<WebViewObject>()) page.Call(rest); break;
 				case "slide": Slide(rest.Split(' ')); break;
+				case "swipe": Swipe(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture)); break;
 				case "load": Application.LoadLevel(rest); break;
 				case "show": Show(); break;
 				case "quit": return 0;
 				case "": break;
-				default: Console.WriteLine("commands: wait SECONDS, tap NAME [TARGET], touch, thum N, drag DY, page MSG, slide NAME VALUE, type TEXT, load SCENE, show, quit"); break;
+				default: Console.WriteLine("commands: wait SECONDS, tap NAME [TARGET], touch, thum N, drag DY, swipe DX, page MSG, slide NAME VALUE, type TEXT, load SCENE, show, quit"); break;
 			}
 		}
 	}
@@ -275,6 +279,19 @@ public static class Program
 			Console.WriteLine("no slider " + words[0]);
 		else
 			slider.value = float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture);
+	}
+
+	// A finger swiped DX pixels across the thumbnail list shown: what UIThumDragEvent hands its grid (the drag's start, then its end with the distance moved).
+	public static void Swipe(float dx)
+	{
+		UIThumList list = UnityEngine.Object.FindObjectsOfType<UIThumList>().FirstOrDefault(l => l.listFlag && l.gameObject.activeInHierarchy);
+		if (list == null)
+		{
+			Console.WriteLine("no list shown");
+			return;
+		}
+		list.thumGrid.StartDrag(list.dragEvent);
+		list.thumGrid.DragEndEvent(new Vector3(dx, 0, 0), 0);
 	}
 
 	static void Type(string text)
