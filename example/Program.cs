@@ -1,6 +1,7 @@
 // The host's part: the scene table, the engine started at Level0, and typed commands (see README).
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Threading;
@@ -120,15 +121,20 @@ public static class Program
 		// The quest battle.
 		Engine.AddScene("QuestMain", new SceneObject("ui_main_battle", typeof(BattleUIMain), typeof(UIRoot)).Length("characterButtons", 6).Length("first_uis", 2)
 				.Length("resultTweens", 7).Length("missions", 3).Length("monsterIcon", 5).Length("itemIcon", 5).With(Row("resultUI.resultTweens", 7, typeof(TweenPosition)))
-				.With(Row("resultUI.monsterIcon", 5, typeof(UIMonsterStatus))).With(Row("resultUI.itemIcon", 5, typeof(UIItemStatus))).With(
+				.With(Row("resultUI.monsterIcon", 5, typeof(UIMonsterStatus))).With(Row("resultUI.itemIcon", 5, typeof(UIItemStatus))).With(Enumerable.Range(0, 6).Select(i =>
+					// A character's circle takes the finger: its FSM hands NGUI's press and release to the button.
+					new SceneObject("characterButtons" + i, typeof(CharacterButton)).With(new SceneObject("character", typeof(MonsterCircleImage)).With(new SceneObject("texture", typeof(UITexture), typeof(PlayMakerFSM))
+						.Set("graph", new[] { "NGUI / ON PRESS>characterButtons" + i + ".PressDown", "NGUI / ON RELEASE>characterButtons" + i + ".PressUp" })))).ToArray()).With(
 				Profile("resultUI.support"), Profile("resultUI.member1"), Profile("resultUI.member2"), new SceneObject("skillLabelSet", typeof(LabelSet)).Length("labels", 4), new SceneObject("skillYesBtn", typeof(UISprite)), new SceneObject("skillNoBtn", typeof(UISprite)),
 				new SceneObject("quest_minimap_manager", typeof(QuestMinimap)).With(new SceneObject("markPrefab", typeof(QuestMinimapCharacter)).Asset()),
 				new SceneObject("quest_arrow_manager", typeof(QuestArrow)).With(new SceneObject("arrowPrefab", typeof(UITexture), typeof(QuestArrowCharacter)).Length("charTextures", 4).Asset()),
 				new SceneObject("QuestMain", typeof(QuestMain)).With(new SceneObject("go_sandbox", typeof(SandboxMain)).With(
 					new SceneObject("go_team_prefab", typeof(TeamManager)).Asset(), new SceneObject("go_player_prefab", typeof(PlayerManager)).Asset()))),
-			new SceneObject("Camera", typeof(Camera), typeof(CameraController)).Tag("MainCamera"),
-			new SceneObject("UICamera", typeof(Camera)).Tag("UICamera"), new SceneObject("QuestAnimationManager", typeof(QuestAnimationManager)).Length("skillCutIn", 1)
+			new SceneObject("Camera", typeof(Camera), typeof(CameraController)).Tag("MainCamera").Place(new Vector3(14.3f, 20, -14.3f), new Vector3(45, -45, 0), Vector3.one),
+			new SceneObject("UICamera", typeof(Camera)).Tag("UICamera").Place(new Vector3(-400, 0, 0), Vector3.zero, Vector3.one), new SceneObject("QuestAnimationManager", typeof(QuestAnimationManager)).Length("skillCutIn", 1)
 				.With(new SceneObject("maskEffect", typeof(MakeEffects)).Length("gameObjects", 1)));
+		// The quest's field model (map 1): its ground takes the swipes.
+		Engine.AddAsset("1", new SceneObject("1").With(new SceneObject("ground", typeof(BoxCollider)).Layer("FieldBase").Place(Vector3.zero, Vector3.zero, new Vector3(40, 0.02f, 40))));
 
 		// Multi-player rooms.
 		SceneObject Member(string name) => new SceneObject(name, typeof(UIRoomMemberStatus)).With(new SceneObject("PartyButton", typeof(UISprite)).With(new SceneObject("LL_", typeof(UILabel))));
@@ -178,6 +184,11 @@ public static class Program
 			Input.touchList.Clear();
 			last = now;
 			Thread.Sleep(15);
+			if (steps.Count > 0)
+			{
+				steps.Dequeue()();
+				continue;
+			}
 			if (now < waitUntil || commands.Count == 0 && !commands.IsAddingCompleted)
 				continue;
 			if (!commands.TryTake(out string command))
@@ -192,11 +203,12 @@ public static class Program
 				case "type": Type(rest); break;
 				case "touch": Input.touchList.Add(new Touch { phase = TouchPhase.Began }); break;
 				case "thum": Thum(int.Parse(rest)); break;
+				case "drag": Drag(rest.Split(' ', StringSplitOptions.RemoveEmptyEntries)); break;
 				case "load": Application.LoadLevel(rest); break;
 				case "show": Show(); break;
 				case "quit": return 0;
 				case "": break;
-				default: Console.WriteLine("commands: wait SECONDS, tap NAME [TARGET], touch, thum N, type TEXT, load SCENE, show, quit"); break;
+				default: Console.WriteLine("commands: wait SECONDS, tap NAME [TARGET], touch, thum N, drag X1 Y1 X2 Y2 [NAME], type TEXT, load SCENE, show, quit"); break;
 			}
 		}
 	}
@@ -215,6 +227,37 @@ public static class Program
 			Console.WriteLine("no target " + (words.Length > 1 ? words[1] : "screen"));
 		else
 			target.SendMessage("OnButtonL", button, SendMessageOptions.DontRequireReceiver);
+	}
+
+	// The frames of a drag, one a frame.
+	static readonly Queue<Action> steps = new Queue<Action>();
+
+	// A finger pressed at X1 Y1 (screen pixels), moved to X2 Y2 and lifted, over ten frames: the touches and the mouse that
+	// Unity gives for it, and NGUI's OnPress/OnDrag to the object NAME under the finger (widgets have no screen places here).
+	public static void Drag(string[] words)
+	{
+		float[] p = words.Take(4).Select(w => float.Parse(w, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+		GameObject target = words.Length > 4 ? GameObject.Find(words[4]) : null;
+		Vector2 delta = new Vector2(p[2] - p[0], p[3] - p[1]) / 10;
+		for (int i = 0; i <= 11; i++)
+		{
+			int n = i;
+			steps.Enqueue(() =>
+			{
+				Input.mouseButtonsDown.Clear();
+				Input.mouseButtonsUp.Clear();
+				Input.mouseButtons.Clear();
+				if (n > 10)
+					return;
+				Vector2 at = new Vector2(p[0], p[1]) + delta * n;
+				TouchPhase phase = n == 0 ? TouchPhase.Began : n == 10 ? TouchPhase.Ended : TouchPhase.Moved;
+				Input.touchList.Add(new Touch { phase = phase, position = at, deltaPosition = n == 0 ? Vector2.zero : delta });
+				Input.mousePosition = at;
+				(n == 0 ? Input.mouseButtonsDown : n == 10 ? Input.mouseButtonsUp : Input.mouseButtons).Add(0);
+				if (target != null)
+					target.SendMessage(n == 0 || n == 10 ? "OnPress" : "OnDrag", n == 0 ? true : n == 10 ? (object)false : delta, SendMessageOptions.DontRequireReceiver);
+			});
+		}
 	}
 
 	static GameObject OpenPopup()

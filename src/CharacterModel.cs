@@ -411,6 +411,11 @@ public class CharacterModel
 		go_character.AddComponent<CapsuleCollider> ();
 		go_character.AddComponent<Rigidbody> ();
 		go_character.layer = LayerMask.NameToLayer ("Character");
+		// タッチ判定（レイヤー14、親がキャラクター）
+		GameObject go_touch = new GameObject ("Touch");
+		go_touch.AddComponent<SphereCollider> ().radius = 1f;
+		go_touch.layer = 14;
+		go_touch.transform.SetParent (go_character.transform, false);
 		CharacterManager character_manager = go_character.AddComponent<CharacterManager> ();
 		character_manager.characterData.SetQuestCharacterData (character_manager, _quest_character_data);
 		return go_character;

@@ -465,21 +465,23 @@ namespace UnityEngine
 
 	public struct LayerMask
 	{
-		static readonly List<string> names = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" };
+		// Unity's layers, then the project's that its code uses by number: the field 9, the characters' touch 14 (its name unknown), the bases 24; the others free.
+		static readonly List<string> names = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "", "FieldBase", "", "", "", "", null, "", "", "", "", "", "", "", "", "", "Base" };
 		public int value { get; set; }
 		public static implicit operator int(LayerMask m) { return m.value; }
 		public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
-		// The project's own layers are taken as defined, each in the next free slot from 8.
+		// The project's other layers are taken as defined, each in the next free slot from 8.
 		public static int NameToLayer(string name)
 		{
 			if (string.IsNullOrEmpty(name)) return -1;
 			int i = names.IndexOf(name);
 			if (i >= 0) return i;
+			if ((i = names.IndexOf("", 8)) > 0) { names[i] = name; return i; }
 			if (names.Count >= 32) return -1;
 			names.Add(name);
 			return names.Count - 1;
 		}
-		public static string LayerToName(int layer) { return layer >= 0 && layer < names.Count ? names[layer] : ""; }
+		public static string LayerToName(int layer) { return layer >= 0 && layer < names.Count ? names[layer] ?? "" : ""; }
 		public static int GetMask(params string[] layerNames) { int m = 0; foreach (string n in layerNames) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; } return m; }
 	}
 }

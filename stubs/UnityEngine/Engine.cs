@@ -17,6 +17,8 @@ namespace UnityEngine
 		internal readonly Dictionary<string, object> values = new Dictionary<string, object>();
 		internal string tag = "Untagged";
 		internal bool asset;
+		internal int layer;
+		internal Vector3 position, euler, scale = Vector3.one;
 
 		public SceneObject(string name, params Type[] components) { this.name = name; this.components = components; }
 		public SceneObject Length(string field, int length) { lengths[field] = length; return this; }
@@ -26,6 +28,9 @@ namespace UnityEngine
 		public SceneObject Tag(string tag) { this.tag = tag; return this; }
 		// A prefab that a field holds: an asset, outside the scene (no messages, not found), copied by Instantiate.
 		public SceneObject Asset() { asset = true; return this; }
+		// The object's layer and its local place, as the scene file holds them.
+		public SceneObject Layer(string name) { layer = LayerMask.NameToLayer(name); return this; }
+		public SceneObject Place(Vector3 position, Vector3 euler, Vector3 scale) { this.position = position; this.euler = euler; this.scale = scale; return this; }
 	}
 
 	public static class Engine
@@ -212,9 +217,10 @@ namespace UnityEngine
 		{
 			bool was = detached;
 			detached |= so.asset;
-			var g = new GameObject(so.name) { tag = so.tag, asset = so.asset };
+			var g = new GameObject(so.name) { tag = so.tag, asset = so.asset, layer = so.layer };
 			fromTable.Add(g);
 			if (parent != null) g.tr.SetParent(parent, false);
+			g.tr.localPosition = so.position; g.tr.localEulerAngles = so.euler; g.tr.localScale = so.scale;
 			foreach (Type t in so.components) built.Add(new KeyValuePair<Component, SceneObject>(g.AddComponent(t), so));
 			foreach (SceneObject c in so.children) Build(c, g.tr, built);
 			detached = was;

@@ -12,7 +12,10 @@ namespace GameTests
 	public class BattleTests
 	{
 		// Frames of game time, with real time for the HTTP requests in between.
-		static void Play(float seconds) { for (float t = 0; t < seconds; t += 0.05f) { Engine.Step(0.05f); System.Threading.Thread.Sleep(5); } }
+		static void Play(float seconds) { RunUntil(() => false, seconds); }
+
+		// Runs such frames until the condition holds, at most the given game time.
+		static void RunUntil(Func<bool> done, float seconds = 30) { for (float t = 0; t < seconds && !done(); t += 0.05f) { Engine.Step(0.05f); System.Threading.Thread.Sleep(5); } }
 
 		static IEnumerator Wrap(IEnumerator e, Action end) { yield return e; end(); }
 
@@ -24,6 +27,9 @@ namespace GameTests
 			for (int i = 0; i < 400 && !done; i++) Play(0.05f);
 			Assert.True(done);
 		}
+
+		// The screen takes taps (no tap pending, no state animation).
+		static bool Ready() { return !GameManager.CurrentUiStateScene.onClicked && !UIStateScene.inStateAnimation; }
 
 		// What a tap does in the example: OnButtonL to the open popup, else the screen.
 		static void Tap(string button)
@@ -56,9 +62,9 @@ namespace GameTests
 			var party = go.AddComponent<ApiGetUserParty>(); party.SetCase(2); party.SetPostData(new List<string> { GameManager.playerStatus.ID }, 1); Call(party, () => party.Request(0));
 			var start = go.AddComponent<ApiStartQuest>(); start.SetPostData("1001"); Call(start, start.Request);
 			var download = go.AddComponent<DownloadQuestAssetBundles>(); download.StartDownloadAssetBundles(go);
-			while (download != null) Play(0.1f);
+			RunUntil(() => download == null);
 			Application.LoadLevel("QuestMain");
-			Play(11);
+			RunUntil(() => GameManager.CurrentUiStateScene is BattleUIMain ui && ui.state == 10 && !ui.onClicked && !UIStateScene.inStateAnimation, 40);
 			return UnityEngine.Object.FindObjectOfType<QuestManager>();
 		}
 
@@ -66,10 +72,8 @@ namespace GameTests
 		static QuestManager Started()
 		{
 			QuestManager qm = Enter();
-			UIStateScene ui = GameManager.CurrentUiStateScene;
-			for (int i = 0; i < 40 && (ui.state != 10 || ui.onClicked || UIStateScene.inStateAnimation); i++) Play(0.5f);
 			Tap("Btn_Start");
-			for (int i = 0; i < 20 && qm.questData.QuestStatus != QuestMessage.QuestStatus.PLAY; i++) Play(0.5f);
+			RunUntil(() => qm.questData.QuestStatus == QuestMessage.QuestStatus.PLAY);
 			Assert.Equal(QuestMessage.QuestStatus.PLAY, qm.questData.QuestStatus);
 			return qm;
 		}
@@ -87,7 +91,7 @@ namespace GameTests
 			Vector3 before = Team(qm, "2").First().transform.position;
 
 			qm = Started();
-			Play(15);
+			RunUntil(() => Vector3.Distance(before, Team(qm, "2").First().transform.position) > 1f && qm.characterManagerList.Count(cm => cm.characterData.CurrentHP < cm.characterData.CurrentMaxHP) > 1);
 			Assert.True(Vector3.Distance(before, Team(qm, "2").First().transform.position) > 1f);
 			Assert.Contains(Team(qm, "1"), cm => cm.characterData.CurrentHP < cm.characterData.CurrentMaxHP);
 			Assert.Contains(Team(qm, "2"), cm => cm.characterData.CurrentHP < cm.characterData.CurrentMaxHP);
@@ -98,10 +102,10 @@ namespace GameTests
 		{
 			QuestManager qm = Started();
 			BattleUIMain ui = UnityEngine.Object.FindObjectOfType<BattleUIMain>();
-			for (int i = 0; i < 90 && qm.questData.QuestStatus != QuestMessage.QuestStatus.RESULT; i++) Play(1);
+			RunUntil(() => qm.questData.QuestStatus == QuestMessage.QuestStatus.RESULT, 90);
 			Assert.Equal(QuestData.QUEST_RESULT_STATUS_WIN, QuestData.QuestResultStatus);
 			Assert.All(Team(qm, "2"), cm => Assert.False(cm.characterData.SubsistenceFlag));
-			Play(8);
+			RunUntil(() => qm.sendEndQuest && ui.state == 12 && ui.resultUI.exp_num.text == "50");
 			Assert.True(qm.sendEndQuest);
 			Assert.Equal(12, ui.state);
 			Assert.Equal("50", ui.resultUI.exp_num.text);
@@ -121,8 +125,7 @@ namespace GameTests
 		static QuestManager Lost(QuestManager qm)
 		{
 			foreach (CharacterManager cm in Team(qm, "1")) cm.characterData.CurrentHP = 1;
-			for (int i = 0; i < 60 && (GameManager.staticManager.popupManager.showingPopup == null || GameManager.staticManager.popupManager.showingNum != 145); i++) Play(1);
-			Play(2);
+			RunUntil(() => GameManager.staticManager.popupManager.showingNum == 145 && qm.questData.QuestStatus == QuestMessage.QuestStatus.PAUSE && Ready(), 60);
 			Assert.Equal(QuestData.QUEST_RESULT_STATUS_LOSE, QuestData.QuestResultStatus);
 			Assert.Equal(QuestMessage.QuestStatus.PAUSE, qm.questData.QuestStatus);
 			return qm;
@@ -133,7 +136,7 @@ namespace GameTests
 		{
 			QuestManager qm = Lost(Started());
 			Tap("Btn_ContinueYes");
-			Play(3);
+			RunUntil(() => GameManager.playerStatus.Crystal == "115" && GameManager.staticManager.popupManager.showingPopup == null && qm.questData.QuestStatus == QuestMessage.QuestStatus.PLAY);
 			Assert.Equal("115", GameManager.playerStatus.Crystal);
 			Assert.Null(GameManager.staticManager.popupManager.showingPopup);
 			Assert.Equal(QuestMessage.QuestStatus.PLAY, qm.questData.QuestStatus);
@@ -143,10 +146,10 @@ namespace GameTests
 			BattleUIMain ui = UnityEngine.Object.FindObjectOfType<BattleUIMain>();
 			Lost(qm);
 			Tap("Btn_ContinueNo");
-			Play(1);
+			RunUntil(() => GameManager.staticManager.popupManager.showingNum == 147 && Ready());
 			Assert.Equal(147, GameManager.staticManager.popupManager.showingNum);
 			Tap("Btn_RetireYes");
-			for (int i = 0; i < 20 && Application.loadedLevelName != "QuestStageSelect"; i++) Play(1);
+			RunUntil(() => Application.loadedLevelName == "QuestStageSelect");
 			Assert.Equal("120", GameManager.playerStatus.Crystal);
 			Assert.Equal("QuestStageSelect", ui.nextSceneName);
 			Assert.Equal("QuestStageSelect", Application.loadedLevelName);
@@ -165,22 +168,45 @@ namespace GameTests
 			Assert.True(caster.characterOptions.go_character_select_mark.activeSelf);
 
 			PlayerManager pm = caster.playerManager;
-			for (int i = 0; i < 80 && !(pm.skillManager.CanSkill(caster) && button.tensionEffect.activeSelf && !UIStateScene.inStateAnimation); i++) Play(0.5f);
+			RunUntil(() => pm.skillManager.CanSkill(caster) && button.tensionEffect.activeSelf && !UIStateScene.inStateAnimation, 40);
 			Assert.Equal(caster.characterData.CurrentHP.ToString(), button.hitPointLabel.text);
+			// NGUI's press and release on the circle, the finger moved right in between (the circle's FSM hands them to the button)
 			Input.mousePosition = new Vector3(200, 100, 0);
-			button.PressDown();
+			button.character.texture.gameObject.SendMessage("OnPress", true);
 			Input.mousePosition = new Vector3(300, 100, 0);
-			button.PressUp();
-			Play(2);
+			button.character.texture.gameObject.SendMessage("OnPress", false);
+			RunUntil(() => ui.state == 9 && Ready());
 			Assert.Equal(9, ui.state);
 			Assert.Equal(QuestMessage.QuestStatus.PAUSE, qm.questData.QuestStatus);
 			Assert.Equal(new[] { "ec4_2" }, pm.skillManager.co_skill_range_selector.GetInRangeCharacters().Select(cm => cm.characterData.PlayerCharacterID));
 			int tension = pm.playerData.Tension, hp = Team(qm, "2").Sum(cm => cm.characterData.CurrentHP);
 			Tap("Btn_SkillYes");
-			for (int i = 0; i < 20 && qm.questData.QuestStatus != QuestMessage.QuestStatus.PLAY; i++) Play(0.5f);
+			RunUntil(() => qm.questData.QuestStatus == QuestMessage.QuestStatus.PLAY && Team(qm, "2").Sum(cm => cm.characterData.CurrentHP) < hp);
 			Assert.Equal(QuestMessage.QuestStatus.PLAY, qm.questData.QuestStatus);
 			Assert.True(pm.playerData.Tension < tension);
 			Assert.True(Team(qm, "2").Sum(cm => cm.characterData.CurrentHP) < hp);
+		}
+
+		// A finger from a party member across the field (the touches the device gives): it is selected and walks along the drawn line.
+		[Fact]
+		public void SwipeFromACharacterSelectsAndMovesIt()
+		{
+			QuestManager qm = Started();
+			CharacterManager walker = Team(qm, "1").First();
+			Vector3 start = walker.transform.position;
+			Vector2 from = Camera.main.WorldToScreenPoint(start), step = new Vector2(0, 25);
+			for (int i = 0; i <= 10; i++)
+			{
+				Input.touchList.Clear();
+				Input.touchList.Add(new Touch { phase = i == 0 ? TouchPhase.Began : i == 10 ? TouchPhase.Ended : TouchPhase.Moved, position = from + step * i, deltaPosition = i == 0 ? Vector2.zero : step });
+				Engine.Step(0.05f);
+			}
+			Input.touchList.Clear();
+			Vector3 end = walker.characterOptions.go_character_navigator.GetComponent<CharacterNavigator>().line_center_list.Last();
+			Assert.True(Vector3.Distance(start, end) > 2f);
+			Assert.Equal(1, walker.characterData.CharacterSelectStatus);
+			RunUntil(() => Vector3.Distance(walker.transform.position, end) < Vector3.Distance(start, end) - 3f);
+			Assert.True(Vector3.Distance(walker.transform.position, end) < Vector3.Distance(start, end) - 3f);
 		}
 
 		// The rules the fight rests on, on a started quest's characters placed by hand (no frame runs in between).

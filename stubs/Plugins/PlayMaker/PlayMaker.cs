@@ -157,4 +157,6 @@ public class PlayMakerFSM : MonoBehaviour
 
 	// A tap on the FSM's object (PlayMaker's NGUI event proxy): the event named after the button.
 	void OnButtonL(GameObject btn) { SendEvent(btn.name); }
+	// A press and its release on it (the same proxy's NGUI events).
+	void OnPress(bool pressed) { SendEvent(pressed ? "NGUI / ON PRESS" : "NGUI / ON RELEASE"); }
 }
