@@ -111,6 +111,8 @@ namespace GameTests
 			Assert.Equal("50", ui.resultUI.exp_num.text);
 			Assert.True(ui.resultUI.missions[0].star_clear.activeSelf);
 			Assert.False(ui.resultUI.missions[1].background.activeSelf);
+			// one support in a single-player quest: its profile, not the two members' of a room
+			Assert.True(ui.resultUI.support.gameObject.activeSelf && !ui.resultUI.member1.gameObject.activeSelf);
 			for (int i = 0; i < 8 && Application.loadedLevelName != "QuestStageSelect"; i++)
 			{
 				Tap(GameManager.staticManager.popupManager.showingPopup != null ? "Btn_OK" : "Btn_Touch");
