@@ -133,8 +133,8 @@ public static class Program
 			new SceneObject("Camera", typeof(Camera), typeof(CameraController)).Tag("MainCamera").Place(new Vector3(14.3f, 20, -14.3f), new Vector3(45, -45, 0), Vector3.one),
 			new SceneObject("UICamera", typeof(Camera)).Tag("UICamera").Place(new Vector3(-400, 0, 0), Vector3.zero, Vector3.one), new SceneObject("QuestAnimationManager", typeof(QuestAnimationManager)).Length("skillCutIn", 1)
 				.With(new SceneObject("maskEffect", typeof(MakeEffects)).Length("gameObjects", 1)));
-		// The quest's field model (map 1): its ground takes the swipes.
-		Engine.AddAsset("1", new SceneObject("1").With(new SceneObject("ground", typeof(BoxCollider)).Layer("FieldBase").Place(Vector3.zero, Vector3.zero, new Vector3(40, 0.02f, 40))));
+		// The quest's field model (map 1, 10 x 10): its ground takes the swipes.
+		Engine.AddAsset("1", new SceneObject("1").With(new SceneObject("ground", typeof(BoxCollider)).Layer("FieldBase").Place(Vector3.zero, Vector3.zero, new Vector3(10, 0.02f, 10))));
 
 		// Multi-player rooms.
 		SceneObject Member(string name) => new SceneObject(name, typeof(UIRoomMemberStatus)).With(new SceneObject("PartyButton", typeof(UISprite)).With(new SceneObject("LL_", typeof(UILabel))));

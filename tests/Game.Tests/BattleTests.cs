@@ -207,8 +207,8 @@ namespace GameTests
 			Vector3 end = walker.characterOptions.go_character_navigator.GetComponent<CharacterNavigator>().line_center_list.Last();
 			Assert.True(Vector3.Distance(start, end) > 2f);
 			Assert.Equal(1, walker.characterData.CharacterSelectStatus);
-			RunUntil(() => Vector3.Distance(walker.transform.position, end) < Vector3.Distance(start, end) - 3f);
-			Assert.True(Vector3.Distance(walker.transform.position, end) < Vector3.Distance(start, end) - 3f);
+			RunUntil(() => Vector3.Distance(walker.transform.position, end) < Vector3.Distance(start, end) - 1f);
+			Assert.True(Vector3.Distance(walker.transform.position, end) < Vector3.Distance(start, end) - 1f);
 		}
 
 		// The rules the fight rests on, on a started quest's characters placed by hand (no frame runs in between).
