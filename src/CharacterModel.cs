@@ -266,7 +266,7 @@ public class CharacterModel
 	{
 		Hashtable player = GetQuestPlayer (_player_id);
 		string sql = @"
-			SELECT d.deck_id, d.deck_no, d.deck_order, d.leader_flag, c.player_character_id, c.character_lv, c.character_exp,
+			SELECT DISTINCT d.deck_id, d.deck_no, d.deck_order, d.leader_flag, c.player_character_id, c.character_lv, c.character_exp,
 				c.character_hp, c.character_atk, c.character_skill_lv, c.character_hp_addition, c.character_atk_addition,
 				c.character_lv_exp, c.character_next_lv_exp, c.character_accessory_id, " + MASTER_COLUMNS + @"
 			FROM quest_deck d

@@ -35,7 +35,7 @@ namespace GameTests
 			GameManager.GameInitializedDBFlag = false;
 			GameManager.GameFirstDownLoadFlag = false;
 			GameManager.PrologueState = 0;
-			GameManager.GamePlayMode = 1;
+			GameManager.GamePlayMode = QuestData.QuestPlayMode = 1;
 			GameManager.TutorialState = 999;
 			GameManager.MasterUpdatedTime = GameManager.previousSceneName = GameManager.currentSceneName = string.Empty;
 			GameManager.CheckMasterUpdatedTimeFlag = false;
