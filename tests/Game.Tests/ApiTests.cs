@@ -176,7 +176,7 @@ namespace GameTests
 			var api = new GameObject("api").AddComponent<ApiController>();
 			api.OnSetInformation = () => { api.api_name = "noSuchApi"; api.request_url = "http://game-api.example/user/noSuchApi"; };
 			Drive(api, () => api.ApiRequest());
-			Boot.RunUntil(() => GameManager.staticManager.popupManager.showingPopup != null, 10);
+			Boot.RunUntil(() => GameManager.staticManager.popupManager.showingPopup is ErrorPopup, 10);
 			Assert.Equal(2, api.ResponseStatus);
 			Assert.Equal(GameServer.Server.MissingApiErrorCode, api.ErrorStatus);
 			Assert.IsType<ErrorPopup>(GameManager.staticManager.popupManager.showingPopup);
