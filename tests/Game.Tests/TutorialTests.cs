@@ -62,6 +62,7 @@ namespace GameTests
 				StartNewGame();
 				Assert.Equal("MyPage", Engine.SceneName);
 				Assert.Equal(TUTORIAL_STATUS.CONFIRM_MENU, GameManager.TutorialState);
+				Boot.RunUntil(() => UnityEngine.Object.FindObjectOfType<TutorialFocus>() != null, 5);
 				Assert.NotNull(UnityEngine.Object.FindObjectOfType<TutorialFocus>());
 				Program.Tap("Next", Speaker);
 				Boot.RunUntil(() => Shows("Tap the Gacha button."), 5);
@@ -90,17 +91,59 @@ namespace GameTests
 			});
 		}
 
-		// A midway state resumes there: before the menu it is moved on to the menu and saved; the menu's own step is not saved again.
+		// A midway state resumes there: before the menu it is moved on to the menu and saved; the menu's and the gacha's own steps are not saved again.
 		[Theory]
-		[InlineData("2", 1)]
-		[InlineData("3", 0)]
-		public void MidwayPlayerResumesAtTheSavedStep(string scene, int saved)
+		[InlineData("2", 1, "MyPage")]
+		[InlineData("3", 0, "MyPage")]
+		[InlineData("4", 0, "GachaMenu")]
+		public void MidwayPlayerResumesAtTheSavedStep(string scene, int saved, string screen)
 		{
 			WithStatus(scene, saves =>
 			{
-				StartNewGame();
-				Assert.Equal(TUTORIAL_STATUS.CONFIRM_MENU, GameManager.TutorialState);
+				Program.Tap("TapToStart");
+				Boot.Run(1);
+				Program.Tap("Btn_201_NewGame");
+				Boot.RunUntil(() => Engine.SceneName == screen && GameManager.CurrentUiStateScene is UIStateScene s && s.load, 60);
+				Assert.Equal(screen, Engine.SceneName);
+				Boot.RunUntil(() => saves() == saved, 5);
 				Assert.Equal(saved, saves());
+				Assert.Equal(int.Parse(scene) < TUTORIAL_STATUS.CONFIRM_MENU ? TUTORIAL_STATUS.CONFIRM_MENU : int.Parse(scene), GameManager.TutorialState);
+			});
+		}
+
+		// The tutorial's end, resumed at its scenario: the portal scenario, the name popup, the first data, the finished state saved, then MyPage.
+		// A name shorter than two letters is refused before anything is sent.
+		[Theory]
+		[InlineData("Ariel", true)]
+		[InlineData("A", false)]
+		public void TutorialEndsWithTheNameAndTheFirstDataInMyPage(string name, bool taken)
+		{
+			WithStatus("7", saves =>
+			{
+				Program.Tap("TapToStart");
+				Boot.Run(1);
+				Program.Tap("Btn_201_NewGame");
+				Boot.RunUntil(() => GameManager.staticManager.popupManager.showingPopup is TutorialEndPopup, 60);
+				TutorialEndPopup popup = (TutorialEndPopup)GameManager.staticManager.popupManager.showingPopup;
+				Assert.Equal("Tester", popup.input.value);
+				popup.input.value = name;
+				Program.Tap("Btn_Decide");
+				if (taken)
+				{
+					Boot.RunUntil(() => Boot.Ready<MyPageMain>(), 60);
+					Assert.True(Boot.Ready<MyPageMain>());
+					Assert.Equal(1, saves());
+					Assert.Equal(TUTORIAL_STATUS.COMPLETE, GameManager.TutorialState);
+					Assert.Equal(1, GameManager.GamePlayMode);
+				}
+				else
+				{
+					Boot.RunUntil(() => GameManager.staticManager.popupManager.title.text == "s101_p95_title_incorrectinput", 10);
+					Assert.Equal("s101_p95_title_incorrectinput", GameManager.staticManager.popupManager.title.text);
+					Boot.Run(1);
+					Assert.Equal(0, saves());
+					Assert.Equal("QuestScenario", Engine.SceneName);
+				}
 			});
 		}
 
