@@ -121,11 +121,11 @@ public static class Program
 		Engine.AddScene("QuestMain", new SceneObject("ui_main_battle", typeof(BattleUIMain), typeof(UIRoot)).Length("characterButtons", 6).Length("first_uis", 2)
 				.Length("resultTweens", 7).Length("missions", 3).Length("monsterIcon", 5).Length("itemIcon", 5).With(Row("resultUI.resultTweens", 7, typeof(TweenPosition)))
 				.With(Row("resultUI.monsterIcon", 5, typeof(UIMonsterStatus))).With(Row("resultUI.itemIcon", 5, typeof(UIItemStatus))).With(
-				Profile("resultUI.support"), Profile("resultUI.member1"), Profile("resultUI.member2"), new SceneObject("skillLabelSet", typeof(LabelSet)).Length("labels", 4), new SceneObject("skillYesBtn", typeof(UISprite)), new SceneObject("skillNoBtn", typeof(UISprite)),
+				Profile("resultUI.support"), Profile("resultUI.member1"), Profile("resultUI.member2"), new SceneObject("skillLabelSet", typeof(LabelSet)).Length("labels", 4), new SceneObject("skillYesBtn", typeof(UISprite)), new SceneObject("Btn_Start", typeof(UISprite)), new SceneObject("skillNoBtn", typeof(UISprite)),
 				new SceneObject("quest_minimap_manager", typeof(QuestMinimap)).With(new SceneObject("markPrefab", typeof(QuestMinimapCharacter)).Asset()),
 				new SceneObject("quest_arrow_manager", typeof(QuestArrow)).With(new SceneObject("arrowPrefab", typeof(UITexture), typeof(QuestArrowCharacter)).Length("charTextures", 4).Asset()),
-				new SceneObject("QuestMain", typeof(QuestMain)).With(new SceneObject("go_sandbox", typeof(SandboxMain)).With(
-					new SceneObject("go_team_prefab", typeof(TeamManager)).Asset(), new SceneObject("go_player_prefab", typeof(PlayerManager)).Asset()))),
+				new SceneObject("QuestMain", typeof(QuestMain)).Set("go_sandbox", "Sandbox").With(new SceneObject("Sandbox", typeof(SandboxMain)).With(
+					new SceneObject("go_team_prefab", typeof(TeamManager)).Asset(), new SceneObject("go_player_prefab", typeof(PlayerManager)).Asset())), TutorialQuestController()),
 			new SceneObject("Camera", typeof(Camera), typeof(CameraController)).Tag("MainCamera"),
 			new SceneObject("UICamera", typeof(Camera)).Tag("UICamera"), new SceneObject("QuestAnimationManager", typeof(QuestAnimationManager)).Length("skillCutIn", 1)
 				.With(new SceneObject("maskEffect", typeof(MakeEffects)).Length("gameObjects", 1)));
@@ -139,7 +139,18 @@ public static class Program
 			new SceneObject("room_status", typeof(UIRoomStatus)).With(Member("host_status"), Member("member1_status"), Member("member2_status"))));
 
 		// The tutorial.
+	}
 
+	// The tutorial's prefab that the battle instantiates: its speech bubbles, focus and guides are prefabs of their own; Anchor_C holds the focus.
+	public static SceneObject TutorialQuestController()
+	{
+		SceneObject Bubble(string name) => new SceneObject(name, typeof(ComponentQuestSpeak)).Asset().With(new SceneObject("co_label_scenario_speak", typeof(UILabel)), new SceneObject("icon", typeof(ScenarioDialogIcon)));
+		SceneObject controller = new SceneObject("tutorialQuestController", typeof(TutorialQuestMain), typeof(TutorialQuestManager)).Asset().Length("tutorial_images", 3);
+		foreach (string none in new[] { "questManager", "p_leader", "p_sub", "p_gacha", "_e_leader", "e_sub1", "e_sub2" })
+			controller.Set(none, null);
+		return controller.With(Bubble("as_dialogue_quest_l"), Bubble("as_dialogue_quest_r"),
+			new SceneObject("tutorial_focus", typeof(TutorialFocus)).Asset().With(new SceneObject("balloon_animation", typeof(Animation))), new SceneObject("tutorial_guide0", typeof(TutorialGuide)).Asset(),
+			new SceneObject("tutorial_guide1", typeof(TutorialGuide)).Asset(), new SceneObject("Anchor_C"), new SceneObject("Div_Dialogues")).Length("tutorial_guide", 2);
 	}
 
 	// The objects of an array field, named as the engine names their placeholders.

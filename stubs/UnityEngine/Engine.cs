@@ -197,7 +197,7 @@ namespace UnityEngine
 				{
 					foreach (FieldInfo f in Serialized(p.Key.GetType()).Where(f => p.Value.values.ContainsKey(f.Name)))
 						f.SetValue(p.Key, f.FieldType == typeof(GameObject) ? GameObject.Find((string)p.Value.values[f.Name]) : p.Value.values[f.Name]);
-					Fill(p.Key, p.Key, p.Value.lengths, Above(p.Key), 0);
+					Fill(p.Key, p.Key, p.Value.lengths, Above(p.Key), 0, "", p.Value.values.Keys);
 				}
 				fromTable.Clear();
 			}
@@ -235,7 +235,8 @@ namespace UnityEngine
 		// A [Serializable] class of the game's, which Unity creates for a serialized field.
 		static bool IsData(Type t) { return t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false) && !t.FullName.StartsWith("System") && t.GetConstructor(Type.EmptyTypes) != null; }
 
-		static void Fill(object o, Component c, Dictionary<string, int> lengths, List<Component> path, int depth, string prefix = "")
+		// A field the scene table gives a value for keeps it: null is a prefab's None for an object of the scene.
+		static void Fill(object o, Component c, Dictionary<string, int> lengths, List<Component> path, int depth, string prefix = "", ICollection<string> given = null)
 		{
 			foreach (FieldInfo f in Serialized(o.GetType()))
 			{
@@ -268,7 +269,7 @@ namespace UnityEngine
 						for (int i = 0; i < n; i++) list.Add(Make(c, prefix + f.Name + i, ft.GetGenericArguments()[0], path, depth));
 					f.SetValue(o, list);
 				}
-				else if (IsRef(ft) && (cur == null || !(Object)cur))
+				else if (IsRef(ft) && (cur == null || !(Object)cur) && (given == null || !given.Contains(f.Name)))
 					f.SetValue(o, Make(c, prefix + f.Name, ft, path, depth));
 			}
 		}
