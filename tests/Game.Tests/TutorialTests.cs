@@ -53,7 +53,7 @@ namespace GameTests
 		}
 
 		[Fact]
-		public void NewPlayerIsLedFromMyPageThroughTheGachaToTheQuestEachStepSaved()
+		public void NewPlayerIsLedThroughMyPageTheGachaTheQuestAndItsEndToMyPageEachStepSaved()
 		{
 			WithStatus("0", saves =>
 			{
@@ -88,7 +88,36 @@ namespace GameTests
 				Input.touchList.Clear();
 				Boot.RunUntil(() => saves() == 4, 20);
 				Assert.Equal(TUTORIAL_STATUS.NORMAL_QUEST, GameManager.TutorialState);
+				PlayTheQuest();
+				Assert.Equal(5, saves());
+				Assert.Equal(TUTORIAL_STATUS.SCENARIO, GameManager.TutorialState);
+				Boot.RunUntil(() => GameManager.staticManager.popupManager.showingPopup is TutorialEndPopup, 30);
+				Program.Tap("Btn_Decide");
+				Boot.RunUntil(() => Boot.Ready<MyPageMain>(), 60);
+				Assert.True(Boot.Ready<MyPageMain>());
+				Assert.Equal(6, saves());
+				Assert.Equal(TUTORIAL_STATUS.COMPLETE, GameManager.TutorialState);
+				Assert.Equal(1, GameManager.GamePlayMode);
 			});
+		}
+
+		// The tutorial's quest: its dialogue and the start focus, the start, the fight to the result, the result's taps, then the portal scenario.
+		static void PlayTheQuest()
+		{
+			Boot.RunUntil(() => Boot.Ready<BattleUIMain>() && GameManager.CurrentUiStateScene.state == 10 && UnityEngine.Object.FindObjectOfType<TutorialFocus>() != null, 60);
+			Assert.Equal(1, UnityEngine.Object.FindObjectOfType<TutorialQuestManager>().event_phase_no);
+			Program.Tap("Btn_Start");
+			Boot.RunUntil(() => QuestData.QuestResultStatus == QuestData.QUEST_RESULT_STATUS_WIN && GameManager.CurrentUiStateScene.state == 12, 180);
+			Assert.Equal(QuestData.QUEST_RESULT_STATUS_WIN, QuestData.QuestResultStatus);
+			for (int i = 0; i < 12 && Engine.SceneName != "QuestScenario"; i++)
+			{
+				if (GameManager.staticManager.popupManager.showingPopup != null)
+					Program.Tap("Btn_OK");
+				else
+					Program.Tap("Btn_Touch", "ui_main_battle");
+				Boot.Run(3);
+			}
+			Assert.Equal("QuestScenario", Engine.SceneName);
 		}
 
 		// A midway state resumes there: before the menu it is moved on to the menu and saved; the menu's and the gacha's own steps are not saved again.
@@ -96,6 +125,7 @@ namespace GameTests
 		[InlineData("2", 1, "MyPage")]
 		[InlineData("3", 0, "MyPage")]
 		[InlineData("4", 0, "GachaMenu")]
+		[InlineData("5", 0, "QuestMain")]
 		public void MidwayPlayerResumesAtTheSavedStep(string scene, int saved, string screen)
 		{
 			WithStatus(scene, saves =>
@@ -111,12 +141,9 @@ namespace GameTests
 			});
 		}
 
-		// The tutorial's end, resumed at its scenario: the portal scenario, the name popup, the first data, the finished state saved, then MyPage.
-		// A name shorter than two letters is refused before anything is sent.
-		[Theory]
-		[InlineData("Ariel", true)]
-		[InlineData("A", false)]
-		public void TutorialEndsWithTheNameAndTheFirstDataInMyPage(string name, bool taken)
+		// Resumed at the quest's end, the portal scenario plays and the name is asked; a name shorter than two letters is refused before anything is sent.
+		[Fact]
+		public void PlayerSavedAtTheScenarioResumesThereAndATooShortNameIsRefused()
 		{
 			WithStatus("7", saves =>
 			{
@@ -124,26 +151,16 @@ namespace GameTests
 				Boot.Run(1);
 				Program.Tap("Btn_201_NewGame");
 				Boot.RunUntil(() => GameManager.staticManager.popupManager.showingPopup is TutorialEndPopup, 60);
+				Assert.Equal("QuestScenario", Engine.SceneName);
 				TutorialEndPopup popup = (TutorialEndPopup)GameManager.staticManager.popupManager.showingPopup;
 				Assert.Equal("Tester", popup.input.value);
-				popup.input.value = name;
+				popup.input.value = "A";
 				Program.Tap("Btn_Decide");
-				if (taken)
-				{
-					Boot.RunUntil(() => Boot.Ready<MyPageMain>(), 60);
-					Assert.True(Boot.Ready<MyPageMain>());
-					Assert.Equal(1, saves());
-					Assert.Equal(TUTORIAL_STATUS.COMPLETE, GameManager.TutorialState);
-					Assert.Equal(1, GameManager.GamePlayMode);
-				}
-				else
-				{
-					Boot.RunUntil(() => GameManager.staticManager.popupManager.title.text == "s101_p95_title_incorrectinput", 10);
-					Assert.Equal("s101_p95_title_incorrectinput", GameManager.staticManager.popupManager.title.text);
-					Boot.Run(1);
-					Assert.Equal(0, saves());
-					Assert.Equal("QuestScenario", Engine.SceneName);
-				}
+				Boot.RunUntil(() => GameManager.staticManager.popupManager.title.text == "s101_p95_title_incorrectinput", 10);
+				Assert.Equal("s101_p95_title_incorrectinput", GameManager.staticManager.popupManager.title.text);
+				Boot.Run(1);
+				Assert.Equal(0, saves());
+				Assert.Equal(TUTORIAL_STATUS.SCENARIO, GameManager.TutorialState);
 			});
 		}
 
