@@ -91,7 +91,7 @@ namespace GameTests
 			Vector3 before = Team(qm, "2").First().transform.position;
 
 			qm = Started();
-			RunUntil(() => Vector3.Distance(before, Team(qm, "2").First().transform.position) > 1f && qm.characterManagerList.Count(cm => cm.characterData.CurrentHP < cm.characterData.CurrentMaxHP) > 1);
+			RunUntil(() => Vector3.Distance(before, Team(qm, "2").First().transform.position) > 1f && Team(qm, "1").Any(cm => cm.characterData.CurrentHP < cm.characterData.CurrentMaxHP) && Team(qm, "2").Any(cm => cm.characterData.CurrentHP < cm.characterData.CurrentMaxHP));
 			Assert.True(Vector3.Distance(before, Team(qm, "2").First().transform.position) > 1f);
 			Assert.Contains(Team(qm, "1"), cm => cm.characterData.CurrentHP < cm.characterData.CurrentMaxHP);
 			Assert.Contains(Team(qm, "2"), cm => cm.characterData.CurrentHP < cm.characterData.CurrentMaxHP);
