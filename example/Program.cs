@@ -40,8 +40,16 @@ public static class Program
 			elaboration.With(new SceneObject("materialButtons" + i, typeof(StatusButton)).With(new SceneObject("status", typeof(UIMonsterStatus)).With(rarity())));
 		Engine.AddScene("MonsterElaboration", elaboration);
 		Engine.AddScene("MonsterElaborationAni", new SceneObject("MonsterElaborationAniMain", typeof(MonsterElaborationAniMain), typeof(UIMonsterStatus)).With(rarity(), new SceneObject("administration", typeof(PlayMakerFSM))));
-		Engine.AddScene("MonsterEvolution", new SceneObject("MonsterEvolutionMain", typeof(MonsterEvolutionMain)).With(thum("monsterPrefab", typeof(UIThumMonster)), list("list")));
-		Engine.AddScene("MonsterEvolutionAni", new SceneObject("MonsterEvolutionAniMain", typeof(MonsterEvolutionAniMain)));
+		// The material and result statuses sit in frames that the code hides and grays through transform.parent; a result's icon texture lies below the placeholder depth.
+		Func<string, int, SceneObject[]> framed = (field, n) => Enumerable.Range(0, n).Select(i => new SceneObject(field + "Frame" + i).With(MonsterStatus(field + i))).ToArray();
+		Engine.AddAsset("EvolutionResultPopup", new SceneObject("EvolutionResultPopup", typeof(EvolutionResultPopup)).With(MonsterStatus("base_status"), MonsterStatus("result_status")));
+		Engine.AddAsset("EvolutionConfirm", new SceneObject("EvolutionConfirm", typeof(UIPopup), typeof(PlayMakerFSM)).Set("graph", new[] { "Btn_Yes>MonsterEvolutionMain.ClosePopup", "Btn_Yes>MonsterEvolutionMain.StartAPI", "Btn_No>MonsterEvolutionMain.ClosePopup" }));
+		Engine.AddScene("MonsterEvolution", new SceneObject("MonsterEvolutionMain", typeof(MonsterEvolutionMain)).Length("material_infomation", 4).With(thum("monsterPrefab", typeof(UIThumMonster)), list("list"),
+			new SceneObject("base_infomation", typeof(UIMonsterStatus)).With(rarity()), button("ConfirmButton"), new SceneObject("tip", typeof(EvolutionTip)).Length("attributes", 5).Length("resultStatus", 4).Length("materialsTip", 4).Length("resultsTip", 4)
+				.With(button("evolutionTap"), button("uniqueTap")).With(framed("resultStatus", 4))).With(framed("material_infomation", 4)));
+		Engine.AddScene("MonsterEvolutionAni", new SceneObject("MonsterEvolutionAniMain", typeof(MonsterEvolutionAniMain)).Set("effectIds", new string[0]).Length("leftMonsterControl", 2).Length("rightMonsterControl", 2).With(
+			new[] { "leftMonster", "leftMonster2", "rightMonster", "rightMonster2", "resultMonster" }.Select(name => MonsterStatus(name)).ToArray()).With(new SceneObject("administration", typeof(PlayMakerFSM), typeof(UIMonsterEvolutionAniSkip)).With(new SceneObject("camera3D", typeof(Animation))).Set("graph", new[] { "Btn_Skip>administration.SkipClick",
+				"Skip>administration.SkipAnimation", "Skip>MonsterEvolutionAniMain.SetAfterMonster", "Btn_Next>MonsterEvolutionAniMain.EndAnimation" })));
 		Engine.AddScene("MonsterAwaken", new SceneObject("MonsterAwakenMain", typeof(MonsterAwakenMain)));
 		Engine.AddScene("MonsterClone", new SceneObject("MonsterCloneMain", typeof(MonsterCloneMain)).Length("status", 4).With(thum("monsterPrefab", typeof(UIThumMonster)), list("list")));
 		Engine.AddScene("MonsterDictionary", new SceneObject("MonsterDictionaryMain", typeof(MonsterDictionaryMain)).With(thum("monsterPrefab", typeof(UIThumMonster)), list("list")));

@@ -67,7 +67,7 @@ namespace UnityEngine
 			var built = new List<KeyValuePair<Component, SceneObject>>();
 			GameObject g = assets.TryGetValue(name, out SceneObject so) ? Build(so, null, built) : new GameObject(name);
 			if (component != null && g.GetComponent(component) == null) built.Add(new KeyValuePair<Component, SceneObject>(g.AddComponent(component), so ?? new SceneObject(name)));
-			foreach (var p in built) Fill(p.Key, p.Key, p.Value.lengths, Above(p.Key), 0);
+			foreach (var p in built) { SetValues(p); Fill(p.Key, p.Key, p.Value.lengths, Above(p.Key), 0); }
 			fromTable.Clear();
 			return g;
 		}
@@ -195,8 +195,7 @@ namespace UnityEngine
 				foreach (SceneObject so in scenes[name]) roots.Add(Build(so, null, built));
 				foreach (var p in built)
 				{
-					foreach (FieldInfo f in Serialized(p.Key.GetType()).Where(f => p.Value.values.ContainsKey(f.Name)))
-						f.SetValue(p.Key, f.FieldType == typeof(GameObject) ? GameObject.Find((string)p.Value.values[f.Name]) : p.Value.values[f.Name]);
+					SetValues(p);
 					Fill(p.Key, p.Key, p.Value.lengths, Above(p.Key), 0);
 				}
 				fromTable.Clear();
@@ -206,6 +205,13 @@ namespace UnityEngine
 			if (notify)
 				foreach (MonoBehaviour b in Behaviours())
 					if (Method(b.GetType(), "OnLevelWasLoaded", sceneIndex) != null) Message(b, "OnLevelWasLoaded", sceneIndex);
+		}
+
+		// The values that the scene table gives for the fields of a scene object's or a prefab's components.
+		static void SetValues(KeyValuePair<Component, SceneObject> p)
+		{
+			foreach (FieldInfo f in Serialized(p.Key.GetType()).Where(f => p.Value.values.ContainsKey(f.Name)))
+				f.SetValue(p.Key, f.FieldType == typeof(GameObject) ? GameObject.Find((string)p.Value.values[f.Name]) : p.Value.values[f.Name]);
 		}
 
 		static GameObject Build(SceneObject so, Transform parent, List<KeyValuePair<Component, SceneObject>> built)
@@ -296,12 +302,14 @@ namespace UnityEngine
 			Type ct = type == typeof(Renderer) ? typeof(MeshRenderer) : type == typeof(Collider) ? typeof(BoxCollider) : type;
 			if (ct.IsAbstract || ct == typeof(Component) || ct == typeof(Behaviour) || ct == typeof(MonoBehaviour)) return null;
 			// An object that the scene table put under the owner with the field's name is the one the field holds.
+			// or under a plain frame of the owner's (a parent that the code reaches through transform.parent)
 			Transform given = owner.transform.Find(name);
+			foreach (Transform frame in owner.transform.children) if (given == null && frame.go.comps.Count == 1 && fromTable.Contains(frame.go)) given = frame.Find(name);
 			if (given != null && !fromTable.Contains(given.gameObject)) given = null;
 			detached = !owner.gameObject.inWorld;
 			var g = given != null ? given.gameObject : new GameObject(name);
 			detached = false;
-			g.tr.SetParent(owner.transform, false);
+			g.tr.SetParent(given != null ? given.parent : owner.transform, false);
 			if (type == typeof(GameObject)) return g;
 			if (type == typeof(Transform)) return g.tr;
 			Component c = g.GetComponent(ct) ?? g.AddComponent(ct);

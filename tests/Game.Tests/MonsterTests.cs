@@ -43,12 +43,12 @@ namespace GameTests
 			Application.LoadLevel(scene);
 			RunUntil(() => Application.loadedLevelName == scene && GameManager.CurrentUiStateScene != null);
 			// The player's status as MyPage's ApiGetMyPageInfo sets it.
-			GameManager.CurrentUiStateScene.StartCoroutine(GameManager.CurrentUiStateScene.gameObject.AddComponent<ApiGetMyPageInfo>().Request(0));
-			RunUntil(Never, 3);
+			ApiGetMyPageInfo info = GameManager.CurrentUiStateScene.gameObject.AddComponent<ApiGetMyPageInfo>();
+			GameManager.CurrentUiStateScene.StartCoroutine(info.Request(0));
+			RunUntil(() => info.ResultData.Count > 0 && GameManager.CurrentUiStateScene.load && !GameManager.CurrentUiStateScene.onClicked);
 			if (button != null)
 				Tap(button);
-			RunUntil(() => UnityEngine.Object.FindObjectOfType<T>() != null && !GameManager.CurrentUiStateScene.onClicked);
-			Boot.Run(2);
+			RunUntil(() => UnityEngine.Object.FindObjectOfType<T>() is T screen && screen.load && !screen.onClicked && !UIStateScene.inStateAnimation && GameManager.staticManager.canClick);
 			return UnityEngine.Object.FindObjectOfType<T>();
 		}
 
@@ -65,13 +65,19 @@ namespace GameTests
 		// A touch on a thumbnail, short or long, as UIThumDragEvent hands it to the grid.
 		static void Select(UIThumList list, string userCharId, bool longPress = false)
 		{
-			Select(list, Data(list, userCharId).listId, longPress);
+			Select(list, () => Data(list, userCharId).listId, longPress);
 		}
 
 		static void Select(UIThumList list, int listId, bool longPress = false)
 		{
-			RunUntil(() => !GameManager.CurrentUiStateScene.onClicked && !UIStateScene.inStateAnimation);
-			list.thumGrid.pressedIconId = listId;
+			Select(list, () => listId, longPress);
+		}
+
+		// Once the screen takes touches and the list's sort has ended (the sort numbers the data in their new order).
+		static void Select(UIThumList list, Func<int> listId, bool longPress)
+		{
+			RunUntil(() => !GameManager.CurrentUiStateScene.onClicked && !UIStateScene.inStateAnimation && GameManager.staticManager.canClick && list.canSort);
+			list.thumGrid.pressedIconId = listId();
 			if (longPress)
 				list.thumGrid.LongPress();
 			else
@@ -83,13 +89,12 @@ namespace GameTests
 		public void ListShowsTheMonstersAndSortAndFilterChangeTheOrder()
 		{
 			MonsterListMain main = Screen<MonsterListMain>("Btn_MonsterList");
-			Assert.Equal(new[] { "1001", "1001", "1002", "1002", "1003", "1003" }, Shown(main.list).Select(d => d.Character.CharacterID));
+			Func<string> shown = () => string.Join(" ", Shown(main.list).Select(d => d.Character.CharacterID));
+			Assert.Equal("1001 1001 1001 1002 1002 1003 1003", shown());
 			Tap("Btn_SortLV", "list/thumSort");
-			Boot.Run(2);
-			Assert.Equal(new[] { "1003", "1001", "1002", "1001", "1002", "1003" }, Shown(main.list).Select(d => d.Character.CharacterID));
+			RunUntil(() => shown() == "1001 1001 1003 1001 1002 1002 1003");
 			Tap("Btn_Attribute2", "list/thumSort");
-			Boot.Run(2);
-			Assert.Equal(new[] { "1003", "1001", "1001", "1003" }, Shown(main.list).Select(d => d.Character.CharacterID));
+			RunUntil(() => shown() == "1001 1001 1003 1001 1003");
 		}
 
 		[Fact]
@@ -103,11 +108,10 @@ namespace GameTests
 			Tap("Btn_Sell");
 			Assert.IsType<RarityWarningPopup>(GameManager.staticManager.popupManager.showingPopup);
 			Tap("Btn_Yes");
-			Boot.Run(0.5f);
-			Assert.IsType<SellConfirmPopup>(GameManager.staticManager.popupManager.showingPopup);
+			RunUntil(() => Popup() is SellConfirmPopup);
 			Tap("Btn_Yes");
-			RunUntil(() => main.list.thumGrid.datas.Length == 4);
-			Assert.Equal(new[] { "200001", "200002", "200003", "200013" }, main.list.thumGrid.datas.Cast<UICharacterData>().Select(d => d.Character.PlayerCharacterID).OrderBy(id => id));
+			RunUntil(() => main.list.thumGrid.datas.Length == 5);
+			Assert.Equal(new[] { "200001", "200002", "200003", "200013", "200014" }, main.list.thumGrid.datas.Cast<UICharacterData>().Select(d => d.Character.PlayerCharacterID).OrderBy(id => id));
 		}
 	
 		[Fact]
@@ -161,14 +165,35 @@ namespace GameTests
 			Select(main.list, "200012");
 			Select(main.list, "200013");
 			Tap("Btn_Ok");
-			RunUntil(Never, 1);
-			Assert.Equal((int.Parse(GameManager.playerStatus.Gold) - 2 * 15 * 100).ToString(), main.expectGoldInfo2.text);
+			RunUntil(() => main.expectGoldInfo2.text == (int.Parse(GameManager.playerStatus.Gold) - 2 * 15 * 100).ToString());
 			Tap("Btn_Create");
 			RunUntil(() => GameManager.CurrentUiStateScene is MonsterElaborationAniMain);
 			RunUntil(() => !GameManager.CurrentUiStateScene.onClicked);
 			Assert.Equal("Leafling", GameManager.CurrentUiStateScene.GetComponent<UIMonsterStatus>().character_name.text);
 		}
 	
+		[Fact]
+		public void UniqueEvolutionOfTwoFlamewingsThroughTheAnimationAndItsSkip()
+		{
+			MonsterEvolutionMain main = Screen<MonsterEvolutionMain>("Btn_Evolution");
+			Select(main.list, "200011");
+			Tap("Btn_Material3");
+			Select(main.list, "200014");
+			RunUntil(() => Popup() is EvolutionResultPopup);
+			Assert.Equal("Blazewing", ((EvolutionResultPopup)Popup()).result_status.character_name.label.text);
+			Tap("Btn_OK");
+			RunUntil(() => main.expectGoldInfo2.text == (int.Parse(GameManager.playerStatus.Gold) - 3000).ToString());
+			Tap("Btn_Create");
+			Assert.Equal(108, GameManager.staticManager.popupManager.showingNum);
+			Tap("Btn_Yes");
+			RunUntil(() => GameManager.CurrentUiStateScene is MonsterEvolutionAniMain && !GameManager.CurrentUiStateScene.onClicked);
+			MonsterEvolutionAniMain ani = (MonsterEvolutionAniMain)GameManager.CurrentUiStateScene;
+			Tap("Btn_Skip", "administration");
+			RunUntil(() => ani.resultMonster.character_name.label.text == "Blazewing");
+			Tap("Btn_Next", "administration");
+			RunUntil(() => GameManager.CurrentUiStateScene is MonsterEvolutionMain);
+		}
+
 		[Fact]
 		public void DictionaryShowsSeenAndOwnedFromTheUserBook()
 		{
