@@ -29,7 +29,8 @@ public static class Program
 		Func<string, SceneObject> list = name => new SceneObject(name, typeof(UIThumList)).With(new SceneObject("thumGrid", typeof(UIThumGrid)).With(new SceneObject("pageIndicator", typeof(IndicatorSet)).With(new SceneObject("indicator", typeof(UISprite)).With(new SceneObject("Focus", typeof(UISprite))))));
 		Func<string, SceneObject> button = name => new SceneObject(name, typeof(UISprite), typeof(BoxCollider));
 		Engine.AddScene("MonsterMenu", new SceneObject("MonsterMenuMain", typeof(MonsterMenuMain)));
-		Engine.AddScene("MonsterList", new SceneObject("MonsterListMain", typeof(MonsterListMain)).With(thum("monsterPrefab", typeof(UIThumMonster)), list("list"), button("btnClear"), button("btnSell")));
+		// A locked monster's thumbnail shows its lock mark.
+		Engine.AddScene("MonsterList", new SceneObject("MonsterListMain", typeof(MonsterListMain)).With(thum("monsterPrefab", typeof(UIThumMonster)).With(new SceneObject("lockflag_exist", typeof(UISprite))), list("list"), button("btnClear"), button("btnSell")));
 		Func<string, SceneObject> blinks = name => new SceneObject(name, typeof(BlinkObjects)).Length("tas", 2);
 		Engine.AddScene("MonsterDetail", new SceneObject("MonsterDetailMain", typeof(MonsterDetailMain), typeof(UIMonsterStatus)).With(rarity(),
 			new SceneObject("blink", typeof(BlinkStatus)).With(blinks("atkBlink"), blinks("hpBlink"))));
@@ -51,7 +52,12 @@ public static class Program
 			new[] { "leftMonster", "leftMonster2", "rightMonster", "rightMonster2", "resultMonster" }.Select(name => MonsterStatus(name)).ToArray()).With(new SceneObject("administration", typeof(PlayMakerFSM), typeof(UIMonsterEvolutionAniSkip)).With(new SceneObject("camera3D", typeof(Animation))).Set("graph", new[] { "Btn_Skip>administration.SkipClick",
 				"Skip>administration.SkipAnimation", "Skip>MonsterEvolutionAniMain.SetAfterMonster", "Btn_Next>MonsterEvolutionAniMain.EndAnimation" })));
 		Engine.AddScene("MonsterAwaken", new SceneObject("MonsterAwakenMain", typeof(MonsterAwakenMain)));
-		Engine.AddScene("MonsterClone", new SceneObject("MonsterCloneMain", typeof(MonsterCloneMain)).Length("status", 4).With(thum("monsterPrefab", typeof(UIThumMonster)), list("list")));
+		// The clone slots' statuses lie below the placeholder depth; the rows of the partners found and of the requests received are prefabs.
+		Func<string, SceneObject> cloneStatus = name => new SceneObject(name, typeof(UICloneStatus)).With(MonsterStatus("character"), MonsterStatus("target"), MonsterStatus("result"));
+		Func<string, SceneObject> friendRow = name => new SceneObject(name, typeof(UIFriendStatus)).Asset().With(MonsterStatus("leader"), MonsterStatus("material"), MonsterStatus("result"));
+		Engine.AddAsset("CloneProgressPopup", new SceneObject("CloneProgressPopup", typeof(CloneProgressPopup)).With(MonsterStatus("fromStatus"), MonsterStatus("toStatus"), MonsterStatus("resultStatus")));
+		Engine.AddScene("MonsterClone", new SceneObject("MonsterCloneMain", typeof(MonsterCloneMain)).Length("status", 4).With(thum("monsterPrefab", typeof(UIThumMonster)), list("list"),
+			MonsterStatus("base_information"), friendRow("friendPrefab"), friendRow("applyPrefab")).With(Enumerable.Range(0, 4).Select(i => cloneStatus("status" + i)).ToArray()));
 		Engine.AddScene("MonsterDictionary", new SceneObject("MonsterDictionaryMain", typeof(MonsterDictionaryMain)).With(thum("monsterPrefab", typeof(UIThumMonster)), list("list")));
 
 		// Gacha.
@@ -199,12 +205,13 @@ public static class Program
 				case "tap": Tap(rest.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries)); break;
 				case "type": Type(rest); break;
 				case "touch": Input.touchList.Add(new Touch { phase = TouchPhase.Began }); break;
-				case "thum": Thum(int.Parse(rest)); break;
+				case "thum": Thum(int.Parse(rest.Split(' ')[0]), rest.EndsWith(" long")); break;
+				case "click": Click(rest); break;
 				case "load": Application.LoadLevel(rest); break;
 				case "show": Show(); break;
 				case "quit": return 0;
 				case "": break;
-				default: Console.WriteLine("commands: wait SECONDS, tap NAME [TARGET], touch, thum N, type TEXT, load SCENE, show, quit"); break;
+				default: Console.WriteLine("commands: wait SECONDS, tap NAME [TARGET], touch, thum N [long], click NAME, type TEXT, load SCENE, show, quit"); break;
 			}
 		}
 	}
@@ -225,14 +232,24 @@ public static class Program
 			target.SendMessage("OnButtonL", button, SendMessageOptions.DontRequireReceiver);
 	}
 
+	// What NGUI's camera does when an object with a collider (a row of a grid) is tapped: OnClick to it.
+	static void Click(string name)
+	{
+		GameObject target = GameObject.Find(name);
+		if (target == null)
+			Console.WriteLine("no " + name);
+		else
+			target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+	}
+
 	static GameObject OpenPopup()
 	{
 		UIPopup popup = UnityEngine.Object.FindObjectsOfType<UIPopup>().LastOrDefault(p => p.gameObject.activeInHierarchy);
 		return popup != null ? popup.gameObject : null;
 	}
 
-	// A touch on the Nth thumbnail of the list shown: what UIThumDragEvent hands its grid once it has found the thumbnail under the finger.
-	public static void Thum(int id)
+	// A touch (or, with "long", a long press) on the Nth thumbnail of the list shown: what UIThumDragEvent hands its grid once it has found the thumbnail under the finger.
+	public static void Thum(int id, bool longPress = false)
 	{
 		UIThumList list = UnityEngine.Object.FindObjectsOfType<UIThumList>().FirstOrDefault(l => l.listFlag && l.gameObject.activeInHierarchy);
 		if (list == null)
@@ -241,7 +258,10 @@ public static class Program
 			return;
 		}
 		list.thumGrid.pressedIconId = id;
-		list.thumGrid.Select();
+		if (longPress)
+			list.thumGrid.LongPress();
+		else
+			list.thumGrid.Select();
 	}
 
 	static void Type(string text)

@@ -195,6 +195,32 @@ namespace GameTests
 		}
 
 		[Fact]
+		public void AwakeningScreenOpensAndGoesBackToTheMenu()
+		{
+			Screen<MonsterAwakenMain>("Btn_Awaken");
+			Tap("Btn_Back");
+			RunUntil(() => Application.loadedLevelName == "MonsterMenu" && GameManager.CurrentUiStateScene is MonsterMenuMain);
+		}
+
+		[Fact]
+		public void CloneReceivedThenAppliedForWithAPartnerFound()
+		{
+			MonsterCloneMain main = Screen<MonsterCloneMain>("Btn_Clone");
+			Assert.Equal("Blazewing", main.status[0].result.character_name.label.text);
+			Tap("Btn_Receive");
+			RunUntil(() => main.status[0].result.character_name.label.text == "");
+			Tap("Btn_Empty1");
+			Select(main.list, "200011");
+			Tap("Btn_Regist_Clone");
+			RunUntil(() => UnityEngine.Object.FindObjectsOfType<UIFriendStatus>().Length == 2 && !main.onClicked);
+			UnityEngine.Object.FindObjectsOfType<UIFriendStatus>().First(f => f.userName.text == "Alice").SendMessage("OnClick");
+			RunUntil(() => Popup() is EvolutionResultPopup);
+			Tap("Btn_OK");
+			RunUntil(() => main.status[0].userName.text == "Alice" && !main.onClicked);
+			Assert.Equal("Flamewing", main.status[0].character.character_name.label.text);
+		}
+
+		[Fact]
 		public void DictionaryShowsSeenAndOwnedFromTheUserBook()
 		{
 			MonsterDictionaryMain main = Screen<MonsterDictionaryMain>(null, "MonsterDictionary");
