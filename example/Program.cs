@@ -44,7 +44,9 @@ public static class Program
 		// The material and result statuses sit in frames that the code hides and grays through transform.parent; a result's icon texture lies below the placeholder depth.
 		Func<string, int, SceneObject[]> framed = (field, n) => Enumerable.Range(0, n).Select(i => new SceneObject(field + "Frame" + i).With(MonsterStatus(field + i))).ToArray();
 		Engine.AddAsset("EvolutionResultPopup", new SceneObject("EvolutionResultPopup", typeof(EvolutionResultPopup)).With(MonsterStatus("base_status"), MonsterStatus("result_status")));
-		Engine.AddAsset("EvolutionConfirm", new SceneObject("EvolutionConfirm", typeof(UIPopup), typeof(PlayMakerFSM)).Set("graph", new[] { "Btn_Yes>MonsterEvolutionMain.ClosePopup", "Btn_Yes>MonsterEvolutionMain.StartAPI", "Btn_No>MonsterEvolutionMain.ClosePopup" }));
+		// Popup 108, a rare monster among the materials: its Yes closes it and starts the screen's API, its No closes it.
+		Engine.AddAsset("RareMaterialConfirm", new SceneObject("RareMaterialConfirm", typeof(UIPopup), typeof(PlayMakerFSM)).Set("graph", new[] { "MonsterEvolutionMain", "MonsterElaborationMain" }
+			.SelectMany(screen => new[] { "Btn_Yes>" + screen + ".ClosePopup", "Btn_Yes>" + screen + ".StartAPI", "Btn_No>" + screen + ".ClosePopup" }).ToArray()));
 		Engine.AddScene("MonsterEvolution", new SceneObject("MonsterEvolutionMain", typeof(MonsterEvolutionMain)).Length("material_infomation", 4).With(thum("monsterPrefab", typeof(UIThumMonster)), list("list"),
 			new SceneObject("base_infomation", typeof(UIMonsterStatus)).With(rarity()), button("ConfirmButton"), new SceneObject("tip", typeof(EvolutionTip)).Length("attributes", 5).Length("resultStatus", 4).Length("materialsTip", 4).Length("resultsTip", 4)
 				.With(button("evolutionTap"), button("uniqueTap")).With(framed("resultStatus", 4))).With(framed("material_infomation", 4)));

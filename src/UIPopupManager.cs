@@ -23,7 +23,7 @@ public class UIPopupManager : MonoBehaviour
 	{
 		{ 93, "CommonDialog" }, { 94, "CommonDialog" }, { 95, "CommonDialog" }, { 96, "CommonDialog" },
 		{ 104, "RarityWarningPopup" }, { 105, "SellConfirmPopup" }, { 106, "LoginBonusPopup" },
-		{ 107, "DetailBaseSelectPopup" }, { 108, "EvolutionConfirm" }, { 109, "EvolutionResultPopup" }, { 110, "SpecialLoginPopup" },
+		{ 107, "DetailBaseSelectPopup" }, { 108, "RareMaterialConfirm" }, { 109, "EvolutionResultPopup" }, { 110, "SpecialLoginPopup" },
 		{ 111, "DetailBaseSelectPopup" }, { 112, "CloneProgressPopup" }, { 116, "EvolutionResultPopup" },
 		{ 122, "FriendDetailPopup" }, { 124, "FriendDetailPopup" }, { 125, "FriendSearchPopup" }, { 135, "OverRackPopup" },
 		{ 136, "EditUserNamePopup" }, { 137, "EditUserCommentPopup" }, { 138, "GachaListPopup" },
