@@ -30,7 +30,8 @@ public static class Program
 		Func<string, SceneObject> list = name => new SceneObject(name, typeof(UIThumList)).With(new SceneObject("thumGrid", typeof(UIThumGrid)).With(new SceneObject("pageIndicator", typeof(IndicatorSet)).With(new SceneObject("indicator", typeof(UISprite)).With(new SceneObject("Focus", typeof(UISprite))))));
 		Func<string, SceneObject> button = name => new SceneObject(name, typeof(UISprite), typeof(BoxCollider));
 		Engine.AddScene("MonsterMenu", new SceneObject("MonsterMenuMain", typeof(MonsterMenuMain)));
-		Engine.AddScene("MonsterList", new SceneObject("MonsterListMain", typeof(MonsterListMain)).With(thum("monsterPrefab", typeof(UIThumMonster)), list("list"), button("btnClear"), button("btnSell")));
+		// A locked monster's thumbnail shows its lock mark.
+		Engine.AddScene("MonsterList", new SceneObject("MonsterListMain", typeof(MonsterListMain)).With(thum("monsterPrefab", typeof(UIThumMonster)).With(new SceneObject("lockflag_exist", typeof(UISprite))), list("list"), button("btnClear"), button("btnSell")));
 		Func<string, SceneObject> blinks = name => new SceneObject(name, typeof(BlinkObjects)).Length("tas", 2);
 		Engine.AddScene("MonsterDetail", new SceneObject("MonsterDetailMain", typeof(MonsterDetailMain), typeof(UIMonsterStatus)).With(rarity(),
 			new SceneObject("blink", typeof(BlinkStatus)).With(blinks("atkBlink"), blinks("hpBlink"))));
@@ -40,11 +41,28 @@ public static class Program
 		for (int i = 0; i < 8; i++)
 			elaboration.With(new SceneObject("materialButtons" + i, typeof(StatusButton)).With(new SceneObject("status", typeof(UIMonsterStatus)).With(rarity())));
 		Engine.AddScene("MonsterElaboration", elaboration);
-		Engine.AddScene("MonsterElaborationAni", new SceneObject("MonsterElaborationAniMain", typeof(MonsterElaborationAniMain), typeof(UIMonsterStatus)).With(rarity(), new SceneObject("administration", typeof(PlayMakerFSM))));
-		Engine.AddScene("MonsterEvolution", new SceneObject("MonsterEvolutionMain", typeof(MonsterEvolutionMain)).With(thum("monsterPrefab", typeof(UIThumMonster)), list("list")));
-		Engine.AddScene("MonsterEvolutionAni", new SceneObject("MonsterEvolutionAniMain", typeof(MonsterEvolutionAniMain)));
+		// The material circles' prefab carries its component; the circles are made (in Awake) before the scene hands them the materials' images.
+		Engine.AddScene("MonsterElaborationAni", new SceneObject("MonsterElaborationAniMain", typeof(MonsterElaborationAniMain), typeof(UIMonsterStatus)).With(rarity(), new SceneObject("administration", typeof(PlayMakerFSM)),
+			new SceneObject("particles", typeof(UIMonsterElaborationAniSlow)).Length("monsters", 10).With(new SceneObject("particlePrefab", typeof(ElaborationCircle)).Asset())));
+		// The material and result statuses sit in frames that the code hides and grays through transform.parent; a result's icon texture lies below the placeholder depth.
+		Func<string, int, SceneObject[]> framed = (field, n) => Enumerable.Range(0, n).Select(i => new SceneObject(field + "Frame" + i).With(MonsterStatus(field + i))).ToArray();
+		Engine.AddAsset("EvolutionResultPopup", new SceneObject("EvolutionResultPopup", typeof(EvolutionResultPopup)).With(MonsterStatus("base_status"), MonsterStatus("result_status")));
+		// Popup 108, a rare monster among the materials: its Yes closes it and starts the screen's API, its No closes it.
+		Engine.AddAsset("RareMaterialConfirm", new SceneObject("RareMaterialConfirm", typeof(UIPopup), typeof(PlayMakerFSM)).Set("graph", new[] { "MonsterEvolutionMain", "MonsterElaborationMain" }
+			.SelectMany(screen => new[] { "Btn_Yes>" + screen + ".ClosePopup", "Btn_Yes>" + screen + ".StartAPI", "Btn_No>" + screen + ".ClosePopup" }).ToArray()));
+		Engine.AddScene("MonsterEvolution", new SceneObject("MonsterEvolutionMain", typeof(MonsterEvolutionMain)).Length("material_infomation", 4).With(thum("monsterPrefab", typeof(UIThumMonster)), list("list"),
+			new SceneObject("base_infomation", typeof(UIMonsterStatus)).With(rarity()), button("ConfirmButton"), new SceneObject("tip", typeof(EvolutionTip)).Length("attributes", 5).Length("resultStatus", 4).Length("materialsTip", 4).Length("resultsTip", 4)
+				.With(button("evolutionTap"), button("uniqueTap")).With(framed("resultStatus", 4))).With(framed("material_infomation", 4)));
+		Engine.AddScene("MonsterEvolutionAni", new SceneObject("MonsterEvolutionAniMain", typeof(MonsterEvolutionAniMain)).Set("effectIds", new string[0]).Length("leftMonsterControl", 2).Length("rightMonsterControl", 2).With(
+			new[] { "leftMonster", "leftMonster2", "rightMonster", "rightMonster2", "resultMonster" }.Select(name => MonsterStatus(name)).ToArray()).With(new SceneObject("administration", typeof(PlayMakerFSM), typeof(UIMonsterEvolutionAniSkip)).With(new SceneObject("camera3D", typeof(Animation))).Set("graph", new[] { "Btn_Skip>administration.SkipClick",
+				"Skip>administration.SkipAnimation", "Skip>MonsterEvolutionAniMain.SetAfterMonster", "Btn_Next>MonsterEvolutionAniMain.EndAnimation" })));
 		Engine.AddScene("MonsterAwaken", new SceneObject("MonsterAwakenMain", typeof(MonsterAwakenMain)));
-		Engine.AddScene("MonsterClone", new SceneObject("MonsterCloneMain", typeof(MonsterCloneMain)).Length("status", 4).With(thum("monsterPrefab", typeof(UIThumMonster)), list("list")));
+		// The clone slots' statuses lie below the placeholder depth; the rows of the partners found and of the requests received are prefabs.
+		Func<string, SceneObject> cloneStatus = name => new SceneObject(name, typeof(UICloneStatus)).With(MonsterStatus("character"), MonsterStatus("target"), MonsterStatus("result"));
+		Func<string, SceneObject> friendRow = name => new SceneObject(name, typeof(UIFriendStatus)).Asset().With(MonsterStatus("leader"), MonsterStatus("material"), MonsterStatus("result"));
+		Engine.AddAsset("CloneProgressPopup", new SceneObject("CloneProgressPopup", typeof(CloneProgressPopup)).With(MonsterStatus("fromStatus"), MonsterStatus("toStatus"), MonsterStatus("resultStatus")));
+		Engine.AddScene("MonsterClone", new SceneObject("MonsterCloneMain", typeof(MonsterCloneMain)).Length("status", 4).With(thum("monsterPrefab", typeof(UIThumMonster)), list("list"),
+			MonsterStatus("base_information"), friendRow("friendPrefab"), friendRow("applyPrefab")).With(Enumerable.Range(0, 4).Select(i => cloneStatus("status" + i)).ToArray()));
 		Engine.AddScene("MonsterDictionary", new SceneObject("MonsterDictionaryMain", typeof(MonsterDictionaryMain)).With(thum("monsterPrefab", typeof(UIThumMonster)), list("list")));
 
 		// Gacha.
@@ -220,7 +238,8 @@ public static class Program
 				case "tap": Tap(rest.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries)); break;
 				case "type": Type(rest); break;
 				case "touch": Input.touchList.Add(new Touch { phase = TouchPhase.Began }); break;
-				case "thum": Thum(int.Parse(rest)); break;
+				case "thum": Thum(int.Parse(rest.Split(' ')[0]), rest.EndsWith(" long")); break;
+				case "click": Click(rest); break;
 				case "drag": Drag(rest.Split(' ', StringSplitOptions.RemoveEmptyEntries)); break;
 				case "page": foreach (WebViewObject page in UnityEngine.Object.FindObjectsOfType<WebViewObject>()) page.Call(rest); break;
 				case "slide": Slide(rest.Split(' ')); break;
@@ -229,7 +248,7 @@ public static class Program
 				case "show": Show(); break;
 				case "quit": return 0;
 				case "": break;
-				default: Console.WriteLine("commands: wait SECONDS, tap NAME [TARGET], touch, thum N, drag X1 Y1 X2 Y2 [NAME], swipe DX, page MSG, slide NAME VALUE, type TEXT, load SCENE, show, quit"); break;
+				default: Console.WriteLine("commands: wait SECONDS, tap NAME [TARGET], touch, thum N [long], click NAME, drag X1 Y1 X2 Y2 [NAME], swipe DX, page MSG, slide NAME VALUE, type TEXT, load SCENE, show, quit"); break;
 			}
 		}
 	}
@@ -287,14 +306,24 @@ public static class Program
 		}
 	}
 
+	// What NGUI's camera does when an object with a collider (a row of a grid) is tapped: OnClick to it.
+	static void Click(string name)
+	{
+		GameObject target = GameObject.Find(name);
+		if (target == null)
+			Console.WriteLine("no " + name);
+		else
+			target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+	}
+
 	static GameObject OpenPopup()
 	{
 		UIPopup popup = UnityEngine.Object.FindObjectsOfType<UIPopup>().LastOrDefault(p => p.gameObject.activeInHierarchy);
 		return popup != null ? popup.gameObject : null;
 	}
 
-	// A touch on the Nth thumbnail of the list shown: what UIThumDragEvent hands its grid once it has found the thumbnail under the finger.
-	public static void Thum(int id)
+	// A touch (or, with "long", a long press) on the Nth thumbnail of the list shown: what UIThumDragEvent hands its grid once it has found the thumbnail under the finger.
+	public static void Thum(int id, bool longPress = false)
 	{
 		UIThumList list = UnityEngine.Object.FindObjectsOfType<UIThumList>().FirstOrDefault(l => l.listFlag && l.gameObject.activeInHierarchy);
 		if (list == null)
@@ -303,7 +332,10 @@ public static class Program
 			return;
 		}
 		list.thumGrid.pressedIconId = id;
-		list.thumGrid.Select();
+		if (longPress)
+			list.thumGrid.LongPress();
+		else
+			list.thumGrid.Select();
 	}
 
 	// A finger dragged DY pixels along the circle list shown: what NGUI sends the list's collider (press and drag, then a frame later the release).
