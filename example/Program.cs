@@ -41,8 +41,9 @@ public static class Program
 		for (int i = 0; i < 8; i++)
 			elaboration.With(new SceneObject("materialButtons" + i, typeof(StatusButton)).With(new SceneObject("status", typeof(UIMonsterStatus)).With(rarity())));
 		Engine.AddScene("MonsterElaboration", elaboration);
-		// The material circles' prefab carries its component; the circles are made (in Awake) before the scene hands them the materials' images.
-		Engine.AddScene("MonsterElaborationAni", new SceneObject("MonsterElaborationAniMain", typeof(MonsterElaborationAniMain), typeof(UIMonsterStatus)).With(rarity(), new SceneObject("administration", typeof(PlayMakerFSM)),
+		// The material circles' prefab carries its component; the circles are made (in Awake) before the scene hands them the materials' images. The skip shows the last level's result.
+		Engine.AddScene("MonsterElaborationAni", new SceneObject("UIMonsterElaborationAni", typeof(UIMonsterElaborationAni), typeof(UIMonsterStatus)).Set("effectIds", new string[0]).With(rarity(), new SceneObject("administration", typeof(PlayMakerFSM), typeof(UIMonsterElaborationAniSkip)).Set("graph",
+			new[] { "Btn_Skip>administration.SkipClick", "Skip>administration.SkipAnimation", "Skip>administration.SkipAnimation2", "Btn_Next>UIMonsterElaborationAni.EndAnimation" }),
 			new SceneObject("particles", typeof(UIMonsterElaborationAniSlow)).Length("monsters", 10).With(new SceneObject("particlePrefab", typeof(ElaborationCircle)).Asset())));
 		// The material and result statuses sit in frames that the code hides and grays through transform.parent; a result's icon texture lies below the placeholder depth.
 		Func<string, int, SceneObject[]> framed = (field, n) => Enumerable.Range(0, n).Select(i => new SceneObject(field + "Frame" + i).With(MonsterStatus(field + i))).ToArray();

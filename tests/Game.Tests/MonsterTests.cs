@@ -121,12 +121,10 @@ namespace GameTests
 			Select(main.list, "200011", true);
 			Assert.Equal("Btn_Regist_Favorite", ((DetailBaseSelectPopup)Popup()).btn2.name);
 			Tap("Btn_Regist_Favorite");
-			RunUntil(() => Popup() == null);
-			Assert.Equal("1", Data(main.list, "200011").Character.LockFlag);
+			RunUntil(() => Popup() == null && Data(main.list, "200011").Character.LockFlag == "1");
 			Select(main.list, "200011", true);
 			Tap("Btn_Unregist_Favorite");
-			RunUntil(() => Popup() == null);
-			Assert.Equal("0", Data(main.list, "200011").Character.LockFlag);
+			RunUntil(() => Popup() == null && Data(main.list, "200011").Character.LockFlag == "0");
 		}
 	
 		[Fact]
@@ -167,9 +165,13 @@ namespace GameTests
 			Tap("Btn_Ok");
 			RunUntil(() => main.expectGoldInfo2.text == (int.Parse(GameManager.playerStatus.Gold) - 2 * 15 * 100).ToString());
 			Tap("Btn_Create");
-			RunUntil(() => GameManager.CurrentUiStateScene is MonsterElaborationAniMain);
-			RunUntil(() => !GameManager.CurrentUiStateScene.onClicked);
-			Assert.Equal("Leafling", GameManager.CurrentUiStateScene.GetComponent<UIMonsterStatus>().character_name.text);
+			RunUntil(() => GameManager.CurrentUiStateScene is UIMonsterElaborationAni shown && shown.beforeLv.text == "15");
+			UIMonsterElaborationAni ani = (UIMonsterElaborationAni)GameManager.CurrentUiStateScene;
+			Assert.Equal("Leafling", ani.GetComponent<UIMonsterStatus>().character_name.text);
+			Tap("Btn_Skip", "administration");
+			RunUntil(() => ani.afterLv.text == "16" && ani.lvadd.text == "(+1)");
+			Tap("Btn_Next", "administration");
+			RunUntil(() => GameManager.CurrentUiStateScene is MonsterElaborationMain next && next.load && GameManager.playerStatus.Gold == "47000");
 		}
 	
 		[Fact]
