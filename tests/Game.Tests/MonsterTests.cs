@@ -132,6 +132,7 @@ namespace GameTests
 		{
 			MonsterListMain main = Screen<MonsterListMain>("Btn_MonsterList");
 			Select(main.list, "200003", true);
+			RunUntil(() => Popup() != null && !UIStateScene.inStateAnimation);
 			Tap("Btn_LookStatus");
 			RunUntil(() => UnityEngine.Object.FindObjectOfType<MonsterDetailMain>() != null && !GameManager.CurrentUiStateScene.onClicked);
 			UIMonsterStatus status = UnityEngine.Object.FindObjectOfType<MonsterDetailMain>().GetComponent<UIMonsterStatus>();
