@@ -35,6 +35,13 @@ namespace GameTests
 			Boot.Run(0.2f);
 		}
 
+		// A button of the popup that a touch on a thumbnail opens, once the popup is up.
+		static void TapInPopup(string name)
+		{
+			RunUntil(() => Popup() != null && !UIStateScene.inStateAnimation);
+			Tap(name);
+		}
+
 		static T Screen<T>(string button, string scene = "MonsterMenu") where T : UIStateScene
 		{
 			Boot.ToTitle();
@@ -119,11 +126,12 @@ namespace GameTests
 		{
 			MonsterListMain main = Screen<MonsterListMain>("Btn_MonsterList");
 			Select(main.list, "200011", true);
+			RunUntil(() => Popup() is DetailBaseSelectPopup && !UIStateScene.inStateAnimation);
 			Assert.Equal("Btn_Regist_Favorite", ((DetailBaseSelectPopup)Popup()).btn2.name);
 			Tap("Btn_Regist_Favorite");
 			RunUntil(() => Popup() == null && Data(main.list, "200011").Character.LockFlag == "1");
 			Select(main.list, "200011", true);
-			Tap("Btn_Unregist_Favorite");
+			TapInPopup("Btn_Unregist_Favorite");
 			RunUntil(() => Popup() == null && Data(main.list, "200011").Character.LockFlag == "0");
 		}
 	
@@ -132,8 +140,7 @@ namespace GameTests
 		{
 			MonsterListMain main = Screen<MonsterListMain>("Btn_MonsterList");
 			Select(main.list, "200003", true);
-			RunUntil(() => Popup() != null && !UIStateScene.inStateAnimation);
-			Tap("Btn_LookStatus");
+			TapInPopup("Btn_LookStatus");
 			RunUntil(() => UnityEngine.Object.FindObjectOfType<MonsterDetailMain>() != null && !GameManager.CurrentUiStateScene.onClicked);
 			UIMonsterStatus status = UnityEngine.Object.FindObjectOfType<MonsterDetailMain>().GetComponent<UIMonsterStatus>();
 			Assert.Equal("Leafling", status.character_name.text);
@@ -146,7 +153,7 @@ namespace GameTests
 			MonsterDeckMakingMain main = Screen<MonsterDeckMakingMain>("Btn_DeckMaking");
 			Select(main.deckList, 3);
 			Select(main.characterList, "200011");
-			Tap("Btn_Select_DeckMaking");
+			TapInPopup("Btn_Select_DeckMaking");
 			RunUntil(() => ((UICharacterData)main.deckList.thumGrid.datas[3]).Character.PlayerCharacterID == "200011");
 			Boot.Run(1);
 			Select(main.deckList, 3);
@@ -159,7 +166,7 @@ namespace GameTests
 		{
 			MonsterElaborationMain main = Screen<MonsterElaborationMain>("Btn_Elaboration");
 			Select(main.list, "200003");
-			Tap("Btn_Select_Elaboration");
+			TapInPopup("Btn_Select_Elaboration");
 			Tap("Btn_Material");
 			Select(main.list, "200012");
 			Select(main.list, "200013");
@@ -214,7 +221,7 @@ namespace GameTests
 			RunUntil(() => main.status[0].result.character_name.label.text == "");
 			Tap("Btn_Empty1");
 			Select(main.list, "200011");
-			Tap("Btn_Regist_Clone");
+			TapInPopup("Btn_Regist_Clone");
 			RunUntil(() => UnityEngine.Object.FindObjectsOfType<UIFriendStatus>().Length == 2 && !main.onClicked);
 			UnityEngine.Object.FindObjectsOfType<UIFriendStatus>().First(f => f.userName.text == "Alice").SendMessage("OnClick");
 			RunUntil(() => Popup() is EvolutionResultPopup);
