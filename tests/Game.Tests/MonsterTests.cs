@@ -220,6 +220,7 @@ namespace GameTests
 			Tap("Btn_Receive");
 			RunUntil(() => main.status[0].result.character_name.label.text == "");
 			Tap("Btn_Empty1");
+			RunUntil(() => main.state == 2 && main.list.listFlag);
 			Select(main.list, "200011");
 			TapInPopup("Btn_Regist_Clone");
 			RunUntil(() => UnityEngine.Object.FindObjectsOfType<UIFriendStatus>().Length == 2 && !main.onClicked);
