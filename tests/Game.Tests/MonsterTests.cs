@@ -72,7 +72,7 @@ namespace GameTests
 		// A touch on a thumbnail, short or long, as UIThumDragEvent hands it to the grid.
 		static void Select(UIThumList list, string userCharId, bool longPress = false)
 		{
-			Select(list, () => Data(list, userCharId).listId, longPress);
+			Select(list, () => Array.IndexOf(list.thumGrid.datas, Data(list, userCharId)), longPress);
 		}
 
 		static void Select(UIThumList list, int listId, bool longPress = false)
