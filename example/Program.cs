@@ -27,16 +27,15 @@ public static class Program
 		Func<SceneObject> rarity = () => new SceneObject("character_rarity_type_1", typeof(UISprite)).With(new SceneObject("TL_RarityStar", typeof(UISprite)));
 		Func<string, Type, SceneObject> thum = (name, type) => new SceneObject(name, type, typeof(UIMonsterStatus), typeof(UIWidget)).With(rarity());
 		Engine.AddAsset("DetailBaseSelectPopup", new SceneObject("DetailBaseSelectPopup", typeof(DetailBaseSelectPopup)).With(new SceneObject("status", typeof(UIMonsterStatus)).With(rarity())));
-		Func<string, SceneObject> list = name => new SceneObject(name, typeof(UIThumList)).With(new SceneObject("thumGrid", typeof(UIThumGrid)).With(new SceneObject("pageIndicator", typeof(IndicatorSet)).With(new SceneObject("indicator", typeof(UISprite)).With(new SceneObject("Focus", typeof(UISprite))))));
 		Func<string, SceneObject> button = name => new SceneObject(name, typeof(UISprite), typeof(BoxCollider));
 		Engine.AddScene("MonsterMenu", new SceneObject("MonsterMenuMain", typeof(MonsterMenuMain)));
 		// A locked monster's thumbnail shows its lock mark.
-		Engine.AddScene("MonsterList", new SceneObject("MonsterListMain", typeof(MonsterListMain)).With(thum("monsterPrefab", typeof(UIThumMonster)).With(new SceneObject("lockflag_exist", typeof(UISprite))), list("list"), button("btnClear"), button("btnSell")));
+		Engine.AddScene("MonsterList", new SceneObject("MonsterListMain", typeof(MonsterListMain)).With(thum("monsterPrefab", typeof(UIThumMonster)).With(new SceneObject("lockflag_exist", typeof(UISprite))), ThumList("list"), button("btnClear"), button("btnSell")));
 		Func<string, SceneObject> blinks = name => new SceneObject(name, typeof(BlinkObjects)).Length("tas", 2);
 		Engine.AddScene("MonsterDetail", new SceneObject("MonsterDetailMain", typeof(MonsterDetailMain), typeof(UIMonsterStatus)).With(rarity(),
 			new SceneObject("blink", typeof(BlinkStatus)).With(blinks("atkBlink"), blinks("hpBlink"))));
-		Engine.AddScene("MonsterDeckMaking", new SceneObject("MonsterDeckMakingMain", typeof(MonsterDeckMakingMain)).With(thum("monsterPrefab", typeof(UIThumMonster)), thum("deckPrefab", typeof(UIThumDeck)), list("deckList"), list("characterList")));
-		SceneObject elaboration = new SceneObject("MonsterElaborationMain", typeof(MonsterElaborationMain)).Length("materialButtons", 8).With(thum("monsterPrefab", typeof(UIThumMonster)), list("list"), button("ConfirmButton"), button("clearButton"), button("okButton"),
+		Engine.AddScene("MonsterDeckMaking", new SceneObject("MonsterDeckMakingMain", typeof(MonsterDeckMakingMain)).With(thum("monsterPrefab", typeof(UIThumMonster)), thum("deckPrefab", typeof(UIThumDeck)), ThumList("deckList"), ThumList("characterList")));
+		SceneObject elaboration = new SceneObject("MonsterElaborationMain", typeof(MonsterElaborationMain)).Length("materialButtons", 8).With(thum("monsterPrefab", typeof(UIThumMonster)), ThumList("list"), button("ConfirmButton"), button("clearButton"), button("okButton"),
 			new SceneObject("base_infomation", typeof(UIMonsterStatus)).With(rarity()));
 		for (int i = 0; i < 8; i++)
 			elaboration.With(new SceneObject("materialButtons" + i, typeof(StatusButton)).With(new SceneObject("status", typeof(UIMonsterStatus)).With(rarity())));
@@ -51,7 +50,7 @@ public static class Program
 		// Popup 108, a rare monster among the materials: its Yes closes it and starts the screen's API, its No closes it.
 		Engine.AddAsset("RareMaterialConfirm", new SceneObject("RareMaterialConfirm", typeof(UIPopup), typeof(PlayMakerFSM)).Set("graph", new[] { "MonsterEvolutionMain", "MonsterElaborationMain" }
 			.SelectMany(screen => new[] { "Btn_Yes>" + screen + ".ClosePopup", "Btn_Yes>" + screen + ".StartAPI", "Btn_No>" + screen + ".ClosePopup" }).ToArray()));
-		Engine.AddScene("MonsterEvolution", new SceneObject("MonsterEvolutionMain", typeof(MonsterEvolutionMain)).Length("material_infomation", 4).With(thum("monsterPrefab", typeof(UIThumMonster)), list("list"),
+		Engine.AddScene("MonsterEvolution", new SceneObject("MonsterEvolutionMain", typeof(MonsterEvolutionMain)).Length("material_infomation", 4).With(thum("monsterPrefab", typeof(UIThumMonster)), ThumList("list"),
 			new SceneObject("base_infomation", typeof(UIMonsterStatus)).With(rarity()), button("ConfirmButton"), new SceneObject("tip", typeof(EvolutionTip)).Length("attributes", 5).Length("resultStatus", 4).Length("materialsTip", 4).Length("resultsTip", 4)
 				.With(button("evolutionTap"), button("uniqueTap")).With(framed("resultStatus", 4))).With(framed("material_infomation", 4)));
 		Engine.AddScene("MonsterEvolutionAni", new SceneObject("MonsterEvolutionAniMain", typeof(MonsterEvolutionAniMain)).Set("effectIds", new string[0]).Length("leftMonsterControl", 2).Length("rightMonsterControl", 2).With(
@@ -62,9 +61,9 @@ public static class Program
 		Func<string, SceneObject> cloneStatus = name => new SceneObject(name, typeof(UICloneStatus)).With(MonsterStatus("character"), MonsterStatus("target"), MonsterStatus("result"));
 		Func<string, SceneObject> friendRow = name => new SceneObject(name, typeof(UIFriendStatus)).Asset().With(MonsterStatus("leader"), MonsterStatus("material"), MonsterStatus("result"));
 		Engine.AddAsset("CloneProgressPopup", new SceneObject("CloneProgressPopup", typeof(CloneProgressPopup)).With(MonsterStatus("fromStatus"), MonsterStatus("toStatus"), MonsterStatus("resultStatus")));
-		Engine.AddScene("MonsterClone", new SceneObject("MonsterCloneMain", typeof(MonsterCloneMain)).Length("status", 4).With(thum("monsterPrefab", typeof(UIThumMonster)), list("list"),
+		Engine.AddScene("MonsterClone", new SceneObject("MonsterCloneMain", typeof(MonsterCloneMain)).Length("status", 4).With(thum("monsterPrefab", typeof(UIThumMonster)), ThumList("list"),
 			MonsterStatus("base_information"), friendRow("friendPrefab"), friendRow("applyPrefab")).With(Enumerable.Range(0, 4).Select(i => cloneStatus("status" + i)).ToArray()));
-		Engine.AddScene("MonsterDictionary", new SceneObject("MonsterDictionaryMain", typeof(MonsterDictionaryMain)).With(thum("monsterPrefab", typeof(UIThumMonster)), list("list")));
+		Engine.AddScene("MonsterDictionary", new SceneObject("MonsterDictionaryMain", typeof(MonsterDictionaryMain)).With(thum("monsterPrefab", typeof(UIThumMonster)), ThumList("list")));
 
 		// Gacha.
 		Engine.AddScene("GachaMenu", new SceneObject("GachaMenuMain", typeof(GachaMenuMain)).With(new SceneObject("gachaPrefab", typeof(UICircleGacha)),
@@ -87,20 +86,18 @@ public static class Program
 
 		// Accessories, achievements and friends.
 		SceneObject profile = new SceneObject("status", typeof(UIProfileStatus)).With(new SceneObject("leaderCharacter", typeof(UIMonsterStatus)).With(rarity()));
-		SceneObject List(string name) => new SceneObject(name, typeof(UIThumList)).With(new SceneObject("thumGrid", typeof(UIThumGrid)).With(
-			new SceneObject("pageIndicator", typeof(IndicatorSet)).With(new SceneObject("indicator", typeof(UISprite)).With(new SceneObject("Focus", typeof(UISprite))))));
 		SceneObject Thum(string name, params Type[] types) => new SceneObject(name, types.Append(typeof(UIWidget)).ToArray()).Asset();
 		Engine.AddAsset("FriendDetailPopup", new SceneObject("FriendDetailPopup").With(profile));
 		Engine.AddScene("AccessoryMenu", new SceneObject("AccessoryMenuMain", typeof(AccessoryMenuMain)));
-		Engine.AddScene("AccessoryEquip", new SceneObject("AccessoryEquipMain", typeof(AccessoryEquipMain)).With(List("equipList"), List("monsterList"),
+		Engine.AddScene("AccessoryEquip", new SceneObject("AccessoryEquipMain", typeof(AccessoryEquipMain)).With(ThumList("equipList"), ThumList("monsterList"),
 			Thum("accessoryPrefab", typeof(UIThumItem), typeof(UIItemStatus)), Thum("monsterPrefab", typeof(UIThumMonster), typeof(UIMonsterStatus)).With(rarity())));
-		Engine.AddScene("AccessoryRecipe", new SceneObject("AccessoryRecipeMain", typeof(AccessoryRecipeMain), typeof(UIRecipeStatus)).Length("AnimationMaterials", 3).Length("ingredients", 3).With(List("recipeList"),
+		Engine.AddScene("AccessoryRecipe", new SceneObject("AccessoryRecipeMain", typeof(AccessoryRecipeMain), typeof(UIRecipeStatus)).Length("AnimationMaterials", 3).Length("ingredients", 3).With(ThumList("recipeList"),
 			Thum("recipePrefab", typeof(UIThumRecipe), typeof(UIRecipeStatus)).Length("ingredients", 3), new SceneObject("btn_create", typeof(UISprite)).With(new SceneObject("Btn_Create", typeof(BoxCollider)))));
 		Engine.AddScene("AchievementMenu", new SceneObject("AchievementMenuMain", typeof(AchievementMenuMain)).Length("dailys", 3).With(new SceneObject("totalPrefab", typeof(AchievementPrefab)).Length("backgrounds", 2).Asset().With(
 			new SceneObject("status", typeof(UIAchievementStatus)).With(new SceneObject("btnReceive").With(new SceneObject("Btn_Receive"))))));
 		Engine.AddScene("FriendMenu", new SceneObject("FriendMenuMain", typeof(FriendMenuMain)));
-		Engine.AddScene("FriendRequest", new SceneObject("FriendRequestMain", typeof(FriendRequestMain)).With(List("list"), Thum("friendPrefab", typeof(UIThumFriend)).With(profile)));
-		Engine.AddScene("FriendRequested", new SceneObject("FriendRequestedMain", typeof(FriendRequestedMain)).With(List("list"), Thum("friendPrefab", typeof(UIThumFriend)).With(profile)));
+		Engine.AddScene("FriendRequest", new SceneObject("FriendRequestMain", typeof(FriendRequestMain)).With(ThumList("list"), Thum("friendPrefab", typeof(UIThumFriend)).With(profile)));
+		Engine.AddScene("FriendRequested", new SceneObject("FriendRequestedMain", typeof(FriendRequestedMain)).With(ThumList("list"), Thum("friendPrefab", typeof(UIThumFriend)).With(profile)));
 
 		// Shop, options, settings, profile, help, contract, multi-device and maintenance.
 		Engine.AddScene("ShopMenu", new SceneObject("ShopMenuMain", typeof(ShopMenuMain)));
@@ -126,8 +123,6 @@ public static class Program
 		SceneObject QuestStatus(string name) => new SceneObject(name, typeof(UIQuestStatus)).Length("stars", 3).Length("descripstions", 3);
 		Engine.AddScene("QuestStageSelect", new SceneObject("QuestStageSelectMain", typeof(QuestStageSelectMain)).With(new SceneObject("areaPrefab", typeof(UICircleArea)), new SceneObject("questPrefab", typeof(UICircleQuest)).With(QuestStatus("status")),
 			new SceneObject("eventquestPrefab", typeof(UICircleQuest)), QuestStatus("questStatus"), new SceneObject("btn_ok", typeof(UISprite)), new SceneObject("area", typeof(AssetLoadArea)).With(new SceneObject("stage_template", typeof(QuestStage)))));
-		SceneObject ThumList(string name) => new SceneObject(name, typeof(UIThumList)).With(new SceneObject("thumGrid", typeof(UIThumGrid)).With(
-			new SceneObject("pageIndicator", typeof(IndicatorSet)).With(new SceneObject("indicator", typeof(UISprite)).With(new SceneObject("Focus", typeof(UISprite))))));
 		SceneObject MonsterStatus(string name, params Type[] more) => new SceneObject(name, more.Prepend(typeof(UIMonsterStatus)).ToArray()).With(new SceneObject("image_character", typeof(MonsterImage)).With(new SceneObject("texture", typeof(UITexture))),
 			rarity());
 		Engine.AddScene("QuestSupportSelect", new SceneObject("QuestSupportSelectMain", typeof(QuestSupportSelectMain)).With(ThumList("supportList"), new SceneObject("supportPrefab", typeof(UIThumSupport), typeof(UIWidget)).With(
@@ -189,6 +184,13 @@ public static class Program
 	static SceneObject[] Row(string field, int n, params Type[] components)
 	{
 		return Enumerable.Range(0, n).Select(i => new SceneObject(field + i, components)).ToArray();
+	}
+
+	// A thumbnail list with its grid and page indicator.
+	static SceneObject ThumList(string name)
+	{
+		return new SceneObject(name, typeof(UIThumList)).With(new SceneObject("thumGrid", typeof(UIThumGrid)).With(
+			new SceneObject("pageIndicator", typeof(IndicatorSet)).With(new SceneObject("indicator", typeof(UISprite)).With(new SceneObject("Focus", typeof(UISprite))))));
 	}
 
 	// A player's profile with the leader's status, whose rarity sprite has its star under it.
