@@ -153,6 +153,8 @@ public static class Program
 			new SceneObject("Camera", typeof(Camera), typeof(CameraController)).Tag("MainCamera").Place(new Vector3(14.3f, 20, -14.3f), new Vector3(45, -45, 0), Vector3.one),
 			new SceneObject("UICamera", typeof(Camera)).Tag("UICamera").Place(new Vector3(-400, 0, 0), Vector3.zero, Vector3.one), new SceneObject("QuestAnimationManager", typeof(QuestAnimationManager)).Length("skillCutIn", 1)
 				.With(new SceneObject("maskEffect", typeof(MakeEffects)).Length("gameObjects", 1)));
+		// The mark over an enemy a swipe locks on to plays its animation.
+		Engine.AddAsset("CharacterLockOnMark", new SceneObject("CharacterLockOnMark", typeof(Animation)));
 		// The quest's field model (map 1, 10 x 10): its ground takes the swipes.
 		Engine.AddAsset("1", new SceneObject("1").With(new SceneObject("ground", typeof(BoxCollider)).Layer("FieldBase").Place(Vector3.zero, Vector3.zero, new Vector3(10, 0.02f, 10))));
 
@@ -383,6 +385,13 @@ public static class Program
 		}
 		foreach (UISlider slider in UnityEngine.Object.FindObjectsOfType<UISlider>().Where(s => s.gameObject.activeInHierarchy))
 			Console.WriteLine("  " + Path(slider.transform) + ": slider " + slider.value);
+		// a quest's characters: HP, where on the screen a finger touches them, and the bad statuses whose marks they carry
+		foreach (CharacterManager cm in UnityEngine.Object.FindObjectsOfType<CharacterManager>())
+		{
+			CharacterBadStatus bad = cm.characterDamage.characterBadstatus;
+			Console.WriteLine("  " + Path(cm.transform) + ": character " + cm.characterData.PlayerCharacterID + " hp " + cm.characterData.CurrentHP + "/" + cm.characterData.CurrentMaxHP + " at " + (Vector2)Camera.main.WorldToScreenPoint(cm.GetComponentsInChildren<Collider>().First(c => c.gameObject.layer == 14).bounds.center)
+				+ (bad.atkBadStatus ? " attack-down" : "") + (bad.damageBadStatus ? " damage-up" : "") + (bad.speedBadStatus ? " slow" : "") + (bad.poisonBadStatus ? " poison" : "") + (bad.angryBadStatus ? " angry" : ""));
+		}
 		GameObject popup = OpenPopup();
 		if (popup != null)
 			Console.WriteLine("popup " + Path(popup.transform));

@@ -234,9 +234,12 @@ public class AssetBundleManager : MonoBehaviour
 		return asset_bundle.LoadAsset(id, typeof(T)) as T;
 	}
 
+	/// <summary>
+	/// 読み込み済みのプレハブの複製（呼び出し側がシーンに置き、要らなくなれば Destroy する）
+	/// </summary>
 	public static GameObject GetDownloadedAssetBundle(int type, string id)
 	{
-		return GetDownloadedAsset<GameObject>(type, id);
+		return Object.Instantiate(GetDownloadedAsset<GameObject>(type, id)) as GameObject;
 	}
 
 	public static Texture2D GetDownloadedTexture2dAssetBundle(int type, string id)

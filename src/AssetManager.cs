@@ -11,7 +11,7 @@ public static class AssetManager
 	/// </summary>
 	public static GameObject AssetLoad(int _asset_type, string _asset_id, int _asset_mode = 1)
 	{
-		GameObject asset = Object.Instantiate(AssetBundleManager.GetDownloadedAssetBundle(_asset_type, _asset_id)) as GameObject;
+		GameObject asset = AssetBundleManager.GetDownloadedAssetBundle(_asset_type, _asset_id);
 		asset.name = _asset_id;
 		return asset;
 	}

@@ -7,7 +7,7 @@ public static class NetworkDefine
 	public enum AssetFileVersion
 	{
 		VERSION_HitEffect			= ASSET_TYPE.ATTACK_HIT_EFFECT,	// 攻撃ヒットエフェクト（DownloadQuestAssetBundles が読み込む種別）
-		VERSION_Common_InQuestIcon	= 9		// クエスト中の状態異常アイコン
+		VERSION_Common_InQuestIcon	= ASSET_TYPE.DROP_EFFECT	// クエスト中の状態異常アイコン（DownloadQuestAssetBundles が種別ごと全て読み込む種別）
 	}
 
 	/// <summary>属性相性（CharacterUtils.GetDamageInfomation の "compatible"）</summary>

@@ -12,10 +12,14 @@ namespace GameTests
 	public class BattleTests
 	{
 		// Frames of game time, with real time for the HTTP requests in between.
-		static void Play(float seconds) { RunUntil(() => false, seconds); }
+		static void Play(float seconds) { for (float t = 0; t < seconds; t += 0.05f) { Engine.Step(0.05f); System.Threading.Thread.Sleep(5); } }
 
-		// Runs such frames until the condition holds, at most the given game time.
-		static void RunUntil(Func<bool> done, float seconds = 30) { for (float t = 0; t < seconds && !done(); t += 0.05f) { Engine.Step(0.05f); System.Threading.Thread.Sleep(5); } }
+		// Runs such frames until the condition holds, at most the given game time, and up to five seconds of real time on a slow machine.
+		static void RunUntil(Func<bool> done, float seconds = 30)
+		{
+			var clock = System.Diagnostics.Stopwatch.StartNew();
+			for (float t = 0; (t < seconds || clock.Elapsed.TotalSeconds < Math.Min(seconds, 5)) && !done(); t += 0.05f) { Engine.Step(0.05f); System.Threading.Thread.Sleep(5); }
+		}
 
 		static IEnumerator Wrap(IEnumerator e, Action end) { yield return e; end(); }
 
@@ -113,10 +117,11 @@ namespace GameTests
 			Assert.False(ui.resultUI.missions[1].background.activeSelf);
 			// one support in a single-player quest: its profile, not the two members' of a room
 			Assert.True(ui.resultUI.support.gameObject.activeSelf && !ui.resultUI.member1.gameObject.activeSelf);
-			for (int i = 0; i < 8 && Application.loadedLevelName != "QuestStageSelect"; i++)
+			for (int i = 0; i < 20 && Application.loadedLevelName != "QuestStageSelect"; i++)
 			{
+				RunUntil(() => Ready() || Application.loadedLevelName == "QuestStageSelect", 3);
 				Tap(GameManager.staticManager.popupManager.showingPopup != null ? "Btn_OK" : "Btn_Touch");
-				Play(3);
+				Play(2);
 			}
 			Assert.Equal("QuestStageSelect", ui.nextSceneName);
 			Assert.Equal("QuestStageSelect", Application.loadedLevelName);
@@ -187,6 +192,10 @@ namespace GameTests
 			Assert.Equal(QuestMessage.QuestStatus.PLAY, qm.questData.QuestStatus);
 			Assert.True(pm.playerData.Tension < tension);
 			Assert.True(Team(qm, "2").Sum(cm => cm.characterData.CurrentHP) < hp);
+			// Leaf Storm also poisons: the slime carries the poison mark of the quest's downloaded icons
+			CharacterBadStatus bad = Team(qm, "2").Last().characterDamage.characterBadstatus;
+			RunUntil(() => bad.poisonBadStatus, 5);
+			Assert.NotNull(Mark(bad, "5001"));
 		}
 
 		// A finger from a party member across the field (the touches the device gives): it is selected and walks along the drawn line.
@@ -209,6 +218,51 @@ namespace GameTests
 			Assert.Equal(1, walker.characterData.CharacterSelectStatus);
 			RunUntil(() => Vector3.Distance(walker.transform.position, end) < Vector3.Distance(start, end) - 1f);
 			Assert.True(Vector3.Distance(walker.transform.position, end) < Vector3.Distance(start, end) - 1f);
+
+			// a swipe that ends on an enemy locks the walker on to it
+			CharacterManager slime = Team(qm, "2").First();
+			Vector2 on = Camera.main.WorldToScreenPoint(slime.GetComponentsInChildren<Collider>().First(c => c.gameObject.layer == 14).bounds.center);
+			from = Camera.main.WorldToScreenPoint(walker.transform.position);
+			for (int i = 0; i <= 10; i++)
+			{
+				Input.touchList.Clear();
+				Input.touchList.Add(new Touch { phase = i == 0 ? TouchPhase.Began : i == 10 ? TouchPhase.Ended : TouchPhase.Moved, position = Vector2.Lerp(from, on, i / 10f), deltaPosition = (on - from) / 10 });
+				Engine.Step(0.05f);
+			}
+			Input.touchList.Clear();
+			Assert.Equal(slime.characterData.Id, walker.characterData.CharacterLockOnTargetID);
+			Assert.True(slime.characterOptions.go_character_lock_on_mark.activeSelf);
+			Assert.Equal(2, walker.characterOptions.go_character_navigator.GetComponent<CharacterNavigator>().color);
+		}
+
+		// The in-quest icon a bad status puts on its character (a copy of the downloaded prefab).
+		static Transform Mark(CharacterBadStatus bad, string icon) { return bad.transform.Cast<Transform>().FirstOrDefault(t => t.name.StartsWith(icon)); }
+
+		// Bad statuses: poison ticks its times then ends with its mark; slows stack three deep; a rate of 100 clears them.
+		[Fact]
+		public void BadStatusesTickStackAndClear()
+		{
+			QuestManager qm = Started();
+			CharacterManager fire = Team(qm, "1").First(), slime = Team(qm, "2").First();
+			CharacterBadStatus bad = slime.characterDamage.characterBadstatus;
+			slime.characterData.CurrentHP = slime.characterData.CurrentMaxHP = 100000;
+			bad.PhotonSetPoisonDamage(fire.characterData.Id, 5f, 2, false);
+			RunUntil(() => slime.characterData.CurrentHP < 100000, 2);
+			Assert.InRange(100000 - slime.characterData.CurrentHP, 5000, 5500);
+			Assert.True(bad.poisonBadStatus);
+			Assert.NotNull(Mark(bad, "5001"));
+			RunUntil(() => !bad.poisonBadStatus, 10);
+			Assert.False(bad.poisonBadStatus);
+			Assert.Null(Mark(bad, "5001"));
+
+			for (int i = 0; i < 4; i++) bad.PhotonSetMoveSpeed(fire.characterData.Id, 50f, 60f, false);
+			Play(0.1f);
+			Assert.Equal(12.5f, slime.characterData.ActiveSkillSpeedUp, 3);
+			Assert.NotNull(Mark(bad, "5003"));
+			bad.PhotonSetMoveSpeed(fire.characterData.Id, 100f, 0f, false);
+			Play(0.1f);
+			Assert.Equal(100f, slime.characterData.ActiveSkillSpeedUp);
+			Assert.Null(Mark(bad, "5003"));
 		}
 
 		// The rules the fight rests on, on a started quest's characters placed by hand (no frame runs in between).
@@ -244,6 +298,11 @@ namespace GameTests
 			Assert.Equal(new[] { slime }, selector.GetInRangeCharacters());
 			slime.transform.position = new Vector3(0, 0, 4f);
 			Assert.Empty(selector.GetInRangeCharacters());
+
+			// Leafling swiped onto Aquafin, a fusion pair (Mossfin) whose tension is not there yet: the quest plays on
+			Assert.Contains(qm.enableList, ee => ee.base_character_manager == leaf && ee.result["character_id"].ToString() == "1005");
+			leaf.PhotonTouchTarget(1, "200002");
+			Assert.Equal(QuestMessage.QuestStatus.PLAY, qm.questData.QuestStatus);
 
 			// the slimes' AI locks on the nearest party member
 			leaf.transform.position = new Vector3(5, 0, 5);

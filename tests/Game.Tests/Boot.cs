@@ -56,10 +56,11 @@ namespace GameTests
 			}
 		}
 
-		// Runs frames until the condition holds, at most the given game time.
+		// Runs frames until the condition holds, at most the given game time, and up to five seconds of real time on a slow machine.
 		public static void RunUntil(Func<bool> done, float seconds = 30, float step = 0.05f)
 		{
-			for (float t = 0; t < seconds && !done(); t += step)
+			var clock = System.Diagnostics.Stopwatch.StartNew();
+			for (float t = 0; (t < seconds || clock.Elapsed.TotalSeconds < Math.Min(seconds, 5)) && !done(); t += step)
 			{
 				Engine.Step(step);
 				System.Threading.Thread.Sleep(2);
