@@ -343,7 +343,6 @@ public static class Program
 			list.thumGrid.Select();
 	}
 
-	// A finger dragged DY pixels along the circle list shown: what NGUI sends the list's collider (press and drag, then a frame later the release).
 	// A drag on a slider to where it ends: NGUI's UISlider takes the value under the finger.
 	static void Slide(string[] words)
 	{

@@ -198,14 +198,10 @@ namespace GameTests
 			Assert.NotNull(Mark(bad, "5001"));
 		}
 
-		// A finger from a party member across the field (the touches the device gives): it is selected and walks along the drawn line.
-		[Fact]
-		public void SwipeFromACharacterSelectsAndMovesIt()
+		// A finger pressed at one screen point, moved to another and lifted over ten frames: the touches the device gives.
+		static void Swipe(Vector2 from, Vector2 to)
 		{
-			QuestManager qm = Started();
-			CharacterManager walker = Team(qm, "1").First();
-			Vector3 start = walker.transform.position;
-			Vector2 from = Camera.main.WorldToScreenPoint(start), step = new Vector2(0, 25);
+			Vector2 step = (to - from) / 10;
 			for (int i = 0; i <= 10; i++)
 			{
 				Input.touchList.Clear();
@@ -213,6 +209,17 @@ namespace GameTests
 				Engine.Step(0.05f);
 			}
 			Input.touchList.Clear();
+		}
+
+		// A finger from a party member across the field (the touches the device gives): it is selected and walks along the drawn line.
+		[Fact]
+		public void SwipeFromACharacterSelectsAndMovesIt()
+		{
+			QuestManager qm = Started();
+			CharacterManager walker = Team(qm, "1").First();
+			Vector3 start = walker.transform.position;
+			Vector2 from = Camera.main.WorldToScreenPoint(start);
+			Swipe(from, from + new Vector2(0, 250));
 			Vector3 end = walker.characterOptions.go_character_navigator.GetComponent<CharacterNavigator>().line_center_list.Last();
 			Assert.True(Vector3.Distance(start, end) > 2f);
 			Assert.Equal(1, walker.characterData.CharacterSelectStatus);
@@ -222,14 +229,7 @@ namespace GameTests
 			// a swipe that ends on an enemy locks the walker on to it
 			CharacterManager slime = Team(qm, "2").First();
 			Vector2 on = Camera.main.WorldToScreenPoint(slime.GetComponentsInChildren<Collider>().First(c => c.gameObject.layer == 14).bounds.center);
-			from = Camera.main.WorldToScreenPoint(walker.transform.position);
-			for (int i = 0; i <= 10; i++)
-			{
-				Input.touchList.Clear();
-				Input.touchList.Add(new Touch { phase = i == 0 ? TouchPhase.Began : i == 10 ? TouchPhase.Ended : TouchPhase.Moved, position = Vector2.Lerp(from, on, i / 10f), deltaPosition = (on - from) / 10 });
-				Engine.Step(0.05f);
-			}
-			Input.touchList.Clear();
+			Swipe(Camera.main.WorldToScreenPoint(walker.transform.position), on);
 			Assert.Equal(slime.characterData.Id, walker.characterData.CharacterLockOnTargetID);
 			Assert.True(slime.characterOptions.go_character_lock_on_mark.activeSelf);
 			Assert.Equal(2, walker.characterOptions.go_character_navigator.GetComponent<CharacterNavigator>().color);
