@@ -16,6 +16,8 @@ namespace GameTests
 		{
 			Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
 			Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + Server.Port);
+			// the answers and the server share the thread pool; on two cores its slow start held answers past the API's 20 s of game time
+			System.Threading.ThreadPool.SetMinThreads(16, 16);
 		}
 
 		// A fresh install: no data left by an earlier start.
