@@ -11,16 +11,6 @@ namespace GameTests
 	[Collection("Engine")]
 	public class BattleTests
 	{
-		// Frames of game time, with real time for the HTTP requests in between.
-		static void Play(float seconds) { for (float t = 0; t < seconds; t += 0.05f) { Engine.Step(0.05f); System.Threading.Thread.Sleep(5); } }
-
-		// Runs such frames until the condition holds, at most the given game time, and up to five seconds of real time on a slow machine.
-		static void RunUntil(Func<bool> done, float seconds = 30)
-		{
-			var clock = System.Diagnostics.Stopwatch.StartNew();
-			for (float t = 0; (t < seconds || clock.Elapsed.TotalSeconds < Math.Min(seconds, 5)) && !done(); t += 0.05f) { Engine.Step(0.05f); System.Threading.Thread.Sleep(5); }
-		}
-
 		static IEnumerator Wrap(IEnumerator e, Action end) { yield return e; end(); }
 
 		// Runs a request of the game's to its end.
@@ -28,7 +18,7 @@ namespace GameTests
 		{
 			bool done = false;
 			api.StartCoroutine(Wrap(request(), () => done = true));
-			for (int i = 0; i < 400 && !done; i++) Play(0.05f);
+			Boot.RunUntil(() => done, 20);
 			Assert.True(done);
 		}
 
@@ -66,9 +56,9 @@ namespace GameTests
 			var party = go.AddComponent<ApiGetUserParty>(); party.SetCase(2); party.SetPostData(new List<string> { GameManager.playerStatus.ID }, 1); Call(party, () => party.Request(0));
 			var start = go.AddComponent<ApiStartQuest>(); start.SetPostData("1001"); Call(start, start.Request);
 			var download = go.AddComponent<DownloadQuestAssetBundles>(); download.StartDownloadAssetBundles(go);
-			RunUntil(() => download == null);
+			Boot.RunUntil(() => download == null);
 			Application.LoadLevel("QuestMain");
-			RunUntil(() => GameManager.CurrentUiStateScene is BattleUIMain ui && ui.state == 10 && !ui.onClicked && !UIStateScene.inStateAnimation, 40);
+			Boot.RunUntil(() => GameManager.CurrentUiStateScene is BattleUIMain ui && ui.state == 10 && !ui.onClicked && !UIStateScene.inStateAnimation, 40);
 			return UnityEngine.Object.FindObjectOfType<QuestManager>();
 		}
 
@@ -77,7 +67,7 @@ namespace GameTests
 		{
 			QuestManager qm = Enter();
 			Tap("Btn_Start");
-			RunUntil(() => qm.questData.QuestStatus == QuestMessage.QuestStatus.PLAY);
+			Boot.RunUntil(() => qm.questData.QuestStatus == QuestMessage.QuestStatus.PLAY);
 			Assert.Equal(QuestMessage.QuestStatus.PLAY, qm.questData.QuestStatus);
 			return qm;
 		}
@@ -95,7 +85,7 @@ namespace GameTests
 			Vector3 before = Team(qm, "2").First().transform.position;
 
 			qm = Started();
-			RunUntil(() => Vector3.Distance(before, Team(qm, "2").First().transform.position) > 1f && Team(qm, "1").Any(cm => cm.characterData.CurrentHP < cm.characterData.CurrentMaxHP) && Team(qm, "2").Any(cm => cm.characterData.CurrentHP < cm.characterData.CurrentMaxHP));
+			Boot.RunUntil(() => Vector3.Distance(before, Team(qm, "2").First().transform.position) > 1f && Team(qm, "1").Any(cm => cm.characterData.CurrentHP < cm.characterData.CurrentMaxHP) && Team(qm, "2").Any(cm => cm.characterData.CurrentHP < cm.characterData.CurrentMaxHP));
 			Assert.True(Vector3.Distance(before, Team(qm, "2").First().transform.position) > 1f);
 			Assert.Contains(Team(qm, "1"), cm => cm.characterData.CurrentHP < cm.characterData.CurrentMaxHP);
 			Assert.Contains(Team(qm, "2"), cm => cm.characterData.CurrentHP < cm.characterData.CurrentMaxHP);
@@ -106,10 +96,10 @@ namespace GameTests
 		{
 			QuestManager qm = Started();
 			BattleUIMain ui = UnityEngine.Object.FindObjectOfType<BattleUIMain>();
-			RunUntil(() => qm.questData.QuestStatus == QuestMessage.QuestStatus.RESULT, 90);
+			Boot.RunUntil(() => qm.questData.QuestStatus == QuestMessage.QuestStatus.RESULT, 90);
 			Assert.Equal(QuestData.QUEST_RESULT_STATUS_WIN, QuestData.QuestResultStatus);
 			Assert.All(Team(qm, "2"), cm => Assert.False(cm.characterData.SubsistenceFlag));
-			RunUntil(() => qm.sendEndQuest && ui.state == 12 && ui.resultUI.exp_num.text == "50");
+			Boot.RunUntil(() => qm.sendEndQuest && ui.state == 12 && ui.resultUI.exp_num.text == "50");
 			Assert.True(qm.sendEndQuest);
 			Assert.Equal(12, ui.state);
 			Assert.Equal("50", ui.resultUI.exp_num.text);
@@ -119,9 +109,9 @@ namespace GameTests
 			Assert.True(ui.resultUI.support.gameObject.activeSelf && !ui.resultUI.member1.gameObject.activeSelf);
 			for (int i = 0; i < 20 && Application.loadedLevelName != "QuestStageSelect"; i++)
 			{
-				RunUntil(() => Ready() || Application.loadedLevelName == "QuestStageSelect", 3);
+				Boot.RunUntil(() => Ready() || Application.loadedLevelName == "QuestStageSelect", 3);
 				Tap(GameManager.staticManager.popupManager.showingPopup != null ? "Btn_OK" : "Btn_Touch");
-				Play(2);
+				Boot.Run(2);
 			}
 			Assert.Equal("QuestStageSelect", ui.nextSceneName);
 			Assert.Equal("QuestStageSelect", Application.loadedLevelName);
@@ -132,7 +122,7 @@ namespace GameTests
 		static QuestManager Lost(QuestManager qm)
 		{
 			foreach (CharacterManager cm in Team(qm, "1")) cm.characterData.CurrentHP = 1;
-			RunUntil(() => GameManager.staticManager.popupManager.showingNum == 145 && qm.questData.QuestStatus == QuestMessage.QuestStatus.PAUSE && Ready(), 60);
+			Boot.RunUntil(() => GameManager.staticManager.popupManager.showingNum == 145 && qm.questData.QuestStatus == QuestMessage.QuestStatus.PAUSE && Ready(), 60);
 			Assert.Equal(QuestData.QUEST_RESULT_STATUS_LOSE, QuestData.QuestResultStatus);
 			Assert.Equal(QuestMessage.QuestStatus.PAUSE, qm.questData.QuestStatus);
 			return qm;
@@ -143,7 +133,7 @@ namespace GameTests
 		{
 			QuestManager qm = Lost(Started());
 			Tap("Btn_ContinueYes");
-			RunUntil(() => GameManager.playerStatus.Crystal == "115" && GameManager.staticManager.popupManager.showingPopup == null && qm.questData.QuestStatus == QuestMessage.QuestStatus.PLAY);
+			Boot.RunUntil(() => GameManager.playerStatus.Crystal == "115" && GameManager.staticManager.popupManager.showingPopup == null && qm.questData.QuestStatus == QuestMessage.QuestStatus.PLAY);
 			Assert.Equal("115", GameManager.playerStatus.Crystal);
 			Assert.Null(GameManager.staticManager.popupManager.showingPopup);
 			Assert.Equal(QuestMessage.QuestStatus.PLAY, qm.questData.QuestStatus);
@@ -153,10 +143,10 @@ namespace GameTests
 			BattleUIMain ui = UnityEngine.Object.FindObjectOfType<BattleUIMain>();
 			Lost(qm);
 			Tap("Btn_ContinueNo");
-			RunUntil(() => GameManager.staticManager.popupManager.showingNum == 147 && Ready());
+			Boot.RunUntil(() => GameManager.staticManager.popupManager.showingNum == 147 && Ready());
 			Assert.Equal(147, GameManager.staticManager.popupManager.showingNum);
 			Tap("Btn_RetireYes");
-			RunUntil(() => Application.loadedLevelName == "QuestStageSelect");
+			Boot.RunUntil(() => Application.loadedLevelName == "QuestStageSelect");
 			Assert.Equal("120", GameManager.playerStatus.Crystal);
 			Assert.Equal("QuestStageSelect", ui.nextSceneName);
 			Assert.Equal("QuestStageSelect", Application.loadedLevelName);
@@ -175,26 +165,26 @@ namespace GameTests
 			Assert.True(caster.characterOptions.go_character_select_mark.activeSelf);
 
 			PlayerManager pm = caster.playerManager;
-			RunUntil(() => pm.skillManager.CanSkill(caster) && button.tensionEffect.activeSelf && !UIStateScene.inStateAnimation, 40);
+			Boot.RunUntil(() => pm.skillManager.CanSkill(caster) && button.tensionEffect.activeSelf && !UIStateScene.inStateAnimation, 40);
 			Assert.Equal(caster.characterData.CurrentHP.ToString(), button.hitPointLabel.text);
 			// NGUI's press and release on the circle, the finger moved right in between (the circle's FSM hands them to the button)
 			Input.mousePosition = new Vector3(200, 100, 0);
 			button.character.texture.gameObject.SendMessage("OnPress", true);
 			Input.mousePosition = new Vector3(300, 100, 0);
 			button.character.texture.gameObject.SendMessage("OnPress", false);
-			RunUntil(() => ui.state == 9 && Ready());
+			Boot.RunUntil(() => ui.state == 9 && Ready());
 			Assert.Equal(9, ui.state);
 			Assert.Equal(QuestMessage.QuestStatus.PAUSE, qm.questData.QuestStatus);
 			Assert.Equal(new[] { "ec4_2" }, pm.skillManager.co_skill_range_selector.GetInRangeCharacters().Select(cm => cm.characterData.PlayerCharacterID));
 			int tension = pm.playerData.Tension, hp = Team(qm, "2").Sum(cm => cm.characterData.CurrentHP);
 			Tap("Btn_SkillYes");
-			RunUntil(() => qm.questData.QuestStatus == QuestMessage.QuestStatus.PLAY && Team(qm, "2").Sum(cm => cm.characterData.CurrentHP) < hp);
+			Boot.RunUntil(() => qm.questData.QuestStatus == QuestMessage.QuestStatus.PLAY && Team(qm, "2").Sum(cm => cm.characterData.CurrentHP) < hp);
 			Assert.Equal(QuestMessage.QuestStatus.PLAY, qm.questData.QuestStatus);
 			Assert.True(pm.playerData.Tension < tension);
 			Assert.True(Team(qm, "2").Sum(cm => cm.characterData.CurrentHP) < hp);
 			// Leaf Storm also poisons: the slime carries the poison mark of the quest's downloaded icons
 			CharacterBadStatus bad = Team(qm, "2").Last().characterDamage.characterBadstatus;
-			RunUntil(() => bad.poisonBadStatus, 5);
+			Boot.RunUntil(() => bad.poisonBadStatus, 5);
 			Assert.NotNull(Mark(bad, "5001"));
 		}
 
@@ -223,7 +213,7 @@ namespace GameTests
 			Vector3 end = walker.characterOptions.go_character_navigator.GetComponent<CharacterNavigator>().line_center_list.Last();
 			Assert.True(Vector3.Distance(start, end) > 2f);
 			Assert.Equal(1, walker.characterData.CharacterSelectStatus);
-			RunUntil(() => Vector3.Distance(walker.transform.position, end) < Vector3.Distance(start, end) - 1f);
+			Boot.RunUntil(() => Vector3.Distance(walker.transform.position, end) < Vector3.Distance(start, end) - 1f);
 			Assert.True(Vector3.Distance(walker.transform.position, end) < Vector3.Distance(start, end) - 1f);
 
 			// a swipe that ends on an enemy locks the walker on to it
@@ -247,20 +237,20 @@ namespace GameTests
 			CharacterBadStatus bad = slime.characterDamage.characterBadstatus;
 			slime.characterData.CurrentHP = slime.characterData.CurrentMaxHP = 100000;
 			bad.PhotonSetPoisonDamage(fire.characterData.Id, 5f, 2, false);
-			RunUntil(() => slime.characterData.CurrentHP < 100000, 2);
+			Boot.RunUntil(() => slime.characterData.CurrentHP < 100000, 2);
 			Assert.InRange(100000 - slime.characterData.CurrentHP, 5000, 5500);
 			Assert.True(bad.poisonBadStatus);
 			Assert.NotNull(Mark(bad, "5001"));
-			RunUntil(() => !bad.poisonBadStatus, 10);
+			Boot.RunUntil(() => !bad.poisonBadStatus, 10);
 			Assert.False(bad.poisonBadStatus);
 			Assert.Null(Mark(bad, "5001"));
 
 			for (int i = 0; i < 4; i++) bad.PhotonSetMoveSpeed(fire.characterData.Id, 50f, 60f, false);
-			Play(0.1f);
+			Boot.Run(0.1f);
 			Assert.Equal(12.5f, slime.characterData.ActiveSkillSpeedUp, 3);
 			Assert.NotNull(Mark(bad, "5003"));
 			bad.PhotonSetMoveSpeed(fire.characterData.Id, 100f, 0f, false);
-			Play(0.1f);
+			Boot.Run(0.1f);
 			Assert.Equal(100f, slime.characterData.ActiveSkillSpeedUp);
 			Assert.Null(Mark(bad, "5003"));
 		}
