@@ -118,6 +118,8 @@ public class QuestContinue
 				cm.gameObject.transform.rotation		=	Quaternion.Euler( Vector3.zero );
 			}
 			questManager.SetEvolutionEnableCharacter();
+			//味方が戻ったので敵側の封印達成率（敗北）も戻す
+			QuestData.EnemyAdvanceRatioValue	=	0;
 			
 			foreach( PlayerManager pm in player_list )
 			{

@@ -139,6 +139,13 @@ namespace GameTests
 			Assert.Equal(QuestMessage.QuestStatus.PLAY, qm.questData.QuestStatus);
 			Assert.All(Team(qm, "1"), cm => Assert.True(cm.characterData.SubsistenceFlag && cm.characterData.CurrentHP > 1));
 			Assert.Contains(Team(qm, "2"), cm => cm.characterData.CurrentHP < cm.characterData.CurrentMaxHP);
+			// the quest goes on: an ally falling after the continue is not the lost quest again
+			CharacterManager fallen = Team(qm, "1").First();
+			fallen.characterData.CurrentHP = 1;
+			Boot.RunUntil(() => !fallen.characterData.SubsistenceFlag && QuestData.EnemyAdvanceRatioValue > 0, 60);
+			Assert.False(fallen.characterData.SubsistenceFlag);
+			Assert.Equal(QuestMessage.QuestStatus.PLAY, qm.questData.QuestStatus);
+			Assert.Null(GameManager.staticManager.popupManager.showingPopup);
 
 			BattleUIMain ui = UnityEngine.Object.FindObjectOfType<BattleUIMain>();
 			Lost(qm);
