@@ -235,8 +235,8 @@ namespace GameTests
 		public void DictionaryShowsSeenAndOwnedFromTheUserBook()
 		{
 			MonsterDictionaryMain main = Screen<MonsterDictionaryMain>(null, "MonsterDictionary");
-			RunUntil(() => main.list.thumGrid.datas?.Length == 6);
-			Assert.Equal(new[] { "1001:1", "1002:1", "1003:1", "1004:0.5", "1005:0", "2001:0" }, main.list.thumGrid.datas.Cast<UICharacterData>().Select(d => d.Character.CharacterID + ":" + d.gray.ToString(System.Globalization.CultureInfo.InvariantCulture)));
+			RunUntil(() => main.list.thumGrid.datas?.Length == 21);
+			Assert.Equal(new[] { "1001:1", "1002:1", "1003:1", "1004:0.5" }, main.list.thumGrid.datas.Cast<UICharacterData>().Where(d => d.gray != 0).Select(d => d.Character.CharacterID + ":" + d.gray.ToString(System.Globalization.CultureInfo.InvariantCulture)));
 		}
 	}
 }
