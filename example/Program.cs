@@ -31,7 +31,8 @@ public static class Program
 		Engine.AddScene("MonsterMenu", new SceneObject("MonsterMenuMain", typeof(MonsterMenuMain)));
 		// A locked monster's thumbnail shows its lock mark.
 		Engine.AddScene("MonsterList", new SceneObject("MonsterListMain", typeof(MonsterListMain)).With(thum("monsterPrefab", typeof(UIThumMonster)).With(new SceneObject("lockflag_exist", typeof(UISprite))), ThumList("list"), button("btnClear"), button("btnSell")));
-		Func<string, SceneObject> blinks = name => new SceneObject(name, typeof(BlinkObjects)).Length("tas", 2);
+		// The detail's blinking ATK and HP are labels with their tween.
+		Func<string, SceneObject> blinks = name => new SceneObject(name, typeof(BlinkObjects)).Length("tas", 2).With(new SceneObject("tas0", typeof(TweenAlpha), typeof(UILabel)).Set("from", 0f), new SceneObject("tas1", typeof(TweenAlpha), typeof(UILabel)).Set("from", 0f));
 		Engine.AddScene("MonsterDetail", new SceneObject("MonsterDetailMain", typeof(MonsterDetailMain), typeof(UIMonsterStatus)).With(rarity(),
 			new SceneObject("blink", typeof(BlinkStatus)).With(blinks("atkBlink"), blinks("hpBlink"))));
 		Engine.AddScene("MonsterDeckMaking", new SceneObject("MonsterDeckMakingMain", typeof(MonsterDeckMakingMain)).With(thum("monsterPrefab", typeof(UIThumMonster)), thum("deckPrefab", typeof(UIThumDeck)), ThumList("deckList"), ThumList("characterList")));
@@ -380,7 +381,7 @@ public static class Program
 		{
 			string what = widget is UILabel label ? "label \"" + label.text + "\"" : widget is UISprite sprite ? "sprite " + sprite.spriteName : widget is UITexture texture && texture.mainTexture != null ? "texture " + texture.mainTexture.name : null;
 			if (what != null)
-				Console.WriteLine("  " + Path(widget.transform) + ": " + what);
+				Console.WriteLine("  " + Path(widget.transform) + ": " + what + (widget.alpha < 1f ? " alpha " + widget.alpha.ToString("0.##") : ""));
 		}
 		foreach (UISlider slider in UnityEngine.Object.FindObjectsOfType<UISlider>().Where(s => s.gameObject.activeInHierarchy))
 			Console.WriteLine("  " + Path(slider.transform) + ": slider " + slider.value);

@@ -145,6 +145,10 @@ namespace GameTests
 			UIMonsterStatus status = UnityEngine.Object.FindObjectOfType<MonsterDetailMain>().GetComponent<UIMonsterStatus>();
 			Assert.Equal("Leafling", status.character_name.text);
 			Assert.Equal("Lv 15", status.character_lv_old_attach.text);
+			// its ATK has a plus value (+2): the ATK labels blink
+			UIWidget atk = UnityEngine.Object.FindObjectOfType<MonsterDetailMain>().blink.atkBlink.tas[0].GetComponent<UIWidget>();
+			RunUntil(() => atk.alpha < 1f);
+			Assert.True(atk.alpha < 1f);
 		}
 	
 		[Fact]
