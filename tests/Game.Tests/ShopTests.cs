@@ -204,10 +204,8 @@ namespace GameTests
 		{
 			ToMyPage();
 			To("OptionMenu", "btnOption", "menuManager");
-			TapUntil("Btn_MultiDevice", () => Title() == "s905_p95_title_multisetting");
-			Assert.Equal("s905_p95_msg_multineedlogin", GameManager.staticManager.popupManager.showingPopup.labelSet.labels[0].text);
-			Application.LoadLevel("MultiDevice");
-			To("MultiDevice");
+			// signed in with the device's player, the options go on to the device link
+			To("MultiDevice", "Btn_MultiDevice");
 			RunUntil(() => Title() == "s905_p150_title_multidevice");
 			Assert.Equal("s905_p150_title_multidevice", Title());
 			TapAndRun("Btn_Apply");
