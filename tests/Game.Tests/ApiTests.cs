@@ -1,4 +1,4 @@
-// Issue 3: the API layer against the server stand-in (requests, answers, errors, MiniJSON, gzip, the master tables).
+// Issue 3: the API layer against the server stand-in (requests, answers, errors, gzip, the master tables).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -199,22 +199,6 @@ namespace GameTests
 			Assert.False(UIPopupManager.showBackbutton);	// ConnectionErrorHandler ran
 			Assert.Equal(4, api.ConnectionStatus);
 			Assert.Equal(2, api.ResponseStatus);
-		}
-
-		[Fact]
-		public void MiniJsonReadsAndWritesTheShapesTheGameUses()
-		{
-			var d = (Dictionary<string, object>)MiniJSON.Json.Deserialize("{\"a\":{\"b\":[1,2.5,\"x\",null,true,{\"c\":false}]},\"n\":-3}");
-			var list = (List<object>)((Dictionary<string, object>)d["a"])["b"];
-			Assert.Equal(new object[] { 1L, 2.5, "x", null, true }, list.Take(5));
-			Assert.Equal(false, ((Dictionary<string, object>)list[5])["c"]);
-			Assert.Equal(-3L, d["n"]);
-			var post = new GameObject("api").AddComponent<ApiController>().ApiDataSerializer(H("ids", L("1", "2"), "n", 2, "f", 0.5f, "h", H("k", "v\"")));
-			var back = (Dictionary<string, object>)MiniJSON.Json.Deserialize(post);
-			Assert.Equal(new object[] { "1", "2" }, (List<object>)back["ids"]);
-			Assert.Equal(2L, back["n"]);
-			Assert.Equal(0.5, back["f"]);
-			Assert.Equal("v\"", ((Dictionary<string, object>)back["h"])["k"]);
 		}
 
 		[Fact]

@@ -5,6 +5,10 @@ using UnityEngine;
 
 namespace GameTests
 {
+	// The tests share the engine and the game's static state: one at a time.
+	[Xunit.CollectionDefinition("Engine", DisableParallelization = true)]
+	public class EngineCollection { }
+
 	public static class Boot
 	{
 		public static readonly string DataDir = Path.Combine(Path.GetTempPath(), "cs-tests-" + Environment.ProcessId);

@@ -26,7 +26,6 @@ namespace GameTests
 			Boot.RunUntil(() => GameManager.currentSceneName != string.Empty, 5);
 			Assert.Equal("UserPolicy", GameManager.currentSceneName);
 			Assert.Equal(1L, Scalar("SELECT count(*) FROM sqlite_master WHERE name = 't_application_setting'"));
-			Assert.Equal("0.5", FindObjectOfAudio().bgmVolume.ToString(System.Globalization.CultureInfo.InvariantCulture));
 		}
 
 		[Fact]

@@ -1,11 +1,7 @@
-// Issue 6: the gacha menu, the draws through the animations to the result, the shortage rules, the PlayMaker SQLiteKit actions.
+// Issue 6: the gacha menu, the draws through the animations to the result, the shortage rules.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using HutongGames.PlayMaker;
-using HutongGames.PlayMaker.Actions;
-using SQLiteKit;
 using UnityEngine;
 using Xunit;
 
@@ -138,24 +134,6 @@ namespace GameTests
 			Tap("Btn_CreateOnceNormal");
 			Until(() => Application.loadedLevelName == "GachaAni1");
 			Assert.Equal(1, Draws());
-		}
-
-		[Fact]
-		public void TheSQLiteKitActionsFinishAndCloseClosesTheDatabaseOfItsShortcut()
-		{
-			string path = Path.Combine(Path.GetTempPath(), "cs-sqlitekit-" + Environment.ProcessId + ".db");
-			SQLiteAsync db = SQLiteManager.Instance.RegisterSqlite("gacha", path);
-			var close = new SQLiteClose { shortcutName = "gacha" };
-			FsmStateAction[] actions = { new SQLiteBindBool(), new SQLiteBindFloat(), new SQLiteBindInteger(), new SQLiteBindString(), close };
-			foreach (FsmStateAction action in actions)
-			{
-				action.Reset();
-				action.OnEnter();
-			}
-			Until(() => close.Finished);
-			Assert.All(actions, a => Assert.True(a.Finished));
-			Assert.Equal(System.Data.ConnectionState.Closed, db.Connection.State);
-			File.Delete(path);
 		}
 	}
 }

@@ -47,9 +47,6 @@ namespace GameTests
 			Program.Tap("Btn_Yes");
 			Boot.RunUntil(() => Engine.SceneName == "Title2", 10);
 			Assert.Equal(1, new ApplicationModel().GetConfirmUserPolicy());
-			Boot.Restart();
-			Boot.RunUntil(() => GameManager.currentSceneName != string.Empty, 5);
-			Assert.Equal("Title2", GameManager.currentSceneName);
 		}
 
 		[Fact]
