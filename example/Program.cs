@@ -139,18 +139,18 @@ public static class Program
 		Engine.AddAsset("11", new SceneObject("11").With(new SceneObject("Stage_101"), new SceneObject("DotLineTo101")));
 
 		// The quest battle.
-		Engine.AddScene("QuestMain", new SceneObject("ui_main_battle", typeof(BattleUIMain), typeof(UIRoot), typeof(TipsManager)).Length("characterButtons", 6).Length("first_uis", 2)
+		Engine.AddScene("QuestMain", None(new SceneObject("ui_main_battle", typeof(BattleUIMain), typeof(UIRoot), typeof(TipsManager)), "sandbox", "questManager", "skillEventTarget").Length("characterButtons", 6).Length("first_uis", 2)
 				.Length("resultTweens", 7).Length("missions", 3).Length("monsterIcon", 5).Length("itemIcon", 5).With(Row("resultUI.resultTweens", 7, typeof(TweenPosition)))
 				.With(Row("resultUI.monsterIcon", 5, typeof(UIMonsterStatus))).With(Row("resultUI.itemIcon", 5, typeof(UIItemStatus))).With(Enumerable.Range(0, 6).Select(i =>
 					// A character's circle takes the finger: its FSM hands NGUI's press and release to the button.
-					new SceneObject("characterButtons" + i, typeof(CharacterButton)).With(new SceneObject("character", typeof(MonsterCircleImage)).With(new SceneObject("texture", typeof(UITexture), typeof(PlayMakerFSM))
+					None(new SceneObject("characterButtons" + i, typeof(CharacterButton)), "characterManager", "eventTarget").With(new SceneObject("character", typeof(MonsterCircleImage)).With(new SceneObject("texture", typeof(UITexture), typeof(PlayMakerFSM))
 						.Set("graph", new[] { "NGUI / ON PRESS>characterButtons" + i + ".PressDown", "NGUI / ON RELEASE>characterButtons" + i + ".PressUp" })))).ToArray()).With(
 				new SceneObject("startUI.fade", typeof(UIPanel), typeof(TweenAlpha)), Profile("resultUI.support"), Profile("resultUI.member1"), Profile("resultUI.member2"), new SceneObject("skillLabelSet", typeof(LabelSet)).Length("labels", 4), new SceneObject("skillYesBtn", typeof(UISprite)), new SceneObject("Btn_Start", typeof(UISprite)), new SceneObject("skillNoBtn", typeof(UISprite)),
 				new SceneObject("quest_minimap_manager", typeof(QuestMinimap)).With(new SceneObject("markPrefab", typeof(QuestMinimapCharacter)).Asset()),
-				new SceneObject("quest_arrow_manager", typeof(QuestArrow)).With(new SceneObject("arrowPrefab", typeof(UITexture), typeof(QuestArrowCharacter)).Length("charTextures", 4).Asset()),
-				new SceneObject("QuestMain", typeof(QuestMain)).Set("go_sandbox", "Sandbox").With(new SceneObject("Sandbox", typeof(SandboxMain)).With(
-					new SceneObject("go_team_prefab", typeof(TeamManager)).Asset(), new SceneObject("go_player_prefab", typeof(PlayerManager)).Asset())), TutorialQuestController()),
-			new SceneObject("Camera", typeof(Camera), typeof(CameraController)).Tag("MainCamera").Place(new Vector3(14.3f, 20, -14.3f), new Vector3(45, -45, 0), Vector3.one),
+				new SceneObject("quest_arrow_manager", typeof(QuestArrow)).With(None(new SceneObject("arrowPrefab", typeof(UITexture), typeof(QuestArrowCharacter)), "character").Length("charTextures", 4).Asset()),
+				new SceneObject("QuestMain", typeof(QuestMain)).Set("go_sandbox", "Sandbox").With(None(new SceneObject("Sandbox", typeof(SandboxMain)), "camera_controller", "assetBundleManager", "photonManager", "questManager", "audioController").With(
+					new SceneObject("go_team_prefab", typeof(TeamManager)).Asset(), None(new SceneObject("go_player_prefab", typeof(PlayerManager)), "questManager", "teamManager", "animationManager", "skillManager", "tensionManager").Asset())), TutorialQuestController()),
+			None(new SceneObject("Camera", typeof(Camera), typeof(CameraController)), "questManager").Tag("MainCamera").Place(new Vector3(14.3f, 20, -14.3f), new Vector3(45, -45, 0), Vector3.one),
 			new SceneObject("UICamera", typeof(Camera)).Tag("UICamera").Place(new Vector3(-400, 0, 0), Vector3.zero, Vector3.one), new SceneObject("QuestAnimationManager", typeof(QuestAnimationManager)).Length("skillCutIn", 1)
 				.With(new SceneObject("maskEffect", typeof(MakeEffects)).Length("gameObjects", 1)));
 		// The mark over an enemy a swipe locks on to plays its animation.
@@ -174,12 +174,19 @@ public static class Program
 	public static SceneObject TutorialQuestController()
 	{
 		SceneObject Bubble(string name) => new SceneObject(name, typeof(ComponentQuestSpeak)).Asset().With(new SceneObject("co_label_scenario_speak", typeof(UILabel)), new SceneObject("icon", typeof(ScenarioDialogIcon)));
-		SceneObject controller = new SceneObject("tutorialQuestController", typeof(TutorialQuestMain), typeof(TutorialQuestManager)).Asset().Length("tutorial_images", 3);
-		foreach (string none in new[] { "questManager", "p_leader", "p_sub", "p_gacha", "_e_leader", "e_sub1", "e_sub2" })
-			controller.Set(none, null);
+		SceneObject controller = None(new SceneObject("tutorialQuestController", typeof(TutorialQuestMain), typeof(TutorialQuestManager)), "questManager", "p_leader", "p_sub", "p_gacha", "_e_leader", "e_sub1", "e_sub2")
+			.Asset().Length("tutorial_images", 3);
 		return controller.With(Bubble("as_dialogue_quest_l"), Bubble("as_dialogue_quest_r"),
 			new SceneObject("tutorial_focus", typeof(TutorialFocus)).Asset().With(new SceneObject("balloon_animation", typeof(Animation))), new SceneObject("tutorial_guide0", typeof(TutorialGuide)).Asset(),
 			new SceneObject("tutorial_guide1", typeof(TutorialGuide)).Asset(), new SceneObject("Anchor_C"), new SceneObject("Div_Dialogues")).Length("tutorial_guide", 2);
+	}
+
+	// Fields that the scene leaves at None: the code fills them when it runs.
+	static SceneObject None(SceneObject row, params string[] fields)
+	{
+		foreach (string field in fields)
+			row.Set(field, null);
+		return row;
 	}
 
 	// The objects of an array field, named as the engine names their placeholders.

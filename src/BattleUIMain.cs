@@ -20,10 +20,10 @@ public class BattleUIMain : UIStateScene
 
 	public string bgm_name = "1101";	
 	
-	[System.NonSerialized]
+	[HideInInspector]
 	public SandboxMain sandbox;
 	
-	[System.NonSerialized] public QuestManager questManager;
+	public QuestManager questManager;
 	private QuestResult questResult = new QuestResult();
 
 	public QuestMessage quest_messsage_manager;
@@ -56,7 +56,7 @@ public class BattleUIMain : UIStateScene
 	public LabelSet skillLabelSet;
 	public GameObject skillYesBtn;
 	public GameObject skillNoBtn;
-	[System.NonSerialized] public CharacterManager skillEventTarget;
+	public CharacterManager skillEventTarget;
 	private bool skillYes = true;
 
 	private bool questend;

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Diagnostics;
 
 public class CameraController : MonoBehaviour {
-    [System.NonSerialized] public QuestManager questManager;
+    public QuestManager questManager;
     public GameObject go_character_gather_mark;
     GameObject go_range_selection_arrow;
     public Camera cp_main_camera, cp_ui_camera;

@@ -3,7 +3,7 @@ using UnityEngine;
 public class CharacterButton : MonoBehaviour
 {
 	private PlayMakerFSM fsm;
-	[System.NonSerialized] public CharacterManager characterManager = null;
+	public CharacterManager characterManager = null;
 	public MonsterCircleImage character = null;
 	public GameObject evolutionEnableIcon;
 	public UIProgressBar hitPointProgressBar;
@@ -29,7 +29,7 @@ public class CharacterButton : MonoBehaviour
 
 	public SwitchObjects isFriendsObjects = null;
 
-	[System.NonSerialized] public PlayerManager eventTarget;
+	public PlayerManager eventTarget;
 
 	private Vector3 pressPosition;
 

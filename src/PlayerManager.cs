@@ -9,9 +9,9 @@ using Debug=UnityEngine.Debug;
 
 public class PlayerManager : MonoBehaviour {
 
-	[System.NonSerialized] public	QuestManager				questManager;
-	[System.NonSerialized] public	TeamManager					teamManager;
-	[System.NonSerialized] public	QuestAnimationManager		animationManager;
+	public	QuestManager				questManager;
+	public	TeamManager					teamManager;
+	public	QuestAnimationManager		animationManager;
 	public	PlayerData					playerData;
 
 	public	Stopwatch					sw_player								= new System.Diagnostics.Stopwatch();
@@ -50,8 +50,8 @@ public class PlayerManager : MonoBehaviour {
 																					}
 																				}
 
-	[System.NonSerialized] public	SkillManager				skillManager;
-	[System.NonSerialized] public	Tension						tensionManager;
+	public	SkillManager				skillManager;
+	public	Tension						tensionManager;
 
 	[HideInInspector] public bool		isFriend;
 

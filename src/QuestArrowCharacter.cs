@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class QuestArrowCharacter : MonoBehaviour
 {
-	[System.NonSerialized] public	CharacterManager	character;
+	public	CharacterManager	character;
 	UITexture					arrowTexture;
 	Vector3						screenPosition;
 	float						nguiHeight;

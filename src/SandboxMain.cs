@@ -13,10 +13,10 @@ public class SandboxMain : Photon.MonoBehaviour
 	*/
 	public QuestMain questMain;                                                     //QuestSceneにあるQuestMainClass
 	public BattleUIMain uiQuestMain;                                                //ui_main_battleにあるQuestMainClass
-	[System.NonSerialized] public CameraController camera_controller;                                      //ui_main_battleにあるCameraController
-	[System.NonSerialized] public AssetBundleManager assetBundleManager;                                   //AssetBundleManager
-    [System.NonSerialized] public PhotonManager photonManager;                                             //ネットワークManager
-    [System.NonSerialized] public QuestManager questManager;                                               //QuestManager
+	public CameraController camera_controller;                                      //ui_main_battleにあるCameraController
+	public AssetBundleManager assetBundleManager;                                   //AssetBundleManager
+    public PhotonManager photonManager;                                             //ネットワークManager
+    public QuestManager questManager;                                               //QuestManager
     public FieldManager fieldManager;                                               //FieldManager
     public FieldPartsManager fieldPartsManager;                                     //FieldPartsManager
     public QuestModel questModel = new QuestModel();                                //QuestModel
@@ -46,7 +46,7 @@ public class SandboxMain : Photon.MonoBehaviour
     public int DownloadedAssetsPlayerCount = 0;                                     //ダウンロードが終わったプレイヤー人数
     private int characterCount = 0;                                                 //召喚されたキャラクターの人数
     private GameObject go_prefab;
-    [System.NonSerialized] public AudioController audioController; //各シーン移動の際に音を鳴らす
+    public AudioController audioController; //各シーン移動の際に音を鳴らす
     private List<string> character_id_list = new List<string>();                   //キャラクターのアセットバンドルをダウンロードする際のIDリスト
     private enum PREFAB_TYPE
     {
