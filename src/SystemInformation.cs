@@ -29,14 +29,6 @@ public static class SystemInformation
 
 	public static string PreGenerateUUID()
 	{
-		if (Application.platform != RuntimePlatform.Android)
-		{
-			// 端末以外: PlayerPrefs に保存した UUID
-			if (!PlayerPrefs.HasKey("uuid"))
-				PlayerPrefs.SetString("uuid", Guid.NewGuid().ToString());
-			uuid = PlayerPrefs.GetString("uuid");
-			return uuid;
-		}
 		// __Android__
 		AndroidJavaClass clazz = new AndroidJavaClass("java.util.UUID");
 		AndroidJavaObject androidId = clazz.CallStatic<AndroidJavaObject>("randomUUID");

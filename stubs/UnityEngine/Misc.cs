@@ -107,19 +107,22 @@ namespace UnityEngine
 
 	public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, A = 97, Mouse0 = 323, Mouse1 = 324 }
 
-	// The machine is no Android device: the bridge answers default values.
-	public class AndroidJavaObject : IDisposable
+	// The bridge to Android's Java classes: the ones the game calls are answered here as on a device (java.util.UUID: randomUUID, toString).
+	public class AndroidJavaObject
 	{
-		public AndroidJavaObject(string className, params object[] args) { }
-		public void Call(string methodName, params object[] args) { }
-		public T Call<T>(string methodName, params object[] args) { return default(T); }
-		public void CallStatic(string methodName, params object[] args) { }
-		public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
-		public T Get<T>(string fieldName) { return default(T); }
-		public void Set<T>(string fieldName, T value) { }
-		public T GetStatic<T>(string fieldName) { return default(T); }
-		public void SetStatic<T>(string fieldName, T value) { }
-		public void Dispose() { }
+		readonly string className;
+		object instance;
+		public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+		public T Call<T>(string methodName, params object[] args)
+		{
+			if (methodName == "toString") return (T)(object)instance.ToString();
+			throw new NotSupportedException("java.lang.NoSuchMethodError: " + className + "." + methodName);
+		}
+		public T CallStatic<T>(string methodName, params object[] args)
+		{
+			if (className == "java.util.UUID" && methodName == "randomUUID") return (T)(object)new AndroidJavaObject(className) { instance = Guid.NewGuid() };
+			throw new NotSupportedException("java.lang.NoSuchMethodError: " + className + "." + methodName);
+		}
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject
