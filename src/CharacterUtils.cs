@@ -7,9 +7,6 @@ using System.Linq;
 /// </summary>
 public static class CharacterUtils
 {
-	/// <summary>攻撃間隔（秒）</summary>
-	private const float ATTACK_TIME_SPAN = 1.0f;
-
 	/// <summary>背後攻撃のダメージ倍率</summary>
 	private const float BEHIND_ATTACK_COEFFICIENT = 1.5f;
 
@@ -43,11 +40,12 @@ public static class CharacterUtils
 	}
 
 	/// <summary>
-	/// 攻撃間隔
+	/// 攻撃間隔（秒）。マスター（m_character）にも CharacterData にも攻撃間隔・攻撃速度はなく（character_speed は移動速度）、
+	/// quest_character_data の character_attack_time_span も書く所・読む所がないので、AI の既定の攻撃間隔
 	/// </summary>
 	public static float CharacterAttackTimeSpan(CharacterManager _character_manager)
 	{
-		return ATTACK_TIME_SPAN;
+		return Constants.CHARACTER_DEFAULT_ATTACK_TIME_SPAN;
 	}
 
 	/// <summary>

@@ -96,7 +96,7 @@ namespace GameTests
 		{
 			QuestManager qm = Started();
 			BattleUIMain ui = UnityEngine.Object.FindObjectOfType<BattleUIMain>();
-			Boot.RunUntil(() => qm.questData.QuestStatus == QuestMessage.QuestStatus.RESULT, 90);
+			Boot.RunUntil(() => qm.questData.QuestStatus == QuestMessage.QuestStatus.RESULT, 300);
 			Assert.Equal(QuestData.QUEST_RESULT_STATUS_WIN, QuestData.QuestResultStatus);
 			Assert.All(Team(qm, "2"), cm => Assert.False(cm.characterData.SubsistenceFlag));
 			Boot.RunUntil(() => qm.sendEndQuest && ui.state == 12 && ui.resultUI.exp_num.text == "50");
