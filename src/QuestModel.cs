@@ -241,7 +241,7 @@ public class QuestModel
 	}
 
 	/// <summary>
-	/// プレイヤーのキャラクターに出現番号（プレイヤーの出現位置 floor_type 0 のフロア）を割り当てる
+	/// プレイヤーのキャラクターに出現番号（プレイヤーの出現位置 floor_type 2（QUEST_FLOOR_TYPE.PLAYER_CHARACTER）のフロア）を割り当てる
 	/// </summary>
 	public void SetPlayerCharacterInvokeInformation ()
 	{
