@@ -84,11 +84,14 @@ public static class Program
 			new SceneObject("monsterTextures" + i, typeof(GachaResultAnimation)).With(Status("thum", typeof(UIThumMonster), typeof(UIMonsterStatus), typeof(UITexture)))).ToArray()));
 		SceneObject Status(string name, params Type[] types) => new SceneObject(name, types).With(rarity());
 
-		// Accessories, achievements and friends.
+		// Accessories, presents, achievements and friends.
 		SceneObject profile = new SceneObject("status", typeof(UIProfileStatus)).With(new SceneObject("leaderCharacter", typeof(UIMonsterStatus)).With(rarity()));
 		SceneObject Thum(string name, params Type[] types) => new SceneObject(name, types.Append(typeof(UIWidget)).ToArray()).Asset();
 		Engine.AddAsset("FriendDetailPopup", new SceneObject("FriendDetailPopup").With(profile));
 		Engine.AddScene("AccessoryMenu", new SceneObject("AccessoryMenuMain", typeof(AccessoryMenuMain)));
+		Engine.AddScene("AccessoryCatalog", new SceneObject("AccessoryCatalogMain", typeof(AccessoryCatalogMain)).With(ThumList("itemList"), Thum("itemPrefab", typeof(UIThumItem), typeof(UIItemStatus))));
+		Engine.AddScene("AccessoryDetail", new SceneObject("AccessoryDetailMain", typeof(AccessoryDetailMain)));
+		Engine.AddScene("PresentBox", new SceneObject("PresentBoxMain", typeof(PresentBoxMain)).With(ThumList("list"), Thum("presentPrefab", typeof(UIThumPresent))));
 		Engine.AddScene("AccessoryEquip", new SceneObject("AccessoryEquipMain", typeof(AccessoryEquipMain)).With(ThumList("equipList"), ThumList("monsterList"),
 			Thum("accessoryPrefab", typeof(UIThumItem), typeof(UIItemStatus)), Thum("monsterPrefab", typeof(UIThumMonster), typeof(UIMonsterStatus)).With(rarity())));
 		Engine.AddScene("AccessoryRecipe", new SceneObject("AccessoryRecipeMain", typeof(AccessoryRecipeMain), typeof(UIRecipeStatus)).Length("AnimationMaterials", 3).Length("ingredients", 3).With(ThumList("recipeList"),
@@ -96,6 +99,7 @@ public static class Program
 		Engine.AddScene("AchievementMenu", new SceneObject("AchievementMenuMain", typeof(AchievementMenuMain)).Length("dailys", 3).With(new SceneObject("totalPrefab", typeof(AchievementPrefab)).Length("backgrounds", 2).Asset().With(
 			new SceneObject("status", typeof(UIAchievementStatus)).With(new SceneObject("btnReceive").With(new SceneObject("Btn_Receive"))))));
 		Engine.AddScene("FriendMenu", new SceneObject("FriendMenuMain", typeof(FriendMenuMain)));
+		Engine.AddScene("FriendList", new SceneObject("FriendListMain", typeof(FriendListMain)).With(ThumList("list"), Thum("friendPrefab", typeof(UIThumFriend)).With(profile)));
 		Engine.AddScene("FriendRequest", new SceneObject("FriendRequestMain", typeof(FriendRequestMain)).With(ThumList("list"), Thum("friendPrefab", typeof(UIThumFriend)).With(profile)));
 		Engine.AddScene("FriendRequested", new SceneObject("FriendRequestedMain", typeof(FriendRequestedMain)).With(ThumList("list"), Thum("friendPrefab", typeof(UIThumFriend)).With(profile)));
 
@@ -118,6 +122,7 @@ public static class Program
 		Engine.AddScene("Attension", new SceneObject("AttensionMain", typeof(AttensionMain)));
 
 		// Quest selection, party, quest entry and the scenario player.
+		Engine.AddScene("QuestMenu", new SceneObject("QuestMenuMain", typeof(QuestMenuMain)));
 		Engine.AddScene("QuestWorldSelect", new SceneObject("QuestWorldSelectMain", typeof(QuestWorldSelectMain)).With(new SceneObject("worldPrefab", typeof(UICircleWorld)), new SceneObject("areaPrefab", typeof(UICircleArea))));
 		// A quest's status shows its missions' stars and names.
 		SceneObject QuestStatus(string name) => new SceneObject(name, typeof(UIQuestStatus)).Length("stars", 3).Length("descripstions", 3);

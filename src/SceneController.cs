@@ -33,7 +33,7 @@ public static class SceneController
 		{ "QuestMultiStageSelect", 409 }, { "QuestRoomSelect", 410 }, { "QuestRoomInside", 411 },
 		{ "MonsterMenu", 501 }, { "MonsterDeckMaking", 502 }, { "MonsterList", 503 }, { "MonsterElaboration", 504 },
 		{ "MonsterElaborationAni", 505 }, { "MonsterEvolution", 506 }, { "MonsterEvolutionAni", 507 }, { "MonsterDetail", 508 },
-		{ "MonsterClone", 509 }, { "MonsterAwaken", 510 }, { "AccessoryEquip", 511 }, { "AccessoryRecipe", 512 }, { "AccessoryMenu", 513 },
+		{ "MonsterClone", 509 }, { "MonsterAwaken", 510 }, { "AccessoryEquip", 511 }, { "AccessoryRecipe", 512 }, { "AccessoryMenu", 513 }, { "AccessoryCatalog", 514 }, { "AccessoryDetail", 515 },
 		{ "FriendMenu", 601 }, { "FriendList", 602 }, { "FriendRequest", 603 }, { "FriendRequested", 604 },
 		{ "PresentBox", 701 }, { "AchievementMenu", 801 },
 		{ "OptionMenu", 901 }, { "UserProfile", 902 }, { "Setting", 903 }, { "MonsterDictionary", 904 },

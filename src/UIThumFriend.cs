@@ -45,6 +45,16 @@ public class UIThumFriend : UIThum
 			if(frmd!= null && data != null)
 				frmd.RefuseFriend (data);
 			break;
+		case "Btn_Lock":
+			FriendListMain flm = (eventTarget as FriendListMain);
+			if(flm!= null && data != null)
+				flm.LockFriend (data);
+			break;
+		case "Btn_Remove":
+			FriendListMain flmr = (eventTarget as FriendListMain);
+			if(flmr!= null && data != null)
+				flmr.RemoveFriend (data);
+			break;
 		default:
 			break;
 		}

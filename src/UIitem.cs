@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
-/// 所持アイテム (ApiGetUserItem.ItemList) とマスターから、付加アイテムとレシピの表示データを作る
+/// 所持アイテム (ApiGetUserItem.ItemList) とマスターから、付加アイテム・素材とレシピの表示データを作る
 /// </summary>
 public static class UIitem
 {
@@ -50,6 +50,24 @@ public static class UIitem
 				}
 			}
 			list.Add(accessory);
+		}
+		return list;
+	}
+
+	/// <summary>
+	/// 所持している素材 (所持数付き)
+	/// </summary>
+	public static List<ItemData> GetPlayerIngredientData(List<Hashtable> item_list)
+	{
+		List<ItemData> list = new List<ItemData>();
+		foreach (Hashtable item in item_list)
+		{
+			if (item["item_type"].ToString() == CATEGORY_INGREDIENT)
+			{
+				ItemData ingredient = MakeItem(CATEGORY_INGREDIENT, item["item_id"].ToString());
+				ingredient.ItemNumber = int.Parse(item["item_count"].ToString());
+				list.Add(ingredient);
+			}
 		}
 		return list;
 	}
