@@ -85,7 +85,8 @@ public static class Program
 		SceneObject Status(string name, params Type[] types) => new SceneObject(name, types).With(rarity());
 
 		// Accessories, presents, achievements and friends.
-		SceneObject profile = new SceneObject("status", typeof(UIProfileStatus)).With(new SceneObject("leaderCharacter", typeof(UIMonsterStatus)).With(rarity()));
+		// A known friend's profile grays its button's sprite.
+		SceneObject profile = new SceneObject("status", typeof(UIProfileStatus)).With(new SceneObject("leaderCharacter", typeof(UIMonsterStatus)).With(rarity()), button("button"));
 		SceneObject Thum(string name, params Type[] types) => new SceneObject(name, types.Append(typeof(UIWidget)).ToArray()).Asset();
 		Engine.AddAsset("FriendDetailPopup", new SceneObject("FriendDetailPopup").With(profile));
 		Engine.AddScene("AccessoryMenu", new SceneObject("AccessoryMenuMain", typeof(AccessoryMenuMain)));

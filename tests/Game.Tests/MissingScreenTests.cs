@@ -108,6 +108,7 @@ namespace GameTests
 		public void FriendListLocksOneFriendAndRemovesAnotherOnceItsConfirmationIsAnsweredYes()
 		{
 			ToMyPage();
+			FriendUtils.AddFriend("100002");	// Alice known as a friend, as a quest's support list makes her: her row grays its button
 			To<FriendMenuMain>("btnSocial", "menuManager");
 			FriendListMain friends = To<FriendListMain>("Btn_FriendList");
 			Assert.Equal("Alice", Label("Page 1/Thum 0/status/user_name.label"));
