@@ -145,10 +145,11 @@ public static class Program
 					// A character's circle takes the finger: its FSM hands NGUI's press and release to the button.
 					new SceneObject("characterButtons" + i, typeof(CharacterButton)).With(new SceneObject("character", typeof(MonsterCircleImage)).With(new SceneObject("texture", typeof(UITexture), typeof(PlayMakerFSM))
 						.Set("graph", new[] { "NGUI / ON PRESS>characterButtons" + i + ".PressDown", "NGUI / ON RELEASE>characterButtons" + i + ".PressUp" })))).ToArray()).With(
-				new SceneObject("startUI.fade", typeof(UIPanel), typeof(TweenAlpha)), Profile("resultUI.support"), Profile("resultUI.member1"), Profile("resultUI.member2"), new SceneObject("skillLabelSet", typeof(LabelSet)).Length("labels", 4), new SceneObject("skillYesBtn", typeof(UISprite)), new SceneObject("Btn_Start", typeof(UISprite)), new SceneObject("skillNoBtn", typeof(UISprite)),
+				new SceneObject("startUI.fade", typeof(UIPanel), typeof(TweenAlpha)), Profile("resultUI.support"), Profile("resultUI.member1"), Profile("resultUI.member2"), new SceneObject("skillLabelSet", typeof(LabelSet)).Length("labels", 4), new SceneObject("skillYesBtn", typeof(UISprite)), new SceneObject("pauseUI.mission_button", typeof(UISprite)), new SceneObject("Btn_Start", typeof(UISprite)), new SceneObject("skillNoBtn", typeof(UISprite)),
 				new SceneObject("quest_minimap_manager", typeof(QuestMinimap)).With(new SceneObject("markPrefab", typeof(QuestMinimapCharacter)).Asset()),
 				new SceneObject("quest_arrow_manager", typeof(QuestArrow)).With(new SceneObject("arrowPrefab", typeof(UITexture), typeof(QuestArrowCharacter)).Length("charTextures", 4).Asset()),
-				new SceneObject("QuestMain", typeof(QuestMain)).Set("go_sandbox", "Sandbox").With(new SceneObject("Sandbox", typeof(SandboxMain)).With(
+				// QuestMain and Sandbox hold the scene's PhotonViews, with the view IDs the scene file gives them.
+				new SceneObject("QuestMain", typeof(QuestMain), typeof(PhotonView)).Set("go_sandbox", "Sandbox").Set("viewIdField", 1).With(new SceneObject("Sandbox", typeof(SandboxMain), typeof(PhotonView)).Set("viewIdField", 2).With(
 					new SceneObject("go_team_prefab", typeof(TeamManager)).Asset(), new SceneObject("go_player_prefab", typeof(PlayerManager)).Asset())), TutorialQuestController()),
 			new SceneObject("Camera", typeof(Camera), typeof(CameraController)).Tag("MainCamera").Place(new Vector3(14.3f, 20, -14.3f), new Vector3(45, -45, 0), Vector3.one),
 			new SceneObject("UICamera", typeof(Camera)).Tag("UICamera").Place(new Vector3(-400, 0, 0), Vector3.zero, Vector3.one), new SceneObject("QuestAnimationManager", typeof(QuestAnimationManager)).Length("skillCutIn", 1)

@@ -111,14 +111,15 @@ public class CharacterModel
 		return id_list;
 	}
 
-	/// <summary> 味方（クエストに出るプレイヤー・助っ人）キャラクターの攻撃ヒットエフェクトID一覧 </summary>
+	/// <summary> 味方（クエストに出るプレイヤー・助っ人、マルチの部屋ではまだ自分のデッキ）キャラクターの攻撃ヒットエフェクトID一覧 </summary>
 	public static List<string> GetCharacterAttackHitEffectIDs ()
 	{
 		List<string> id_list = new List<string> ();
 		foreach (Hashtable record in DBTransfer.dbManager.Select (@"
 			SELECT DISTINCT m.character_atk_hit_effect_id AS effect_id
 			FROM m_character m
-			WHERE m.character_id IN (SELECT character_id FROM t_quest_player_character UNION SELECT character_id FROM t_support_character);")) {
+			WHERE m.character_id IN (SELECT character_id FROM t_quest_player_character UNION SELECT character_id FROM t_support_character
+				UNION SELECT c.character_id FROM t_player_deck d JOIN t_player_character c ON c.player_character_id = d.player_character_id);")) {
 			if (record ["effect_id"] != null && record ["effect_id"].ToString () != string.Empty) {
 				id_list.Add (record ["effect_id"].ToString ());
 			}

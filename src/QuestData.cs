@@ -185,7 +185,7 @@ public class QuestData
     public static int get_exp;                                              //!< 獲得経験値
     public static List<CompleteBonus> firstComlete;                         //!< 初回コンプリートボーナス
     public static string firstComleteRecipe;                                //!< 初回コンプリートレシピ
-    public static MissionManager missionManager;                            //!< ミッションマネージャー
+    public static MissionManager missionManager = new MissionManager();  //!< ミッションマネージャー
     public static string QuestLoseTipId;                                    //!< 敗北時TipsID
 
     //! キャラ図鑑のキャラリスト

@@ -13,6 +13,22 @@ public class QuestMain : Photon.MonoBehaviour
 	{
 		uiQuestMain = FindObjectOfType<BattleUIMain>();
 		go_sandbox.GetComponent<SandboxMain>().InitializeSandbox(this, uiQuestMain);
+		// マルチクエスト: startMultiQuest の応答はマスタークライアントだけが受けている（セッションに残した応答を他のプレイヤーに渡す）
+		if (QuestData.QuestPlayMode == 2 && PhotonNetwork.isMasterClient)
+		{
+			photonView.RPC("PhotonSetApiStartQuestResponseData", PhotonTargets.Others, SessionManager.GetQuestSceneParam().session_api_response_text);
+		}
+	}
+
+	/// <summary>
+	/// マスタークライアントが受けた startMultiQuest の応答：クエストのフロア・敵・ミッションを自分のDBに入れる
+	/// </summary>
+	[RPC]
+	public void PhotonSetApiStartQuestResponseData(string _response_data)
+	{
+		ApiStartMultiQuest api_start_multi_quest = gameObject.AddComponent<ApiStartMultiQuest>();
+		api_start_multi_quest.ResponseHandler(_response_data, false);
+		api_start_multi_quest.SetResult();
 	}
 
 	/// <summary>

@@ -4,9 +4,11 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Text.Json.Nodes;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -20,8 +22,8 @@ namespace GameServer
 	/// </summary>
 	public sealed class Server : IDisposable
 	{
-		/// <summary>The data set's player ID, sent as status.chk_user_id.</summary>
-		public const string PlayerId = "100001";
+		/// <summary>The data set's player ID (data/tutorial/registUser.json), sent as status.chk_user_id: a copy whose data answers another player sends that one's.</summary>
+		public static readonly string PlayerId = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", "tutorial", "registUser.json")))["user_id"].ToString();
 		/// <summary>The data set's fixed master update time, sent as status.master_update_time.</summary>
 		public const string MasterUpdateTime = "2026/01/01 00:00:00";
 		/// <summary>The error code for an API path with no data file (ErrorManager: invalid data received, back to the title).</summary>
@@ -146,7 +148,7 @@ namespace GameServer
 			string file = DataFile(apiPath);
 			if (file != null)
 			{
-				return ApiAnswer(0, 0, File.ReadAllText(file, Encoding.UTF8).Trim());
+				return ApiAnswer(0, 0, ForUsers(File.ReadAllText(file, Encoding.UTF8).Trim(), request.Body));
 			}
 			if (request.Method == "POST")
 			{
@@ -174,6 +176,31 @@ namespace GameServer
 			}
 			string file = Path.Combine(dataDirectory, parts[0], parts[1] + ".json");
 			return File.Exists(file) ? file : null;
+		}
+
+		// An answer keyed by user ID (char/getUserParty, quest/endMultiQuest) holds the users the request is about, as the game's
+		// API answers: the user_ids it names, else the requesting user (token_user_id) and the support_user_ids it names.
+		static string ForUsers(string data, byte[] body)
+		{
+			Dictionary<string, string> form = Encoding.UTF8.GetString(body).Split('&').Select(f => f.Split('=', 2)).Where(f => f.Length == 2)
+				.ToDictionary(f => f[0], f => Uri.UnescapeDataString(f[1].Replace('+', ' ')));
+			JsonNode post = form.ContainsKey("json_post") ? JsonNode.Parse(form["json_post"]) : null;
+			IEnumerable<JsonNode> named = post != null ? post["user_ids"] as JsonArray ?? post["support_user_ids"] as JsonArray : null;
+			List<string> users = (named ?? new JsonArray()).Select(id => id.ToString()).ToList();
+			if (post == null || post["user_ids"] == null)
+			{
+				users.Add(form.ContainsKey("token_user_id") ? form["token_user_id"] : string.Empty);
+			}
+			JsonObject answer = users.Any(user => data.Contains("\"" + user + "\"")) ? JsonNode.Parse(data) as JsonObject : null;
+			if (answer == null || !answer.Any(p => users.Contains(p.Key)))
+			{
+				return data;
+			}
+			foreach (string other in answer.Select(p => p.Key).Where(k => !users.Contains(k)).ToList())
+			{
+				answer.Remove(other);
+			}
+			return answer.ToJsonString();
 		}
 
 		static Response ApiAnswer(int responsStats, int errCode, string dataJson)

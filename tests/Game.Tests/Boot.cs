@@ -12,10 +12,14 @@ namespace GameTests
 		// The server stand-in, in-process on a free port; the game reaches it through http_proxy, as in the README.
 		public static readonly GameServer.Server Server = GameServer.Server.Start(0);
 
+		// The Photon relay, in-process on a free port; the game reaches it through PHOTON_SERVER.
+		public static readonly PhotonServer.Relay Relay = PhotonServer.Relay.Start(0);
+
 		static Boot()
 		{
 			Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
 			Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + Server.Port);
+			Environment.SetEnvironmentVariable("PHOTON_SERVER", "127.0.0.1:" + Relay.Port);
 			// the answers and the server share the thread pool; on two cores its slow start held answers past the API's 20 s of game time
 			System.Threading.ThreadPool.SetMinThreads(16, 16);
 		}
@@ -58,14 +62,19 @@ namespace GameTests
 			}
 		}
 
-		// Runs frames until the condition holds, at most the given game time, and up to five seconds of real time on a slow machine.
+		// Runs frames until the condition holds, at most the given game time, and up to five seconds of real time on a slow machine;
+		// a step of 0 runs frames of the real time elapsed, as the example does beside another program.
 		public static void RunUntil(Func<bool> done, float seconds = 30, float step = 0.05f)
 		{
 			var clock = System.Diagnostics.Stopwatch.StartNew();
-			for (float t = 0; (t < seconds || clock.Elapsed.TotalSeconds < Math.Min(seconds, 5)) && !done(); t += step)
+			double last = 0;
+			for (float t = 0; (t < seconds || clock.Elapsed.TotalSeconds < Math.Min(seconds, 5)) && !done(); )
 			{
-				Engine.Step(step);
-				System.Threading.Thread.Sleep(2);
+				float dt = step > 0 ? step : (float)(clock.Elapsed.TotalSeconds - last);
+				last = clock.Elapsed.TotalSeconds;
+				Engine.Step(dt);
+				t += dt;
+				System.Threading.Thread.Sleep(step > 0 ? 2 : 15);
 			}
 		}
 

@@ -1,7 +1,13 @@
-// Issue 11: multi-player rooms over the Photon stand-in.
+// Issue 11: multi-player rooms over the Photon stand-in; issue 20: two players, each a program, over the Photon relay.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
+using ExitGames.Client.Photon;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace GameTests
 {
@@ -13,13 +19,19 @@ namespace GameTests
 			return Object.FindObjectsOfType<UILabel>().Any(l => l.text == text);
 		}
 
-		// The first start to MyPage, then the multi quest list with its quest chosen and a public room made from it.
-		static void InRoom()
+		// The first start to MyPage.
+		static void ToMyPage()
 		{
 			PhotonNetwork.Disconnect();
 			Boot.ToTitle();
 			Program.Tap("TapToStart");
 			Boot.RunUntil(() => Boot.Ready<MyPageMain>(), 60);
+		}
+
+		// Then the multi quest list with its quest chosen and a public room made from it.
+		static void InRoom()
+		{
+			ToMyPage();
 			Application.LoadLevel("QuestMultiStageSelect");
 			Boot.RunUntil(() => Boot.Ready<QuestMultiStageSelectMain>(), 30);
 			Program.Tap("Btn_SelectQuest");
@@ -37,26 +49,95 @@ namespace GameTests
 			return (QuestRoomSelectMain)GameManager.CurrentUiStateScene;
 		}
 
-		[Fact]
-		public void RoomMadeListedFoundAndEntered()
+		// The second player, as the README runs it: the example in a program of its own, with its own GAME_DATA_DIR and game
+		// server (a copy of the built one whose data answers player 100002, Alice, with 100001 as the other), on this test's relay.
+		sealed class Guest : IDisposable
 		{
-			InRoom();
-			string id = PhotonUtils.roomData.room_id;
-			Assert.Equal(new[] { "100001", "", "" }, new[] { PhotonUtils.roomData.roomHost.userId, PhotonUtils.roomData.roomMember1.userId, PhotonUtils.roomData.roomMember2.userId });
-			Assert.Equal(id + "_100001_1001_1001_1", PhotonNetwork.room.name);
-			Assert.True(Shows(id) && Shows("QuestNotReady"));
+			readonly string dir = Path.Combine(Path.GetTempPath(), "cs-guest-" + Environment.ProcessId);
+			readonly Process server, game;
+			readonly List<string> output = new List<string>();
 
-			QuestRoomSelectMain select = ToRoomSelect();
-			Assert.False(PhotonNetwork.inRoom);
-			Assert.Contains(Object.FindObjectsOfType<UIThumRoom>(), t => t.status.room_Id.text == id);
-			select.FindRoom("99999");
-			Boot.RunUntil(() => Shows("Popup_No_Room"), 5);
-			Assert.True(Shows("Popup_No_Room"));
-			Program.Tap("Btn_Yes");
-			Boot.RunUntil(() => GameManager.staticManager.popupManager.showingPopup == null, 5);
-			select.FindRoom(id);
-			Boot.RunUntil(() => Boot.Ready<QuestRoomInsideMain>(), 30);
-			Assert.Equal(id, PhotonNetwork.room.name.Split('_')[0]);
+			public Guest()
+			{
+				string bin = AppContext.BaseDirectory;
+				foreach (string file in Directory.GetFiles(Path.Combine(bin, "data"), "*.json", SearchOption.AllDirectories))
+				{
+					string copy = Path.Combine(dir, Path.GetRelativePath(bin, file));
+					Directory.CreateDirectory(Path.GetDirectoryName(copy));
+					File.WriteAllText(copy, File.ReadAllText(file).Replace("\"100001\"", "\"#\"").Replace("\"100002\"", "\"100001\"").Replace("\"#\"", "\"100002\"")
+						.Replace("\"Tester\"", "\"#\"").Replace("\"Alice\"", "\"Tester\"").Replace("\"#\"", "\"Alice\""));
+				}
+				foreach (string file in new[] { "GameServer.dll", "GameServer.runtimeconfig.json", "GameServer.deps.json" })
+					File.Copy(Path.Combine(bin, file), Path.Combine(dir, file), true);
+				server = Start(Path.Combine(dir, "GameServer.dll") + " 0", new Dictionary<string, string>());
+				string port = server.StandardOutput.ReadLine().Split(':').Last();
+				game = Start(Path.Combine(bin, "Example.dll"), new Dictionary<string, string> { { "http_proxy", "http://127.0.0.1:" + port }, { "GAME_DATA_DIR", Path.Combine(dir, "game") }, { "PHOTON_SERVER", "127.0.0.1:" + Boot.Relay.Port } });
+				game.OutputDataReceived += (sender, e) => { lock (output) output.Add(e.Data); };
+				game.BeginOutputReadLine();
+			}
+
+			static Process Start(string arguments, Dictionary<string, string> environment)
+			{
+				ProcessStartInfo start = new ProcessStartInfo("dotnet", arguments) { RedirectStandardInput = true, RedirectStandardOutput = true };
+				foreach (KeyValuePair<string, string> setting in environment)
+					start.Environment[setting.Key] = setting.Value;
+				return Process.Start(start);
+			}
+
+			// Typed commands, which the guest runs in its own time, in order.
+			public void Type(string commands)
+			{
+				game.StandardInput.Write(commands);
+				game.StandardInput.Flush();
+			}
+
+			public bool Exited { get { return game.HasExited; } }
+
+			public string[] Output { get { lock (output) return output.Where(l => l != null).ToArray(); } }
+
+			public void Dispose()
+			{
+				foreach (Process p in new[] { game, server })
+					if (!p.HasExited) p.Kill();
+				Directory.Delete(dir, true);
+			}
+		}
+
+		// Jobs 1-4 with two programs: the host here, the guest an example program, the frames in real time as both programs run
+		// them. The guest finds the room by its number and is ready; the host starts; SandboxMain's RPCs give the guest the
+		// characters, which fight; the guest quits in the battle; the master turns its characters into NPCs and the quest ends.
+		[Fact]
+		public void TwoPlayersMeetInARoomFightAndTheMasterTakesOverTheGuestWhoQuits()
+		{
+			using (Guest guest = new Guest())
+			{
+				guest.Type("wait 5\ntap Btn_Yes\nwait 8\ntap TapToStart\nwait 12\nload QuestRoomSelect\nwait 6\n");
+				InRoom();
+				string id = PhotonUtils.roomData.room_id;
+				guest.Type("tap Btn_FindRoom\nwait 1\n" + string.Concat(id.Select(digit => "tap Btn_" + digit + "\n")) + "tap Btn_Enter\nwait 6\nshow\ntap Btn_Ready\n");
+				Boot.RunUntil(() => PhotonUtils.roomData.roomMember1.userReady, 120, 0);
+				Assert.Equal("100002", PhotonUtils.roomData.roomMember1.userId);
+				Assert.Contains(guest.Output, l => l.EndsWith("room_status/room_Id.label: label \"" + id + "\""));
+
+				Program.Tap("Btn_StartQuest");
+				Boot.RunUntil(() => Object.FindObjectOfType<QuestManager>() is QuestManager m && m.characterManagerList.Count == 8
+					&& GameManager.CurrentUiStateScene.state == 10 && !GameManager.CurrentUiStateScene.onClicked && !UIStateScene.inStateAnimation, 120, 0);
+				QuestManager qm = Object.FindObjectOfType<QuestManager>();
+				Assert.Equal(new[] { "100001", "100002", "ec1" }, qm.playerManagerList.Select(pm => pm.playerData.PlayerID).Distinct());
+				Program.Tap("Btn_Start");
+				guest.Type("wait 7\nshow\nquit\n");
+				Boot.RunUntil(() => guest.Exited, 60, 0);
+				string[] seen = guest.Output.SkipWhile(l => l != "> wait 7").ToArray();
+				Assert.Contains("scene QuestMain", seen);
+				Assert.Contains(seen, l => l.Contains("/Player100002/Characters/Character: character 200101 hp "));
+				Assert.Contains(seen, l => l.Contains("character ec4_") && !l.Contains(" hp 400/400") && !l.Contains(" hp 250/250"));
+
+				CharacterManager[] guests = qm.characterManagerList.Where(cm => cm.characterData.PlayerID == "100002").ToArray();
+				Boot.RunUntil(() => guests.All(cm => cm.characterData.CharacterControlType == 2) && qm.sendEndQuest, 120, 0);
+				Assert.All(guests, cm => Assert.Equal("999999", cm.characterData.CharacterChangeAiID));
+				Assert.True(qm.sendEndQuest);
+				Assert.Single(PhotonNetwork.playerList);
+			}
 		}
 
 		// The host started alone: startMultiQuest's data, then QuestMain in multi mode, set up by SandboxMain as master.
@@ -128,18 +209,16 @@ namespace GameTests
 			Assert.Equal(0, SessionManager.GetQuestRoomSceneParam().room_status);
 		}
 
+		// The room list shows the public rooms that other programs hold on the relay; a closed one is full; a number no room has is missing.
 		[Fact]
-		public void PrivateRoomsAreNotListedAndAClosedRoomIsFull()
+		public void PrivateRoomsAreNotListedAClosedRoomIsFullAndAMissingOneSaysSo()
 		{
-			InRoom();
+			ToMyPage();
+			PhotonPeer[] others = { new PhotonPeer(Environment.GetEnvironmentVariable("PHOTON_SERVER")), new PhotonPeer(Environment.GetEnvironmentVariable("PHOTON_SERVER")) };
+			others[0].Send("create", "11111_100002_1001_1001_0", 3, "100002", new object[0]);
+			others[1].Send("create", "22222_100003_1001_1001_1", 3, "100003", new object[0]);
+			others[1].Send("flags", false, true, false);
 			QuestRoomSelectMain select = ToRoomSelect();
-			foreach (string name in new[] { "11111_100002_1001_1001_0", "22222_100002_1001_1001_1" })
-			{
-				PhotonNetwork.CreateRoom(name, new RoomOptions { maxPlayers = 3 }, null);
-				PhotonNetwork.room.open = false;
-				PhotonNetwork.LeaveRoom();
-				Boot.Run(0.5f);
-			}
 			Program.Tap("Btn_Refresh");
 			Boot.RunUntil(() => select.roomList.thumGrid.datas.Any(d => ((QuestRoomData)d).room_id == "22222"), 5);
 			Assert.DoesNotContain(select.roomList.thumGrid.datas, d => ((QuestRoomData)d).room_id == "11111");
@@ -147,7 +226,14 @@ namespace GameTests
 			select.FindRoom("22222");
 			Boot.RunUntil(() => Shows("Popup_Full_Room"), 5);
 			Assert.True(Shows("Popup_Full_Room"));
+			Program.Tap("Btn_Yes");
+			Boot.RunUntil(() => GameManager.staticManager.popupManager.showingPopup == null, 5);
+			select.FindRoom("99999");
+			Boot.RunUntil(() => Shows("Popup_No_Room"), 5);
+			Assert.True(Shows("Popup_No_Room"));
 			Assert.False(PhotonNetwork.inRoom);
+			foreach (PhotonPeer other in others)
+				other.Disconnect();
 		}
 
 		[Fact]

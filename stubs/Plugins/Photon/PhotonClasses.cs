@@ -49,7 +49,6 @@ public class AuthenticationValues
 
 public class PhotonPlayer
 {
-	public readonly int ID;
 	public readonly bool isLocal;
 	public string name = string.Empty;
 	public Hashtable customProperties { get; private set; }
@@ -62,33 +61,45 @@ public class PhotonPlayer
 		customProperties = new Hashtable();
 	}
 
-	public bool isMasterClient { get { return isLocal && PhotonNetwork.isMasterClient; } }
+	/// <summary>The actor number the relay gave the player in its room (the local player: 1 until it joins one).</summary>
+	public int ID { get; internal set; }
 
-	/// <summary>Merges the string keys into customProperties (a null value removes its key) and tells the game's objects.</summary>
+	public bool isMasterClient { get { return PhotonNetwork.room != null && PhotonNetwork.room.masterClientId == ID; } }
+
+	/// <summary>
+	/// Merges the string keys into customProperties (a null value removes its key), tells the game's objects, and in an online
+	/// room sends them to the relay, which tells the others.
+	/// </summary>
 	public void SetCustomProperties(Hashtable propertiesToSet)
 	{
 		if (propertiesToSet == null) return;
 		RoomInfo.Merge(customProperties, propertiesToSet);
+		PhotonNetwork.Send("playerprops", RoomInfo.ToWire(propertiesToSet));
 		PhotonHandler.Send("OnPhotonPlayerPropertiesChanged", new object[] { this, propertiesToSet });
 	}
 }
 
 public class RoomInfo
 {
-	internal readonly List<PhotonPlayer> players = new List<PhotonPlayer>();
-
 	public string name { get; protected set; }
-	public int playerCount { get { return players.Count; } }
-	public int maxPlayers { get; set; }
-	public bool open { get; set; }
-	public bool visible { get; set; }
-	public bool removedFromList { get; set; }
-	public Hashtable customProperties { get; private set; }
+	public int playerCount { get; private set; }
+	public int maxPlayers { get; protected set; }
+	public bool open { get; protected set; }
+	public bool visible { get; protected set; }
+	public bool removedFromList { get; protected set; }
 
 	protected RoomInfo()
 	{
 		open = visible = true;
-		customProperties = new Hashtable();
+	}
+
+	/// <summary>A room of the lobby's list, as the relay lists it.</summary>
+	internal RoomInfo(object[] listed) : this()
+	{
+		name = (string)listed[0];
+		open = (bool)listed[1];
+		maxPlayers = (int)listed[2];
+		playerCount = (int)listed[3];
 	}
 
 	internal static void Merge(Hashtable target, Hashtable propertiesToSet)
@@ -100,21 +111,81 @@ public class RoomInfo
 			else target[pair.Key] = pair.Value;
 		}
 	}
-}
 
-public class Room : RoomInfo
-{
-	internal Room(string roomName, RoomOptions options)
+	/// <summary>The string keys as the relay keeps them: [key, value's tagged bytes (null removes it), ...].</summary>
+	internal static object[] ToWire(Hashtable properties)
 	{
-		name = roomName;
-		if (options != null) maxPlayers = options.maxPlayers;
+		List<object> wire = new List<object>();
+		foreach (KeyValuePair<object, object> pair in (Dictionary<object, object>)properties)
+		{
+			if (!(pair.Key is string)) continue;
+			wire.Add(pair.Key);
+			wire.Add(pair.Value == null ? null : PhotonPeer.Serialize(pair.Value));
+		}
+		return wire.ToArray();
 	}
 
-	/// <summary>Merges the string keys into customProperties (a null value removes its key) and tells the game's objects.</summary>
+	internal static Hashtable FromWire(object[] wire)
+	{
+		Hashtable properties = new Hashtable();
+		for (int i = 0; i < wire.Length; i += 2)
+			properties[wire[i]] = wire[i + 1] == null ? null : PhotonPeer.Deserialize((byte[])wire[i + 1]);
+		return properties;
+	}
+}
+
+/// <summary>The room the local player is in: its flags and custom properties go to the relay, which tells the others.</summary>
+public class Room : RoomInfo
+{
+	internal readonly List<PhotonPlayer> players = new List<PhotonPlayer>();
+	internal int masterClientId;
+
+	internal Room(string roomName, int maxPlayers)
+	{
+		name = roomName;
+		this.maxPlayers = maxPlayers;
+		customProperties = new Hashtable();
+	}
+
+	public new int playerCount { get { return players.Count; } }
+	public Hashtable customProperties { get; private set; }
+
+	public new bool open
+	{
+		get { return base.open; }
+		set { base.open = value; SendFlags(); }
+	}
+
+	public new bool visible
+	{
+		get { return base.visible; }
+		set { base.visible = value; SendFlags(); }
+	}
+
+	public new bool removedFromList
+	{
+		get { return base.removedFromList; }
+		set { base.removedFromList = value; SendFlags(); }
+	}
+
+	internal void SetFlags(bool open, bool visible, bool removedFromList)
+	{
+		base.open = open;
+		base.visible = visible;
+		base.removedFromList = removedFromList;
+	}
+
+	private void SendFlags()
+	{
+		PhotonNetwork.Send("flags", open, visible, removedFromList);
+	}
+
+	/// <summary>Merges the string keys into customProperties (a null value removes its key), sends them and tells the game's objects.</summary>
 	public void SetCustomProperties(Hashtable propertiesToSet)
 	{
 		if (propertiesToSet == null) return;
 		Merge(customProperties, propertiesToSet);
+		PhotonNetwork.Send("roomprops", ToWire(propertiesToSet));
 		PhotonHandler.Send("OnPhotonCustomRoomPropertiesChanged", propertiesToSet);
 	}
 }
@@ -129,35 +200,13 @@ public class TypedLobby
 {
 }
 
+/// <summary>The message info and stream of PUN's callbacks OnPhotonInstantiate and OnPhotonSerializeView, which the game only declares.</summary>
 public class PhotonMessageInfo
 {
-	public readonly PhotonPlayer sender;
-	public readonly double timestamp;
-	public readonly PhotonView photonView;
-
-	public PhotonMessageInfo(PhotonPlayer player, double timestamp, PhotonView view)
-	{
-		sender = player;
-		this.timestamp = timestamp;
-		photonView = view;
-	}
 }
 
 public class PhotonStream
 {
-	private readonly List<object> data = new List<object>();
-	private int readIndex;
-
-	public PhotonStream(bool write, object[] incomingData)
-	{
-		isWriting = write;
-		if (incomingData != null) data.AddRange(incomingData);
-	}
-
-	public bool isWriting { get; private set; }
-	public bool isReading { get { return !isWriting; } }
-	public void SendNext(object obj) { data.Add(obj); }
-	public object ReceiveNext() { return data[readIndex++]; }
 }
 
 namespace Photon
@@ -167,17 +216,7 @@ namespace Photon
 	{
 		public PhotonView photonView
 		{
-			get
-			{
-				PhotonView view = GetComponent<PhotonView>();
-				if (view == null)
-				{
-					// the scene's PhotonView, which the scene file would have held, with a scene view ID
-					view = gameObject.AddComponent<PhotonView>();
-					view.viewID = PhotonView.AllocateSceneViewID();
-				}
-				return view;
-			}
+			get { return GetComponent<PhotonView>(); }
 		}
 	}
 }

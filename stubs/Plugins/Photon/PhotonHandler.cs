@@ -1,10 +1,12 @@
-// Stands in for Photon Unity Networking (PUN classic): PhotonHandler, the hidden object that sends PUN's callbacks to the game's objects.
+// Stands in for Photon Unity Networking (PUN classic): PhotonHandler, the hidden object that takes in what the relay sent and sends PUN's
+// callbacks to the game's objects.
 using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Sends each callback (OnJoinedRoom, ...) in the frame after the call that caused it, as a message to every GameObject
-/// that holds an active MonoBehaviour, as PUN does when the server's answer arrives.
+/// Sends each callback (OnJoinedRoom, ...) in the frame after the call or the relay's message that caused it, as a message
+/// to every GameObject that holds an active MonoBehaviour, as PUN does when the server's answer arrives; then takes in on
+/// the main thread what has come from the relay since the last frame (PhotonNetwork.Dispatch).
 /// </summary>
 internal class PhotonHandler : MonoBehaviour
 {
@@ -46,5 +48,6 @@ internal class PhotonHandler : MonoBehaviour
 				else go.SendMessage(message.methodName, message.argument, SendMessageOptions.DontRequireReceiver);
 			}
 		}
+		PhotonNetwork.Dispatch();
 	}
 }

@@ -1,25 +1,29 @@
-// Stands in for Photon Unity Networking (PUN classic): the static PhotonNetwork, with an in-process Photon server and no socket.
+// Stands in for Photon Unity Networking (PUN classic): the static PhotonNetwork, online over the Photon cloud stand-in (stubs/PhotonServer)
+// that the setting PHOTON_SERVER=host:port names, offline in-process.
 // (This file is not named PhotonNetwork.cs: the game's src/PhotonNetwork.cs holds only some of PUN's enums.)
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Sockets;
 using ExitGames.Client.Photon;
 using UnityEngine;
 
 /// <summary>
-/// Connecting always succeeds and nothing leaves the process: the rooms live on this machine, the local player is the
-/// only player and the master client of the room it is in. A room stays listed after its last player leaves, so that
-/// rooms created here can be listed and joined again. The callbacks reach the game's objects a frame later.
+/// ConnectToMaster connects to the relay that PHOTON_SERVER names, never to the address the game passes; without the setting,
+/// or with nothing answering there, the game gets OnFailedToConnectToPhoton and OnDisconnectedFromPhoton, and a lost
+/// connection gives OnConnectionFail and OnDisconnectedFromPhoton. Connected, the client is in the lobby and keeps
+/// the room list the relay sends; in a room it keeps the players, the properties and the master client as the relay tells
+/// them. What arrives on the socket reaches the game on its main thread (PhotonHandler), the callbacks a frame after the call
+/// or the message that caused them. Offline mode makes rooms for this client alone, as before, and sends nothing.
 /// </summary>
 public static class PhotonNetwork
 {
-	private const short GameIdAlreadyExists = 32766, GameFull = 32765, GameClosed = 32764, GameDoesNotExist = 32758;
-	private static readonly List<Room> rooms = new List<Room>();
+	private static PhotonPeer peer;
+	private static RoomInfo[] roomList = new RoomInfo[0];
 	private static PeerState state = PeerState.PeerCreated;
 	private static bool offline;
 	private static int lastViewID;
 
 	public static AuthenticationValues AuthValues { get; set; }
-	public static bool autoJoinLobby = true;
 	public static readonly PhotonPlayer player = new PhotonPlayer(true, 1, string.Empty);
 	public static Room room { get; private set; }
 
@@ -45,7 +49,7 @@ public static class PhotonNetwork
 	}
 
 	public static bool inRoom { get { return room != null; } }
-	public static bool isMasterClient { get { return offline || room != null; } }
+	public static bool isMasterClient { get { return offline || player.isMasterClient; } }
 
 	/// <summary>Offline mode: rooms are made for this client alone and are not listed.</summary>
 	public static bool offlineMode
@@ -70,7 +74,7 @@ public static class PhotonNetwork
 		return true;
 	}
 
-	/// <summary>Connects to this machine's stand-in server: the address, port and app ID are not contacted.</summary>
+	/// <summary>Connects to the relay that PHOTON_SERVER (host:port) names: the address, port and app ID given are not contacted.</summary>
 	public static bool ConnectToMaster(string serverAddress, int port, string appID, string gameVersion)
 	{
 		if (connected && !offline)
@@ -83,14 +87,32 @@ public static class PhotonNetwork
 			offlineMode = false;
 			Debug.LogWarning("ConnectToMaster() disabled the offline mode. No longer offline.");
 		}
+		string server = System.Environment.GetEnvironmentVariable("PHOTON_SERVER");
+		try
+		{
+			peer = string.IsNullOrEmpty(server) ? null : new PhotonPeer(server);
+		}
+		catch (SocketException)
+		{
+			peer = null;
+		}
+		if (peer == null)
+		{
+			// as PUN: the failure, followed by OnDisconnectedFromPhoton
+			PhotonHandler.Send("OnFailedToConnectToPhoton", DisconnectCause.ExceptionOnConnect);
+			PhotonHandler.Send("OnDisconnectedFromPhoton");
+			return true;
+		}
+		state = PeerState.ConnectingToMasterserver;
 		PhotonHandler.Send("OnConnectedToPhoton");
-		ReturnToMaster();
 		return true;
 	}
 
 	public static void Disconnect()
 	{
 		if (!connected) return;
+		if (peer != null) peer.Disconnect();
+		peer = null;
 		Leave();
 		offline = false;
 		state = PeerState.PeerCreated;	// as PUN classic's NetworkingPeer: a new connect is possible
@@ -99,8 +121,7 @@ public static class PhotonNetwork
 
 	public static RoomInfo[] GetRoomList()
 	{
-		if (offline || !connected) return new RoomInfo[0];
-		return rooms.Where(r => r.visible && !r.removedFromList).ToArray<RoomInfo>();
+		return offline || !connected ? new RoomInfo[0] : roomList;
 	}
 
 	public static bool CreateRoom(string roomName)
@@ -112,14 +133,14 @@ public static class PhotonNetwork
 	{
 		if (!CanJoin("CreateRoom")) return false;
 		if (string.IsNullOrEmpty(roomName)) roomName = System.Guid.NewGuid().ToString();
-		if (!offline && rooms.Exists(r => r.name == roomName))
+		int maxPlayers = roomOptions != null ? roomOptions.maxPlayers : 0;
+		if (offline)
 		{
-			PhotonHandler.Send("OnPhotonCreateRoomFailed", new object[] { GameIdAlreadyExists, "A game with the specified id already exist." });
+			Enter(new Room(roomName, maxPlayers), "OnCreatedRoom");
 			return true;
 		}
-		Room created = new Room(roomName, roomOptions);
-		if (!offline) rooms.Add(created);
-		Enter(created, "OnCreatedRoom");
+		state = PeerState.Joining;
+		peer.Send("create", roomName, maxPlayers, player.name, RoomInfo.ToWire(player.customProperties));
 		return true;
 	}
 
@@ -128,17 +149,11 @@ public static class PhotonNetwork
 		if (!CanJoin("JoinRoom")) return false;
 		if (offline)
 		{
-			Enter(new Room(roomName, null), null);
+			Enter(new Room(roomName, 0), null);
 			return true;
 		}
-		Room found = rooms.Find(r => r.name == roomName);
-		if (found == null || !found.open || (found.maxPlayers > 0 && found.playerCount >= found.maxPlayers))
-		{
-			short code = found == null ? GameDoesNotExist : found.open ? GameFull : GameClosed;
-			PhotonHandler.Send("OnPhotonJoinRoomFailed", new object[] { code, found == null ? "Game does not exist" : "Game full or closed" });
-			return true;
-		}
-		Enter(found, null);
+		state = PeerState.Joining;
+		peer.Send("join", roomName, player.name, RoomInfo.ToWire(player.customProperties));
 		return true;
 	}
 
@@ -149,9 +164,10 @@ public static class PhotonNetwork
 			Debug.LogWarning("PhotonNetwork.room is null. You don't have to call LeaveRoom() when you're not in one. State: " + connectionStateDetailed);
 			return false;
 		}
+		Send("leave");
 		Leave();
 		PhotonHandler.Send("OnLeftRoom");
-		if (!offline) ReturnToMaster();
+		if (!offline) state = PeerState.ConnectingToMasterserver;	// back in the lobby when the relay's list comes
 		return true;
 	}
 
@@ -160,26 +176,101 @@ public static class PhotonNetwork
 		return player.ID * 1000 + ++lastViewID;
 	}
 
-	/// <summary>Makes the prefab from Resources on this machine, with a PhotonView owned by the local player.</summary>
-	public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, int group)
+	/// <summary>Sends an operation to the relay while in an online room.</summary>
+	internal static void Send(params object[] message)
 	{
-		if (!connected)
+		if (peer != null && room != null) peer.Send(message);
+	}
+
+	/// <summary>PhotonHandler's part each frame: what the relay sent, applied on the main thread.</summary>
+	internal static void Dispatch()
+	{
+		object[] message;
+		while (peer != null && peer.TryReceive(out message))
+			Receive(message);
+		PhotonView.RunWaiting();
+	}
+
+	private static void Receive(object[] message)
+	{
+		string name = (string)message[0];
+		// what the relay sent about a room before it had this client's leave
+		if (room == null && name != "list" && name != "joined" && name != "failed" && name != "closed") return;
+		switch (name)
 		{
-			Debug.LogError("Failed to Instantiate prefab: " + prefabName + ". Client should be in a room. Current connectionStateDetailed: " + connectionStateDetailed);
-			return null;
+			case "list":
+				roomList = ((object[])message[1]).Select(listed => new RoomInfo((object[])listed)).ToArray();
+				if (state == PeerState.ConnectingToMasterserver)
+				{
+					state = PeerState.JoinedLobby;
+					PhotonHandler.Send("OnJoinedLobby");
+				}
+				if (state == PeerState.JoinedLobby) PhotonHandler.Send("OnReceivedRoomListUpdate");
+				break;
+			case "joined":
+				player.ID = (int)message[1];
+				Room joined = new Room((string)message[3], (int)message[4]);
+				joined.SetFlags((bool)message[5], (bool)message[6], (bool)message[7]);
+				RoomInfo.Merge(joined.customProperties, RoomInfo.FromWire((object[])message[8]));
+				foreach (object[] entry in ((object[])message[9]).Cast<object[]>())
+					joined.players.Add((int)entry[0] == player.ID ? player : NewPlayer(entry[0], entry[1], entry[2]));
+				joined.masterClientId = (int)message[10];
+				Enter(joined, (bool)message[2] ? "OnCreatedRoom" : null);
+				break;
+			case "failed":
+				state = PeerState.JoinedLobby;
+				PhotonHandler.Send((bool)message[1] ? "OnPhotonCreateRoomFailed" : "OnPhotonJoinRoomFailed", new object[] { (short)(int)message[2], message[3] });
+				break;
+			case "entered":
+				PhotonPlayer entered = NewPlayer(message[1], message[2], message[3]);
+				room.players.Add(entered);
+				PhotonHandler.Send("OnPhotonPlayerConnected", entered);
+				break;
+			case "left":
+				PhotonPlayer left = room.players.Find(p => p.ID == (int)message[1]);
+				room.players.Remove(left);
+				PhotonHandler.Send("OnPhotonPlayerDisconnected", left);
+				if (room.masterClientId == (int)message[2]) break;
+				room.masterClientId = (int)message[2];
+				PhotonHandler.Send("OnMasterClientSwitched", room.players.Find(p => p.ID == room.masterClientId));
+				break;
+			case "roomprops":
+				Hashtable changed = RoomInfo.FromWire((object[])message[1]);
+				RoomInfo.Merge(room.customProperties, changed);
+				PhotonHandler.Send("OnPhotonCustomRoomPropertiesChanged", changed);
+				break;
+			case "flags":
+				room.SetFlags((bool)message[1], (bool)message[2], (bool)message[3]);
+				break;
+			case "playerprops":
+				PhotonPlayer target = room.players.Find(p => p.ID == (int)message[1]);
+				Hashtable properties = RoomInfo.FromWire((object[])message[2]);
+				RoomInfo.Merge(target.customProperties, properties);
+				PhotonHandler.Send("OnPhotonPlayerPropertiesChanged", new object[] { target, properties });
+				break;
+			case "rpc":
+				PhotonView.Receive((int)message[2], (string)message[3], (object[])PhotonPeer.Deserialize((byte[])message[4]));
+				break;
+			case "closed":
+				peer = null;
+				Leave();
+				state = PeerState.PeerCreated;
+				PhotonHandler.Send("OnConnectionFail", DisconnectCause.DisconnectByServerLogic);
+				PhotonHandler.Send("OnDisconnectedFromPhoton");
+				break;
 		}
-		GameObject go = (GameObject)Object.Instantiate(Resources.Load(prefabName), position, rotation);
-		PhotonView view = go.GetComponent<PhotonView>();
-		if (view == null) view = go.AddComponent<PhotonView>();
-		view.viewID = AllocateViewID();
-		view.ownerId = player.ID;
-		go.SendMessage("OnPhotonInstantiate", new PhotonMessageInfo(player, Time.time, view), SendMessageOptions.DontRequireReceiver);
-		return go;
+	}
+
+	private static PhotonPlayer NewPlayer(object actor, object name, object properties)
+	{
+		PhotonPlayer other = new PhotonPlayer(false, (int)actor, (string)name);
+		RoomInfo.Merge(other.customProperties, RoomInfo.FromWire((object[])properties));
+		return other;
 	}
 
 	private static bool CanJoin(string operation)
 	{
-		if (room == null && (offline || state == PeerState.JoinedLobby || state == PeerState.ConnectedToMaster)) return true;
+		if (room == null && (offline || state == PeerState.JoinedLobby)) return true;
 		Debug.LogError(operation + " failed. Client is not on Master Server or not yet ready to call operations. Wait for callback: OnJoinedLobby or OnConnectedToMaster.");
 		return false;
 	}
@@ -187,26 +278,19 @@ public static class PhotonNetwork
 	private static void Enter(Room joined, string firstMessage)
 	{
 		room = joined;
-		room.players.Add(player);
-		if (!offline) state = PeerState.Joined;
+		if (offline)
+		{
+			player.ID = room.masterClientId = 1;
+			room.players.Add(player);
+		}
+		else state = PeerState.Joined;
 		if (firstMessage != null) PhotonHandler.Send(firstMessage);
 		PhotonHandler.Send("OnJoinedRoom");
 	}
 
 	private static void Leave()
 	{
-		if (room != null) room.players.Remove(player);
 		room = null;
-	}
-
-	private static void ReturnToMaster()
-	{
-		state = autoJoinLobby ? PeerState.JoinedLobby : PeerState.ConnectedToMaster;
-		if (autoJoinLobby)
-		{
-			PhotonHandler.Send("OnJoinedLobby");
-			PhotonHandler.Send("OnReceivedRoomListUpdate");
-		}
-		else PhotonHandler.Send("OnConnectedToMaster");
+		PhotonView.ClearWaiting();
 	}
 }

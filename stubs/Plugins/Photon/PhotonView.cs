@@ -1,4 +1,4 @@
-// Stands in for Photon Unity Networking (PUN classic): PhotonView, whose RPCs run on the views of this machine.
+// Stands in for Photon Unity Networking (PUN classic): PhotonView, whose RPCs run on the views with its ID on each target client.
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
@@ -7,35 +7,35 @@ using UnityEngine;
 public class PhotonView : Photon.MonoBehaviour
 {
 	private static readonly List<PhotonView> views = new List<PhotonView>();
-	private static int lastSceneViewID;
-	private int id;
+	private static readonly List<KeyValuePair<int, System.Action>> waiting = new List<KeyValuePair<int, System.Action>>();
 
-	public int ownerId;
+	// a scene view's ID, as the scene file holds it (the scene table gives it); views made by the code get theirs from viewID
+	[SerializeField] private int viewIdField;
 
 	public int viewID
 	{
-		get { return id; }
+		get { return viewIdField; }
 		set
 		{
-			id = value;
-			views.RemoveAll(v => v == null);
-			if (!views.Contains(this)) views.Add(this);
+			viewIdField = value;
+			Register();
 		}
 	}
 
-	/// <summary>Every view on this machine is the local player's (scene views too: the local player is the master client).</summary>
-	public bool isMine { get { return true; } }
-	public PhotonPlayer owner { get { return PhotonNetwork.player; } }
-
-	internal static int AllocateSceneViewID()
+	private void Awake()
 	{
-		return ++lastSceneViewID;
+		if (viewIdField != 0) Register();
+	}
+
+	private void Register()
+	{
+		views.RemoveAll(v => v == null);
+		if (!views.Contains(this)) views.Add(this);
 	}
 
 	/// <summary>
-	/// Calls the [RPC] method on the components of the views with this viewID, when the targets include this client:
-	/// All, AllBuffered, AllViaServer, AllBufferedViaServer, and MasterClient (the local player is the master client).
-	/// Others and OthersBuffered go to nobody, as no other client is in the room.
+	/// Online, sends the RPC through the relay to the others (All, Others, their Buffered kinds) or to the master client, and
+	/// calls the [RPC] method here at once for All and for MasterClient on the master. Offline, only the local call.
 	/// </summary>
 	public void RPC(string methodName, PhotonTargets target, params object[] parameters)
 	{
@@ -44,42 +44,60 @@ public class PhotonView : Photon.MonoBehaviour
 			Debug.LogWarning("Cannot send RPCs in Lobby! RPC dropped.");
 			return;
 		}
+		object[] args = parameters ?? new object[0];
+		if (target != PhotonTargets.MasterClient || !PhotonNetwork.isMasterClient)
+			PhotonNetwork.Send("rpc", (int)target, viewIdField, methodName, ExitGames.Client.Photon.PhotonPeer.Serialize(args));
 		if (target == PhotonTargets.Others || target == PhotonTargets.OthersBuffered) return;
 		if (target == PhotonTargets.MasterClient && !PhotonNetwork.isMasterClient) return;
+		Execute(viewIdField, methodName, args);
+	}
 
-		object[] args = parameters ?? new object[0];
-		List<PhotonView> targets = views.FindAll(v => v != null && v.id == id);
-		if (!targets.Contains(this)) targets.Add(this);
-		foreach (PhotonView view in targets)
+	/// <summary>
+	/// An RPC that the relay brought. One for a view that this client does not hold yet (its scene still loading, as the
+	/// other program's load ran ahead of this one's) waits, and runs in a later frame once the view is there; leaving the
+	/// room drops what still waits.
+	/// </summary>
+	internal static void Receive(int viewID, string methodName, object[] args)
+	{
+		waiting.Add(new KeyValuePair<int, System.Action>(viewID, () => Execute(viewID, methodName, args)));
+		RunWaiting();
+	}
+
+	internal static void RunWaiting()
+	{
+		views.RemoveAll(v => v == null);
+		foreach (KeyValuePair<int, System.Action> rpc in waiting.ToArray())
+			if (views.Exists(v => v.viewIdField == rpc.Key) && waiting.Remove(rpc)) rpc.Value();
+	}
+
+	internal static void ClearWaiting()
+	{
+		waiting.Clear();
+	}
+
+	private static void Execute(int viewID, string methodName, object[] args)
+	{
+		foreach (PhotonView view in views.FindAll(v => v != null && v.viewIdField == viewID))
 		{
 			bool found = false;
 			foreach (UnityEngine.MonoBehaviour component in view.GetComponents<UnityEngine.MonoBehaviour>())
-				found |= Invoke(component, methodName, args, new PhotonMessageInfo(PhotonNetwork.player, Time.time, view));
+				found |= Invoke(component, methodName, args);
 			if (!found)
-				Debug.LogError("PhotonView with ID " + view.id + " has no method \"" + methodName + "\" marked with the [RPC](C#) or @RPC(JS) property! Args: " + args.Length);
+				Debug.LogError("PhotonView with ID " + viewID + " has no method \"" + methodName + "\" marked with the [RPC](C#) or @RPC(JS) property! Args: " + args.Length);
 		}
 	}
 
-	private static bool Invoke(UnityEngine.MonoBehaviour component, string methodName, object[] args, PhotonMessageInfo info)
+	private static bool Invoke(UnityEngine.MonoBehaviour component, string methodName, object[] args)
 	{
 		const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 		for (System.Type type = component.GetType(); type != null && type != typeof(UnityEngine.MonoBehaviour); type = type.BaseType)
 		{
 			foreach (MethodInfo method in type.GetMethods(flags))
 			{
-				if (method.Name != methodName || !method.IsDefined(typeof(RPC), true)) continue;
-				ParameterInfo[] ps = method.GetParameters();
-				object[] callArgs = args;
-				if (ps.Length == args.Length + 1 && ps[args.Length].ParameterType == typeof(PhotonMessageInfo))
-				{
-					callArgs = new object[args.Length + 1];
-					args.CopyTo(callArgs, 0);
-					callArgs[args.Length] = info;
-				}
-				if (ps.Length != callArgs.Length) continue;
+				if (method.Name != methodName || !method.IsDefined(typeof(RPC), true) || method.GetParameters().Length != args.Length) continue;
 				try
 				{
-					method.Invoke(component, callArgs);
+					method.Invoke(component, args);
 				}
 				catch (TargetInvocationException e)
 				{
