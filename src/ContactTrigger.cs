@@ -30,10 +30,21 @@ public class ContactTrigger : MonoBehaviour
 			return;
 		}
 		UpdateContactList();
-		// 待機中に敵が攻撃範囲に入ったら攻撃する（自分のキャラクター、マスターが動かすCPU）
-		bool controller = GameManager.playerStatus.ID == data.PlayerID || (2 == data.CharacterControlType && 1 == Owner.questManager.IsMasterClient());
-		if (controller && (int)ACTION_TYPE.STAY == data.CharacterActionType && 0 < data.CharacterContactList.Count) {
+		// 待機中に敵が攻撃範囲に入ったら攻撃する
+		if ((int)ACTION_TYPE.STAY == data.CharacterActionType && 0 < data.CharacterContactList.Count) {
 			SetContactTarget();
+		}
+	}
+
+	/// <summary>
+	/// 攻撃を決めるのはキャラクターを動かす端末だけ（自分のキャラクター、マスターが動かすCPU）：攻撃は RPC で全員に届く
+	/// </summary>
+	private bool Controller
+	{
+		get
+		{
+			CharacterData data = Owner.characterData;
+			return GameManager.playerStatus.ID == data.PlayerID || (2 == data.CharacterControlType && 1 == Owner.questManager.IsMasterClient());
 		}
 	}
 
@@ -80,6 +91,9 @@ public class ContactTrigger : MonoBehaviour
 	/// </summary>
 	public void SetContactTarget()
 	{
+		if (!Controller) {
+			return;
+		}
 		UpdateContactList();
 		CharacterData data = Owner.characterData;
 		List<string> list = data.CharacterContactList;
@@ -102,6 +116,9 @@ public class ContactTrigger : MonoBehaviour
 	/// </summary>
 	public void SetContactTargetAttack()
 	{
+		if (!Controller) {
+			return;
+		}
 		UpdateContactList();
 		if (0 < Owner.characterData.CharacterContactList.Count) {
 			Owner.Attack(Owner.characterData.CharacterContactList[0]);
@@ -121,6 +138,9 @@ public class ContactTrigger : MonoBehaviour
 	/// </summary>
 	public void SetBaseContactTarget()
 	{
+		if (!Controller) {
+			return;
+		}
 		UpdateBaseContactList();
 		CharacterData data = Owner.characterData;
 		List<string> list = data.BaseContactList;
@@ -142,6 +162,9 @@ public class ContactTrigger : MonoBehaviour
 	/// </summary>
 	public void SetPlayerBaseContactTarget()
 	{
+		if (!Controller) {
+			return;
+		}
 		UpdateBaseContactList();
 		CharacterData data = Owner.characterData;
 		if (data.BaseContactList.Contains(data.CharacterLockOnBaseTargetID)) {
