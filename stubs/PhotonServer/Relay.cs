@@ -138,7 +138,7 @@ namespace PhotonServer
 				}
 				lock (gate)
 				{
-					Write(peer, "disconnected");
+					Record(peer, "disconnected");
 					Leave(peer);
 					peers.Remove(peer);
 				}
@@ -148,7 +148,7 @@ namespace PhotonServer
 		void Handle(Peer peer, object[] message)
 		{
 			string operation = (string)message[0];
-			Write(peer, operation, operation == "rpc" ? (string)message[3] : message.Length > 1 ? message[1] as string : null);
+			Record(peer, operation, operation == "rpc" ? (string)message[3] : message.Length > 1 ? message[1] as string : null);
 			Room room = peer.room;
 			switch (operation)
 			{
@@ -314,7 +314,7 @@ namespace PhotonServer
 			}
 		}
 
-		void Write(Peer peer, string operation, string detail = null)
+		void Record(Peer peer, string operation, string detail = null)
 		{
 			Action<string> log = Log;
 			if (log != null)
