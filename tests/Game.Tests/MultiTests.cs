@@ -111,7 +111,7 @@ namespace GameTests
 		{
 			using (Guest guest = new Guest())
 			{
-				guest.Type("wait 5\ntap Btn_Yes\nwait 8\ntap TapToStart\nwait 12\nload QuestRoomSelect\nwait 6\n");
+				guest.Type("wait 5\ntap Btn_Yes\nwait 8\ntap TapToStart\nwait 12\ntap btnQuest menuManager\nwait 4\ntap Btn_JoinRoom\nwait 6\n");
 				InRoom();
 				string id = PhotonUtils.roomData.room_id;
 				guest.Type("tap Btn_FindRoom\nwait 1\n" + string.Concat(id.Select(digit => "tap Btn_" + digit + "\n")) + "tap Btn_Enter\nwait 6\nshow\ntap Btn_Ready\n");
