@@ -82,6 +82,15 @@ namespace GameTests
 			}
 		}
 
+		// The server answers the given file with one value replaced, while the action runs.
+		public static void WithAnswer(string file, string from, string to, Action action)
+		{
+			string path = Path.Combine(Boot.Server.DataDirectory, file), kept = File.ReadAllText(path);
+			File.WriteAllText(path, kept.Replace(from, to));
+			try { action(); }
+			finally { File.WriteAllText(path, kept); }
+		}
+
 		// The screen is up and takes taps.
 		public static bool Ready<T>() where T : UIStateScene
 		{

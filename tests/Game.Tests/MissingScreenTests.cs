@@ -1,7 +1,6 @@
 // Issue 19: the five screens the first commit names without their script: QuestMenu, PresentBox, FriendList, AccessoryCatalog, AccessoryDetail.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -56,15 +55,6 @@ namespace GameTests
 		{
 			Boot.RunUntil(() => list.listFlag && Boot.Ready<UIStateScene>());
 			Program.Thum(n);
-		}
-
-		// The server answers the given file with one value replaced, while the action runs.
-		static void WithAnswer(string file, string from, string to, Action action)
-		{
-			string path = Path.Combine(Boot.Server.DataDirectory, file), kept = File.ReadAllText(path);
-			File.WriteAllText(path, kept.Replace(from, to));
-			try { action(); }
-			finally { File.WriteAllText(path, kept); }
 		}
 
 		[Fact]
@@ -189,7 +179,7 @@ namespace GameTests
 		[Fact]
 		public void SellingAnEquippedAccessoryReadsTheMonstersAgain()
 		{
-			WithAnswer("accessory/sellAccessory.json", "\"char_equip_removed_flg\": 0", "\"char_equip_removed_flg\": 1", () =>
+			Boot.WithAnswer("accessory/sellAccessory.json", "\"char_equip_removed_flg\": 0", "\"char_equip_removed_flg\": 1", () =>
 			{
 				ToMyPage();
 				To<MonsterMenuMain>("btnCharacter", "menuManager");

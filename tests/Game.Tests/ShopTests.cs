@@ -1,7 +1,6 @@
 // Issue 8: shop, options, settings, profile, help, contract, multi-device and maintenance.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -51,15 +50,6 @@ namespace GameTests
 		static string Text(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
 		static void TapAndRun(string button, float seconds = 1) { Program.Tap(button); Boot.Run(seconds); }
 
-		// The server answers the given file with one value replaced, while the action runs.
-		static void WithAnswer(string file, string from, string to, Action action)
-		{
-			string path = Path.Combine(Boot.Server.DataDirectory, file), kept = File.ReadAllText(path);
-			File.WriteAllText(path, kept.Replace(from, to));
-			try { action(); }
-			finally { File.WriteAllText(path, kept); }
-		}
-
 		[Fact]
 		public void ShopCuresStaminaAndExpandsTheMonsterBoxForCrystalsFromTheAnswers()
 		{
@@ -84,7 +74,7 @@ namespace GameTests
 		[Fact]
 		public void WithoutCrystalsTheShopShowsTheErrorAndAsksNothing()
 		{
-			WithAnswer("specialized/getMyPageInfo.json", "\"crystal\": 120", "\"crystal\": 0", () =>
+			Boot.WithAnswer("specialized/getMyPageInfo.json", "\"crystal\": 120", "\"crystal\": 0", () =>
 			{
 				ToMyPage();
 				To("ShopMenu", "btnShop", "menuManager");
@@ -213,7 +203,7 @@ namespace GameTests
 			RunUntil(() => Title() == "s905_p95_title_multideviceset");
 			Assert.True(Asked("addMultiDevice"));
 			Assert.Equal(1, GameManager.MultiDeviceRegisterType);
-			WithAnswer("device/getMultiInfo.json", "\"status\": \"1\"", "\"status\": \"3\"", () =>
+			Boot.WithAnswer("device/getMultiInfo.json", "\"status\": \"1\"", "\"status\": \"3\"", () =>
 			{
 				Application.LoadLevel("MultiDevice");
 				To("MultiDevice");
