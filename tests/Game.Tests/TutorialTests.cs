@@ -1,7 +1,6 @@
 // Issue 12: the tutorial, with the server stand-in's tutorial status swapped for each test.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -12,7 +11,6 @@ namespace GameTests
 	public class TutorialTests
 	{
 		const string Speaker = "tutorialUIController(Clone)";
-		static readonly string StatusFile = Path.Combine(Boot.Server.DataDirectory, "tutorial", "getTutorialStatus.json");
 
 		static bool Shows(string text)
 		{
@@ -22,19 +20,19 @@ namespace GameTests
 		// Runs the test with the server saying the tutorial is at the given scene; counts the status saves.
 		static void WithStatus(string scene, Action<Func<int>> test)
 		{
-			string kept = File.ReadAllText(StatusFile);
 			int saves = 0;
 			Boot.Server.Log = line => { if (line.Contains("/tutorial/setTutorialStatus")) System.Threading.Interlocked.Increment(ref saves); };
 			try
 			{
-				File.WriteAllText(StatusFile, kept.Replace("\"999\"", "\"" + scene + "\""));
-				Boot.ToTitle();
-				test(() => saves);
+				Boot.WithAnswer("tutorial/getTutorialStatus.json", "\"999\"", "\"" + scene + "\"", () =>
+				{
+					Boot.ToTitle();
+					test(() => saves);
+				});
 			}
 			finally
 			{
 				Boot.Server.Log = null;
-				File.WriteAllText(StatusFile, kept);
 			}
 		}
 
