@@ -253,6 +253,17 @@ public class AccessoryRecipeMain : UIStateScene {
 		if (api_exec_craft.CheckResponseStatus () == false) {
 			yield break;
 		}
+		foreach (ItemData ingredient in selectData.ingredientData) {
+			if (ingredient.ItemType == "4") {
+				int removeCount = ingredient.ItemNumberRecipe;
+				for (int j = possession_accessory.Count - 1; j >= 0 && removeCount > 0; j--) {
+					if (possession_accessory[j].ItemId == ingredient.ItemId && possession_accessory[j].PlayerCharacterId == string.Empty) {
+						possession_accessory.RemoveAt (j);
+						removeCount--;
+					}
+				}
+			}
+		}
 		List<string> new_accessory = new List<string>();
 		btn_create.SetActive (false);
 		new_accessory.Add (selectData.RecipeId);
