@@ -44,7 +44,7 @@ public class AchievementManager : MonoBehaviour
 
     public void SetEvolutionWithOtherPlayerCount(EvolutionInformation _evolution_info, int _c_character_attribute)
     {
-        if (_evolution_info.aCharacter.characterData.PlayerID == _evolution_info.bCharacter.characterData.PlayerID)
+        if (_evolution_info.aCharacter.characterData.PlayerID != _evolution_info.bCharacter.characterData.PlayerID)
         {
             int category = 4;
             int result_code = _c_character_attribute;
