@@ -58,17 +58,17 @@ public class ActiveSkillPool : MonoBehaviour
 	{
 		questManager = _questManager;
 
+		effect = AssetManager.AssetLoad(7, effectId, 1);
 		effect.transform.position = center;
 		if (effectId != "6201")
 		{
-			effect.transform.localScale = new Vector3(area.RangeRadius, 0.1f, area.RangeRadius);
+			effect.transform.localScale = new Vector3(scale, 0.1f, scale);
 		}
 		else
 		{
 			effect.transform.localScale = Vector3.one;
 		}
 
-		effect = AssetManager.AssetLoad(7, effectId, 1);
 		effect.transform.parent = transform;
 		effectTime = time;
 	}
@@ -107,9 +107,9 @@ public class ActiveSkillPool : MonoBehaviour
 		{
 			List<CharacterManager> getCharacters = GetInCirlceRangeCharacters(offence.playerManager.GetActiveEnemyCharacters());
 
-			if (getCharacters == null || getCharacters.Count == 0)
+			if (getCharacters == null)
 			{
-				return;
+				getCharacters = new List<CharacterManager>();
 			}
 
 			foreach (var ca in getCharacters)
@@ -127,9 +127,9 @@ public class ActiveSkillPool : MonoBehaviour
 		{
 			List<CharacterManager> getCharacters = GetInCirlceRangeCharacters(offence.playerManager.GetActiveEnemyCharacters());
 
-			if (getCharacters == null || getCharacters.Count == 0)
+			if (getCharacters == null)
 			{
-				return;
+				getCharacters = new List<CharacterManager>();
 			}
 
 			foreach (var ca in getCharacters)
@@ -147,9 +147,9 @@ public class ActiveSkillPool : MonoBehaviour
 		{
 			List<CharacterManager> enemies = offence.playerManager.GetActiveEnemyCharacters();
 
-			if (enemies == null || enemies.Count == 0)
+			if (enemies == null)
 			{
-				return;
+				enemies = new List<CharacterManager>();
 			}
 
 			List<CharacterManager> getCharacters = (
