@@ -13,7 +13,7 @@ public class ApiAchievementBaseData {
 	public int EvolutionTotalCount {
 		get {
 			int ret_value = 0;
-			foreach (string attributeKey in evolution_cnt.Keys)
+			foreach (object attributeKey in evolution_cnt.Keys)
 			{
 				ret_value += (int)evolution_cnt[attributeKey];
 			}
