@@ -154,7 +154,7 @@ public class ApiCharacterBaseData : UICharacterData {
 							continue;
 						}
 						if( DBMap.MapKeyAccessoryData(i3.Key.ToString()) != string.Empty ) {
-							data.Add( DBMap.MapKeyAccessoryData(i3.Key.ToString()) , i3.Value.ToString() );
+							data[ DBMap.MapKeyAccessoryData(i3.Key.ToString()) ] = i3.Value.ToString();
 							continue;
 						}
 						switch(i3.Key.ToString()) {
@@ -172,7 +172,7 @@ public class ApiCharacterBaseData : UICharacterData {
 									switch(i5.Key.ToString()) {
 									}
 								}
-								passiveEffectList.Add(dataTemp);
+								accessoryList.Add(dataTemp);
 							}
 							break;
 						}
