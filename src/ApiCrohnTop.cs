@@ -156,6 +156,8 @@ public class ApiCrohnTopResult
 			character_infomation = new UICharacterData();
 
 			foreach (DictionaryEntry item in (IDictionary)_item.Value){
+				if (null == item.Value)
+					continue;
 				switch (item.Key.ToString()){
 				case "user_id":
 					user_id = item.Value.ToString();
