@@ -100,6 +100,8 @@ public class ApiEndMultiQuest : ApiController
 					case "list":
 						break;
 					case "category_sum":
+						if (item.Value as System.Collections.IDictionary == null)
+							break;
 						foreach (System.Collections.DictionaryEntry listData in (System.Collections.IDictionary)item.Value){
 							if (null == listData.Value)
 								continue;
