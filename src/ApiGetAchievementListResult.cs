@@ -47,7 +47,7 @@ public class ApiGetAchievementListResult
             type = CheckIsData(_item, "type");
             title = CheckIsData(_item, "title");
             detail = CheckIsData(_item, "detail");
-            sort_order = int.Parse(CheckIsData(_item, "sort_order"));
+            int.TryParse(CheckIsData(_item, "sort_order"), out sort_order);
         }
 
         string CheckIsData(IDictionary _data, string _key)
