@@ -33,6 +33,11 @@ public class ApiGetMasterAccessoryInfo : ApiController
 		this.request_data = ApiDataSerializer<Hashtable>(wk);
 	}
 	
+	private static string ToStringOrNull(object _value)
+	{
+		return (null == _value) ? null : _value.ToString();
+	}
+	
 	private void SetResult()
 	{
 		ApiGetMasterAccessoryInfoResult _result = new ApiGetMasterAccessoryInfoResult();
@@ -60,21 +65,21 @@ public class ApiGetMasterAccessoryInfo : ApiController
 							{
 								ApiGetMasterAccessoryInfoResult.MasterAccessory.Effect _effect = new ApiGetMasterAccessoryInfoResult.MasterAccessory.Effect();
 								
-								_effect.passive_effect_id = _wk["passive_effect_id"].ToString();
-								_effect.effect_type	= _wk["effect_type"].ToString();
-								_effect.condition_type = _wk["condition_type"].ToString();
-								_effect.condition_attribute = _wk["condition_element"].ToString();
-								_effect.condition_bad_status = _wk["condition_bad_status"].ToString();
-								_effect.condition_reserve = _wk["condition_reserve"].ToString();
-								_effect.target_type	= _wk["target_type"].ToString();
-								_effect.target_status = _wk["target_status"].ToString();
-								_effect.target_bad_status = _wk["target_bad_status"].ToString();
-								_effect.on_stage_flg = _wk["on_stage_flg"].ToString();
-								_effect.live_eneble_flg = _wk["live_eneble_flg"].ToString();
-								_effect.rate = _wk["rate"].ToString();
-								_effect.effect_val = _wk["effect_val"].ToString();
-								_effect.effect_val_reserve1 = _wk["effect_val_reserve1"].ToString();
-								_effect.effect_val_reserve2 = _wk["effect_val_reserve2"].ToString();
+								_effect.passive_effect_id = ToStringOrNull(_wk["passive_effect_id"]);
+								_effect.effect_type	= ToStringOrNull(_wk["effect_type"]);
+								_effect.condition_type = ToStringOrNull(_wk["condition_type"]);
+								_effect.condition_attribute = ToStringOrNull(_wk["condition_element"]);
+								_effect.condition_bad_status = ToStringOrNull(_wk["condition_bad_status"]);
+								_effect.condition_reserve = ToStringOrNull(_wk["condition_reserve"]);
+								_effect.target_type	= ToStringOrNull(_wk["target_type"]);
+								_effect.target_status = ToStringOrNull(_wk["target_status"]);
+								_effect.target_bad_status = ToStringOrNull(_wk["target_bad_status"]);
+								_effect.on_stage_flg = ToStringOrNull(_wk["on_stage_flg"]);
+								_effect.live_eneble_flg = ToStringOrNull(_wk["live_eneble_flg"]);
+								_effect.rate = ToStringOrNull(_wk["rate"]);
+								_effect.effect_val = ToStringOrNull(_wk["effect_val"]);
+								_effect.effect_val_reserve1 = ToStringOrNull(_wk["effect_val_reserve1"]);
+								_effect.effect_val_reserve2 = ToStringOrNull(_wk["effect_val_reserve2"]);
 								
 								_accessory.effect.Add(_effect);
 							}
