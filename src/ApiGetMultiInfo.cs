@@ -47,6 +47,8 @@ public class ApiGetMultiInfo : ApiController
 				Hashtable _wk = new Hashtable();
 				foreach(DictionaryEntry _entry in (IDictionary)response.Value)
 				{
+					if(null == _entry.Value) { continue; }
+					
 					switch(_entry.Key.ToString())
 					{
 					case "user_id":
