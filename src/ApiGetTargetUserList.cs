@@ -46,6 +46,10 @@ public class ApiGetTargetUserList : ApiController {
 						
 						foreach(DictionaryEntry cell in result_record)
 						{
+							// 空データ確認.
+							if(null == cell.Value)
+								continue;
+							
 							switch(cell.Key.ToString())
 							{
 								case "user_id":
