@@ -72,7 +72,7 @@ public class ApiGetUserCharInfo : ApiController {
 								{
 									case "accessory_id":
 									{
-										tmp.Add(record.Key, record.Value);
+										tmp[record.Key] = record.Value;
 										break;
 									}
 								}
