@@ -190,7 +190,7 @@ public class ApiGetUserList : ApiController
 											switch(accessory.Key.ToString())
 											{
 												case "accessory_id":
-													this.insert_data.Add(accessory.Key.ToString(),accessory.Value.ToString());
+													this.insert_data[accessory.Key.ToString()] = accessory.Value.ToString();
 													break;
 											}
 										}
