@@ -122,7 +122,7 @@ public class ApiGetUserParty : ApiController
 																	switch(accessory.Key.ToString())
 																	{
 																		case "accessory_id":
-																			characterData.Add(accessory.Key,accessory.Value);
+																			characterData[accessory.Key] = accessory.Value;
 																			break;				
 																	}
 																}
