@@ -56,7 +56,7 @@ public class ApiReceiveGift : ApiController
 				case "updated_item":
 					var updated_item = _record.Value as IDictionary;
 					if(null == updated_item)
-						return;
+						break;
 					
 					foreach(DictionaryEntry updated_item_data in (IDictionary)_record.Value)
 					{
