@@ -69,6 +69,7 @@ public class BaseData
         else {
             string _player_no =     _data["target_id"].ToString();
             this.playerManager = new List<PlayerManager>(questManager.playerManagerList).Where(pm => _player_no == pm.playerData.PlayerNo).FirstOrDefault();
+            this.playerData =       playerManager.playerData;
             this.TeamID =           playerData.TeamID;
             this.TeamType =         int.Parse(playerData.TeamType);
             this.PlayerID =         playerData.PlayerID;
