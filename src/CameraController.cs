@@ -268,6 +268,7 @@ public class CameraController : MonoBehaviour {
                 return;
             }
             if (this.touch_list_in_time.Count == 1) {
+                this.single_touch_finger_id = this.touch_list_in_time[0];
                 this.single_long_touch_flag = true;
                 character_gather_flag = true;
                 this.SetTouchStatus(5);
