@@ -303,7 +303,7 @@ public class CharacterData : MonoBehaviour {
         this.characterManager = _character_manager;
         _data["team_type"] = "0";   // チームタイプを固定
         this.Id = _data[ "id" ].ToString();
-        this.CharacterElapsedTime = IntParse(_data["character_elapsed_time"]);
+        this.CharacterElapsedTime = Convert.ToSingle(_data["character_elapsed_time"]);
         this.CharacterControlType = IntParse(_data["character_control_type"]);
         this.CharacterSelectStatus = IntParse(_data["character_select_status"]);
         this.PhotonID = _data["photon_id"].ToString();
@@ -391,7 +391,7 @@ public class CharacterData : MonoBehaviour {
         this.ActiveSkillSpeedUp = 100f;
         this.EvolutionBaseCharacterID = _data["evolution_base_character_id"].ToString();
         this.EvolutionMaterialCharacterID = _data["evolution_material_character_id"].ToString();
-        this.EvolutionElapsedTime = IntParse(_data["evolution_elapsed_time"]);
+        this.EvolutionElapsedTime = Convert.ToSingle(_data["evolution_elapsed_time"]);
         this.HostFlag = Utils.IntToBool(IntParse(_data["host_flag"]));
         this.LeaderFlag = Utils.IntToBool(IntParse(_data["leader_flag"]));
         this.SelfFlag = Utils.IntToBool(IntParse(_data["self_flag"]));
@@ -454,7 +454,7 @@ public class CharacterData : MonoBehaviour {
         _data[ "character_search_angle" ] = CharacterSearchAngle;
         _data[ "character_contact_range" ] = CharacterContactRange * 10f;
         _data[ "character_contact_angle" ] = CharacterContactAngle;
-        _data[ "character_atk_range" ] = CharacterAtkRangeType;
+        _data[ "character_atk_range_type" ] = CharacterAtkRangeType;
         _data[ "character_hp_addition" ] = CharacterHpAdition;
         _data[ "character_atk_addition" ] = CharacterAtkAdition;
         _data[ "character_speed" ] = CharacterSpeed;
@@ -505,7 +505,7 @@ public class CharacterData : MonoBehaviour {
         _data[ "ally_flag" ] = Utils.BoolToInt(AllyFlag);
         _data[ "select_flag" ] = Utils.BoolToInt(SelectFlag);
         _data[ "active_flag" ] = Utils.BoolToInt(ActiveFlag);
-        _data[ "substence_flag" ] = Utils.BoolToInt(SubsistenceFlag);
+        _data[ "subsistence_flag" ] = Utils.BoolToInt(SubsistenceFlag);
         _data[ "invoke_flag" ] = Utils.BoolToInt(InvokeFlag);
         _data[ "clone_flag" ] = Utils.BoolToInt(CloneFlag);
         _data[ "evolution_cool_time_flag" ] = Utils.BoolToInt(EvolutionCoolTimeFlag);
