@@ -4,11 +4,11 @@ using UnityEngine;
 public class CharacterFactory
 {
 
-    private CharacterFactory instance;
+    private static CharacterFactory instance;
 
     private CharacterFactory() { }
 
-    public CharacterFactory Instance
+    public static CharacterFactory Instance
     {
         get
         {
