@@ -103,7 +103,7 @@ public class CharacterMoveHoming : Photon.MonoBehaviour
                 }
                 else
                 {
-                    if (1 >= characterData.CharacterMovePositions.Count)
+                    if (2 >= characterData.CharacterMovePositions.Count)
                     {
                         //終了工程へ移行する
                         characterData.CharacterMoveStatus = CharacterData.Move_Status_End;
