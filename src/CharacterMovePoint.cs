@@ -429,7 +429,8 @@ public class CharacterMovePoint : Photon.MonoBehaviour
 
             //拠点コライダーチェック
             int layer_mask4 = 1 << LayerMask.NameToLayer("Base");
-            if (Physics.SphereCast(ray_pos, 1f, ray_direction, out hit, 0.5f, layer_mask4))
+            if (Physics.SphereCast(ray_pos, 1f, ray_direction, out hit, 0.5f, layer_mask4)
+                && null != hit.collider.gameObject.GetComponent<BaseManager>())
             {
                 collision_sensor_result_status = CharacterData.Move_Hit_Status_Base;
                 if (characterData.CharacterLockOnBaseTargetID == hit.collider.gameObject.GetComponent<BaseManager>().baseData.Id)
@@ -475,7 +476,8 @@ public class CharacterMovePoint : Photon.MonoBehaviour
             ray_pos2.y = capsule_collider.center.y;
             Vector3 ray_direction2 = CurrentMovePointer - transform.position;
             ray_direction2.y = ray_pos2.y;
-            if (Physics.SphereCast(ray_pos2, capsule_collider.radius, ray_direction2, out hit, capsule_collider.radius * 0.4f, layer_mask))
+            if (Physics.SphereCast(ray_pos2, capsule_collider.radius, ray_direction2, out hit, capsule_collider.radius * 0.4f, layer_mask)
+                && null != hit.collider.gameObject.GetComponent<CharacterManager>())
             {
                 collision_sensor_result_status = CharacterData.Move_Hit_Status_Character;
                 if (characterData.CharacterLockOnTargetID == hit.collider.gameObject.GetComponent<CharacterManager>().characterData.Id)
