@@ -137,11 +137,12 @@ public class ComponentQuestSpeak : MonoBehaviour {
 		foreach (ComponentQuestSpeak _cqs in ComponentQuestSpeak.event_speak_list) {
 			if (speak_order + 1 == _cqs.speak_order) {
 				if ("0" != _cqs.my_next_order) {
-					if ("one" == _cqs.my_next_order) {
+					if ("one" == _cqs.my_next_order || "two" == _cqs.my_next_order) {
 						if ("one" == _cqs.my_next_order) {
 							dialogu_type = 1;
 							InvokeSetActiveFalse ();
 							_cqs.InvokeSetActiveTrueStartOne ();
+							return;
 						}
 						else if ("two" == _cqs.my_next_order) {
 							dialogu_type = 2;
@@ -386,7 +387,7 @@ public class ComponentQuestSpeak : MonoBehaviour {
 		if (!textFinished) {
 			// 主人公のモンスターと友好のモンスターは属性テキストの置き換えをしない
 			if (0 <= event_speak_text.IndexOf (eneW)) {
-				scenario_speak_text_replace = event_speak_text.Replace (eneW, tutorialQuestManager.questSecondEnemyLeader_attri);
+				scenario_speak_text_replace = event_speak_text.Replace (eneW, tutorialQuestManager.questSecondEnemyLeader_attri).Replace (chaS, tutorialQuestManager.characterLeader_attri).Replace (eneS, tutorialQuestManager.questSecondEnemySub_attri).Replace (chaW, tutorialQuestManager.characterSub_attri);
 				scenario_speak_text_replace2 = scenario_speak_text_replace.Replace (newline, "\n");
 				if (scenario_speak_text_replace2.Length == event_speak_position) {
 					textFinished = true;
@@ -402,7 +403,7 @@ public class ComponentQuestSpeak : MonoBehaviour {
 				}
 			}
 			if (0 <= event_speak_text.IndexOf (chaS)) {
-				scenario_speak_text_replace = event_speak_text.Replace (chaS, tutorialQuestManager.characterLeader_attri);
+				scenario_speak_text_replace = event_speak_text.Replace (eneW, tutorialQuestManager.questSecondEnemyLeader_attri).Replace (chaS, tutorialQuestManager.characterLeader_attri).Replace (eneS, tutorialQuestManager.questSecondEnemySub_attri).Replace (chaW, tutorialQuestManager.characterSub_attri);
 				scenario_speak_text_replace2 = scenario_speak_text_replace.Replace (newline, "\n");
 				if (scenario_speak_text_replace2.Length == event_speak_position) {
 					textFinished = true;
@@ -418,7 +419,7 @@ public class ComponentQuestSpeak : MonoBehaviour {
 				}
 			}
 			if (0 <= event_speak_text.IndexOf (eneS)) {
-				scenario_speak_text_replace = event_speak_text.Replace (eneS, tutorialQuestManager.questSecondEnemySub_attri);
+				scenario_speak_text_replace = event_speak_text.Replace (eneW, tutorialQuestManager.questSecondEnemyLeader_attri).Replace (chaS, tutorialQuestManager.characterLeader_attri).Replace (eneS, tutorialQuestManager.questSecondEnemySub_attri).Replace (chaW, tutorialQuestManager.characterSub_attri);
 				scenario_speak_text_replace2 = scenario_speak_text_replace.Replace (newline, "\n");
 				if (scenario_speak_text_replace2.Length == event_speak_position) {
 					textFinished = true;
@@ -434,7 +435,7 @@ public class ComponentQuestSpeak : MonoBehaviour {
 				}
 			}
 			if (0 <= event_speak_text.IndexOf (chaW)) {
-				scenario_speak_text_replace = event_speak_text.Replace (chaW, tutorialQuestManager.characterSub_attri);
+				scenario_speak_text_replace = event_speak_text.Replace (eneW, tutorialQuestManager.questSecondEnemyLeader_attri).Replace (chaS, tutorialQuestManager.characterLeader_attri).Replace (eneS, tutorialQuestManager.questSecondEnemySub_attri).Replace (chaW, tutorialQuestManager.characterSub_attri);
 				scenario_speak_text_replace2 = scenario_speak_text_replace.Replace (newline, "\n");
 				if (scenario_speak_text_replace2.Length == event_speak_position) {
 					textFinished = true;
@@ -450,7 +451,7 @@ public class ComponentQuestSpeak : MonoBehaviour {
 				}
 			}
 
-			scenario_speak_text_replace = event_speak_text.Replace (eneW, tutorialQuestManager.questSecondEnemyLeader_attri);
+			scenario_speak_text_replace = event_speak_text.Replace (eneW, tutorialQuestManager.questSecondEnemyLeader_attri).Replace (chaS, tutorialQuestManager.characterLeader_attri).Replace (eneS, tutorialQuestManager.questSecondEnemySub_attri).Replace (chaW, tutorialQuestManager.characterSub_attri);
 			scenario_speak_text_replace2 = scenario_speak_text_replace.Replace (newline, "\n");
 			if (scenario_speak_text_replace2.Length == event_speak_position) {
 
@@ -728,6 +729,7 @@ public class ComponentQuestSpeak : MonoBehaviour {
 				break;
 			case 5:
 				// check the next element in the array
+				event_auto_tap = false;
 				SelectNextScenarioSpeak();
 				break;
 			}
