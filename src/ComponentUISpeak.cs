@@ -117,6 +117,7 @@ public class ComponentUISpeak : MonoBehaviour
 				SetAllTextOne ();
 				break;
 			 	case 5:
+				event_auto_tap = false;
 				SelectNextScenarioSpeak();
 				break;
 			}
@@ -167,11 +168,12 @@ public class ComponentUISpeak : MonoBehaviour
 		foreach(ComponentUISpeak each in event_UI_speak_list){
 			if ((each.speak_order == (speak_order + 1))){
 				if("0" != each.my_next_order){
-					if("one" == each.my_next_order){
+					if("one" == each.my_next_order || "two" == each.my_next_order){
 						if("one" == each.my_next_order){
 							dialogu_type = 1;
 							InvokeSetActiveFalse ();
 							each.InvokeSetActiveTrueStartOne();
+							return;
 						}else if("two" ==  each.my_next_order){
 							dialogu_type = 2;
 							each.InvokeSetActiveTrueStart();
