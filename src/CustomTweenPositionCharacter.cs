@@ -41,7 +41,7 @@ public class CustomTweenPositionCharacter : MonoBehaviour {
 			time += Time.deltaTime;
 			yield return new WaitForEndOfFrame();
 			if(time > _delay){
-				this.transform.position = _fromPos + (_toPos - _fromPos) * (time - _delay) / _duration;
+				this.transform.position = _fromPos + (_toPos - _fromPos) * (_duration > 0 ? Mathf.Clamp01((time - _delay) / _duration) : 1f);
 				this.transform.forward = _toPos - _fromPos;
 			}
 
