@@ -129,6 +129,7 @@ public class DamageResult
 
         public AtkRate(CharacterActiveSkillEffectData data, CharacterManager offence, CharacterManager cm, float rate, float time)
         {
+            skillData = data;
             this.offence = offence;
             this.cm = cm;
             this.rate = rate;
