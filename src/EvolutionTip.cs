@@ -116,6 +116,9 @@ public class EvolutionTip : MonoBehaviour
 			uniqueTap.GetComponent<BoxCollider> ().enabled = true;
 		
 			foreach (UICharacterUniqueEvolutionData unique in beforedata.Character.characterUniqueEvolutionDataList) {
+				if (cnt >= 4) {
+					break;
+				}
 				results_gold [cnt] = int.Parse (unique.NeedGold);
 				
 				uniqueid [cnt] = string.Empty;
