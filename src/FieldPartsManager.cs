@@ -79,7 +79,7 @@ public class FieldPartsManager : MonoBehaviour
 					block_id = fieldPartsList[(i-1) * this.field_column_count + j].block_id;
 				}
 
-				if(0 < j && fieldPartsList[i * this.field_column_count + j - 1].field_parts_status == 1)
+				if(0 < j && map[i][j] != 0 && fieldPartsList[i * this.field_column_count + j - 1].field_parts_status == 1)
 				{
 					if(block_id == 0){
 						block_id = fieldPartsList[i * this.field_column_count + j - 1].block_id;
