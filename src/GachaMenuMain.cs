@@ -236,7 +236,7 @@ public class GachaMenuMain : UIStateScene
 		{
 			NeedMonsterBoxExpand();
 		}
-		else if (selectGachaData.confirm[1].gacha_price > int.Parse(GameManager.playerStatus.GachaPoint))
+		else if (selectGachaData.confirm[(count == 1) ? 0 : 1].gacha_price > int.Parse(GameManager.playerStatus.GachaPoint))
 		{
 			ShowPopup(119, "s301_p119_title", selectGachaData.detail, "s301_p119_msg_warning", GameManager.playerStatus.GachaPoint);
 		}

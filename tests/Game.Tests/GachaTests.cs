@@ -127,10 +127,10 @@ namespace GameTests
 
 			SelectPointGacha(menu);
 			GameManager.playerStatus.CharacterNum = 0;
-			GameManager.playerStatus.GachaPoint = "299";	// a point draw asks for the points of the most draws: 300
+			GameManager.playerStatus.GachaPoint = "149";	// one point draw costs 150, the most draws 300
 			Refused("Btn_CreateOnceNormal", "Popup_119");
 			Assert.Equal(0, Draws());
-			GameManager.playerStatus.GachaPoint = "300";
+			GameManager.playerStatus.GachaPoint = "150";
 			Tap("Btn_CreateOnceNormal");
 			Until(() => Application.loadedLevelName == "GachaAni1");
 			Assert.Equal(1, Draws());
