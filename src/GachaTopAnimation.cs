@@ -35,6 +35,7 @@ public class GachaTopAnimation : MonoBehaviour {
 	
 	bool onAnimation = false;
 	float autoTime = 0.0f;
+	IEnumerator monsterAnimation;
 	
 	public void ChangeGachaType(UIGachaData _gacha_data, bool showingPromotionImage) {
 		if(showingPromotionImage)
@@ -42,7 +43,9 @@ public class GachaTopAnimation : MonoBehaviour {
 			promotionImage.mainTexture = AssetBundleManager.GetDownloadedTexture2dAssetBundle(31, _gacha_data.image_id);
 		}
 		else if(gacha_data != _gacha_data) {
-			StopCoroutine(GachaMonsterAnimation());
+			if(monsterAnimation != null) {
+				StopCoroutine(monsterAnimation);
+			}
 			gacha_data = _gacha_data;
 			showId = 0;
 			autoTime = 0;
@@ -62,7 +65,8 @@ public class GachaTopAnimation : MonoBehaviour {
 		if(showId > gacha_data.recommend.Count) {
 			showId = 0;
 		}
-		StartCoroutine(GachaMonsterAnimation());
+		monsterAnimation = GachaMonsterAnimation();
+		StartCoroutine(monsterAnimation);
 	}
 	
 	void GachaImageAnimation() {
@@ -99,7 +103,8 @@ public class GachaTopAnimation : MonoBehaviour {
 			}
 		}
 		
-		StartCoroutine(GachaMonsterAnimation());		
+		monsterAnimation = GachaMonsterAnimation();
+		StartCoroutine(monsterAnimation);		
 	}
 	
 	private IEnumerator GachaMonsterAnimation() {
@@ -246,6 +251,7 @@ public class GachaTopAnimation : MonoBehaviour {
 	        if(gacha_data.recommend.Count > 1) {
 	            autoTime += Time.deltaTime;
 	            if(autoTime > 5.0f) {
+	                autoTime = 0.0f;
 	                RightClick();
 	            }
 	        }
