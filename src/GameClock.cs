@@ -26,6 +26,7 @@ public static class GameClock
 			Clock.Stop ();
 			Clock.Reset ();
 		}
+		Clock.Reset ();
 		Clock.Start ();
 	}
 
