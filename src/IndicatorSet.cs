@@ -13,6 +13,7 @@ public class IndicatorSet : MonoBehaviour {
 			if (value != _maximum) {
 				_maximum = value;
 				SetIndicator();
+				SetFocus();
 			}
 		}
 	}
