@@ -425,8 +425,18 @@ public class MonsterCloneMain : UIStateScene
             {
                 yield break;
             }
-            apiResult.user_crohn_apply = new ApiCrohnTopResult.CrohnApply();
-            status[0].SetCloneData(apiResult.user_crohn_apply);
+            if (id == string.Empty)
+            {
+                apiResult.user_crohn_apply = new ApiCrohnTopResult.CrohnApply();
+                status[0].SetCloneData(apiResult.user_crohn_apply);
+            }
+            else
+            {
+                var refused_set = apiResult.user_crohn_set[btnApply - 2];
+                var removed = refused_set.apply_list.RemoveAll(a => a.crohn_id == id);
+                refused_set.apply_count = (int.Parse(refused_set.apply_count) - removed).ToString();
+                MoveToState(1);
+            }
 
             ClosePopup();
 
