@@ -19,6 +19,7 @@ public class MonsterDetailMain : UIStateScene
 	}
 	protected override void SetSessionDataDebugScene()
 	{
+		 status = gameObject.GetComponent<UIMonsterStatus>();
 		 status.SetByCharId("50050001");
 	}
 	
