@@ -241,7 +241,7 @@ public class MyPageMain : UIStateScene {
 
     void Update()
     {
-        if (load) {
+        if (load && banner_item != null) {
             if (Input.GetMouseButtonDown(0)) 
             {//指が触れた
                  RaycastHit hit;
