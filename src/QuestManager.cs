@@ -984,10 +984,10 @@ public class QuestManager : MonoBehaviour
 	
 	/* フロア */
 	private void CheckQuestLoseResultDefeatedCharacterFloorOrder() {
-		string _base_floor_order = questResultConditionList.Where(qrc => QuestData.QQRSL_LOSE_CONDITION == qrc.status && QuestData.QQRSL_BASE_FLOORORDER == qrc.type).Select(qrc => qrc.target_id).FirstOrDefault();
+		string _base_floor_order = questResultConditionList.Where(qrc => QuestData.QQRSL_LOSE_CONDITION == qrc.status && QuestData.QQRSL_CHARACTER_FLOORORDER == qrc.type).Select(qrc => qrc.target_id).FirstOrDefault();
 						
-		int quest_character_defeat_count = baseManagerList.Where(bm => PlayerTeamID == int.Parse(bm.baseData.TeamID) && int.Parse(_base_floor_order) == bm.baseData.InvokeNo).Select(cm => cm).ToList().Count();
-		int all_character_defeat_count = baseManagerList.Where(bm => PlayerTeamID == int.Parse(bm.baseData.TeamID) && int.Parse(_base_floor_order) == bm.baseData.InvokeNo && false == bm.baseData.SubsistenceFlag).Select(bm => bm).ToList().Count();
+		int quest_character_defeat_count = characterManagerList.Where(cm => PlayerTeamID == int.Parse(cm.characterData.TeamID) && int.Parse(_base_floor_order) == cm.characterData.InvokeNo).Select(cm => cm).ToList().Count();
+		int all_character_defeat_count = characterManagerList.Where(cm => PlayerTeamID == int.Parse(cm.characterData.TeamID) && int.Parse(_base_floor_order) == cm.characterData.InvokeNo && false == cm.characterData.SubsistenceFlag).Select(cm => cm).ToList().Count();
         if (0 >= quest_character_defeat_count) { return; }
 		UpdateAdvanceRatio((float)all_character_defeat_count/ (float)quest_character_defeat_count, QuestData.QU_ADVANCE_RATIO_TYPE_LOSE);
 	}
@@ -1019,8 +1019,8 @@ public class QuestManager : MonoBehaviour
 
 	/* 味方の残り数 */
 	private void CheckQuestLoseResultDefeateCharacterOwnAll() {
-		int player_character_all = characterManagerList.Where(cm => !(PlayerTeamID == int.Parse(cm.characterData.TeamID))).Select(cm => cm).ToList().Count();
-		int player_character_defeat_count = characterManagerList.Where(cm => PlayerTeamID != int.Parse(cm.characterData.TeamID) && false == cm.characterData.SubsistenceFlag).Select(cm => cm).ToList().Count();
+		int player_character_all = characterManagerList.Where(cm => PlayerTeamID == int.Parse(cm.characterData.TeamID)).Select(cm => cm).ToList().Count();
+		int player_character_defeat_count = characterManagerList.Where(cm => PlayerTeamID == int.Parse(cm.characterData.TeamID) && false == cm.characterData.SubsistenceFlag).Select(cm => cm).ToList().Count();
 		if (0 >= player_character_all) { return; }
 		UpdateAdvanceRatio((float)player_character_defeat_count / (float)player_character_all, QuestData.QU_ADVANCE_RATIO_TYPE_LOSE);
 	}
