@@ -237,7 +237,11 @@ public class QuestMultiStageSelectMain : UIStateScene
 			isLock = _isLock;
 			
 			if (PhotonNetwork.inRoom)
+			{
 				PhotonNetwork.LeaveRoom();
+				StartCoroutine(CreateRoomAfterLeave(_isLock));
+				return;
+			}
 			
 			List<string> roomNameList = new List<string>();
 			
@@ -265,6 +269,13 @@ public class QuestMultiStageSelectMain : UIStateScene
 				options,
 				null
 				);
+	}
+	
+	private IEnumerator CreateRoomAfterLeave(bool _isLock)
+	{
+		while (PhotonNetwork.inRoom || !PhotonNetwork.connectedAndReady)
+			yield return null;
+		CreateRoom(_isLock);
 	}
 	
 	void SetRoomCustomProperties()

@@ -43,6 +43,12 @@ public static class PhotonNetwork
 		get { return offline || (state != PeerState.PeerCreated && state != PeerState.Disconnected); }
 	}
 
+	/// <summary>Connected and able to call operations: in the lobby or in a room, not on the way to either.</summary>
+	public static bool connectedAndReady
+	{
+		get { return offline || state == PeerState.JoinedLobby || state == PeerState.Joined; }
+	}
+
 	public static PeerState connectionStateDetailed
 	{
 		get { return offline ? (room != null ? PeerState.Joined : PeerState.ConnectedToMaster) : state; }
