@@ -442,7 +442,7 @@ public class QuestRoomInsideMain : UIStateScene {
 					default:
 						PhotonUtils.roomData.start_flag = "-1";
 						UpdateRoomProperties();
-						break;
+						yield break;
 
 				}
 			}
