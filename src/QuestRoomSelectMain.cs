@@ -155,6 +155,8 @@ public class QuestRoomSelectMain : UIStateScene {
             }
         }
 
+        System.Array.Resize(ref data, dataCount);
+
         if(data.Length > 6)
         {
             UIData[] data6 = new UIData[6];
@@ -241,6 +243,7 @@ public class QuestRoomSelectMain : UIStateScene {
                     else
                     {
                         OkDialog(string.Empty, Localize.Get("Confirm"), Localize.Get("Popup_Full_Room"), string.Empty);
+                        onClicked = false;
                     }
                 }
             }
@@ -254,6 +257,7 @@ public class QuestRoomSelectMain : UIStateScene {
 
     public void JoinRoom(string roomId)
     {
+        photonManager.onJoinedRoom -= OnjoinedRoom;
         photonManager.onJoinedRoom += OnjoinedRoom;
         PhotonNetwork.JoinRoom(roomId);        
     }
