@@ -96,7 +96,9 @@ public class SandboxMain : Photon.MonoBehaviour
         }
     }
     private void OnDisconnect() {
-        questManager.QuestPause();
+        if (questManager != null) {
+            questManager.QuestPause();
+        }
         uiQuestMain.Disconnect(GameManager.playerStatus.ID);
     }
     private void OnMasterDisconnect() {
