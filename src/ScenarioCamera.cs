@@ -38,7 +38,8 @@ public class ScenarioCamera : MonoBehaviour {
 	}
 	
 	public void CancelSetTimer() {
-		CancelInvoke("SetActiveTrueTimer");
-		CancelInvoke("SetActiveFalseTimer");
+		CancelInvoke("ChangeFlagTrue");
+		CancelInvoke("ChangeFragFalse");
+		timeFlag = false;
 	}
 }
