@@ -618,10 +618,18 @@ public class ScenarioManager : MonoBehaviour
 	/// </summary>
 	public void PhaseProgress() {
 
+		bool _delayed = null != go_lase_fade;
 		CheckPhaseLastFade ();
-        if (phaseType == 1 || phaseType == 2) {
+        if (!_delayed && (phaseType == 1 || phaseType == 2)) {
             Invoke("CheckPhase", phaseDuration);
         } 
+	}
+
+	private void ReadScenarioAndSchedule() {
+		ReadScenario();
+		if (phaseType == 1 || phaseType == 2) {
+			Invoke("CheckPhase", phaseDuration);
+		}
 	}
 	
 	/// <summary>
@@ -728,7 +736,7 @@ public class ScenarioManager : MonoBehaviour
 
 		InitializeTapWait (new_scenario.tap_wait);
 		
-		if (int.Parse (new_scenario.phase_type) == 1) {
+		if (new_scenario.phase_type != null && int.Parse (new_scenario.phase_type) == 1) {
 			InitializeTapWait (new_scenario.duration);
 		}
 
@@ -915,7 +923,7 @@ public class ScenarioManager : MonoBehaviour
 					go_emote_type.transform.parent = go_emote_base.gameObject.transform;
 					go_emote_type.transform.position = go_emote_base.gameObject.transform.position;
 				} else {
-					Vector3 memory_position = go_emote_type.transform.localPosition;
+					Vector3 memory_position = go_emote_type != null ? go_emote_type.transform.localPosition : Vector3.zero;
 					go_emote_type = (GameObject)Instantiate(GetEmoteType(_emote.emote_type));
 					go_emote_type.transform.parent = go_emote_base.gameObject.transform;
 					go_emote_type.transform.position = go_emote_base.gameObject.transform.position;
@@ -1351,7 +1359,7 @@ public class ScenarioManager : MonoBehaviour
 			scenario_phase_no = scenario_phase_no + 1;
 			scenarioNextPhaseCheck.FadeObjectsDestroy(go_div_fades);
 			float _wait_sec = go_lase_fade.GetComponent<TweenAlpha>().duration;
-			Invoke ("ReadScenario", _wait_sec);
+			Invoke ("ReadScenarioAndSchedule", _wait_sec);
 		}
 	}
 
