@@ -64,8 +64,7 @@ public class ScenarioNextPhaseCheck : MonoBehaviour
 		{
 			foreach ( Transform child in _div.transform )
 			{
-				_phase--;
-				string phase = _phase.ToString();
+				string phase = (_phase - 1).ToString();
 				if ( 0 <= child.name.IndexOf(phase) )
 				{
 					GameObject.Destroy(child.gameObject);
