@@ -27,7 +27,7 @@ public class SkillRange
 	/// </summary>
 	public bool Contains(Vector3 _position)
 	{
-		if (0f < RangeRadian && 360f > RangeRadian) {
+		if (0f < RangeRadian) {
 			Vector3 to_position = Flat(_position - Origin);
 			if (RangeRadius < to_position.magnitude) {
 				return false;
