@@ -27,8 +27,8 @@ public class TutorialGetPositions : MonoBehaviour {
 	}
 
 	void SetPosition(GameObject _target) {
-		getPoint.position.x = transform.localPosition.x;
-		getPoint.position.y = transform.localPosition.y;
+		getPoint.position.x = _target.transform.localPosition.x;
+		getPoint.position.y = _target.transform.localPosition.y;
 
 		CharacterManager characterData = _target.GetComponent<CharacterManager>();
 	}
