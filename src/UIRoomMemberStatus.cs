@@ -5,6 +5,7 @@ using System.Collections.Generic;
 
 public class UIRoomMemberStatus : UIStatus{
 	public UIRoomMemberData data;
+	private int memberRequestSerial;
 	public Label userName;
 	
 	public Label userRank;
@@ -24,6 +25,7 @@ public class UIRoomMemberStatus : UIStatus{
 		if (memberData != null)
 		{
 			data = memberData;
+			memberRequestSerial++;
 
 			StartCoroutine(GetMemberData(data.userId));
 			
@@ -47,6 +49,7 @@ public class UIRoomMemberStatus : UIStatus{
 	}
 	
 	IEnumerator GetMemberData(string id){
+		int serial = memberRequestSerial;
 		UICharacterManager cm = new UICharacterManager();
 		
 		data.detail = new UIRoomMemberData.DataDetail();
@@ -83,6 +86,10 @@ public class UIRoomMemberStatus : UIStatus{
 			ApiSearchById api = gameObject.AddComponent<ApiSearchById> ();
 			api.SetPostData (id, "1");
 			yield return StartCoroutine (api.Request ());
+			if (serial != memberRequestSerial) {
+				Destroy (api);
+				yield break;
+			}
 			
 			ApiSearchByIdResult apiResult = api.apiResult;
 			
