@@ -97,6 +97,6 @@ public class UniqueCutIn : UIStateScene
 	}
 
 	void Update(){
-		if(Input.GetMouseButton(0)) StartCoroutine(RECutInAnimation());
+		if(Input.GetMouseButtonDown(0)) StartCoroutine(RECutInAnimation());
 	}
 }
