@@ -81,6 +81,8 @@ public class ApiReceiveGift : ApiController
 								}
 								break;
 							case "category_sum":
+								if(null == updated_item_data.Value as IDictionary)
+									break;
 								foreach(DictionaryEntry category_sum in (IDictionary)updated_item_data.Value)
 								{
 									ApiReceiveGiftResult.UpdatedItemBaseData updatedItemBaseData = new ApiReceiveGiftResult.UpdatedItemBaseData();
