@@ -18,6 +18,11 @@ public class ApiGetUserAccessoryInfo : ApiController {
 		this.request_url = "http://" + SystemSettingManager.api_setting.url + this.api_type + this.api_name;
 	}
 	
+	private static string ToStringOrNull(object _value)
+	{
+		return (null == _value) ? null : _value.ToString();
+	}
+	
 	void SetResult()
 	{
 		ApiGetUserAccessoryInfoResult api_result_data = new ApiGetUserAccessoryInfoResult();
@@ -52,21 +57,21 @@ public class ApiGetUserAccessoryInfo : ApiController {
 									foreach(IDictionary effects in (IList)cell.Value)
 									{
 										ApiGetUserAccessoryInfoResult.UserAccessory.Effect _elements = new ApiGetUserAccessoryInfoResult.UserAccessory.Effect();
-										_elements.passive_effect_id = effects["passive_effect_id"].ToString();
-										_elements.effect_type = effects["effect_type"].ToString();
-										_elements.condition_type = effects["condition_type"].ToString();
-										_elements.condition_attribute = effects["condition_element"].ToString();
-										_elements.condition_bad_status = effects["condition_bad_status"].ToString();
-										_elements.condition_reserve = effects["condition_reserve"].ToString();
-										_elements.target_type = effects["target_type"].ToString();
-										_elements.target_status = effects["target_status"].ToString();
-										_elements.target_bad_status = effects["target_bad_status"].ToString();
-										_elements.on_stage_flg = effects["on_stage_flg"].ToString();
-										_elements.live_eneble_flg = effects["live_eneble_flg"].ToString();
-										_elements.rate = effects["rate"].ToString();
-										_elements.effect_val = effects["effect_val"].ToString();
-										_elements.effect_val_reserve1 = effects["effect_val_reserve1"].ToString();
-										_elements.effect_val_reserve2 = effects["effect_val_reserve2"].ToString();
+										_elements.passive_effect_id = ToStringOrNull(effects["passive_effect_id"]);
+										_elements.effect_type = ToStringOrNull(effects["effect_type"]);
+										_elements.condition_type = ToStringOrNull(effects["condition_type"]);
+										_elements.condition_attribute = ToStringOrNull(effects["condition_element"]);
+										_elements.condition_bad_status = ToStringOrNull(effects["condition_bad_status"]);
+										_elements.condition_reserve = ToStringOrNull(effects["condition_reserve"]);
+										_elements.target_type = ToStringOrNull(effects["target_type"]);
+										_elements.target_status = ToStringOrNull(effects["target_status"]);
+										_elements.target_bad_status = ToStringOrNull(effects["target_bad_status"]);
+										_elements.on_stage_flg = ToStringOrNull(effects["on_stage_flg"]);
+										_elements.live_eneble_flg = ToStringOrNull(effects["live_eneble_flg"]);
+										_elements.rate = ToStringOrNull(effects["rate"]);
+										_elements.effect_val = ToStringOrNull(effects["effect_val"]);
+										_elements.effect_val_reserve1 = ToStringOrNull(effects["effect_val_reserve1"]);
+										_elements.effect_val_reserve2 = ToStringOrNull(effects["effect_val_reserve2"]);
 										_data.effect.Add(_elements);
 									}
 									break;

@@ -29,6 +29,11 @@ public class ApiSellAccessory : ApiController
         request_url = "http://" + SystemSettingManager.api_setting.url + api_type + api_name;
     }
 
+    private static string ToStringOrNull(object _value)
+    {
+        return (null == _value) ? null : _value.ToString();
+    }
+
     public void SetPostData(Hashtable _sell_accessorys)
     {
 		Hashtable sendData = new Hashtable();
@@ -122,23 +127,23 @@ public class ApiSellAccessory : ApiController
                                         foreach (IDictionary effectElem in effectlist)
                                         {
                                             ApiSellAccessoryResult.Effect resultEffectData = new ApiSellAccessoryResult.Effect();
-                                            resultEffectData.passive_effect_id  = effectElem["passive_effect_id"].ToString();
-                                            resultEffectData.effect_type        = effectElem["effect_type"].ToString();
-                                            resultEffectData.condition_type     = effectElem["condition_type"].ToString();
-                                            resultEffectData.condition_attribute  = effectElem["condition_element"].ToString();
-                                            resultEffectData.condition_bad_status = effectElem["condition_bad_status"].ToString();
-                                            resultEffectData.condition_reserve  = effectElem["condition_reserve"].ToString();
+                                            resultEffectData.passive_effect_id  = ToStringOrNull(effectElem["passive_effect_id"]);
+                                            resultEffectData.effect_type        = ToStringOrNull(effectElem["effect_type"]);
+                                            resultEffectData.condition_type     = ToStringOrNull(effectElem["condition_type"]);
+                                            resultEffectData.condition_attribute  = ToStringOrNull(effectElem["condition_element"]);
+                                            resultEffectData.condition_bad_status = ToStringOrNull(effectElem["condition_bad_status"]);
+                                            resultEffectData.condition_reserve  = ToStringOrNull(effectElem["condition_reserve"]);
 
-                                            resultEffectData.target_type        = effectElem["target_type"].ToString();
-                                            resultEffectData.target_status      = effectElem["target_status"].ToString();
-                                            resultEffectData.target_bad_status  = effectElem["target_bad_status"].ToString();
-                                            resultEffectData.on_stage_flg       = effectElem["on_stage_flg"].ToString();
-                                            resultEffectData.live_eneble_flg    = effectElem["live_eneble_flg"].ToString();
+                                            resultEffectData.target_type        = ToStringOrNull(effectElem["target_type"]);
+                                            resultEffectData.target_status      = ToStringOrNull(effectElem["target_status"]);
+                                            resultEffectData.target_bad_status  = ToStringOrNull(effectElem["target_bad_status"]);
+                                            resultEffectData.on_stage_flg       = ToStringOrNull(effectElem["on_stage_flg"]);
+                                            resultEffectData.live_eneble_flg    = ToStringOrNull(effectElem["live_eneble_flg"]);
 
-                                            resultEffectData.rate               = effectElem["rate"].ToString();
-                                            resultEffectData.effect_val         = effectElem["effect_val"].ToString();
-                                            resultEffectData.effect_val_reserve1 = effectElem["effect_val_reserve1"].ToString();
-                                            resultEffectData.effect_val_reserve2 = effectElem["effect_val_reserve2"].ToString();
+                                            resultEffectData.rate               = ToStringOrNull(effectElem["rate"]);
+                                            resultEffectData.effect_val         = ToStringOrNull(effectElem["effect_val"]);
+                                            resultEffectData.effect_val_reserve1 = ToStringOrNull(effectElem["effect_val_reserve1"]);
+                                            resultEffectData.effect_val_reserve2 = ToStringOrNull(effectElem["effect_val_reserve2"]);
 
                                             resultData.effect.Add(resultEffectData);
                                         }
