@@ -115,6 +115,7 @@ public class SandboxMain : Photon.MonoBehaviour
     [RPC]
     private void PhotonChangePlayerCharacterToNPC(string player_id) {
         uiQuestMain.Disconnect(player_id);
+        if (questManager == null) { return; }
         List<CharacterManager> current_player_list = questManager.characterManagerList.Where(cm => (player_id == cm.characterData.PlayerID)).ToList();
         foreach (CharacterManager _manager in current_player_list) {
             _manager.characterData.CharacterControlType = 2;
