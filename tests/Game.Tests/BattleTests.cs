@@ -300,6 +300,12 @@ namespace GameTests
 			Assert.Contains(qm.enableList, ee => ee.base_character_manager == leaf && ee.result["character_id"].ToString() == "1005");
 			leaf.PhotonTouchTarget(1, "200002");
 			Assert.Equal(QuestMessage.QuestStatus.PLAY, qm.questData.QuestStatus);
+			// an evolution of the player's own two characters counts for endQuest's evolutions, not as one with another player
+			qm.achievementManager.SetEvolutionCount(leaf.characterData.CharacterAttribute);
+			qm.achievementManager.SetEvolutionWithOtherPlayerCount(new EvolutionInformation(0, leaf, fire, 20f, null), leaf.characterData.CharacterAttribute);
+			Assert.Equal(1, qm.achievementManager.achievement_data.EvolutionTotalCount);
+			Hashtable sent = (Hashtable)qm.achievementManager.achievement_data.ApiRequest()[GameManager.playerStatus.ID];
+			Assert.Equal(0, ((Hashtable)sent["evolution_with_other_player_cnt"])[leaf.characterData.CharacterAttribute]);
 
 			// the slimes' AI locks on the nearest party member
 			leaf.transform.position = new Vector3(5, 0, 5);

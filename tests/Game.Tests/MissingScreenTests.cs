@@ -92,6 +92,14 @@ namespace GameTests
 			Boot.RunUntil(() => Sent("/gift/getGiftList") == 3);
 			Assert.Equal(2, Sent("/gift/receiveGift"));
 			Assert.Equal(3, Sent("/gift/getGiftList"));
+			Close("Btn_Ok");
+			// a monster's gift updates no items: the answer's updated_item is an empty list, and the list is read again
+			Boot.WithAnswer("gift/receiveGift.json", "{\n\t\t\"list\": {\n\t\t\t\"2\": {\"4002\": 4}\n\t\t},\n\t\t\"category_sum\": {\"2\": 9, \"4\": 2}\n\t}", "[]", () =>
+			{
+				Thum(1, box.list);
+				Boot.RunUntil(() => Sent("/gift/getGiftList") == 4);
+			});
+			Assert.Equal(4, Sent("/gift/getGiftList"));
 		}
 
 		[Fact]

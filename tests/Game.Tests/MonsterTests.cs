@@ -235,6 +235,19 @@ namespace GameTests
 			Assert.Equal("Flamewing", main.status[0].character.character_name.label.text);
 		}
 
+		// Refusing an application to one of the player's monsters takes it off that monster's list; the player's own application stays.
+		[Fact]
+		public void RefusedApplicationLeavesItsListAndTheOwnApplicationStays()
+		{
+			MonsterCloneMain main = Screen<MonsterCloneMain>("Btn_Clone");
+			Tap("Btn_Apply2");
+			RunUntil(() => UnityEngine.Object.FindObjectsOfType<UIFriendStatus>().Any(f => f.userName.text == "Alice") && !main.onClicked);
+			UnityEngine.Object.FindObjectsOfType<UIFriendStatus>().First(f => f.userName.text == "Alice").SendMessage("OnButtonL", new GameObject("Btn_Refuse"));
+			RunUntil(() => main.state == 1 && !main.onClicked);
+			Assert.Equal("Blazewing", main.status[0].result.character_name.label.text);
+			Assert.Equal("0", main.status[1].applyCount.text);
+		}
+
 		[Fact]
 		public void DictionaryShowsSeenAndOwnedFromTheUserBook()
 		{

@@ -209,6 +209,24 @@ namespace GameTests
 			Assert.Equal(0, SessionManager.GetQuestRoomSceneParam().room_status);
 		}
 
+		// A start that the server refuses: the room is left for the quest menu, and no quest is entered.
+		[Fact]
+		public void RefusedStartLeavesTheRoom()
+		{
+			InRoom();
+			string answer = Path.Combine(Boot.Server.DataDirectory, "quest/startMultiQuest.json");
+			File.Move(answer, answer + ".held");
+			try
+			{
+				Program.Tap("Btn_StartQuest");
+				Boot.RunUntil(() => SceneController.nextSceneName == "QuestMenu" || Application.loadedLevelName == "QuestMain", 30);
+			}
+			finally { File.Move(answer + ".held", answer); }
+			Assert.Equal("-1", PhotonUtils.roomData.start_flag);
+			Assert.False(PhotonNetwork.inRoom);
+			Assert.Equal(-1, SessionManager.GetQuestRoomSceneParam().room_status);
+		}
+
 		// The room list shows the public rooms that other programs hold on the relay; a closed one is full; a number no room has is missing.
 		[Fact]
 		public void PrivateRoomsAreNotListedAClosedRoomIsFullAndAMissingOneSaysSo()
@@ -228,6 +246,7 @@ namespace GameTests
 			Assert.True(Shows("Popup_Full_Room"));
 			Program.Tap("Btn_Yes");
 			Boot.RunUntil(() => GameManager.staticManager.popupManager.showingPopup == null, 5);
+			Assert.False(select.onClicked);	// the screen takes taps again
 			select.FindRoom("99999");
 			Boot.RunUntil(() => Shows("Popup_No_Room"), 5);
 			Assert.True(Shows("Popup_No_Room"));
