@@ -1,4 +1,4 @@
-// Issue 3: the API layer against the server stand-in (requests, answers, errors, gzip, the master tables).
+// The API layer against the server stand-in (requests, answers, errors, gzip, the master tables).
 using System;
 using System.Collections;
 using System.Collections.Generic;

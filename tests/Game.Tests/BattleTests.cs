@@ -1,4 +1,4 @@
-// Issue 10: the quest battle (scene QuestMain), single player.
+// The quest battle (scene QuestMain), single player.
 using System;
 using System.Collections;
 using System.Collections.Generic;

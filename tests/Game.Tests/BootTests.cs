@@ -1,4 +1,4 @@
-// Issue 2: the start from Level0 through Level1.
+// The start from Level0 through Level1.
 using Microsoft.Data.Sqlite;
 using UnityEngine;
 using Xunit;

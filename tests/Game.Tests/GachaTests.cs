@@ -1,4 +1,4 @@
-// Issue 6: the gacha menu, the draws through the animations to the result, the shortage rules.
+// The gacha menu, the draws through the animations to the result, the shortage rules.
 using System;
 using System.Collections.Generic;
 using System.Linq;

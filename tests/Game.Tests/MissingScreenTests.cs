@@ -1,4 +1,4 @@
-// Issue 19: the five screens the first commit names without their script: QuestMenu, PresentBox, FriendList, AccessoryCatalog, AccessoryDetail.
+// The five screens the first commit names without their script: QuestMenu, PresentBox, FriendList, AccessoryCatalog, AccessoryDetail.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

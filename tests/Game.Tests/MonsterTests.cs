@@ -1,4 +1,4 @@
-// Issue 5: the monster screens, reached after a first start through Title2 (the player registered, the master data local).
+// The monster screens, reached after a first start through Title2 (the player registered, the master data local).
 using System;
 using System.Linq;
 using System.Threading;

@@ -1,4 +1,4 @@
-// Issue 11: multi-player rooms over the Photon stand-in; issue 20: two players, each a program, over the Photon relay.
+// Multi-player rooms over the Photon stand-in; two players, each a program, over the Photon relay.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

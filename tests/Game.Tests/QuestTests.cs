@@ -1,4 +1,4 @@
-// Issue 9: quest selection, party, quest entry and the scenario player.
+// Quest selection, party, quest entry and the scenario player.
 using System;
 using System.Collections;
 using System.Collections.Generic;

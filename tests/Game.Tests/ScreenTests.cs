@@ -1,4 +1,4 @@
-// Issue 4: the screen framework and the first-run path to MyPage.
+// The screen framework and the first-run path to MyPage.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

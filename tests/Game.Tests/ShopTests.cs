@@ -1,4 +1,4 @@
-// Issue 8: shop, options, settings, profile, help, contract, multi-device and maintenance.
+// Shop, options, settings, profile, help, contract, multi-device and maintenance.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

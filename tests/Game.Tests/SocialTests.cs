@@ -1,4 +1,4 @@
-// Issue 7: accessories, achievements and friends, from MyPage after a first start.
+// Accessories, achievements and friends, from MyPage after a first start.
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Issue 12: the tutorial, with the server stand-in's tutorial status swapped for each test.
+// The tutorial, with the server stand-in's tutorial status swapped for each test.
 using System;
 using System.Collections.Generic;
 using System.Linq;
