@@ -109,7 +109,7 @@ public class QuestData
         }
     }
 
-    // 定数（値は QuestData.2.cs の同名の列挙、QuestModel の列挙に合わせる）
+    // 定数（値は QuestEnums.cs の同名の列挙、QuestModel の列挙に合わせる）
     public const int FALSE = 0, TRUE = 1;                                           //!< doneFlag の値
     public const int QUEST_MODE_OFFLINE = 1, QUEST_MODE_ONLINE = 2;                 //!< QuestPlayMode の値（QUEST_PLAY_MODE）
     public static class QUEST_PLAY_MODE { public const int SINGLE = 1; }
