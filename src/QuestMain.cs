@@ -14,7 +14,7 @@ public class QuestMain : Photon.MonoBehaviour
 		uiQuestMain = FindObjectOfType<BattleUIMain>();
 		go_sandbox.GetComponent<SandboxMain>().InitializeSandbox(this, uiQuestMain);
 		// マルチクエスト: startMultiQuest の応答はマスタークライアントだけが受けている（セッションに残した応答を他のプレイヤーに渡す）
-		if (QuestData.QuestPlayMode == 2 && PhotonNetwork.isMasterClient)
+		if (QuestData.QuestPlayMode == QuestData.QUEST_MODE_ONLINE && PhotonNetwork.isMasterClient)
 		{
 			photonView.RPC("PhotonSetApiStartQuestResponseData", PhotonTargets.Others, SessionManager.GetQuestSceneParam().session_api_response_text);
 		}

@@ -574,7 +574,7 @@ public class QuestPartySelectMain : UIStateScene {
 		if (PhotonNetwork.connected) PhotonNetwork.Disconnect();
 
 		PhotonNetwork.offlineMode = true ;
-		QuestData.QuestPlayMode = 1;
+		QuestData.QuestPlayMode = QuestData.QUEST_MODE_OFFLINE;
 		PhotonNetwork.CreateRoom("SingleRoom") ;
 
 		/*

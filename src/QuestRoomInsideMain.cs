@@ -356,7 +356,7 @@ public class QuestRoomInsideMain : UIStateScene {
 				if(readyCount == PhotonUtils.memberCount)
 				{
 					PhotonNetwork.offlineMode = false;
-					QuestData.QuestPlayMode = 2;
+					QuestData.QuestPlayMode = QuestData.QUEST_MODE_ONLINE;
 					GotoScene("QuestMain", true);
 				}
 				break;

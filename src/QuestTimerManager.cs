@@ -50,7 +50,7 @@ public class QuestTimerManager : MonoBehaviour
 
 		// マスタークライアントが1秒ごとに時間を同期する
 		syncTime += Time.deltaTime;
-		if (QuestData.QuestPlayMode == 2 && 1f <= syncTime && 1 == questManager.IsMasterClient()) {
+		if (QuestData.QuestPlayMode == QuestData.QUEST_MODE_ONLINE && 1f <= syncTime && 1 == questManager.IsMasterClient()) {
 			syncTime = 0f;
 			GetComponent<SandboxMain>().UpdateQuestTime();
 		}

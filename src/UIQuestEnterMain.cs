@@ -16,7 +16,7 @@ public class UIQuestEnterMain : UIStateScene
 
 	protected override void StartScene()
 	{
-		if (GameManager.GamePlayMode == 2)
+		if (GameManager.GamePlayMode == GAME_PLAY_MODE.TUTORIAL)
 			PrepareTutorialQuest();
 		gameObject.AddComponent<DownloadQuestAssetBundles>().StartDownloadAssetBundles(gameObject);
 	}
