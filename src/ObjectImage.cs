@@ -8,6 +8,6 @@ public class ObjectImage : UIImage
 {
 	public void SetImage(string objectCategory, string targetId)
 	{
-		SetImage(AssetBundleManager.GetDownloadedTexture2dAssetBundle(objectCategory == "5" ? 18 : objectCategory == "4" ? UIItemStatus.ACCESSORY_TEXTURE_TYPE : UIItemStatus.INGREDIENT_TEXTURE_TYPE, targetId));
+		SetImage(AssetBundleManager.GetDownloadedTexture2dAssetBundle(objectCategory == "5" ? ASSET_TYPE.ICON_CHARACTER_SQUARE : objectCategory == UIitem.CATEGORY_ACCESSORY ? UIItemStatus.ACCESSORY_TEXTURE_TYPE : UIItemStatus.INGREDIENT_TEXTURE_TYPE, targetId));
 	}
 }

@@ -6,7 +6,7 @@ using UnityEngine;
 public class UIAreaStatus : UIStatus
 {
 	/// <summary>アセットバンドルの種類: エリア画像</summary>
-	public const int AREA_TEXTURE_TYPE = 25;
+	public const int AREA_TEXTURE_TYPE = ASSET_TYPE.TEXTURE_AREA;
 
 	public UITexture window;
 	public UILabel areaName;

@@ -6,7 +6,7 @@ using UnityEngine;
 public class UICircleGacha : UICircleItem
 {
 	/// <summary>アセットバンドルの種類: ガチャリスト画像</summary>
-	public const int GACHA_TEXTURE_TYPE = 31;
+	public const int GACHA_TEXTURE_TYPE = ASSET_TYPE.TEXTURE_GACHA;
 
 	public UITexture banner;
 	public UILabel title;

@@ -6,8 +6,8 @@ using UnityEngine;
 public class UIItemStatus : UIStatus
 {
 	/// <summary>アセットバンドルの種類: 付加アイテム・素材のサムネール</summary>
-	public const int ACCESSORY_TEXTURE_TYPE = 19;
-	public const int INGREDIENT_TEXTURE_TYPE = 20;
+	public const int ACCESSORY_TEXTURE_TYPE = ASSET_TYPE.THUMBNAIL_ACCESSORY;
+	public const int INGREDIENT_TEXTURE_TYPE = ASSET_TYPE.THUMBNAIL_INGREDIENT;
 
 	public UIImage item_image = new UIImage();
 	public UILabel item_name;
@@ -26,7 +26,7 @@ public class UIItemStatus : UIStatus
 	{
 		data = item_data;
 
-		item_image.SetImage(AssetBundleManager.GetDownloadedTexture2dAssetBundle(data.ItemType == "4" ? ACCESSORY_TEXTURE_TYPE : INGREDIENT_TEXTURE_TYPE, data.ItemId));
+		item_image.SetImage(AssetBundleManager.GetDownloadedTexture2dAssetBundle(data.ItemType == UIitem.CATEGORY_ACCESSORY ? ACCESSORY_TEXTURE_TYPE : INGREDIENT_TEXTURE_TYPE, data.ItemId));
 		item_name.text = data.ItemName;
 		item_description.text = data.ItemDescription.Replace("/n", "\n");
 

@@ -6,7 +6,7 @@ using UnityEngine;
 public class UIWorldStatus : UIStatus
 {
 	/// <summary>アセットバンドルの種類: ワールド画像</summary>
-	public const int WORLD_TEXTURE_TYPE = 24;
+	public const int WORLD_TEXTURE_TYPE = ASSET_TYPE.TEXTURE_WORLD;
 
 	public UITexture window;
 	public UILabel worldName;
