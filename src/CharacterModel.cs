@@ -402,7 +402,7 @@ public class CharacterModel
 	/// <summary> 表示用のキャラクターモデル </summary>
 	public static GameObject GetSimpleCharacterModel (string _character_id)
 	{
-		return AssetManager.AssetLoad ((int)ASSET_TYPE.CHARACTER, _character_id);
+		return AssetManager.AssetLoad (ASSET_TYPE.CHARACTER, _character_id);
 	}
 
 	/// <summary> クエストキャラクターのモデル（CharacterManager とデータ付き） </summary>
