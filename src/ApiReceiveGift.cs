@@ -56,7 +56,7 @@ public class ApiReceiveGift : ApiController
 				case "updated_item":
 					var updated_item = _record.Value as IDictionary;
 					if(null == updated_item)
-						return;
+						break;
 					
 					foreach(DictionaryEntry updated_item_data in (IDictionary)_record.Value)
 					{
@@ -81,6 +81,8 @@ public class ApiReceiveGift : ApiController
 								}
 								break;
 							case "category_sum":
+								if(null == updated_item_data.Value as IDictionary)
+									break;
 								foreach(DictionaryEntry category_sum in (IDictionary)updated_item_data.Value)
 								{
 									ApiReceiveGiftResult.UpdatedItemBaseData updatedItemBaseData = new ApiReceiveGiftResult.UpdatedItemBaseData();
