@@ -239,4 +239,10 @@ public class ApiController : ApiBase
 		Dictionary<string, object> deserialize_response = (Dictionary<string, object>)MiniJSON.Json.Deserialize(_response_data);
 		return deserialize_response;
 	}
+	
+	//答えの値を文字列に (null は null のまま)
+	protected static string ToStringOrNull(object _value)
+	{
+		return (null == _value) ? null : _value.ToString();
+	}
 }

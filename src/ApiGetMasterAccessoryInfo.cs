@@ -33,11 +33,6 @@ public class ApiGetMasterAccessoryInfo : ApiController
 		this.request_data = ApiDataSerializer<Hashtable>(wk);
 	}
 	
-	private static string ToStringOrNull(object _value)
-	{
-		return (null == _value) ? null : _value.ToString();
-	}
-	
 	private void SetResult()
 	{
 		ApiGetMasterAccessoryInfoResult _result = new ApiGetMasterAccessoryInfoResult();

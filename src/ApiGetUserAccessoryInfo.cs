@@ -18,11 +18,6 @@ public class ApiGetUserAccessoryInfo : ApiController {
 		this.request_url = "http://" + SystemSettingManager.api_setting.url + this.api_type + this.api_name;
 	}
 	
-	private static string ToStringOrNull(object _value)
-	{
-		return (null == _value) ? null : _value.ToString();
-	}
-	
 	void SetResult()
 	{
 		ApiGetUserAccessoryInfoResult api_result_data = new ApiGetUserAccessoryInfoResult();

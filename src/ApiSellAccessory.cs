@@ -29,11 +29,6 @@ public class ApiSellAccessory : ApiController
         request_url = "http://" + SystemSettingManager.api_setting.url + api_type + api_name;
     }
 
-    private static string ToStringOrNull(object _value)
-    {
-        return (null == _value) ? null : _value.ToString();
-    }
-
     public void SetPostData(Hashtable _sell_accessorys)
     {
 		Hashtable sendData = new Hashtable();
