@@ -537,8 +537,8 @@ public class CharacterManager : Photon.MonoBehaviour {
 			BaseData _base_data = _base_manager.baseData;
 			if (questManager.PlayerTeamID != int.Parse (_base_data.TeamID)) {
 				_touch_target = 4;
+				_target_id = _base_data.Id;
 			} 
-			_target_id = _base_data.Id;
 		}
 		if (characterData.CharacterSelectStatus != CharacterData.CHARACTER_SELECT_STATUS.NONE) {
 			photonView.RPC ("PhotonTouchTarget", PhotonTargets.AllBuffered, _touch_target, _target_id);
