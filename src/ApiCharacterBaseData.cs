@@ -79,7 +79,7 @@ public class ApiCharacterBaseData : UICharacterData {
 							continue;
 						}
 						if( DBMap.MapKeyPassiveSkillData(i3.Key.ToString()) != string.Empty ) {
-							data.Add( DBMap.MapKeyPassiveSkillData(i3.Key.ToString()) , i3.Value.ToString() );
+							data[ DBMap.MapKeyPassiveSkillData(i3.Key.ToString()) ] = i3.Value.ToString();
 							continue;
 						}
 						switch(i3.Key.ToString()) {
