@@ -456,7 +456,7 @@ public class ComponentQuestSpeak : MonoBehaviour {
 			if (scenario_speak_text_replace2.Length == event_speak_position) {
 
 				// 不要になったら止める
-				CancelInvoke("AddText");
+				CancelInvoke("AddTextOne");
 				get_hc_feather_pen.SetActive(false);
 
 				// 続きが続くダイアログ
