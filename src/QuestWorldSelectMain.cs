@@ -126,10 +126,12 @@ public class QuestWorldSelectMain : UIStateScene {
 	}
 
 	IEnumerator GetAreaData() {
-		GameManager.playerStatus.ActiveWorldNo = "1";
-		GameManager.playerStatus.ActiveAreaNo = "0";
-		GameManager.playerStatus.ActiveStageNo = "0";
-		GameManager.playerStatus.ActiveQuestNo = "0";
+		if(!world_id_list.Contains(GameManager.playerStatus.ActiveWorldNo)) {
+			GameManager.playerStatus.ActiveWorldNo = "1";
+			GameManager.playerStatus.ActiveAreaNo = "0";
+			GameManager.playerStatus.ActiveStageNo = "0";
+			GameManager.playerStatus.ActiveQuestNo = "0";
+		}
 
 		onClicked = true;
 		
