@@ -125,7 +125,7 @@ public class QuestData
     public const int QU_ADVANCE_RATIO_TYPE_WIN = 1, QU_ADVANCE_RATIO_TYPE_LOSE = 2; //!< 封印達成率の種別（QUEST_ADVANCE_RATIO_TYPE）
     public const float QU_ADVANCE_RATIO_TIMEOVER = 1f;                              //!< 時間切れ（敵側達成率100%）
     public static class QuestFloor_Type { public const int FLOOR = 1, GIMMICK = 7; } //!< floorType の値（QUEST_FLOOR_TYPE）
-    public const int QU_ENTRY_NON_CONDITION = 0, FLOOR_DEAL_ANDNOFOR = 1, FLOOR_DEAL_ORNOFOR = 2, FLOOR_TIME_ANDNOFOR = 3; //!< entryType の値（QUEST_ENTRY_TYPE）
+    public const int QU_ENTRY_NON_CONDITION = 0, FLOOR_DEAL_ANDNOFOR = 1, FLOOR_DEAL_ORNOFOR = 2, FLOOR_TIME_ANDNOFOR = 3, FLOOR_TIME_ORNOFOR = 4; //!< entryType の値（QUEST_ENTRY_TYPE）
     public const int QU_SITUATION_QUEST_START = 1, QU_SITUATION_ACTIVATION = 2;    //!< フロア出現の状況（QUEST_FLOOR_INVOKE_SITUATION）
     public const int QU_DEFAULT_ADDITIONAL_VALUE = 0;                               //!< 出現時間・出現数の指定なし
     public const int START_FLOOR_NO = 4;                                            //!< 敵フロアの開始番号（1～3はプレイヤー）

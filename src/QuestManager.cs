@@ -1462,7 +1462,7 @@ public class QuestManager : MonoBehaviour
         List<QuestData.QuestFloor> quest_floor_list = QuestData.QuestFloorList.Where(qf =>
             (QuestData.QuestFloor_Type.FLOOR == qf.floorType) &&
             (QuestData.FALSE == qf.doneFlag) &&
-            (QuestData.FLOOR_TIME_ANDNOFOR == qf.entryType)).ToList();
+            (QuestData.FLOOR_TIME_ORNOFOR == qf.entryType)).ToList();
             
 		if (0 == quest_floor_list.Count) { return; }
 
