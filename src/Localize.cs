@@ -34,7 +34,9 @@ public static class Localize
 	static void LoadLabels ()
 	{
 		labels = new Dictionary<string, string> ();
-		List<Hashtable> records = DBTransfer.dbManager.Select ("SELECT application_language_key, application_language_text FROM m_application_language ORDER BY id;");
+		ArrayList argvs = new ArrayList ();
+		argvs.Add (I18nLabel.SelectedLanguageType ().ToString ());
+		List<Hashtable> records = DBTransfer.dbManager.Select ("SELECT application_language_key, application_language_text FROM m_application_language ORDER BY application_language_id = ? DESC, id;", argvs);
 		foreach (Hashtable record in records) {
 			string key = (string)record ["application_language_key"];
 			if (key != null && !labels.ContainsKey (key)) {
