@@ -26,7 +26,7 @@ public abstract class UIResize : MonoBehaviour {
 		Resize();
 	}
 	
-	private void UIResizing() {
+	protected void UIResizing() {
 		screenRate = (float)Screen.width / (float)Screen.height;
 	}
 	

@@ -23,6 +23,7 @@ public class UIResizeBackground : UIResize {
 		if( childObject != null ) {
 			childPos = childObject.transform.localPosition;
 		}
+		UIResizing();
 	}
 	
 	protected override void Resize() {
