@@ -240,7 +240,7 @@ public class FieldPartsManager : MonoBehaviour
         if (this.basePosition.z >= _position.z) {
             return false;
         }
-        if (this.basePosition.z + (1f * (this.field_column_count - 1)) <= _position.z) {
+        if (this.basePosition.z + (1f * (this.field_row_count - 1)) <= _position.z) {
             return false;
         }
         if (this.basePosition.x + (1f * (this.field_column_count - 1)) <= _position.x) {
@@ -257,7 +257,7 @@ public class FieldPartsManager : MonoBehaviour
 		if (this.basePosition.z + 1.1f >= _position.z) {
 			return false;
 		}
-		if (this.basePosition.z + (1f * (this.field_column_count - 1)) - 1.1f <= _position.z) {
+		if (this.basePosition.z + (1f * (this.field_row_count - 1)) - 1.1f <= _position.z) {
 			return false;
 		}
 		if (this.basePosition.x + (1f * (this.field_column_count - 1)) - 1.1f <= _position.x) {
@@ -275,8 +275,8 @@ public class FieldPartsManager : MonoBehaviour
 		if(this.basePosition.z + 1.1f >= _position.z){
 			newPosition.z = this.basePosition.z + 1.1f;
 		}
-		if(this.basePosition.z + (1f * (this.field_column_count - 1)) - 1.1f <= _position.z){
-			newPosition.z = this.basePosition.z + (1f * (this.field_column_count - 1)) - 1.1f;
+		if(this.basePosition.z + (1f * (this.field_row_count - 1)) - 1.1f <= _position.z){
+			newPosition.z = this.basePosition.z + (1f * (this.field_row_count - 1)) - 1.1f;
 		}
 		if(this.basePosition.x + (1f * (this.field_column_count - 1)) - 1.1f <= _position.x){
 			newPosition.x = this.basePosition.x + (1f * (this.field_column_count - 1)) - 1.1f;
