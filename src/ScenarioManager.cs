@@ -1286,6 +1286,8 @@ public class ScenarioManager : MonoBehaviour
 					TweenVolume _au_audio_bgm_volume = go_audio_bgm.AddComponent<TweenVolume>();
 					_au_audio_bgm_volume.delay = float.Parse(volume_item.start_delay);
 					_au_audio_bgm_volume.duration = float.Parse(volume_item.duration);
+					_au_audio_bgm_volume.from = Mathf.Max (0.01f, float.Parse(volume_item.from_volume) * uiScenario.staticObject.audioController.bgmVolume);
+					_au_audio_bgm_volume.to = Mathf.Max (0.01f, float.Parse(volume_item.to_volume) * uiScenario.staticObject.audioController.bgmVolume);
 				}
 			}
 		}
