@@ -539,8 +539,8 @@ public class SkillManager : MonoBehaviour
                     //ウインドアタック 範囲内のキャラクターを中心から段々遠ざける
                     foreach (var target in targetList)
                     {
-                        var diff_position = target.transform.position - transform.position;
-                        var direction = diff_position * (effectData.Val / diff_position.magnitude) * 0.1f;
+                        var diff_position = target.transform.position - skillArea.Center;
+                        var direction = diff_position.normalized * effectData.Val * 0.1f;
                         var windSkill = new DamageResult.WindSkill(target, direction);
                         result.wind.Add(windSkill);
                     }
