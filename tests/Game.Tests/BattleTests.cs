@@ -230,6 +230,23 @@ namespace GameTests
 			Assert.Equal(slime.characterData.Id, walker.characterData.CharacterLockOnTargetID);
 			Assert.True(slime.characterOptions.go_character_lock_on_mark.activeSelf);
 			Assert.Equal(2, walker.characterOptions.go_character_navigator.GetComponent<CharacterNavigator>().color);
+
+			// a swipe that ends on a party member standing over the player's own base goes to the member (the plain line), not to the base
+			CharacterManager runner = Team(qm, "1").ElementAt(1), mate = Team(qm, "1").Last();
+			Vector3 at = mate.GetComponentsInChildren<Collider>().First(c => c.gameObject.layer == 14).bounds.center;
+			var own = new GameObject("base") { layer = 24 };
+			own.transform.position = at;
+			own.AddComponent<BoxCollider>().size = Vector3.one * 3;
+			BaseManager home = own.AddComponent<BaseManager>();
+			home.baseData.TeamID = qm.PlayerTeamID.ToString();
+			home.baseData.Id = "base1";
+			System.IO.TextWriter console = Console.Out;
+			var log = new System.IO.StringWriter();
+			Console.SetOut(log);
+			try { Swipe(Camera.main.WorldToScreenPoint(runner.transform.position), Camera.main.WorldToScreenPoint(at)); }
+			finally { Console.SetOut(console); }
+			Assert.DoesNotContain("Exception", log.ToString());
+			Assert.Equal(1, runner.characterOptions.go_character_navigator.GetComponent<CharacterNavigator>().color);
 		}
 
 		// The in-quest icon a bad status puts on its character (a copy of the downloaded prefab).
@@ -296,6 +313,18 @@ namespace GameTests
 			slime.transform.position = new Vector3(0, 0, 4f);
 			Assert.Empty(selector.GetInRangeCharacters());
 
+			// the wind skill pushes a target away from the skill area's centre, not from where the caster's player stands
+			SkillManager skills = fire.playerManager.skillManager;
+			List<CharacterActiveSkillEffectData> effects = fire.characterActiveSkill.Data.EffectSetData.DataList;
+			fire.characterActiveSkill.Data.EffectSetData.DataList = new List<CharacterActiveSkillEffectData> { new CharacterActiveSkillEffectData { Type = 14, TargetFlag = 1, Val = 10 } };
+			Vector3 centre = skills.transform.position + new Vector3(4, 0, 0);
+			slime.transform.position = centre + new Vector3(0, 0, 1);
+			DamageResult blown = skills.MakeActiveSkillDamage(fire, new List<CharacterManager> { slime }, new List<CharacterManager>(), new SkillRange(fire.transform.position, centre, 3, 0));
+			fire.characterActiveSkill.Data.EffectSetData.DataList = effects;
+			Vector3 push = blown.wind.Single().distance;
+			Assert.Equal(0f, push.x, 3);
+			Assert.Equal(1f, push.z, 3);
+
 			// Leafling swiped onto Aquafin, a fusion pair (Mossfin) whose tension is not there yet: the quest plays on
 			Assert.Contains(qm.enableList, ee => ee.base_character_manager == leaf && ee.result["character_id"].ToString() == "1005");
 			leaf.PhotonTouchTarget(1, "200002");
@@ -314,6 +343,14 @@ namespace GameTests
 			ai.TargetNearestCharacter();
 			Assert.Same(fire, slime2.characterData.AiAttackTarget);
 			Assert.Equal(2, slime2.characterData.CharacterAISelectStatus);
+
+			// a floor that comes when all its named floors are low after the time stays away while one of them is still full
+			var late = new QuestData.QuestFloor { floorOrder = slime.characterData.InvokeNo, floorType = QuestData.QuestFloor_Type.FLOOR, entryType = QuestData.FLOOR_TIME_ANDNOFOR, entryValue1 = slime.characterData.InvokeNo.ToString(), entryValue2 = fire.characterData.InvokeNo.ToString(), entryValue3 = "0", entryValue4 = "50" };
+			QuestData.QuestFloorList.Add(late);
+			foreach (CharacterManager cm in Team(qm, "2")) cm.characterData.CurrentHP = 1;
+			qm.CharacterAttackDamaged(fire, slime);
+			QuestData.QuestFloorList.Remove(late);
+			Assert.Equal(QuestData.FALSE, late.doneFlag);
 		}
 	}
 }
