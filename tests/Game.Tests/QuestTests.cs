@@ -103,6 +103,32 @@ namespace GameTests
 			Assert.Equal("1001", GameManager.playerStatus.ActiveQuestNo);
 		}
 
+		// A world other than the first, turned to in the world list and confirmed, stays the active world once its areas show.
+		[Fact]
+		public void ASecondWorldChosenInTheListStaysTheActiveWorld()
+		{
+			Boot.WithAnswer("quest/getBigMapList.json", "\"exec_condition\": \"\"}", "\"exec_condition\": \"\"}, {\"big_map_id\": \"2\", \"name\": \"Red Desert\", \"description\": \"Hot sands.\", \"start_at\": \"2026/01/01 00:00:00\", \"end_at\": \"2099/12/31 23:59:59\", \"view_condition\": \"\", \"exec_condition\": \"\"}", () =>
+			{
+				StartAt("QuestWorldSelect");
+				QuestWorldSelectMain worlds = Screen<QuestWorldSelectMain>();
+				RunUntil(() => worlds.circleList.listState == UICircleListState.SHOW);
+				Settle();
+				Tap("Btn_SelectWorld");
+				RunUntil(() => worlds.circleList.listState == UICircleListState.SHOW && worlds.circleList.selectedItem is UICircleWorld);
+				Settle();
+				worlds.circleList.SendMessage("OnPress", true);
+				worlds.circleList.SendMessage("OnDrag", new Vector2(0, 190));
+				worlds.circleList.SendMessage("OnPress", false);
+				RunUntil(() => worlds.worldStatus.worldName.text == "Red Desert" && worlds.circleList.listState == UICircleListState.SHOW);
+				Assert.Equal("Red Desert", worlds.worldStatus.worldName.text);
+				Settle();
+				Tap("Btn_World_Ok");
+				RunUntil(() => worlds.circleList.selectedItem is UICircleArea && worlds.circleList.listState == UICircleListState.SHOW);
+				Assert.IsType<UICircleArea>(worlds.circleList.selectedItem);
+				Assert.Equal("2", GameManager.playerStatus.ActiveWorldNo);
+			});
+		}
+
 		// From a world's area to its quest shown on the stage screen.
 		static QuestStageSelectMain ToQuest()
 		{
@@ -182,15 +208,18 @@ namespace GameTests
 			Assert.Equal("1002", GameManager.playerStatus.ActiveQuestNo);
 		}
 
-		// The quest's start scenario as PartySelect's CheckScenario sets it (getScenario): two timed phases, then on to the quest.
+		// The quest's start scenario as PartySelect's CheckScenario sets it (getScenario): two timed phases (the BGM fading between its volume list's volumes, scaled by the player's BGM volume), then on to the quest.
 		[Fact]
 		public void AQuestsStoryPlaysItsPhasesToTheEndAndGoesOnToTheQuest()
 		{
 			StartAt("MyPage");
 			var api = GameManager.CurrentUiStateScene.gameObject.AddComponent<ApiGetScenario>();
 			api.SetPostData("1", 0);
-			GameManager.CurrentUiStateScene.StartCoroutine(api.Request(0));
-			RunUntil(() => api.ScenarioList != null);
+			Boot.WithAnswer("scenario/getScenario.json", "/></bgmList>", "><audioVolumeList><audioVolume start_delay='0' duration='4' from_volume='0.4' to_volume='0.8' /></audioVolumeList></bgm></bgmList>", () =>
+			{
+				GameManager.CurrentUiStateScene.StartCoroutine(api.Request(0));
+				RunUntil(() => api.ScenarioList != null);
+			});
 			QuestData.scenarioData = api.ScenarioList;
 			QuestScenario.scenarioData = api.ScenarioList[0];
 			GameManager.playerStatus.ActiveQuestNo = "1001";
@@ -198,6 +227,11 @@ namespace GameTests
 			RunUntil(() => Screen<QuestScenarioMain>() != null && Screen<QuestScenarioMain>().scenarioMain.scenarioManager.scenario_phase_no == 1);
 			ScenarioManager scenario = Screen<QuestScenarioMain>().scenarioMain.scenarioManager;
 			Assert.Equal(2, scenario.phaseCount);
+			AudioController audio = scenario.uiScenario.staticObject.audioController;
+			RunUntil(() => audio.audio_source_bgm.GetComponent<TweenVolume>() != null, 2);
+			TweenVolume fade = audio.audio_source_bgm.GetComponent<TweenVolume>();
+			Assert.Equal(0.4f * audio.bgmVolume, fade.from, 3);
+			Assert.Equal(0.8f * audio.bgmVolume, fade.to, 3);
 			RunUntil(() => GameObject.Find("ScenarioSpeak_1001") != null && GameObject.Find("ScenarioSpeak_1001").GetComponent<UILabel>().text.Length > 0, 4);
 			Assert.StartsWith(GameObject.Find("ScenarioSpeak_1001").GetComponent<UILabel>().text, "Let's go, partner!");
 			RunUntil(() => scenario.go_camera.GetComponent<Camera>().fieldOfView < 40f, 4);
