@@ -201,6 +201,19 @@ namespace GameTests
 			Assert.Equal(2, api.ResponseStatus);
 		}
 
+		// A character with two talents (a searched player's party) is read with both talents' effects.
+		[Fact]
+		public void ACharacterWithTwoTalentsIsRead()
+		{
+			Booted();
+			var api = new GameObject("api").AddComponent<ApiSearchById>();
+			api.SetPostData("100002", "1");
+			string output = null;
+			Boot.WithAnswer("user/searchById.json", "\"char_talent\": [", "\"char_talent\": [{\"char_talent_id\": \"203\", \"name\": \"Quick Fins\", \"description\": \"Moves a little faster.\", \"passive_set_id\": \"203\", \"effecs\": [{\"passive_effect_id\": \"2003\", \"effect_type\": 3, \"target_type\": 1, \"rate\": 10000, \"effect_val\": 5}]},", () => output = Drive(api, () => api.Request()));
+			Assert.DoesNotContain("Exception", output);
+			Assert.Equal(2, api.apiResult.active_party.selected[0].info.passive_effect.Count);
+		}
+
 		[Fact]
 		public void GetMasterFillsTheMasterTablesThatTheModelsRead()
 		{
@@ -208,7 +221,8 @@ namespace GameTests
 			var api = new GameObject("api").AddComponent<ApiGetMaster>();
 			var e = api.SetPostData();
 			while (e.MoveNext()) { }
-			Drive(api, () => api.Request());
+			// a key's text in another language, stored first, gives way to the player's language
+			Boot.WithAnswer("tutorial/getMaster.json", "{\"language_id\": \"1\", \"type_id\": 1, \"detail_id\": \"ERROR_1_TITLE\"", "{\"language_id\": \"2\", \"type_id\": 1, \"detail_id\": \"ERROR_1_TITLE\", \"disp_text\": \"Erreur de communication\"}, {\"language_id\": \"1\", \"type_id\": 1, \"detail_id\": \"ERROR_1_TITLE\"", () => Drive(api, () => api.Request()));
 			Boot.Run(1);
 			Assert.Equal(1, api.ResponseStatus);
 			var file = new DBManager().SetType(1).OpenDB();
