@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -70,10 +69,7 @@ namespace GameTests
 		// Runs the request until it ends; returns what the engine printed meanwhile.
 		static string Drive(ApiController api, Func<IEnumerator> start)
 		{
-			var output = new StringWriter();
-			var old = Console.Out;
-			Console.SetOut(output);
-			try
+			return Boot.Printed(() =>
 			{
 				api.StartCoroutine(start());
 				for (int i = 0; i < 3000 && api.ResponseStatus == 0 && api.ConnectionStatus == 0; i++)
@@ -82,9 +78,7 @@ namespace GameTests
 					System.Threading.Thread.Sleep(10);
 				}
 				Boot.Run(0.25f);
-			}
-			finally { Console.SetOut(old); }
-			return output.ToString();
+			});
 		}
 
 		static object Call(object target, string method, object[] args)

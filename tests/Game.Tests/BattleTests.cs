@@ -240,12 +240,7 @@ namespace GameTests
 			BaseManager home = own.AddComponent<BaseManager>();
 			home.baseData.TeamID = qm.PlayerTeamID.ToString();
 			home.baseData.Id = "base1";
-			System.IO.TextWriter console = Console.Out;
-			var log = new System.IO.StringWriter();
-			Console.SetOut(log);
-			try { Swipe(Camera.main.WorldToScreenPoint(runner.transform.position), Camera.main.WorldToScreenPoint(at)); }
-			finally { Console.SetOut(console); }
-			Assert.DoesNotContain("Exception", log.ToString());
+			Assert.DoesNotContain("Exception", Boot.Printed(() => Swipe(Camera.main.WorldToScreenPoint(runner.transform.position), Camera.main.WorldToScreenPoint(at))));
 			Assert.Equal(1, runner.characterOptions.go_character_navigator.GetComponent<CharacterNavigator>().color);
 		}
 

@@ -82,6 +82,17 @@ namespace GameTests
 			}
 		}
 
+		// What the engine printed while the action ran.
+		public static string Printed(Action action)
+		{
+			TextWriter console = Console.Out;
+			var log = new StringWriter();
+			Console.SetOut(log);
+			try { action(); }
+			finally { Console.SetOut(console); }
+			return log.ToString();
+		}
+
 		// The server answers the given file with one value replaced, while the action runs.
 		public static void WithAnswer(string file, string from, string to, Action action)
 		{

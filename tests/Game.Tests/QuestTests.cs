@@ -70,6 +70,14 @@ namespace GameTests
 
 		static T Screen<T>() where T : UIStateScene { return GameManager.CurrentUiStateScene as T; }
 
+		// A finger turning a circle list one item on.
+		static void TurnOne(UICircleList list)
+		{
+			list.SendMessage("OnPress", true);
+			list.SendMessage("OnDrag", new Vector2(0, 190));
+			list.SendMessage("OnPress", false);
+		}
+
 		// Until the screen takes taps again.
 		static void Settle() { RunUntil(() => GameManager.CurrentUiStateScene.load && !GameManager.CurrentUiStateScene.onClicked && !UIStateScene.inStateAnimation); }
 
@@ -116,9 +124,7 @@ namespace GameTests
 				Tap("Btn_SelectWorld");
 				RunUntil(() => worlds.circleList.listState == UICircleListState.SHOW && worlds.circleList.selectedItem is UICircleWorld);
 				Settle();
-				worlds.circleList.SendMessage("OnPress", true);
-				worlds.circleList.SendMessage("OnDrag", new Vector2(0, 190));
-				worlds.circleList.SendMessage("OnPress", false);
+				TurnOne(worlds.circleList);
 				RunUntil(() => worlds.worldStatus.worldName.text == "Red Desert" && worlds.circleList.listState == UICircleListState.SHOW);
 				Assert.Equal("Red Desert", worlds.worldStatus.worldName.text);
 				Settle();
@@ -180,10 +186,7 @@ namespace GameTests
 		public void TooLittleStaminaAsksToRecoverItAndYesRecoversIt()
 		{
 			QuestStageSelectMain stages = ToQuest();
-			// A finger turning the quest list one item on.
-			stages.circleList.SendMessage("OnPress", true);
-			stages.circleList.SendMessage("OnDrag", new Vector2(0, 190));
-			stages.circleList.SendMessage("OnPress", false);
+			TurnOne(stages.circleList);
 			RunUntil(() => ((UICircleQuest)stages.circleList.selectedItem).questData.questId == "1002" && stages.circleList.listState == UICircleListState.SHOW);
 			Assert.Equal("btn_big_blue", stages.btn_ok.GetComponent<UISprite>().spriteName);
 			// A quest costing more than the player's stamina can ever hold is greyed out.

@@ -60,12 +60,7 @@ namespace GameTests
 				StartNewGame();
 				Assert.Equal("MyPage", Engine.SceneName);
 				Assert.Equal(TUTORIAL_STATUS.CONFIRM_MENU, GameManager.TutorialState);
-				System.IO.TextWriter console = Console.Out;
-				System.IO.StringWriter log = new System.IO.StringWriter();
-				Console.SetOut(log);
-				try { Boot.Run(1); }
-				finally { Console.SetOut(console); }
-				Assert.DoesNotContain("Exception", log.ToString());	// the tutorial's MyPage has no banners to scroll
+				Assert.DoesNotContain("Exception", Boot.Printed(() => Boot.Run(1)));	// the tutorial's MyPage has no banners to scroll
 				Boot.RunUntil(() => UnityEngine.Object.FindObjectOfType<TutorialFocus>() != null, 5);
 				Assert.NotNull(UnityEngine.Object.FindObjectOfType<TutorialFocus>());
 				Program.Tap("Next", Speaker);
